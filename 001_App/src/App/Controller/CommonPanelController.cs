@@ -1,0 +1,19 @@
+using Sy;
+using Sy.UI;
+using UnityEngine;
+using App.Model;
+using App.View;
+using App.Util;
+using App.View.Common;
+using App.View.Common.MenuBadge;
+
+namespace App.Controller
+{
+	/// <summary>
+	/// Panel base for shared panels; it adds nothing to PanelController.
+	/// </summary>
+	public class CommonPanelController : PanelController
+	{
+	}
+
+}

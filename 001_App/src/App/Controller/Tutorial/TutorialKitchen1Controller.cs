@@ -1,0 +1,13 @@
+namespace App.Controller.Tutorial
+{
+	/// <summary>
+	/// Kitchen tutorial step that keeps the base GetTutorial value, an empty string.
+	/// </summary>
+	public class TutorialKitchen1Controller : TutorialKitchenController
+	{
+		protected override string GetTutorial ()
+		{
+			return string.Empty;
+		}
+	}
+}

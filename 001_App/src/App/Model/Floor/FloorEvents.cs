@@ -1,0 +1,15 @@
+using UnityEngine;
+using JsonFx.Json;
+
+using App.Model.Floor.Events;
+
+namespace App.Model.Floor
+{
+	/// <summary>
+	/// フロア画面からリクエストをを受けた時のフロアに置ける時限イベントデータ
+	/// </summary>
+	public class FloorEvents : BaseFloorEvents
+	{
+		
+	}
+}

@@ -1,0 +1,14 @@
+namespace App.Model.StoryCinema.Event {
+	using App.Model.StoryCinema.Other;
+
+	/**
+ 	 * タイトルが始まった事を示す
+ 	 */
+	public class CinemaTitleStart : CinemaSequence {
+		/// <summary>
+		/// Marker step only; it adds no behaviour to CinemaSequence.
+		/// </summary>
+		public CinemaTitleStart():base() {
+		}
+	}
+}

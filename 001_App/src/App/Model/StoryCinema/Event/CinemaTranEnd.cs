@@ -1,0 +1,16 @@
+namespace App.Model.StoryCinema.Event {
+	using App.Controller.StoryCinema;
+
+	public class CinemaTranEnd : CinemaSequence {
+		public CinemaTranEnd() : base() {
+		}
+		/// <summary>
+		/// In auto mode the end of a transition just lets the controller move on to the next step.
+		/// </summary>
+		public override bool runAutoMode( DrawAreaController controller ) {
+			base.runAutoMode(controller);
+			controller.ChangeStatusAutoNextSequence();
+			return true;
+		}
+	}
+}
