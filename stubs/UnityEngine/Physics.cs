@@ -1,0 +1,120 @@
+// Stand-in for Unity's physics types: colliders hold their shape, and no ray ever hits anything (nothing is laid
+// out in space for real).
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			this.direction = direction.normalized;
+		}
+
+		public Vector3 origin { get; set; }
+		public Vector3 direction { get; set; }
+
+		public Vector3 GetPoint(float distance)
+		{
+			return origin + direction * distance;
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; set; }
+		public Vector3 point { get; set; }
+		public float distance { get; set; }
+		public Vector2 textureCoord { get; set; }
+
+		public Transform transform
+		{
+			get { return collider == null ? null : collider.transform; }
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+	}
+
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+		{
+			return new RaycastHit[0];
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+		{
+			return new RaycastHit[0];
+		}
+	}
+
+	public struct LayerMask
+	{
+		// The project's layer list is not written down: built-in names keep their numbers, and each other name gets
+		// the next user layer (8 on) the first time it is asked for.
+		static readonly System.Collections.Generic.List<string> layers = new System.Collections.Generic.List<string> {
+			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
+		};
+
+		public int value { get; set; }
+
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName))
+				return -1;
+			int i = layers.IndexOf(layerName);
+			if (i < 0 && layers.Count < 32) {
+				layers.Add(layerName);
+				i = layers.Count - 1;
+			}
+			return i;
+		}
+	}
+}
