@@ -1,0 +1,12 @@
+namespace Sy
+{
+	public static class AppConfig
+	{
+		public enum Environment
+		{
+			DEVELOPMENT,
+			STAGING,
+			PRODUCTION,
+		}
+	}
+}

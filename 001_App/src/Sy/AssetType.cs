@@ -1,0 +1,10 @@
+namespace Sy
+{
+	public enum AssetType
+	{
+		Bundle,
+		Zip,
+		Raw,
+		Audio,
+	}
+}

@@ -1,0 +1,14 @@
+namespace Sy
+{
+	/// <summary>
+	/// What the error dialog's button does.
+	/// </summary>
+	public enum ErrorActionState
+	{
+		RetryUrl,
+		ReloadScene,
+		AppRestart,
+		AppVersionUp,
+		LoginError,
+	}
+}

@@ -1,0 +1,10 @@
+namespace Sy
+{
+	public static class SyDebug
+	{
+		public static void Log(object message)
+		{
+			UnityEngine.Debug.Log(message);
+		}
+	}
+}
