@@ -1,0 +1,25 @@
+using System;
+
+namespace Sollevik
+{
+	/// <summary>
+	/// The community screen's open state, in memory.
+	/// </summary>
+	public class CommunityMockService : ICommunityService
+	{
+		private bool opened;
+
+		public void Open(Action<Model> onSuccess, Action<Error> onError)
+		{
+			Logger.Buzz();
+			opened = true;
+			onSuccess(new Model());
+		}
+
+		public void Close()
+		{
+			Logger.Buzz();
+			opened = false;
+		}
+	}
+}
