@@ -1,0 +1,10 @@
+namespace App.Data
+{
+	public class Log
+	{
+		public static void Error(string message)
+		{
+			UnityEngine.Debug.LogError(message);
+		}
+	}
+}
