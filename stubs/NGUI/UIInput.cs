@@ -1,0 +1,23 @@
+// Stand-in for NGUI's UIInput: holds the typed text and shows it in its label; no keyboard reaches it.
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	public UILabel label;
+
+	[SerializeField] string mValue = "";
+	[System.NonSerialized] public bool selected;
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			mValue = value ?? "";
+			if (label != null)
+			{
+				label.text = mValue;
+			}
+		}
+	}
+}

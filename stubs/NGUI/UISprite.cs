@@ -1,0 +1,20 @@
+// Stand-in for NGUI's UISprite: holds the sprite name and fill amount.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	[SerializeField] protected string mSpriteName = "";
+	[SerializeField] protected float mFillAmount = 1f;
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { mSpriteName = value; MarkAsChanged(); }
+	}
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); MarkAsChanged(); }
+	}
+}
