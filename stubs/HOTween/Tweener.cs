@@ -12,25 +12,25 @@ namespace Holoville.HOTween
 	{
 		class Member
 		{
-			public PropertyInfo property;
-			public FieldInfo field;
+			public PropertyInfo propertyInfo;
+			public FieldInfo fieldInfo;
 			public object start;
 			public object end;
 
 			public Type type
 			{
-				get { return property != null ? property.PropertyType : field.FieldType; }
+				get { return propertyInfo != null ? propertyInfo.PropertyType : fieldInfo.FieldType; }
 			}
 
 			public object Get(object target)
 			{
-				return property != null ? property.GetValue(target, null) : field.GetValue(target);
+				return propertyInfo != null ? propertyInfo.GetValue(target, null) : fieldInfo.GetValue(target);
 			}
 
 			public void Set(object target, object value)
 			{
-				if (property != null) property.SetValue(target, value, null);
-				else field.SetValue(target, value);
+				if (propertyInfo != null) propertyInfo.SetValue(target, value, null);
+				else fieldInfo.SetValue(target, value);
 			}
 		}
 
@@ -96,11 +96,11 @@ namespace Holoville.HOTween
 			float distance = 0f;
 			foreach (TweenParms.PropData p in mParms.props)
 			{
-				Member m = new Member { property = t.GetProperty(p.name, flags) };
-				if (m.property == null)
+				Member m = new Member { propertyInfo = t.GetProperty(p.name, flags) };
+				if (m.propertyInfo == null)
 				{
-					m.field = t.GetField(p.name, flags);
-					if (m.field == null)
+					m.fieldInfo = t.GetField(p.name, flags);
+					if (m.fieldInfo == null)
 					{
 						Debug.LogWarning("HOTween: " + t.Name + " has no member " + p.name);
 						continue;
@@ -167,7 +167,6 @@ namespace Holoville.HOTween
 			if (a is int) return Mathf.Abs((int)b - (int)a);
 			if (a is Vector2) return ((Vector2)b - (Vector2)a).magnitude;
 			if (a is Vector3) return ((Vector3)b - (Vector3)a).magnitude;
-			if (a is Vector4) return ((Vector4)b - (Vector4)a).magnitude;
 			return 0f;
 		}
 
