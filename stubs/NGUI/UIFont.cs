@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIFont : MonoBehaviour
 {
-	// Every label's font has a dynamic font in the shipped prefabs; a blank one stands in for it.
+	// The shipped fonts are dynamic fonts; a blank one stands in for the font asset.
 	public Font dynamicFont = new Font();
 	public int dynamicFontSize = 16;
 	public int horizontalSpacing;

@@ -8,6 +8,15 @@ public class UIInput : MonoBehaviour
 	[SerializeField] string mValue = "";
 	[System.NonSerialized] public bool selected;
 
+	// As NGUI does, an input without a label uses the first one under it.
+	void Awake()
+	{
+		if (label == null)
+		{
+			label = GetComponentInChildren<UILabel>();
+		}
+	}
+
 	public string value
 	{
 		get { return mValue; }

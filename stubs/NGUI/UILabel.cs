@@ -3,7 +3,29 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public UIFont font;
+	static UIFont mSharedFont;
+
+	[SerializeField] UIFont mFont;
+
+	// Every label in the shipped prefabs has a font; a label given none shares one plain font, kept across scenes.
+	public UIFont font
+	{
+		get
+		{
+			if (mFont == null)
+			{
+				if (mSharedFont == null)
+				{
+					GameObject go = new GameObject("UIFont");
+					Object.DontDestroyOnLoad(go);
+					mSharedFont = go.AddComponent<UIFont>();
+				}
+				mFont = mSharedFont;
+			}
+			return mFont;
+		}
+		set { mFont = value; }
+	}
 
 	[SerializeField] protected string mText = "";
 
