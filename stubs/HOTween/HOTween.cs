@@ -107,6 +107,8 @@ namespace Holoville.HOTween
 		{
 			if (mRunner == null)
 			{
+				// Tweens belong to the runner; a new one (after the engine was reset) starts with none.
+				mRunning.Clear();
 				GameObject go = new GameObject("HOTween");
 				Object.DontDestroyOnLoad(go);
 				mRunner = go.AddComponent<HOTween>();
