@@ -32,16 +32,6 @@ namespace Sy
 			PlayerPrefs.SetString(key, value);
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return PlayerPrefs.GetFloat(key, defaultValue);
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			PlayerPrefs.SetFloat(key, value);
-		}
-
 		public static void Delete(string key)
 		{
 			PlayerPrefs.DeleteKey(key);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 using App.Util;
 
@@ -31,7 +32,7 @@ namespace Sy.Util
 		{
 			get {
 				if (bgmVolume == null) {
-					bgmVolume = SyPlayerPrefs.GetFloat(BGM_VOLUME_KEY, 1f);
+					bgmVolume = LoadVolume(BGM_VOLUME_KEY);
 				}
 				return bgmVolume.Value;
 			}
@@ -45,7 +46,7 @@ namespace Sy.Util
 		{
 			get {
 				if (seVolume == null) {
-					seVolume = SyPlayerPrefs.GetFloat(SE_VOLUME_KEY, 1f);
+					seVolume = LoadVolume(SE_VOLUME_KEY);
 				}
 				return seVolume.Value;
 			}
@@ -59,7 +60,7 @@ namespace Sy.Util
 		{
 			get {
 				if (cvVolume == null) {
-					cvVolume = SyPlayerPrefs.GetFloat(CV_VOLUME_KEY, 1f);
+					cvVolume = LoadVolume(CV_VOLUME_KEY);
 				}
 				return cvVolume.Value;
 			}
@@ -71,9 +72,21 @@ namespace Sy.Util
 
 		public static void SaveConfig()
 		{
-			SyPlayerPrefs.SetFloat(BGM_VOLUME_KEY, BGMVolume);
-			SyPlayerPrefs.SetFloat(SE_VOLUME_KEY, SEVolume);
-			SyPlayerPrefs.SetFloat(CV_VOLUME_KEY, CVVolume);
+			SaveVolume(BGM_VOLUME_KEY, BGMVolume);
+			SaveVolume(SE_VOLUME_KEY, SEVolume);
+			SaveVolume(CV_VOLUME_KEY, CVVolume);
+		}
+
+		private static float LoadVolume(string key)
+		{
+			float volume;
+			string saved = SyPlayerPrefs.GetString(key, string.Empty);
+			return float.TryParse(saved, NumberStyles.Float, CultureInfo.InvariantCulture, out volume) ? volume : 1f;
+		}
+
+		private static void SaveVolume(string key, float volume)
+		{
+			SyPlayerPrefs.SetString(key, volume.ToString(CultureInfo.InvariantCulture));
 		}
 
 		public static void PlayBGM(string cueName)
