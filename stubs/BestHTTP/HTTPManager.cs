@@ -1,6 +1,7 @@
 // Stand-in for BestHTTP's HTTPManager: the defaults the game sets, and the requests in flight, whose answers are
 // handed over on the engine's frame loop.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace BestHTTP
 {
@@ -12,10 +13,17 @@ namespace BestHTTP
 		public static bool UseAlternateSSLDefaultValue;
 
 		static readonly List<HTTPRequest> inFlight = new List<HTTPRequest>();
+		static HTTPUpdateDelegator pump;
 
 		internal static void Enqueue(HTTPRequest request)
 		{
 			inFlight.Add(request);
+			if (pump == null) {
+				var go = new GameObject("HTTP Update Delegator");
+				go.hideFlags = HideFlags.HideAndDontSave;
+				Object.DontDestroyOnLoad(go);
+				pump = go.AddComponent<HTTPUpdateDelegator>();
+			}
 		}
 
 		internal static void OnUpdate()
