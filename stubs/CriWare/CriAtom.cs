@@ -37,7 +37,7 @@ public class CriAtom : MonoBehaviour
 
 	readonly List<CriAtomCueSheet> cueSheets = new List<CriAtomCueSheet>();
 
-	public virtual void Awake()
+	void Awake()
 	{
 		instance = this;
 	}

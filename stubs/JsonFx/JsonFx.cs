@@ -33,7 +33,7 @@ namespace JsonFx
 		public static T Deserialize<T>(string value)
 		{
 			try {
-				return JsonConvert.DeserializeObject<T>(value, JsonFxSettings.Settings);
+				return JsonConvert.DeserializeObject<T>(value, JsonFxSettings.Reading);
 			} catch (JsonException e) {
 				throw new JsonDeserializationException(e.Message, e);
 			}
@@ -44,15 +44,22 @@ namespace JsonFx
 	{
 		public static string Serialize(object value)
 		{
-			return JsonConvert.SerializeObject(value, JsonFxSettings.Settings);
+			return JsonConvert.SerializeObject(value, JsonFxSettings.Writing);
 		}
 	}
 
 	static class JsonFxSettings
 	{
-		public static readonly JsonSerializerSettings Settings = new JsonSerializerSettings {
+		public static readonly JsonSerializerSettings Writing = new JsonSerializerSettings {
 			ContractResolver = new JsonFxContractResolver(),
 			Converters = { new StringEnumConverter(), new PlainValueConverter() },
+		};
+
+		// A null leaves the member as it is, where Newtonsoft would refuse it for a number or a bool.
+		public static readonly JsonSerializerSettings Reading = new JsonSerializerSettings {
+			ContractResolver = new JsonFxContractResolver(),
+			Converters = { new StringEnumConverter(), new PlainValueConverter() },
+			NullValueHandling = NullValueHandling.Ignore,
 		};
 	}
 
@@ -67,20 +74,22 @@ namespace JsonFx
 				property.PropertyName = name.Name;
 			}
 			var info = member as PropertyInfo;
-			if (info != null && info.GetSetMethod(true) == null) {
-				property.Ignored = true;
+			if (info != null) {
+				property.Ignored = info.GetSetMethod(true) == null;
+				property.Writable = !property.Ignored;
 			}
 			return property;
 		}
 	}
 
 	// Untyped values come back as JsonFx gives them: objects as Dictionary<string, object>, arrays as object[],
-	// whole numbers as int (long when too big), other numbers as double; a Hashtable holds such values.
+	// whole numbers as int (long when too big), other numbers as double; a Hashtable or ArrayList holds such values.
 	class PlainValueConverter : JsonConverter
 	{
 		public override bool CanConvert(Type objectType)
 		{
-			return objectType == typeof(object) || objectType == typeof(Hashtable);
+			return objectType == typeof(object) || objectType == typeof(Hashtable) || objectType == typeof(IDictionary)
+				|| objectType == typeof(ArrayList) || objectType == typeof(IList);
 		}
 
 		public override bool CanWrite { get { return false; } }
@@ -90,6 +99,9 @@ namespace JsonFx
 			object value = Plain(JToken.Load(reader));
 			if (objectType == typeof(Hashtable) && value is Dictionary<string, object>) {
 				return new Hashtable((Dictionary<string, object>)value);
+			}
+			if (objectType == typeof(ArrayList) && value is object[]) {
+				return new ArrayList((object[])value);
 			}
 			return value;
 		}

@@ -124,7 +124,7 @@ public class SsSprite : MonoBehaviour
 		}
 	}
 
-	public virtual void Update()
+	void Update()
 	{
 		if (!playing) {
 			return;
