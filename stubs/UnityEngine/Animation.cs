@@ -6,50 +6,42 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
-
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
 	}
 
 	public sealed class AnimationState
 	{
-		internal double startedAt = -1;
-
 		public AnimationClip clip { get; internal set; }
 		public string name { get; set; }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public float weight { get; set; } = 1f;
 		public bool enabled { get; set; }
-		public WrapMode wrapMode { get; set; }
 
 		public float length
 		{
-			get { return clip == null ? 0f : clip.length; }
-		}
-
-		public float normalizedTime
-		{
-			get { return length == 0f ? 0f : time / length; }
-			set { time = value * length; }
+			get { return clip.length; }
 		}
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
+		AnimationClip defaultClip;
 		AnimationState current;
 		double playingUntil = -1;
 
-		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
-		public WrapMode wrapMode { get; set; }
+		// The editor's clips are missing art: a blank clip (no length) stands in for any clip not added by the code.
+		public AnimationClip clip
+		{
+			get {
+				if (defaultClip == null)
+					defaultClip = new AnimationClip { name = gameObject == null ? "" : gameObject.name };
+				return defaultClip;
+			}
+			set { defaultClip = value; }
+		}
 
 		public AnimationState this[string name]
 		{
@@ -62,16 +54,15 @@ namespace UnityEngine
 				if (s.name == name)
 					return s;
 			}
-			if (clip != null && clip.name == name) {
-				AnimationState s = new AnimationState { clip = clip, name = name };
-				states.Add(s);
-				return s;
-			}
-			return null;
+			AnimationClip c = clip.name == name ? clip : new AnimationClip { name = name };
+			AnimationState added = new AnimationState { clip = c, name = name };
+			states.Add(added);
+			return added;
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
+			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState { clip = clip, name = newName });
 		}
 
@@ -80,39 +71,35 @@ namespace UnityEngine
 			return states.Count;
 		}
 
+		static double Duration(AnimationState s)
+		{
+			return s.length / Math.Max(0.0001f, Math.Abs(s.speed));
+		}
+
 		public bool Play()
 		{
-			if (clip == null)
-				return false;
 			return Play(clip.name);
 		}
 
 		public bool Play(string animation)
 		{
 			AnimationState s = State(animation);
-			if (s == null)
-				return false;
 			current = s;
 			s.enabled = true;
 			s.time = 0f;
-			bool loops = (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong || wrapMode == WrapMode.Loop);
-			playingUntil = loops ? double.MaxValue : Time.timeD + s.length / Math.Max(0.0001f, Math.Abs(s.speed));
+			playingUntil = Time.timeD + Duration(s);
 			return true;
 		}
 
-		public bool Play(PlayMode mode)
+		public AnimationState PlayQueued(string animation)
 		{
-			return Play();
-		}
-
-		public bool Play(string animation, PlayMode mode)
-		{
-			return Play(animation);
-		}
-
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
+			if (!isPlaying) {
+				Play(animation);
+				return current;
+			}
+			current = State(animation);
+			playingUntil += Duration(current);
+			return current;
 		}
 
 		public void Stop()
@@ -136,13 +123,7 @@ namespace UnityEngine
 
 		public void Rewind(string name)
 		{
-			AnimationState s = State(name);
-			if (s != null)
-				s.time = 0f;
-		}
-
-		public void Sample()
-		{
+			State(name).time = 0f;
 		}
 
 		public bool isPlaying
@@ -157,7 +138,7 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator()
 		{
-			if (clip != null)
+			if (states.Count == 0)
 				State(clip.name);
 			return states.ToArray().GetEnumerator();
 		}
@@ -165,12 +146,10 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public Keyframe(float time, float value)
+		internal float time, value, inTangent, outTangent;
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f)
 		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
 		}
 
 		public Keyframe(float time, float value, float inTangent, float outTangent)
@@ -180,25 +159,15 @@ namespace UnityEngine
 			this.inTangent = inTangent;
 			this.outTangent = outTangent;
 		}
-
-		public float time { get; set; }
-		public float value { get; set; }
-		public float inTangent { get; set; }
-		public float outTangent { get; set; }
 	}
 
 	public class AnimationCurve
 	{
+		readonly Keyframe[] keys;
+
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			this.keys = keys ?? new Keyframe[0];
-		}
-
-		public Keyframe[] keys { get; set; }
-
-		public int length
-		{
-			get { return keys.Length; }
 		}
 
 		// Hermite interpolation between the keys, as Unity's curves.
@@ -226,49 +195,34 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; set; }
 	}
 
 	public sealed class AudioSource : Behaviour
 	{
-		double playingUntil = -1;
-
-		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
+		internal bool playing;
 
 		public void Play()
 		{
-			playingUntil = loop ? double.MaxValue : Time.timeD + (clip == null ? 0f : clip.length);
+			playing = true;
 		}
 
 		public void Stop()
 		{
-			playingUntil = -1;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public bool isPlaying
-		{
-			get { return playingUntil >= 0 && Time.timeD < playingUntil; }
+			playing = false;
 		}
 	}
 
 	public sealed class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 
 	public sealed class ParticleSystem : Component
 	{
 		bool playing;
+
+		public float duration { get; set; }
+		public float startDelay { get; set; }
+		public int maxParticles { get; set; } = 1000;
 
 		public bool isPlaying
 		{
@@ -280,29 +234,9 @@ namespace UnityEngine
 			playing = true;
 		}
 
-		public void Play(bool withChildren)
-		{
-			playing = true;
-		}
-
 		public void Stop()
 		{
 			playing = false;
 		}
-
-		public void Stop(bool withChildren)
-		{
-			playing = false;
-		}
-
-		public void Clear()
-		{
-		}
-	}
-
-	public sealed class Light : Behaviour
-	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
 	}
 }

@@ -55,19 +55,12 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return go.CompareTag(tag);
-		}
-
 		public Collider collider { get { return go.collider; } }
 		public Renderer renderer { get { return go.renderer; } }
 		public Camera camera { get { return go.camera; } }
 		public Animation animation { get { return go.animation; } }
 		public AudioSource audio { get { return go.audio; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Light light { get { return go.light; } }
 
 		public T GetComponent<T>()
 		{
@@ -243,19 +236,12 @@ namespace UnityEngine
 			fixedUpdateCall = null;
 		}
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return Coroutines.Start(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
 		{
 			return Coroutines.Start(this, routine, null);
 		}

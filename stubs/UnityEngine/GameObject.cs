@@ -58,11 +58,6 @@ namespace UnityEngine
 			set { tagValue = value ?? "Untagged"; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return tagValue == tag;
-		}
-
 		public int layer { get; set; }
 
 		public bool isStatic { get; set; }
@@ -104,21 +99,12 @@ namespace UnityEngine
 				EngineLoop.Deactivate(this);
 		}
 
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform child in tr.children.ToArray())
-				child.gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
-
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		public T AddComponent<T>() where T : Component
 		{

@@ -30,8 +30,6 @@ namespace UnityEngine
 			objName = value;
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID()
 		{
 			return instanceId;

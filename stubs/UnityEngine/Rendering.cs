@@ -11,14 +11,11 @@ namespace UnityEngine
 
 	public enum TextureWrapMode { Repeat, Clamp }
 
-	public enum FilterMode { Point, Bilinear, Trilinear }
-
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public int anisoLevel { get; set; } = 1;
 	}
 
@@ -52,7 +49,7 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y)
 		{
 			if (width == 0 || height == 0)
-				return Color.clear;
+				return new Color(0, 0, 0, 0);
 			x = Mathf.Clamp(x, 0, width - 1);
 			y = Mathf.Clamp(y, 0, height - 1);
 			return Pixels[y * width + x];
@@ -300,7 +297,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { floats[Shader.PropertyToID(name)] = value; }
 		public void SetFloat(int id, float value) { floats[id] = value; }
-		public float GetFloat(string name) { float v; return floats.TryGetValue(Shader.PropertyToID(name), out v) ? v : 0f; }
 		public void SetTexture(string name, Texture value) { textures[Shader.PropertyToID(name)] = value; }
 		public void SetTexture(int id, Texture value) { textures[id] = value; }
 		public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(Shader.PropertyToID(name), out t) ? t : null; }
@@ -353,19 +349,11 @@ namespace UnityEngine
 			submeshes[submesh] = tris ?? new int[0];
 		}
 
-		public void RecalculateNormals()
-		{
-		}
-
-		public void RecalculateBounds()
-		{
-		}
 	}
 
 	public sealed class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; }
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class Renderer : Component
@@ -398,7 +386,6 @@ namespace UnityEngine
 			set { materialList = value ?? new Material[0]; }
 		}
 
-		public int sortingOrder { get; set; }
 	}
 
 	public class MeshRenderer : Renderer
@@ -413,7 +400,7 @@ namespace UnityEngine
 				Camera first = null;
 				foreach (Object o in EngineLoop.FindObjects(typeof(Camera))) {
 					Camera c = (Camera)o;
-					if (c.enabled && c.CompareTag("MainCamera"))
+					if (c.enabled && c.tag == "MainCamera")
 						return c;
 					if (first == null && c.enabled)
 						first = c;
@@ -424,12 +411,6 @@ namespace UnityEngine
 
 		public int cullingMask { get; set; } = -1;
 		public float orthographicSize { get; set; } = 1f;
-		public bool orthographic { get; set; }
-		public float depth { get; set; }
-		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public Color backgroundColor { get; set; }
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture { get; set; }
 
@@ -453,6 +434,11 @@ namespace UnityEngine
 		}
 
 		// An orthographic mapping of the screen onto the camera's view.
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			return new Vector3(position.x / Math.Max(1, pixelWidth), position.y / Math.Max(1, pixelHeight), position.z);
+		}
+
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			float h = pixelHeight == 0 ? 1 : pixelHeight;
@@ -461,13 +447,6 @@ namespace UnityEngine
 			return transform.TransformPoint(local);
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = transform.InverseTransformPoint(position);
-			float h = pixelHeight == 0 ? 1 : pixelHeight;
-			float scale = orthographicSize * 2f / h;
-			return new Vector3(local.x / scale + pixelWidth / 2f, local.y / scale + pixelHeight / 2f, local.z);
-		}
 	}
 
 	public static class Graphics

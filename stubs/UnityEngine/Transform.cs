@@ -96,15 +96,6 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentT) {
-				if (t == p)
-					return true;
-			}
-			return false;
-		}
-
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -134,29 +125,6 @@ namespace UnityEngine
 		{
 			foreach (Transform c in children.ToArray())
 				c.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentT == null ? 0 : parentT.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT == null)
-				return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Math.Max(0, Math.Min(index, parentT.children.Count)), this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
 		}
 
 		public IEnumerator GetEnumerator()
@@ -228,29 +196,6 @@ namespace UnityEngine
 			return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.World)
-				position += translation;
-			else
-				position += TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
-		}
-
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
@@ -265,14 +210,5 @@ namespace UnityEngine
 			Rotate(new Vector3(x, y, z));
 		}
 
-		public void LookAt(Vector3 worldPosition)
-		{
-			rotation = Quaternion.LookRotation(worldPosition - position);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
-		}
 	}
 }
