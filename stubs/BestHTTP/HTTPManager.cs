@@ -20,7 +20,6 @@ namespace BestHTTP
 			inFlight.Add(request);
 			if (pump == null) {
 				var go = new GameObject("HTTP Update Delegator");
-				go.hideFlags = HideFlags.HideAndDontSave;
 				Object.DontDestroyOnLoad(go);
 				pump = go.AddComponent<HTTPUpdateDelegator>();
 			}
