@@ -29,7 +29,7 @@ namespace App
             {
                 // Each request made during app start adds one queue entry and removes one when
                 // done, so the initializer can wait until the queue is empty.
-                Service.AppInitialize.apiWaitQueue.Enqueue("1");
+                AppInitialize.apiWaitQueue.Enqueue("1");
 
                 string url = ServerConfig.ServerApiUrl + "/icebox/getMaster";
                 var client = new HttpClient();
@@ -37,7 +37,7 @@ namespace App
 
                 // Dequeued before the null check so that a failed response still removes its
                 // entry.
-                Service.AppInitialize.apiWaitQueue.Dequeue();
+                AppInitialize.apiWaitQueue.Dequeue();
 
                 var response = client.GetResult<ResponseMaster>();
                 if (response == null)

@@ -52,13 +52,13 @@ namespace App
                 dict.Clear();
 
                 // マスターデータ初期化時には送らないりクエストじゃなくて良い
-                Service.AppInitialize.apiWaitQueue.Enqueue("1");
+                AppInitialize.apiWaitQueue.Enqueue("1");
 
                 string url = ServerConfig.ServerApiUrl + "/master/interior";
                 var client = new HttpClient();
                 yield return client.Execute(url);
 
-                Service.AppInitialize.apiWaitQueue.Dequeue();
+                AppInitialize.apiWaitQueue.Dequeue();
 
                 var interiorItemMasterList = client.GetResult<InteriorItemMasterList>();
                 if (interiorItemMasterList != null) {
@@ -284,7 +284,7 @@ namespace App
             // 見つからなかった場合、 itembox に存在しない情報は取れない（絵での記録等々がないので)
             public IEnumerator GetUserInterior(int uid)
             {
-                Service.AppInitialize.apiWaitQueue.Enqueue("1");
+                AppInitialize.apiWaitQueue.Enqueue("1");
 
                 string url = ServerConfig.ServerApiUrl + "/user/interior?uid=" + uid.ToString();
                 var client = new HttpClient();
@@ -294,7 +294,7 @@ namespace App
                 response = client.GetResult<InteriorItem>();
 
                 // Dequeued even if the result is null, to keep the start-up queue balanced.
-                Service.AppInitialize.apiWaitQueue.Dequeue();
+                AppInitialize.apiWaitQueue.Dequeue();
             }
 
             // 全コンテンツ中存在しない場合は表示しないのでこれを使用

@@ -25,9 +25,9 @@ namespace App.Controller
 				string uid = PlayerPrefs.GetString("MyUID");
 				if (!string.IsNullOrEmpty (uid)) {
 					ControllerRequest req = ControllerRequest.Create("Uid", uid, "IsFirstLogin", true);
-					yield return StartCoroutine(App.Global.SceneManager.LoadScene("Transition", req));
+					App.Global.SceneManager.LoadScene("Transition", req);
 				} else {
-					yield return StartCoroutine(App.Global.SceneManager.LoadScene("FirstOpening", null));
+					App.Global.SceneManager.LoadScene("FirstOpening", null);
 				}
 			}
 			yield return 0;

@@ -8,7 +8,6 @@ using App.Service;
 using App.State.Avatar;
 using App.Util;
 using App.View.Common.Bind;
-using App.Global;
 
 using Sy.Bind.Event;
 using Object = UnityEngine.Object;

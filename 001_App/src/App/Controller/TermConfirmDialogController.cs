@@ -8,7 +8,6 @@ using App.View.Cooking;
 using App.Util;
 using App.Util.ActionLog;
 using App.Controller.DialogButton;
-using App.Global;
 using App.Service;
 
 namespace App.Controller {

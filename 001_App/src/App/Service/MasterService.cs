@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace App.Service
 {
-    public class MasterService : ServiceBase
+    public partial class MasterService : ServiceBase
     {
         public LevelTree stoveLevelTree { get; private set; }
 

@@ -11,7 +11,6 @@ using App.Enum;
 using App.Util.AnkenUtils;
 using App.Network;
 using App.Exception;
-using App.Global;
 
 
 namespace App.Util{

@@ -5,7 +5,6 @@ using Jigbox.UI;
 
 using App.Model;
 using App.Controller;
-using App.Global;
 using App.Common.Utility;
 using App.Utility;
 using App.View.Common.Bind;

@@ -10,7 +10,6 @@ using App.Utility;
 using App.View.Common;
 using App.Util;
 using App.Util.ActionLog;
-using App.Global;
 using App.Model.ShortPeco;
 
 namespace App.Controller.Common

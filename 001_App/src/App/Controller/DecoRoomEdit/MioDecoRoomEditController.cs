@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
 using App.Controller.DebugTool;
-using App.Global;
 using App.Model.Common;
 using App.Model.Interior;
 using App.Service;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Collections.Generic;
 using UnityEngine;
-using Global = App.Global.Global;
+using Global = App.Global;
 using App.Serialize.Map;
 using App.Master.Datatable;
 using App.Util;

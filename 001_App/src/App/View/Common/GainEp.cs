@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.Global;
 using NkUtilLib;
 using SgLib;
 

@@ -4,7 +4,6 @@ using App.Model;
 using App.Controller;
 using App.Controller.My;
 using App.Common;
-using App.Global;
 using App.View.Common;
 
 namespace App.View.My {
