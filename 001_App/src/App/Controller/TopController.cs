@@ -33,7 +33,7 @@ namespace App.Controller
 		[SerializeField] protected DialogController loginController;
 
 		[SerializeField] protected GameObject tips     = null;
-		[SerializeField] protected Text       tipsLabel = null;
+		[SerializeField] protected UnityEngine.UI.Text tipsLabel = null;
 
 		[SerializeField] protected WebImageView logoImage = null;
 		[SerializeField] protected GameObject   termConfirmDialog = null;
