@@ -15,6 +15,11 @@ namespace UnityEngine
 	{
 		static string persistentPath;
 
+		internal static void ForgetPaths()
+		{
+			persistentPath = null;
+		}
+
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.OSXEditor;
 
 		public static bool isEditor

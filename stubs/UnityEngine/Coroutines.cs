@@ -130,8 +130,10 @@ namespace UnityEngine
 				return ((Coroutine)w).done;
 			if (w is AsyncOperation)
 				return ((AsyncOperation)w).isDone;
-			if (w is WWW)
+			if (w is WWW) {
+				((WWW)w).Wait();
 				return ((WWW)w).isDone;
+			}
 			return Time.frameCount > c.frameWaited;
 		}
 

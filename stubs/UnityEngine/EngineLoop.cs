@@ -94,6 +94,7 @@ namespace UnityEngine
 			Invokes.Clear();
 			Resources.Clear();
 			PlayerPrefs.Clear();
+			Application.ForgetPaths();
 			Time.Reset();
 			Application.loadedLevelName = "";
 		}

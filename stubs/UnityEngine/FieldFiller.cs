@@ -67,7 +67,8 @@ namespace UnityEngine
 				if (mb != null)
 					child.AddComponent(mb);
 				f.SetValue(c, child);
-			} else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !filling.Contains(ft)) {
+			} else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !filling.Contains(ft)
+					&& ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour)) {
 				GameObject child = MakeChild(c, f.Name, ft);
 				f.SetValue(c, child.AddComponent(ft));
 			}

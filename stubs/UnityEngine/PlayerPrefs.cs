@@ -36,9 +36,10 @@ namespace UnityEngine
 			}
 		}
 
+		// Forgets what is in memory; the next call reads the file again.
 		internal static void Clear()
 		{
-			values = new Dictionary<string, object>();
+			values = null;
 		}
 
 		public static int GetInt(string key, int defaultValue = 0)
