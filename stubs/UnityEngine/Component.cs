@@ -236,11 +236,6 @@ namespace UnityEngine
 			fixedUpdateCall = null;
 		}
 
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Coroutines.Start(this, routine, null);

@@ -199,7 +199,7 @@ namespace UnityEngine
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject ?? (original as Component)?.gameObject;
 			if (go == null) {
-				Object plain = original.ShallowCopy();
+				Object plain = original is Material ? new Material((Material)original) : original.ShallowCopy();
 				plain.name = original.name + "(Clone)";
 				return plain;
 			}

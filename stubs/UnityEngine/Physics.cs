@@ -18,14 +18,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
 		public Vector2 textureCoord { get; set; }
-
-		public Transform transform
-		{
-			get { return collider == null ? null : collider.transform; }
-		}
 	}
 
 	public class Collider : Component
@@ -47,35 +40,13 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit();
 			return false;
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-
 		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			return new RaycastHit[0];
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
-		{
-			return new RaycastHit[0];
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			return new RaycastHit[0];
 		}
@@ -88,11 +59,6 @@ namespace UnityEngine
 		static readonly System.Collections.Generic.List<string> layers = new System.Collections.Generic.List<string> {
 			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", ""
 		};
-
-		public int value { get; set; }
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
 		public static int NameToLayer(string layerName)
 		{
