@@ -125,7 +125,7 @@ namespace UnityEngine
 		{
 			object w = c.waitingOn;
 			if (w is WaitForSeconds)
-				return Time.timeD + 1e-6 >= c.resumeAt;
+				return Time.frameCount > c.frameWaited && Time.timeD + 1e-6 >= c.resumeAt;
 			if (w is Coroutine)
 				return ((Coroutine)w).done;
 			if (w is AsyncOperation)
