@@ -2,12 +2,9 @@ using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using Sollevik;
-using Sollevik.Connect;
 using App.View;
-using App.View.Cooking;
 using App.Util;
 using App.Util.ActionLog;
-using App.Controller.DialogButton;
 using App.Service;
 
 namespace App.Controller {

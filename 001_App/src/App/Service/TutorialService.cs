@@ -25,7 +25,7 @@ namespace App.Service {
 
         private string[] assetDefinitions = null;
         public int DownloadId = -1;
-        private Room[] bundleRooms = null;
+        private App.Model.Interior.Room[] bundleRooms = null;
         protected int resourceCount = 0;
 
         //チュートリアル取得済みデータ
