@@ -38,8 +38,8 @@ namespace App
 			Booted = true;
 
 			// シーンをまたいで使うマネージャーを先に作っておく
-			TimerManager timerManager = Global.TimerManager;
-			CacheManager cacheManager = Global.CacheManager;
+			var timerManager = Global.TimerManager;
+			var cacheManager = Global.CacheManager;
 
 			SoundManager.Initialize();
 		}
