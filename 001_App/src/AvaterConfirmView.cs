@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using App.Domain;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 
 /// <summary>
 /// Confirmation step that also shows the back navigation, if one is assigned.

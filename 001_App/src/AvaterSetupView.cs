@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using App.Domain;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 
 /// <summary>
 /// Setup step for one avatar attribute chosen by type, restoring the saved choice when it loads.

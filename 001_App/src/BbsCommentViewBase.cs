@@ -1,7 +1,5 @@
 using App.Controller;
 using UnityEngine;
-using App.View.BBS;
-using App.Global;
 using Util;
 
 public class BbsCommentViewBase : MonoBehaviour {

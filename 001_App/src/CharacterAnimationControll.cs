@@ -1,8 +1,6 @@
 using UnityEngine;
-using App.Load;
 using App.Util;
 using App.View.Common.Bind;
-using Sy.Bind.Event;
 
 /// <summary>
 /// Plays a CharacterAnimation preset on the attached SsSprite, restarts it on a timer, and can stop

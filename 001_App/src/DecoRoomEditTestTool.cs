@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Service;
 using App.Controller.DecoRoomEdit;
-using App.View.Wedgit;
 using App.Model.ItemBox;
-using App.Model.MasterData;
 
 public class DecoRoomEditTestTool : MonoBehaviour
 {

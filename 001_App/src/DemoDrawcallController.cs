@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
-using App.Load;
 
 public class DemoDrawcallController : MonoBehaviour 
 {

@@ -6,11 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using App.Service;
-using App.Controller.Api.Restaurants.Orders;
-using App.Controller.Api.Staffs;
-using App.Controller.Api.Popups;
-using App.Controller.Api.Users.Quests;
-using App.Service.Api;
 using App.Model;
 
 /// <summary>

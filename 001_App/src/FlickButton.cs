@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.View.Audio;
 
 public class FlickButton : MonoBehaviour
 {	

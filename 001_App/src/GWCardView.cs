@@ -1,5 +1,4 @@
 using App.Controller.Floor.Raid;
-using App.Define;
 using App.Model.Floor;
 using App.View;
 using App.View.Common;

@@ -4,7 +4,6 @@ using App.View.Common;
 using App.View.Common.Bind;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using UniRx;
 using UnityEngine;
 
 /// <summary>

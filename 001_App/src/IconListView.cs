@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using App.Model;
 using App.Model.Quest;
 
-using App.Master;
 using App.View;
 using App.Controller;
-using App.Messenger;
 
-using Jigbox;
 
 public class IconListView : ViewBase {
 	//Iconデータプロパティ

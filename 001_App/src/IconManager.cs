@@ -6,8 +6,6 @@ using Holoville.HOTween.Core;
 
 using App.Model;
 using App.Controller;
-using App.Messenger;
-using App.Global;
 
 using App.Model.Quest;
 

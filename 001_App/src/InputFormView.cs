@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using App.Domain;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 
 /// <summary>
 /// Input form step; the frame is shortened when the bound HideInvite flag is true.

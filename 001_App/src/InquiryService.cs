@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using App;
 using App.Model;
 using App.Service;
-using SyTHP;
 using UnityEngine;
 
 public class InquiryService : ServiceBase

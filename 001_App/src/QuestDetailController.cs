@@ -8,7 +8,6 @@ using App.Model.Quest;
 using App.Controller;
 using App.Controller.My;
 using App.Controller.StoryCinema;
-using App.Global;
 using App.View.Common.Bind;
 using App.View.Common.Bind.xNGUI;
 using EaseType = Holoville.HOTween.EaseType;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using App.Model;
-using App.Model.Manager;
 using App.View;
 
 public class RewardListView : App.View.ViewBase

@@ -1,6 +1,4 @@
 using UnityEngine;
-using App.Model.Quest;
-using App.Model.Quest.Type;
 using App.Model.Common;
 
 public class RewardView : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
-using App.View.Common.Image;
 
 /// <summary>
 /// Shows a post-id sorted feed of comment objects under this transform, newest first, keeping at

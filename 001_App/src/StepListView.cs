@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.Model.Quest.Type;
 using App.View;
 using App.View.Common;
 

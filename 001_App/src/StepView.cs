@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using App.Model.Quest;
-using App.Model.Quest.Type;
 using App.Controller.My;
 
 public class StepView : App.View.ViewBase

@@ -6,7 +6,6 @@ using Holoville.HOTween;
 using App.View.Floor;
 using App.View.Common.Bind;
 using App.Controller;
-using App.View.Floor.Popup;
 using App.View;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using App.View.Floor;
-using App.View.Floor.SubPopup;
 
 public class TableStatusAddView : TableStatusBaseView
 {

@@ -2,9 +2,7 @@ using UnityEngine;
 using App.Model;
 using App.Model.Floor;
 using App.View.Common;
-using App.View.Char;
 using App.View.Floor;
-using App.View.Floor.SubPopup;
 using Sy.Util;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using App.View.Common.Button;
 using App.View.Floor;
-using App.View.Floor.SubPopup;
 
 public class TableStatusEmptyView : TableStatusBaseView
 {

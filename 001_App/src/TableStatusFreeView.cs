@@ -1,8 +1,5 @@
 using UnityEngine;
 using App.View.Common;
-using App.View.Floor.Tutorial;
-using App.View.Floor.SubPopup;
-using App.Global;
 
 public class TableStatusFreeView : TableStatusBaseView
 {

@@ -7,7 +7,6 @@ using App.View.Common;
 using App.View.Common.Bind;
 using App.View.Common.Button;
 using App.View.Floor;
-using App.View.Floor.SubPopup;
 
 public class TableStatusServeView : TableStatusBaseView
 {

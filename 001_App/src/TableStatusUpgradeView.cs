@@ -3,7 +3,6 @@ using App.Model;
 using App.Model.Floor;
 using App.View.Common.Button;
 using App.View.Floor;
-using App.View.Floor.SubPopup;
 
 public class TableStatusUpgradeView : TableStatusBaseView
 {

@@ -1,5 +1,4 @@
 using App.Controller;
-using App.Global;
 
 /// <summary>
 /// Test scene that opens the quest dialog from the main UI camera.

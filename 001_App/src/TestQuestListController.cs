@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
-using App.Global;
 using App.View.Common.Bind;
-using App.View.Common.Bind.xNGUI;
 
 /// <summary>
 /// Test screen to list, clear, delete and create quests and stories on the server.

@@ -3,10 +3,7 @@ using UnityEngine;
 using App.Model;
 using App.View.Common;
 using App.Controller.My;
-using App.View.Manager;
 using App.View;
-using App.Model.Manager;
-using App.Controller.ExternalChallenge;
 
 /// <summary>
 /// Debug row for one user quest showing chapter, story and step ids, status and count.

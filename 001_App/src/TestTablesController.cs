@@ -6,7 +6,6 @@ using UnityEngine.UI;
 
 using App.Util;
 using App.Model;
-using App.Model.User;
 using App.Model.Floor;
 using App.Model.Floor.Events;
 using App.Controller;

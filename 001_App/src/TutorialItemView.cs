@@ -1,10 +1,8 @@
-using App.Domain;
 using UnityEngine;
 using App.View;
 using App.Controller.Tutorial;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 
 /// <summary>
 /// Check mark for one choice in a setup list; it listens to the controller event that matches its

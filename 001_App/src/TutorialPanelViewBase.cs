@@ -1,11 +1,9 @@
 using System.Collections;
 using App.Controller.Tutorial;
-using App.Domain;
 using UnityEngine;
 using App.View;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 
 /// <summary>
 /// Base for the tutorial panels; it finds the controller once, whether Start or Load runs first.

@@ -1,11 +1,9 @@
 using System.Collections;
-using App.Domain;
 using UnityEngine;
 using App.View;
 using App.Controller.Tutorial;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 using App.View.Common;
 using App.View.Common.Bind;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using App.Controller;
-using App.Model.Myrstn;
 using App.Model.Quest;
 using App.View.Common;
 using UnityEngine;

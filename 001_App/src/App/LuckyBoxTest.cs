@@ -4,7 +4,6 @@ using System.Collections;
 
 using UnityEngine;
 using App.Controller;
-using App.Model.User;
 using App.Service;
 
 	public class LuckyBoxTest : SceneController {

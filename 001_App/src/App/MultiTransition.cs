@@ -4,7 +4,6 @@ using UnityEngine;
 
 using App;
 using App.Controller;
-using Global;
 using Sy;
 
 namespace App {

@@ -4,7 +4,6 @@ using App.Model;
 using App.View.Bbs;
 using App.Service;
 using App.Util;
-using App.Global;
 using App.Controller.My;
 
 namespace App.Controller

@@ -1,16 +1,11 @@
 using System.Collections;
 using UnityEngine;
 using App.Controller;
-using App.Controller.Common.GadgetTweetButton;
 using App.Model;
-using App.Quavivex.Util;
 using App.Service;
-using App.State.Avatar;
 using App.Util;
 using App.View.Common.Bind;
-using App.Global;
 
-using Sy.Bind.Event;
 using Object = UnityEngine.Object;
 namespace App.Controller
 {

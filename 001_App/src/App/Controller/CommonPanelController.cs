@@ -1,11 +1,9 @@
 using Sy;
-using Sy.UI;
 using UnityEngine;
 using App.Model;
 using App.View;
 using App.Util;
 using App.View.Common;
-using App.View.Common.MenuBadge;
 
 namespace App.Controller
 {

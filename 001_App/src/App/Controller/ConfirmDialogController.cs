@@ -1,4 +1,3 @@
-using Sy.UI;
 using System;
 using System.Collections;
 using UnityEngine;

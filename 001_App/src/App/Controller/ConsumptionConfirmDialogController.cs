@@ -1,11 +1,8 @@
-using Sy.UI;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
 using App.View.Common;
 using App.Util;
-using Sy.Network;
-using Sy.Domain;
 using App.Model;
 using Sy.Util;
 

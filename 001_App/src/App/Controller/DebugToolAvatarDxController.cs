@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using App.View.Common;
 using App.Model;
-using Sy.Json;
-using Sy.Xml;
 using System.Linq;
 using App.View.Common.Bind;
 using App.Config;

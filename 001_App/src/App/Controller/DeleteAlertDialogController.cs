@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Sy;
-using Sy.Model;
 using App.Model;
 using App.Service;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using App.Controller;
-using App.Global;
 
 namespace App.Controller
 {

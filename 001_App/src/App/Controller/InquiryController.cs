@@ -12,11 +12,8 @@ using App.View;
 using App.View.Common;
 using App.View.Common.Bind;
 using App.Service;
-using Smart.Util;
-using Smart.View;
 using App.Controller;
 using App.Controller.Common;
-using App.Service.Api;
 
 namespace App.Controller
 {

@@ -5,8 +5,6 @@ namespace App.Controller
 	using App.Model;
 	using App.View.Common;
 	using Service = App.Service.MigrationService;
-	using App.Config.Common;
-	using App.Config.Dungeon;
 	using MasterParamProperty = App.Service.MasterParamService;
 	using View = App.View;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using App.Util;
 using Sy;
 using Sy.Domain.Twitter;
-using Sy.Model;
 using App.Service;
 
 namespace App.Controller

@@ -4,7 +4,6 @@ using App.View.Common;
 using App.View.Common.Bind;
 using App.View.Common.Button;
 using App.Model;
-using App.Model.Mapper;
 using App.Service;
 using App.Util;
 using App.View.Navi;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using App.Controller.DialogButton;
 using App.Model;
 using App.Model.Feature;
-using App.Model.Recipe;
 using App.Service;
 
 namespace App.Controller {

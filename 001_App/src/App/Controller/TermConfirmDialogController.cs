@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using Sollevik;
 using Sollevik.Connect;
 using App.View;
-using App.View.Cooking;
 using App.Util;
 using App.Util.ActionLog;
-using App.Controller.DialogButton;
-using App.Global;
 using App.Service;
 
 namespace App.Controller {

@@ -9,7 +9,6 @@ using App.View.Navi;
 using App.Controller.Shop;
 using Sy;
 using Sy.Util;
-using Sy.Analytics;
 
 namespace App.Controller
 {

@@ -7,7 +7,6 @@ using App.View;
 using App.View.Common;
 using App.View.Common.Bind;
 using App.Service;
-using App.Global;
 
 namespace App.Controller
 {

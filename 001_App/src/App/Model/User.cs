@@ -5,7 +5,6 @@ using UnityEngine;
 using App.Model.Kitchen;
 using App.Model.Floor;
 using App.Model.Master;
-using App.Model.Quest;
 using App.Model.Interior;
 using App.Util;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using App.Global;
 using App.Controller;
 using App.Prefs;
 

@@ -7,7 +7,6 @@ using App.Util;
 using Sy;
 using Sy.Util;
 using UnityEngine;
-using App.ShareApp;
 
 using JsonFx;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using App.Model.ItemBox;
-using Smart;
 
 namespace App.Service
 {

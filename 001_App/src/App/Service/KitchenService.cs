@@ -2,7 +2,6 @@ using App.Model.Kitchen;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using App.Enums;
 using App.Model.Feature;
 using App.Model.Tutorial;
 

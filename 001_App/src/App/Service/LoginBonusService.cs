@@ -8,11 +8,8 @@ using App.Model.Myrstn;
 using SecuredPlayerPrefsConst = App.Util.SecuredPlayerPrefsConst;
 
 using App.UnityWrap;
-using App.Enums;
 using App.Model.Feature;
 using App.Model.Kitchen;
-using App.Service.Helper;
-using App.World;
 
 namespace App.Service
 {

@@ -1,6 +1,5 @@
 using App.Model;
 using App.Model.Master;
-using App.Model.FloorEvent;
 using System.Collections;
 using App.UnityWrap;
 using App.Model.Feature;

@@ -5,7 +5,6 @@ using App.Model.Myrstn;
 using SecuredPlayerPrefsConst = App.Util.SecuredPlayerPrefsConst;
 using App.Util;
 using App.Model.Feature;
-using App.Enums;
 using App.Model;
 using Sy;
 using App.Model.Floor;

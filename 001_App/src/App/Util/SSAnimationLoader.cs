@@ -7,11 +7,6 @@ using App;
 using App.Util;
 using App.Data;
 using App.Model;
-using App.Enum;
-using App.Util.AnkenUtils;
-using App.Network;
-using App.Exception;
-using App.Global;
 
 
 namespace App.Util{

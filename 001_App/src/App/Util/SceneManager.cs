@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using App.View;
 using App.Controller;
 using App.Util;
-using App.Utility;
 using App.View.Animation;
 using App.Controller.My;
 using App.Controller.Floor;

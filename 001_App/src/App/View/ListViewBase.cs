@@ -1,13 +1,8 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Jigbox;
-using Jigbox.UI;
 
 using App.Model;
 using App.Controller;
-using App.Global;
-using App.Common.Utility;
-using App.Utility;
 using App.View.Common.Bind;
 using App.View.Common;
 

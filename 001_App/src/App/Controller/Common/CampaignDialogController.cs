@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using App.Network;                                  // ControllerRequestにGet、Setするため
 using App.Service;                                  // TopService用
 using App.Model;                                    // ページング用
 using App.Controller;

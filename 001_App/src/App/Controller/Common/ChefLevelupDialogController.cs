@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Sy.Util;
-using App.Network;
 using App.Util;
 using App.Controller;
 

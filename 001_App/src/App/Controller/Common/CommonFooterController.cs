@@ -6,7 +6,6 @@ using Sy.Util;
 using Sy;
 using App.Model;
 using App.Model.Kitchen;
-using Sy.Domain;
 using App.Util;
 
 namespace App.Controller.Common

@@ -1,4 +1,3 @@
-using Sy.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using UnityEngine;
 using App.View.Common.Bind;
 using App.View.Animation;
 using Sy.Util;
-using Sy.Domain;
 using App.Model;
 using App.Util;
 using App.View.Common;

@@ -1,4 +1,3 @@
-using Sy.UI;
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using App.View.Common;
 using App.Util;
 using Sy;
 using App.Model;
-using Sy.Domain;
 
 namespace App.Controller.Common
 {

@@ -6,11 +6,9 @@ using App;
 using App.Service;
 using App.Model;
 using App.View.Popup;
-using App.Utility;
 using App.View.Common;
 using App.Util;
 using App.Util.ActionLog;
-using App.Global;
 using App.Model.ShortPeco;
 
 namespace App.Controller.Common

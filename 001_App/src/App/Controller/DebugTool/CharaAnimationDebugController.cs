@@ -6,7 +6,6 @@ using App.Model;
 using App.Service;
 using App.View.Common;
 using App.View.Common.Bind;
-using App.Global;
 
 
 namespace App.Controller.DebugTool

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using App.Model;
 using App.Service;
 using App.View.Common.Bind;
-using App.Global;
 
 namespace App.Controller.DebugTool
 {

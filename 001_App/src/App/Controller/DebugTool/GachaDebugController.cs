@@ -1,6 +1,5 @@
 using App.Controller.DebugTool;
 using App.Controller.Gacha;
-using App.Controller.Ranking;
 using App.Model;
 using App.Service;
 using System.Collections;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
-using App.Controller.User;
-using App.Global;
 using App.Service;
 using App.View.Common;
 using App.View.DebugTool;

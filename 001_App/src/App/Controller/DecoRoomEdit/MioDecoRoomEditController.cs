@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
 using App.Controller.DebugTool;
-using App.Global;
 using App.Model.Common;
 using App.Model.Interior;
 using App.Service;
-using App.Utility;
 using App.View.Common;
 using App.View.Interior;
 

@@ -2,14 +2,10 @@ using UnityEngine;
 using App.Service;
 using System.Collections;
 using App.View.Floor.Events;
-using App.Service.Register;
 using App.Model.Floor.Events;
 using Holoville.HOTween;
 using System.Collections.Generic;
-using App.Model.Enum;
-using App.Model.Bind;
 using App.Controller.Common;
-using App.Controller.View;
 using App.View.Common.Bind;
 
 

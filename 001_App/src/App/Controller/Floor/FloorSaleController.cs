@@ -8,14 +8,7 @@ using System.Collections;
 using App.Controller.Kitchen;
 using App.Model.Floor.Events;
 using App.Controller.Common;
-using App.Controller.Mission;
 using App.Service;
-using App.Service.Register;
-using App.View.Notification;
-using App.View.Mission;
-using App.Model.Enum;
-using App.Service.Security;
-using App.Service.ABTest;
 
 namespace App.Controller.Floor
 {

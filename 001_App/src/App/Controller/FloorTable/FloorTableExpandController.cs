@@ -2,7 +2,6 @@ using System.Collections;
 using App.Controller;
 using App.Model.Floor;
 using App.Service;
-using App.Service.Rest;
 using UnityEngine;
 
 namespace App.Controller.FloorTable

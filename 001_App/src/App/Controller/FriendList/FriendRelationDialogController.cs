@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using App.Model;
 using App.Service;
-using App.Service.Api;
 using App.View.Common;
 
 namespace App.Controller.FriendList

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Model;
 using App.Model.FriendList;
-using App.Service.Api;
 using App.Util;
 using App.View.Common;
 

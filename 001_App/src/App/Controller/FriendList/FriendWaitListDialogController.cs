@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using App.Model;
-using App.Service.Api;
 using App.View.Common;
 
 namespace App.Controller.FriendList

@@ -5,7 +5,6 @@ using UnityEngine;
 
 using App.Controller.Common;
 using App.Service;
-using App.Service.Api;
 using App.View.Common.Bind;
 using App.View.Common;
 

@@ -13,8 +13,6 @@ using App.View;
 using App.View.Common;
 using App.View.Common.Bind;
 using App.Service;
-using Smart.Util;
-using Smart.View;
 using App.Controller;
 using App.Controller.Common;
 

@@ -1,7 +1,4 @@
-using App.Client.Model;
 using App.Model.Master;
-using App.Model.Myrstn;
-using App.Server.Entry;
 
 namespace App.Controller.My {
   /// <summary>

@@ -1,6 +1,3 @@
-using App.Client.Model;
-using App.Model.Myrstn;
-using App.Server.Entry;
 using App.View.Common;
 using System.Collections;
 using System.Collections.Generic;

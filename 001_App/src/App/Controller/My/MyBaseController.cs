@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using App.Service;
-using App.Model.Quest;
 using App.View.Common.Animation;
 using UnityEngine;
 

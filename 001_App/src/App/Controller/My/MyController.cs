@@ -9,7 +9,6 @@ using App.Controller.Common;
 using App.Controller.Common.Rms;
 using App.Controller.Kitchen;
 using App.Util;
-using App.Util.Error;
 using App.Service;
 using App.View;
 using App.Prefs;
@@ -18,13 +17,11 @@ using App.View.My.MyIcon;
 using App.View.Interior;
 using App.Model.Myrstn;
 using App.Model.Promotion;
-using App.Model.Quest;
 using App.View.Navi;
 using App.Model.Feature;
 using App.View.Feature;
 using App.View.Common;
 using App.View.Common.Button;
-using Prayer;
 
 namespace App.Controller.My
 {

@@ -4,7 +4,6 @@ namespace App.Controller.My
 	using System.Collections.Generic;
 	using UnityEngine;
 	using App.Model.Users;
-	using App.Model.Myrstn;
 	using App.Service;
 	
 	public class MyLoginBonusController : DialogController

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
 using App.Service;
-using App.Model.Recipe;
 using System.Diagnostics;
 using App.View.Common.Bind;
 

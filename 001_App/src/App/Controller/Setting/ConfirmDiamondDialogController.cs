@@ -1,7 +1,6 @@
 using App.Util;
 using System.Collections;
 using UnityEngine;
-using Sy.IO;
 using System.Collections.Generic;
 
 namespace App.Controller.Setting

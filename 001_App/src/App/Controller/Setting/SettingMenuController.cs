@@ -3,7 +3,6 @@ using UnityEngine;
 using App.Service;
 using System.Collections;
 using App.Util;
-using Sy.IO;
 
 namespace App.Controller.Setting
 {

@@ -9,9 +9,7 @@ using App.Util;
 using App.Service;
 using App.View;
 using App.View.Common;
-using App.View.Common.Bind.BindView.Data;
 using App.View.Common.Button;
-using App.View.Common.Scroll;
 using App.Controller;
 using App.Controller.Common;
 

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Sy.Controller;
-using App.Global;
 using App.Model;
 using App.Service;
 using App.View;

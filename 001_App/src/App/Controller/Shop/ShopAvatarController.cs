@@ -13,7 +13,6 @@ using App.Util;
 using App.Util.Avatar;
 using App.View.Animation;
 using App.View.Navi;
-using App.View.Game;
 using App.View.Common.Bind;
 
 namespace App.Controller.Shop

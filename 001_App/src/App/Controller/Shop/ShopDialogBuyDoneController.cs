@@ -6,7 +6,6 @@ using App.View.Common;
 using App.Model.Shop;
 using App.View.Common.Button;
 using App.Controller.Closet;
-using App.View.Scene.Closet.Common;
 using App.View.Animation;
 
 namespace App.Controller.Shop

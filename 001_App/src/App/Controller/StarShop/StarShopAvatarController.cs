@@ -6,7 +6,6 @@ namespace App.Controller.StarShop {
 
     using App.Model.StarShop;
     using App.Service;
-    using App.Protocol;
     using App.View.Common;
     using App.View.Common.Bind;
 

@@ -4,7 +4,6 @@ namespace App.Controller.StarShop {
 
     using UnityEngine;
 
-    using App.Protocol;
     using App.Service;
     using App.View.Common;
     using App.View.Common.Bind;

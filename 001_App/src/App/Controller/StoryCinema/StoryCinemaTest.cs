@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using App.Controller;
 using App.Model;
-using App.Model.Movie;
 using App.Service;
 using App.Util;
 using App.View.Common;

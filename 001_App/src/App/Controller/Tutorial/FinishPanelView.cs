@@ -1,12 +1,9 @@
 using System.Collections;
 using UnityEngine;
-using App.Domain;
 using App.View;
-using Sy.Core;
 using Sy.Util;
 using App.View.Common.Bind;
 using App.Model;
-using App.Domain.Commerce;
 
 
 namespace App.Controller.Tutorial

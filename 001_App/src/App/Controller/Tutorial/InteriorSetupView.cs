@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
-using App.Domain;
 using Sy.Util;
 using App.Model;
-using App.Domain.Commerce;
 using App.View.Common.Button;
 
 namespace App.Controller.Tutorial

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using App.Domain;
 using UnityEngine;
-using App.Domain.Commerce;
 using App.Model;
 using Sy.Util;
 using Holoville.HOTween.Core;

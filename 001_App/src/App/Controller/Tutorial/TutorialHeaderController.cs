@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Sy.Util;
 using App.Util;
-using App.Util.UI;
 using App.View.Common;
 using App.Controller;
 using App.Controller.Common;

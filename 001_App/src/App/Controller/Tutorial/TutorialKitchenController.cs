@@ -1,16 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using App.Service.Kitchen;
 using App.Service;
 using App.View;
 using App.View.Common;
 using App.View.Kitchen;
 using App.Util;
-using App.Util.UI;
 using Sy;
-using Sy.Util.Collections;
-using Sy.Util.UI.Kitchen;
 using Sy.Util;
 
 namespace App.Controller.Tutorial

@@ -7,7 +7,6 @@ using App.Util;
 using App.View;
 using App.View.Audio;
 using App.View.Common;
-using App.View.Common.Parts.EasyTouch;
 
 namespace App.Controller.Tutorial
 {

@@ -1,5 +1,4 @@
 using App.Controller;
-using App.Model.Myrstn;
 
 namespace App.Model.Feature
 {

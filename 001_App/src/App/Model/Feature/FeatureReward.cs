@@ -1,4 +1,3 @@
-using App.Model.Myrstn;
 using App.Service.AssetBundle;
 
 namespace App.Model.Feature

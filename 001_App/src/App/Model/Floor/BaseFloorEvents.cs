@@ -1,7 +1,6 @@
 namespace  App.Model.Floor
 {
     using App.Model.Floor.Events;
-    using App.Model.Myrstn;
     using JsonFx;
 
     /// <summary>

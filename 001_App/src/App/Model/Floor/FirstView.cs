@@ -1,4 +1,3 @@
-using App.Model.Raid;
 using App.Model.Feature.Recipe;
 using App.Model.Feature;
 

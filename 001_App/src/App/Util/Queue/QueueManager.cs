@@ -1,8 +1,6 @@
 using UnityEngine;
 using App.Util;
 using App.Util.Queue.Model;
-using App.Enum;
-using App.Network;
 
 namespace App.Util.Queue{
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace App.Util.Queue{
 
 	using App.Util.Queue.Model;
-	using App.Exception;
 	using System;
 	using App.Util;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using App.Util;
 using App.Util.Queue.Model;
-using App.Enum;
-using App.Network;
 
 namespace App.Util.Queue{
 	using System.Collections;

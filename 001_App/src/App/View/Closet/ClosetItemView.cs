@@ -2,7 +2,6 @@ using UnityEngine;
 using App.Util;
 using App.Model;
 using App.Model.ItemBox;
-using App.Database;
 using App.Controller;
 using Sy.Util;
 

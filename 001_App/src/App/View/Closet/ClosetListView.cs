@@ -1,6 +1,5 @@
 using UnityEngine;
 using App.Util;
-using App.Database;
 using App.View.Common.Bind;
 using App.View.Common;
 

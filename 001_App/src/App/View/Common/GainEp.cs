@@ -1,7 +1,4 @@
 using UnityEngine;
-using App.Global;
-using NkUtilLib;
-using SgLib;
 
 namespace App.View.Common
 {

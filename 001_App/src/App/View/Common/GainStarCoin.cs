@@ -1,5 +1,4 @@
 using UnityEngine;
-using SgLib;
 using App.View.StarCoin;
 
 namespace App.View.Common

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SgLib;
 
 namespace App.View.Common
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using App.Controller.DecoRoomEdit;
 using App.Model;
-using App.Model.Core;
 using App.Model.Interior;
 using App.View.Common;
 using App.View.Common.Bind;

@@ -1,10 +1,8 @@
 using App.Controller;
 using App.Controller.Floor;
-using App.View.Bind;
 
 using Holoville.HOTween.Plugins;
 using Sy.Util;
-using UniRx;
 using UnityEngine;
 
 namespace App.View.Floor

@@ -1,12 +1,10 @@
 using System.Collections;
 using App.Model.Floor.Events;
 using App.Util;
-using App.View.Bind;
 using App.View.Common;
 using App.View.Common.Bind;
 using Holoville.HOTween;
 using Sy.Util;
-using UniRx;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 namespace App.View.Floor

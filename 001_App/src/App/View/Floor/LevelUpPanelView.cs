@@ -1,11 +1,9 @@
 using App.Controller;
 using App.Model.Floor.Events;
 using App.Util;
-using App.View.Bind;
 
 using Holoville.HOTween.Plugins;
 
-using UniRx;
 using UnityEngine;
 
 namespace App.View.Floor

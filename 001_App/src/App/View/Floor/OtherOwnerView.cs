@@ -1,10 +1,8 @@
 using System.Collections;
-using App.View.Bind;
 using App.View.Common;
 using App.View.Common.Bind;
 using Holoville.HOTween;
 using Sy.Util;
-using UniRx;
 using UnityEngine;
 
 namespace App.View.Floor

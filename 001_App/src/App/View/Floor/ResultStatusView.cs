@@ -1,17 +1,12 @@
 using App.Controller;
-using App.Controller.Floor.Event;
 using App.Model;
 using App.Model.Floor;
-using App.Model.Floor.Event.RandomResult;
 using App.Model.Floor.Events;
 using App.Util;
-using App.View.Bind;
 using App.View.Common;
-using Sy.Bind;
 
 using Holoville.HOTween.Plugins;
 
-using UniRx;
 using UnityEngine;
 
 namespace App.View.Floor

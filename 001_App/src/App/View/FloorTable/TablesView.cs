@@ -1,8 +1,6 @@
 using UnityEngine;
 using App.Model.Floor;
 using App.View.Common;
-using LayerConstants;
-using CommonConstants;
 
 namespace App.View.FloorTable {
 	/// <summary>

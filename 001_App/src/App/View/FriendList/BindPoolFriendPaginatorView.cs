@@ -1,7 +1,5 @@
 using UnityEngine;
-using Constant;
 using App.View.Common.Bind;
-using Data;
 using Sy;
 
 namespace App.View.FriendList {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using App.View.Common.Bind;
-using Constant;
-using Data;
 
 
 namespace App.View.FriendList {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sy;
-using Data;
 namespace App.View.FriendList {
 	public class FBConnectedDestory : MonoBehaviour {
 		

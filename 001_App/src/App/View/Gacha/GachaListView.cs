@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using App.Model.Gacha;
 using App.Controller.Gacha;
-using Sy.Extensions;
 
 namespace App.View.Gacha
 {

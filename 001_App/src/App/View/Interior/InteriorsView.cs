@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App;
-using App.Event;
 using App.Model.ItemBox;
-using App.View.Category;
 namespace App.View.Interior
 {
     /// <summary>

@@ -1,23 +1,15 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using App.View.Kitchen.UI;
 using App.Model.Kitchen;
 using App.View.Common;
 using App.Controller.Kitchen;
-using App.Common;
-using App.Utility;
 using App.Controller;
 using App.View.Common.Bind;
 using App.Model;
-using App.Model.Quest;
 using App.Model.Feature;
 using App.Model.Master;
-using App.Controller.Bingo;
-using App.Controller.Timeline;
 using Holoville.HOTween;
-using App.Controller.Training;
-using Jigbox;
 using LoadingHelper = App.Common.Helper.LoadingHelper;
 
 namespace App.View.Kitchen {

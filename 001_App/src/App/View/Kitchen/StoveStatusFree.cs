@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
-using App.View.Kitchen.UI;
 using App.Controller;
 using App.Model.Kitchen;
 using App.Model;
 using App.View.Common.Bind;
-using Jigbox;
 
 namespace App.View.Kitchen {
 	using Controller = App.Controller.Kitchen.KitchenController;

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using App.View.Kitchen.UI;
 using App.Model.Kitchen;
 using App.View.Common;
 using App.Controller;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using App.View.Kitchen.UI;
 using App.View.Common.Bind;
-using Jigbox;
 
 namespace App.View.Kitchen {
 	using Controller = App.Controller.Kitchen.KitchenController;

@@ -1,11 +1,8 @@
 using UnityEngine;
-using App.View.Kitchen.UI;
-using App.View.Kitchen.Popup;
 using App.Controller;
 using App.Model.Kitchen;
 using App.Model;
 using App.View.Common.Bind;
-using Jigbox;
 
 namespace App.View.Kitchen {
 	using Controller = App.Controller.Kitchen.KitchenController;

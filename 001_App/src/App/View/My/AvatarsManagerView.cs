@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Jigbox;
 using App.Controller.My;
 using App.View.My;
 using System.Collections.Generic;

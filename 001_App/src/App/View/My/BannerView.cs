@@ -3,8 +3,6 @@ using UnityEngine;
 using App.Model;
 using App.Controller;
 using App.Controller.My;
-using App.Common;
-using App.Global;
 using App.View.Common;
 
 namespace App.View.My {

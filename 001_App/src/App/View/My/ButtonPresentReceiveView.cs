@@ -1,7 +1,5 @@
 using UnityEngine;
 using App.Controller.My;
-using App.Common.Resource;
-using Jigbox;
 using LoadingHelper = App.Common.Helper.LoadingHelper;
 
 namespace App.View.My {

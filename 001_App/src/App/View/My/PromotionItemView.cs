@@ -2,7 +2,6 @@ using UnityEngine;
 using Util;
 using Asset = App.Lang.Asset;
 using App.Controller.My;
-using App.Model.Promotion;
 
 namespace App.View.My
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using App.Controller;
-using App.Model.Api;
 using App.Model.Shop;
 
 namespace App.View.Shop {

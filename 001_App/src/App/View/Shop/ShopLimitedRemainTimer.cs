@@ -1,5 +1,4 @@
 using UnityEngine;
-using Main;
 using App.View.Common;
 using App.Util;
 

@@ -3,15 +3,10 @@ using App.Controller;
 using App.Model;
 using App.Model.Shop;
 using App.Controller.Shop;
-using Main;
 using App.View.Common;
 using Sy.Util;
 using App.Util;
-using App.Model.Exchange;
-using App.Model.Dungeon;
-using AppTransitionId;
 using App.Model.Master;
-using App.Model.Genuine;
 
 using App.View.Common.Bind;
 using App.View.Shop;

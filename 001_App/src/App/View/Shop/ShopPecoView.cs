@@ -5,7 +5,6 @@ using App.View.Shop;
 using App.Controller.Shop;
 using App.View.Common;
 using App.View.Common.Button;
-using Main;
 
 using App.Util;
 using Sy.Util;

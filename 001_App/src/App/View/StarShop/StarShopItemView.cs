@@ -6,9 +6,6 @@ using App.Model.Common;
 
 using App.Controller.StarShop;
 
-using App.View.Common.Image;
-using App.View.Common.Panel;
-using App.View.Common.Window;
 
 namespace App.View.StarShop
 {

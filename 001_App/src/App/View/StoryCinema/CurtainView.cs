@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using App.Model.StoryCinema.CinemaSequence;
 using App.Util;
 
 namespace App.View.StoryCinema

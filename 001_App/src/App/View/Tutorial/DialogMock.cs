@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using App.View.UI;
 
 namespace App.View.Tutorial
 {

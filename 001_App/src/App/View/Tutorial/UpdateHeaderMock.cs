@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Holoville.HOTween;
-using App.View.UI;
 using App.Controller.Tutorial;
 
 namespace App.View.Tutorial

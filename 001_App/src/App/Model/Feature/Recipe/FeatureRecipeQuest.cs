@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using App.Model.Myrstn;
 
 namespace App.Model.Feature.Recipe
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using App.Model.Feature;
-using App.Model.Myrstn;
 using App.Service.AssetBundle;
 
 namespace App.Model.Floor.Events

@@ -1,6 +1,5 @@
 namespace App.Util.Queue.Model{
 	using System;
-	using App.Exception;
 	using App.Model;
 
 	/// <summary>

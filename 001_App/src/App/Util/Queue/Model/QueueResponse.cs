@@ -1,5 +1,4 @@
 namespace App.Util.Queue.Model{
-	using App.Exception;
 	using App.Model;
 
 	/// <summary>

@@ -7,7 +7,6 @@ using App.Model;
 using App.Util;
 using App.Controller;
 using App.View.Animation;
-using Bind;
 using Holoville.HOTween;
 
 namespace App.View.Common.Bind {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using App.Model;
-using SpriteStudio6;
 using Sy;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using App.Controller;
 using App.Model;
-using App.View.Audio;
 
 namespace App.View.Common.Button
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.Server;
 using App.Controller;
 using App.View;
 

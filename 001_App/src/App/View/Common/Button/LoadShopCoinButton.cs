@@ -3,7 +3,6 @@ using Sy;
 
 using App.Controller;
 
-using App.Model.Utility;
 
 namespace App.View.Common.Button
 {

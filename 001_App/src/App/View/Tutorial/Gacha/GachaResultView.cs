@@ -4,7 +4,6 @@ using Sy.Util;
 using App.View.Common;
 using App.Model.Gacha;
 using App.Model.Common;
-using App.Domain.Commerce;
 using App.View.Common.Bind;
 
 namespace App.View.Tutorial.Gacha
