@@ -6,7 +6,6 @@ using App;
 using App.Service;
 using App.Model;
 using App.View.Popup;
-using App.Utility;
 using App.View.Common;
 using App.Util;
 using App.Util.ActionLog;

@@ -6,7 +6,6 @@ using App.Controller.DebugTool;
 using App.Model.Common;
 using App.Model.Interior;
 using App.Service;
-using App.Utility;
 using App.View.Common;
 using App.View.Interior;
 

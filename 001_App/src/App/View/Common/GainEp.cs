@@ -1,6 +1,4 @@
 using UnityEngine;
-using NkUtilLib;
-using SgLib;
 
 namespace App.View.Common
 {

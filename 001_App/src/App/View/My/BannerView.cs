@@ -3,7 +3,6 @@ using UnityEngine;
 using App.Model;
 using App.Controller;
 using App.Controller.My;
-using App.Common;
 using App.View.Common;
 
 namespace App.View.My {
