@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 
 using App.Model.Floor.Events;
 

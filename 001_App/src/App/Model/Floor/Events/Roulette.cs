@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using JsonFx.Json;
 
 using App.Model.Master;
 
