@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace App.Model.IceBox
+{
+	/// <summary>
+	/// アイスボックスのレベルごとのマスター
+	/// </summary>
+	public class MasterList : ModelBase
+	{
+		public List<MasterItem> items = new List<MasterItem>();
+
+		public MasterItem Get(int level)
+		{
+			return items.Find(x => x.level == level);
+		}
+
+		public MasterItem GetNext(int level)
+		{
+			return Get(level + 1);
+		}
+
+		public bool IsMax(int level)
+		{
+			return GetNext(level) == null;
+		}
+	}
+}
