@@ -125,13 +125,15 @@ namespace UnityEngine
 		{
 			object w = c.waitingOn;
 			if (w is WaitForSeconds)
-				return Time.timeD + 1e-6 >= c.resumeAt;
+				return Time.frameCount > c.frameWaited && Time.timeD + 1e-6 >= c.resumeAt;
 			if (w is Coroutine)
 				return ((Coroutine)w).done;
 			if (w is AsyncOperation)
 				return ((AsyncOperation)w).isDone;
-			if (w is WWW)
+			if (w is WWW) {
+				((WWW)w).Wait();
 				return ((WWW)w).isDone;
+			}
 			return Time.frameCount > c.frameWaited;
 		}
 

@@ -1,10 +1,11 @@
 namespace App.Model
 {
 	/// <summary>
-	/// ユーザーが遊んでいるアプリの種類（サーバーの app_type）
+	/// どのアプリのアカウントか（ぼくのレストラン3 / 3DX）
 	/// </summary>
 	public enum AppType
 	{
-		bkrs3dx = 1,
+		bkrs3,
+		bkrs3dx,
 	}
 }
