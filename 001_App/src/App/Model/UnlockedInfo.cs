@@ -1,12 +1,6 @@
 using System.Xml.Serialization;
 using App.Model.Tutorial;
-using App.Model.Message;
-using App.Model.Rule;
 using App.UnityWrap;
-using DALTETEC.Utility;
-using DALTETEC.Model.Db;
-using DALTETEC.GameEvent;
-using DALTETEC.Serialization.Xml;
 
 namespace App.Model
 {

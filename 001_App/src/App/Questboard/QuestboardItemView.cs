@@ -2,7 +2,6 @@
 using UnityEngine;
 using App.Model;
 using App.View.Common;
-using App.View.Manager;
 using App.View;
 using App.View.Audio;
 using App.Questboard;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Modules.ObjectRetention.Interface;
 using App.Model.Master;
 using App.Model.Myrstn;
 using App.Util;

@@ -41,9 +41,13 @@ namespace App.Model.Master
             get
             {
                 var map = new Dictionary<int, string>();
-                foreach (ConsumeMaster master in Global.ConsumeMasterService.GetList())
+                List<ConsumeMaster> list = Global.ConsumeMasterService.GetList();
+                if (list != null)
                 {
-                    map[master.item_id] = master.type;
+                    foreach (ConsumeMaster master in list)
+                    {
+                        map[master.item_id] = master.type;
+                    }
                 }
                 return map;
             }

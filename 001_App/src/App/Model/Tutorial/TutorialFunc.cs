@@ -1,8 +1,4 @@
-using DALTETEC.Model.Db;
 using System.Collections.Generic;
-using App.Model.Db;
-using DALTETEC.GameEvent;
-using DALTETEC.Serialization.Xml;
 
 namespace App.Model.Tutorial
 {

@@ -2,7 +2,6 @@ namespace App.Model.StoryCinema.Event {
 	using UnityEngine;
 	using System.Collections.Generic;
 	using App.Controller.StoryCinema;
-	using App.Model.StoryCinema.Other;
 
 	/**
 	 * ふき台詞

@@ -1,6 +1,5 @@
 namespace App.Model.StoryCinema.Event {
 	using App.Controller.StoryCinema;
-	using App.Model.StoryCinema.Other;
 
 	/**
 	 * タイトルアニメ

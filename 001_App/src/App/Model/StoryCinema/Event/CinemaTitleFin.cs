@@ -1,5 +1,4 @@
 namespace App.Model.StoryCinema.Event {
-	using App.Model.StoryCinema.Other;
 
 	/**
 	 * タイトルが終わった事を示す

@@ -1,5 +1,4 @@
 namespace App.Model.StoryCinema.Event {
-	using App.Model.StoryCinema.Other;
 
 	/**
  	 * タイトルが始まった事を示す

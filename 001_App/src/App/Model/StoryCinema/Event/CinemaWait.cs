@@ -1,5 +1,4 @@
 namespace App.Model.StoryCinema.Event {
-	using App.Model.StoryCinema.Other;
 	using App.Controller.StoryCinema;
 	/**
 	 * 次の要素を読み込むまでのウエイトタイム

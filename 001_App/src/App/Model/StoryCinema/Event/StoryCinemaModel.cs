@@ -4,19 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using App;
-using App.Common;
-using App.Common.I18n;
-using App.Common.Debug;
 using App.Model;
-using App.Utility;
-using App.Server.Protocol;
-using App.Server.Protocol.Request;
-using App.Server.Protocol.Response;
 using App.View;
 using App.View.Common;
 using App.View.Common.Bind;
 using App.Controller;
-using App.Controller.Home;
 using App.Controller.StoryCinema;
 
 namespace App.Model.StoryCinema.Event
