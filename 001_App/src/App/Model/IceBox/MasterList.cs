@@ -19,6 +19,13 @@ namespace App.Model.IceBox
 			return Get(level + 1);
 		}
 
+		// アイスボックスが使えるようになったか（レベル1の解放レベルに達している）
+		public bool IsUnlocked()
+		{
+			MasterItem first = Get(1);
+			return first != null && first.unlockUserLevel <= Global.UserService.OwnUser.level;
+		}
+
 		public bool IsMax(int level)
 		{
 			return GetNext(level) == null;

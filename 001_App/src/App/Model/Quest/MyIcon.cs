@@ -5,7 +5,7 @@ namespace App.Model.Quest
 	/// </summary>
 	public class MyIcon : ModelBase
 	{
-		public string type;
+		public int type;			// 0: ストーリー 1: デイリー
 		public string param;
 	}
 }
