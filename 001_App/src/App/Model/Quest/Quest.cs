@@ -11,6 +11,12 @@ namespace App.Model.Quest
 		public Chapter chapter;
 		public bool isDaily;
 
+		// 報酬を受け取れるか
+		public bool isCanRecive
+		{
+			get { return chapter != null && chapter.story != null && chapter.story.isCanRecive; }
+		}
+
 		public static bool IsLocked()
 		{
 			return Global.UserService.OwnUser.level < UNLOCK_LEVEL;
