@@ -5,14 +5,14 @@ namespace Sy
 {
 	/// <summary>
 	/// The game's settings. The domains are host[:port] without a scheme and start empty: the host
-	/// running the game sets them, and Settings holds the named values read through Get (for
-	/// example "AndroidVersion").
+	/// running the game sets them. The named values read through Get (for example "AndroidVersion")
+	/// come from the resource Config/Settings, one "name = value" a line.
 	/// </summary>
 	public class SyConfig
 	{
 		private static SyConfig instance;
 
-		public static Dictionary<string, string> Settings = new Dictionary<string, string>();
+		private static Dictionary<string, string> settings;
 
 		public static string DomainApp
 		{
@@ -45,8 +45,17 @@ namespace Sy
 		/// </summary>
 		public static string Get(string name)
 		{
+			if (settings == null) {
+				settings = new Dictionary<string, string>();
+				foreach (string line in GetInstance().GetTextResource("Config/Settings").Split('\n')) {
+					int eq = line.IndexOf('=');
+					if (eq > 0) {
+						settings[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+					}
+				}
+			}
 			string value;
-			return Settings.TryGetValue(name, out value) ? value : null;
+			return settings.TryGetValue(name, out value) ? value : null;
 		}
 
 		/// <summary>
