@@ -7,10 +7,6 @@ using App;
 using App.Util;
 using App.Data;
 using App.Model;
-using App.Enum;
-using App.Util.AnkenUtils;
-using App.Network;
-using App.Exception;
 
 
 namespace App.Util{

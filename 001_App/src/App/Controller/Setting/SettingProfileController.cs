@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Sy.Controller;
 using App.Model;
 using App.Service;
 using App.View;
