@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace App.View.Common {
   public class AnimationManager : MonoBehaviour {
     [SerializeField]
-    protected Animation animation;
+    protected UnityEngine.Animation animation;
 
     [SerializeField]
     protected List<EventDelegate> onFinished;

@@ -13,7 +13,7 @@ namespace App.View.Tutorial.Gacha
     public class GachaAnimationView : BindSingleView
     {
 		[SerializeField] private StepView stepView;
-		[SerializeField] private Animation gachaAnimation;
+		[SerializeField] private UnityEngine.Animation gachaAnimation;
 		[SerializeField] private BindZippedTextureView rewardTexture;
 		[SerializeField] private UISprite throwFruit;
 		[SerializeField] private UISprite fallFruit;
