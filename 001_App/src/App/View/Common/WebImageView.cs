@@ -5,7 +5,6 @@ using App.Model;
 using System.Collections.Generic;
 using App.Util;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace App.View.Common
 {

@@ -6,7 +6,6 @@ using App.View.Common.Bind;
 using Holoville.HOTween;
 using Sy.Util;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 namespace App.View.Floor
 {
 	/// <summary>
