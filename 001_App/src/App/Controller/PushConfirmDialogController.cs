@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using App.Util;
+using ActionLog = App.Util.ActionLog;
 using Sy;
 using Sy.Domain.Twitter;
 using App.Service;

@@ -6,6 +6,7 @@ using App.Model.Campaign;
 using App.View.Common;
 using App.View.Common.Bind;
 using App.Util;
+using ActionLog = App.Util.ActionLog;
 using App.Service;
 
 namespace App.Controller.Common

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.Util;
+using ActionLog = App.Util.ActionLog;
 using App.Controller.Common;
 using Controller = App.Controller;
 using Service = App.Service;

@@ -2,6 +2,7 @@ using System;
 using App.Model.Master;
 using App.Service;
 using App.Util;
+using ActionLog = App.Util.ActionLog;
 using App.View.Navi;
 using System.Collections;
 using System.Collections.Generic;
