@@ -1,0 +1,11 @@
+namespace App.Model.Quest
+{
+	/// <summary>
+	/// マイレストランに出すクエストのアイコン
+	/// </summary>
+	public class MyIcon : ModelBase
+	{
+		public int type;			// 0: ストーリー 1: デイリー
+		public string param;
+	}
+}
