@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using App.Model;
 using App.Model.Myrstn;
-using SecuredPlayerPrefsConst = App.Util.SecuredPlayerPrefsConst;
 
 using App.UnityWrap;
 using App.Model.Feature;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using App.Model.Myrstn;
-using SecuredPlayerPrefsConst = App.Util.SecuredPlayerPrefsConst;
 using App.Util;
 using App.Model.Feature;
 using App.Model;

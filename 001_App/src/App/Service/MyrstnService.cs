@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SecuredPlayerPrefsConst = App.Util.SecuredPlayerPrefsConst;
 using App.Model.Myrstn;
 
 namespace App.Service
