@@ -28,7 +28,9 @@ namespace App.Controller.Tutorial
 		/// <summary>
 		/// Puts the scene's objects in their starting places before the first step shows.
 		/// </summary>
-		protected abstract void Setup();
+		protected virtual void Setup()
+		{
+		}
 
 		public override IEnumerator OnLoad(ControllerRequest request)
 		{
