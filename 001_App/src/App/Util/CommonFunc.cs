@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace App.Util
 {
+    using Component = UnityEngine.Component;
     public class CommonFunc : MonoBehaviour
     {
         /// <summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace App.Util
 {
+	using Model = Sollevik.Model;
 	public class SNSManager : SySingleton<SNSManager>
 	{
 		#region SNS
