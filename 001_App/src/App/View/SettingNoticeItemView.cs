@@ -1,6 +1,6 @@
 using App.Controller.Setting;
 using App.Model;
-using App.Model.Setting;
+using static App.Model.Setting;
 using UnityEngine;
 
 namespace App.View

@@ -1,6 +1,6 @@
 using UnityEngine;
 using App.Util;
-using App.Model.StoryCinema.CinemaSequence;
+using static App.Model.StoryCinema.CinemaSequence;
 using App.Model.StoryCinema.Event;
 using Holoville.HOTween;
 using App.View.Common;
