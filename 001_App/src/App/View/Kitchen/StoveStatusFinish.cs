@@ -10,7 +10,6 @@ using App.Model;
 using App.Model.Feature;
 using App.Model.Master;
 using Holoville.HOTween;
-using LoadingHelper = App.Common.Helper.LoadingHelper;
 
 namespace App.View.Kitchen {
 	/// <summary>

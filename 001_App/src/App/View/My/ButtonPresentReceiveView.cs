@@ -1,6 +1,5 @@
 using UnityEngine;
 using App.Controller.My;
-using LoadingHelper = App.Common.Helper.LoadingHelper;
 
 namespace App.View.My {
 	public class ButtonPresentReceiveView : ViewBase {

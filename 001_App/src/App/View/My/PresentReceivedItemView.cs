@@ -1,6 +1,5 @@
 using UnityEngine;
 using Util;
-using Asset = App.Lang.Asset;
 using App.Controller.My;
 using App.Model.Myrstn;
 

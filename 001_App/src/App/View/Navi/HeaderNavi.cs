@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using App.View.Common.Animation;
 using App.Lang;
-using Asset = App.Lang.Asset;
 
 namespace App.View.Navi
 {

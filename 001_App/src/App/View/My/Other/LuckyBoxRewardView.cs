@@ -1,5 +1,4 @@
 using UnityEngine;
-using Asset = App.Lang.Asset;
 using App.Model;
 using App.View.Common;
 
