@@ -15,7 +15,7 @@ namespace App.View.Navi
 		#region シーンの種類
 		protected enum SceneType
 		{
-			My,
+			Myroom,
 			Kitchen,
 			Floor,
 			Interior,
@@ -333,19 +333,19 @@ namespace App.View.Navi
 				case SceneType.SocialFeed:
 				case SceneType.SocialFeedOther:
 					// These scenes handle back themselves through OnClickBackButton.
-					this.Global.SceneManager.GetCurrentScene().SendMessage("OnClickBackButton");
+					Global.SceneManager.GetCurrentScene().SendMessage("OnClickBackButton");
 					break;
 				case SceneType.Interior:
 				case SceneType.Friend:
 				case SceneType.Shop:
 				case SceneType.Setting:
 				case SceneType.History:
-					this.Global.SceneManager.LoadScene("My");
+					Global.SceneManager.LoadScene("My");
 					break;
 				case SceneType.ShopAvatar:
 				case SceneType.ShopInterior:
 				case SceneType.Gacha:
-					this.Global.SceneManager.LoadScene("Shop");
+					Global.SceneManager.LoadScene("Shop");
 					break;
 				case SceneType.Bbs:
 					break;
