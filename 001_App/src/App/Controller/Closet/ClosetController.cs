@@ -11,7 +11,6 @@ using App.View.Closet;
 using App.View.Common.Bind;
 using App.View.Common.Button;
 using UnityEngine;
-using UIButton = UIButton;
 
 namespace App.Controller.Closet
 {

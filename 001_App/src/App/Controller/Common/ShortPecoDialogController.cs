@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Sollevik.Connect;
 using App;
 using App.Service;
 using App.Model;

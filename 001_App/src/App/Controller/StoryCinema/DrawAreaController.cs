@@ -6,7 +6,7 @@ namespace App.Controller.StoryCinema {
 	using App.Model.StoryCinema;
 	using App.Model.StoryCinema.Event;
 	using App.Controller;
-	using SsSprite;
+	using static SsSprite;
 	using App.View.StoryCinema;
 
 	/// <summary>

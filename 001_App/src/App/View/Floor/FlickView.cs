@@ -1,7 +1,6 @@
 using App.Controller;
 using App.Controller.Floor;
 
-using Holoville.HOTween.Plugins;
 using Sy.Util;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using App.Controller;
 using App.Model.Floor.Events;
 using App.Util;
 
-using Holoville.HOTween.Plugins;
 
 using UnityEngine;
 

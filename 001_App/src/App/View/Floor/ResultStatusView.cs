@@ -5,7 +5,6 @@ using App.Model.Floor.Events;
 using App.Util;
 using App.View.Common;
 
-using Holoville.HOTween.Plugins;
 
 using UnityEngine;
 
