@@ -28,7 +28,7 @@ namespace Sollevik
 			}
 			var request = new HTTPRequest(new Uri(url));
 			request.MethodType = HTTPMethods.Get;
-			Sy.SyGlobal.BeginCoroutine(SendRoutine(request, onSuccess, onError), false);
+			SyGlobal.BeginCoroutine(SendRoutine(request, onSuccess, onError), false);
 		}
 
 		protected void _Post<T>(string path, Dictionary<string, object> parameters, Action<T> onSuccess, Action<Error> onError)
@@ -40,7 +40,7 @@ namespace Sollevik
 					request.AddField(pair.Key, pair.Value == null ? string.Empty : pair.Value.ToString());
 				}
 			}
-			Sy.SyGlobal.BeginCoroutine(SendRoutine(request, onSuccess, onError), false);
+			SyGlobal.BeginCoroutine(SendRoutine(request, onSuccess, onError), false);
 		}
 
 		protected string _GetQuerystring(Dictionary<string, object> parameters)
