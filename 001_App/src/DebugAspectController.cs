@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using App.Controller;
 using App.Service;
 using App.Util;
+using static App.Global;
 
 /// <summary>
 /// Debug screen listing screen, camera and UI root sizes, refreshed about every 2 seconds.

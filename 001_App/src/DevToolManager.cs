@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
+using static App.Global;
 using App.Service;
 using App.Prefs;
 using App.Model;

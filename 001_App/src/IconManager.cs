@@ -7,6 +7,7 @@ using Holoville.HOTween.Core;
 using App.Model;
 using App.Controller;
 
+using static App.Global;
 using App.Model.Quest;
 
 /// <summary>

@@ -8,6 +8,7 @@ using App.Model.Quest;
 using App.Controller;
 using App.Controller.My;
 using App.Controller.StoryCinema;
+using static App.Global;
 using App.View.Common.Bind;
 using App.View.Common.Bind.xNGUI;
 using EaseType = Holoville.HOTween.EaseType;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using App.Controller;
+using static App.Global;
 
 public class TutorialConfirmDialogController : DialogController
 {

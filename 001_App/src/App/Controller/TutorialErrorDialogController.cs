@@ -7,6 +7,7 @@ using App.View;
 using App.View.Common;
 using App.View.Common.Bind;
 using App.Service;
+using static App.Global;
 
 namespace App.Controller
 {

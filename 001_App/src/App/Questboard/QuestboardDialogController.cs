@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using static App.Global;
 using App.Controller;
 using App.Prefs;
 

@@ -11,5 +11,6 @@ namespace App.Util
 		IList GetList();
 		int LastPage();
 		bool IsLast();
+		int total { get; }
 	}
 }

@@ -10,7 +10,7 @@ namespace App.Util
 	public class Paginator<T> : IPaginator
 	{
 		public List<T> items = new List<T>();
-		public int total;
+		public int total { get; set; }
 		public int perpage = 10;
 
 		// 読み込み済みの最後のページ（1始まり）

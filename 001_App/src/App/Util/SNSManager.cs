@@ -33,7 +33,7 @@ namespace App.Util
 
 			#region field
 
-			protected ISnsService service = Service.GetService<ISnsService> ( );
+			protected ISnsService service = Sollevik.Service.GetService<ISnsService> ( );
 
 			#endregion
 

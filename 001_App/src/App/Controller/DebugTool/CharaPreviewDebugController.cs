@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using App.Model;
 using App.Service;
 using App.View.Common.Bind;
+using static App.Global;
 
 namespace App.Controller.DebugTool
 {

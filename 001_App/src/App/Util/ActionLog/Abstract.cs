@@ -30,7 +30,7 @@ namespace App.Util.ActionLog
 
 		public static void Log(string actionName, Dictionary<string, string> logParams)
 		{
-			IActionLogService service = Service.GetService<IActionLogService>();
+			IActionLogService service = Sollevik.Service.GetService<IActionLogService>();
 			if (service != null) {
 				service.LogEvent(actionName, logParams);
 			}

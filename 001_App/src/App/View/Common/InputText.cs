@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using App.Service;
-using UIEventDispatcher = App.Global.UIEventDispatcher;
 using App.Controller;
-using SceneManager = App.Global.SceneManager;
+using static App.Global;
 
 namespace App.View.Common
 {

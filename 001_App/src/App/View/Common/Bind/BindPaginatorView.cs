@@ -154,7 +154,7 @@ namespace App.View.Common.Bind
 			}
 		}
 
-		public List<T> GetList<T>() where T : Component
+		public List<T> GetList<T>() where T : UnityEngine.Component
 		{
 			return new List<T>(transform.parent.GetComponentsInChildren<T>());
 		}

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using App.Model;
-using Device = App.Util.Device;
+using Device = App.Device;
 
 namespace App.View.Common.Bind
 {
