@@ -14,5 +14,6 @@ namespace App
 		public static readonly TutorialFuncService TutorialFuncService = new TutorialFuncService();
 		public static readonly SettingNoticeService SettingNoticeService = new SettingNoticeService();
 		public static readonly AdService AdService = new AdService();
+		public static readonly RecipeService RecipeService = new RecipeService();
 	}
 }
