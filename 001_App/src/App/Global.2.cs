@@ -15,5 +15,6 @@ namespace App
 		public static readonly SettingNoticeService SettingNoticeService = new SettingNoticeService();
 		public static readonly AdService AdService = new AdService();
 		public static readonly RecipeService RecipeService = new RecipeService();
+		public static readonly CastleTeamService CastleTeamService = new CastleTeamService();
 	}
 }
