@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIEventDispatcher = App.Global.UIEventDispatcher;
 using App.Model;
 
 namespace App.View.Common {

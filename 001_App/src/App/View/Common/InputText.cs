@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using App.Service;
-using UIEventDispatcher = App.Global.UIEventDispatcher;
 using App.Controller;
-using SceneManager = App.Global.SceneManager;
 
 namespace App.View.Common
 {
@@ -86,7 +84,7 @@ public class InputText : ViewBase
 
 			// If a scene change happens because of an error, the routine stops, and CanUpdate is
 			// not set back to true.
-			if (SceneManager.IsErrorChangeScene) {
+			if (Global.SceneManager.IsErrorChangeScene) {
 				yield break;
 			}
 
@@ -108,7 +106,7 @@ public class InputText : ViewBase
 		this.dispatcher.Set("CanUpdate", true);
 		this.dispatcher.Notify();
 
-		yield return StartCoroutine(SceneManager.InstantiateDialogModal(this.alertDialog.gameObject, ControllerRequest.Create(new object[] {
+		yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(this.alertDialog.gameObject, ControllerRequest.Create(new object[] {
 			"Text", alertText,
 			"ButtonText",buttonText
 		})));
@@ -117,7 +115,7 @@ public class InputText : ViewBase
 
 	public void CloseDialog(DialogController dialog)
 	{
-		SceneManager.CloseDialog(dialog);
+		Global.SceneManager.CloseDialog(dialog);
 	}
 }
 }//end namespace
