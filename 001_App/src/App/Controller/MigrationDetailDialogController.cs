@@ -5,7 +5,6 @@ namespace App.Controller
 	using App.Model;
 	using App.View.Common;
 	using Service = App.Service.MigrationService;
-	using MasterParamProperty = App.Service.MasterParamService;
 	using View = App.View;
 
 	/// <summary>
