@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using App.Model;
-using App.Model.Setting;
+using static App.Model.Setting;
 using App.Util;
 using App.Service;
 using App.View;
