@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.Controller;
-using static App.Global;
 using App.Service;
 using App.Prefs;
 using App.Model;

@@ -5,6 +5,7 @@ using UnityEngine;
 using App;
 using App.Controller;
 using Sy;
+using static App.Global;
 
 namespace App {
 	public class MultiTransition {

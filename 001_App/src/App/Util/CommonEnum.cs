@@ -6,7 +6,8 @@ namespace App.Util
     {
         public enum KeyType
         {
-            ID = 0
+            ID = 0,
+            Target
         }
 
         /// <summary>

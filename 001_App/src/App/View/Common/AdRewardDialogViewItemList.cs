@@ -1,4 +1,3 @@
-using App.Client.Model;
 using App.Model.Master;
 using App.View.Common.Bind;
 using UnityEngine;
