@@ -1,5 +1,6 @@
 // Stand-in for HOTween's TweenParms: the members to tween and their end values, the ease and the callbacks.
 using System.Collections.Generic;
+using System.Linq;
 using Holoville.HOTween.Core;
 
 namespace Holoville.HOTween
@@ -52,10 +53,12 @@ namespace Holoville.HOTween
 			return this;
 		}
 
-		public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, params object[] p_funcParms)
+		// The game always hands a parameter with this form; requiring it keeps a parameterless anonymous method
+		// bound to the plain callback.
+		public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms p_function, object p_funcParm, params object[] p_funcParms)
 		{
 			onCompleteWParms = p_function;
-			onCompleteParms = p_funcParms;
+			onCompleteParms = new object[] { p_funcParm }.Concat(p_funcParms).ToArray();
 			return this;
 		}
 
