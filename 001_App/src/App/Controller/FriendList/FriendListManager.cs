@@ -18,7 +18,7 @@ namespace App.Controller.FriendList
         /// </summary>
         public static int waitCount { get { return _waitCount; } private set { if (_waitCount != value) { Global.UserService.OwnUser.num_waiting = value; } _waitCount = value; } } private static int _waitCount;
         public static int facebookCount { get; private set; }
-        public static List<Friend> recommendList;
+        public static List<App.Model.FriendList.Friend> recommendList;
         /// <summary>
         /// With no list loaded yet this reports a full page of RECOMMEND_COUNT (50); otherwise it
         /// is how many entries RemoveRecommendList has taken out since the last AddRecommendList,
@@ -74,7 +74,7 @@ namespace App.Controller.FriendList
         /// Copies the first batch instead of keeping the caller's list, then appends later batches;
         /// recommendCount always equals the list size afterwards.
         /// </summary>
-        public static void AddRecommendList(List<Friend> list)
+        public static void AddRecommendList(List<App.Model.FriendList.Friend> list)
         {
             if (recommendList == null)
             {
