@@ -181,12 +181,6 @@ namespace Player
 			return OpenDialogs().LastOrDefault();
 		}
 
-		public static string[] Labels()
-		{
-			return Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())
-				.Where(l => l.enabled && !string.IsNullOrEmpty(l.text)).Select(l => l.text).ToArray();
-		}
-
 		public string Screen()
 		{
 			var text = new StringBuilder();
