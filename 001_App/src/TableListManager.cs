@@ -362,7 +362,7 @@ public class TableListManager : App.View.ViewBase {
 			if(tableView == null) //空テーブル
 				continue;
 			
-			TableContainerView.AnimationState state = enable == false? TableContainerView.AnimationState.STOP: TableContainerView.AnimationState.NEXT_ALL;
+			TableContainerView.AnimationState state = enable == false? TableContainerView.AnimationState.EAT_END: TableContainerView.AnimationState.EAT_START;
 			tableView.SetEatAnimation(state);
 		}		
 	}

@@ -7,6 +7,7 @@ using App.View.Common;
 using App.View.Common.Bind;
 using App.View.Common.Button;
 using App.View.Floor;
+using App.Model.Floor;
 
 public class TableStatusServeView : TableStatusBaseView
 {

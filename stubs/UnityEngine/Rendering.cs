@@ -196,7 +196,7 @@ namespace UnityEngine
 		}
 
 		// Lays the textures out in one row, as far as they fit.
-		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize = 2048)
 		{
 			Rect[] rects = new Rect[textures.Length];
 			int w = 0, h = 0;

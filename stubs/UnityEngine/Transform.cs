@@ -205,6 +205,11 @@ namespace UnityEngine
 				rotation = q * rotation;
 		}
 
+		public void Rotate(Vector3 axis, float angle)
+		{
+			localRot = localRot * Quaternion.AngleAxis(angle, axis);
+		}
+
 		public void Rotate(float x, float y, float z)
 		{
 			Rotate(new Vector3(x, y, z));

@@ -5,6 +5,12 @@ namespace App.Model
     {
         public const string DEFAULT_DATE_TIME = "0000-00-00 00:00:00";
 
+        // Item ids of the consumables; the gacha ticket is item 2, as in GachaDetail.
+        public static class Type
+        {
+            public const int TICKET_TISSUE = 2;
+        }
+
         public UserConsume() { }
 
         public void Create(int item_id, int addNum = Constants.ZERO)

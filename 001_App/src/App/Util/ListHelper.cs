@@ -8,7 +8,7 @@ namespace App.Util
 		{
 		}
 
-		public static Type GetOnItem<Type>(Type[] list)
+		public static Type GetOnItem<Type>(params Type[] list)
 		{
 			// An empty array gives default(Type); one item is returned without using Random.
 			if(list.Length < 1) return default(Type);

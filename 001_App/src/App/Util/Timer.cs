@@ -19,6 +19,11 @@ namespace App.Util
 			Initialize(time, time);
 		}
 
+		public void Initialize(TimeSpan time)
+		{
+			Initialize((int)time.TotalSeconds);
+		}
+
 		public void Initialize(int time, int remainTime)
 		{
 			this.time = time;
@@ -50,6 +55,11 @@ namespace App.Util
 		/// <summary>
 		/// Resets the time left, keeping a running countdown running.
 		/// </summary>
+		public void SetTime(TimeSpan remainTime)
+		{
+			SetTime((int)remainTime.TotalSeconds);
+		}
+
 		public void SetTime(int remainTime)
 		{
 			remainAtStart = remainTime;

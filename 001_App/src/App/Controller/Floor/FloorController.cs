@@ -1266,7 +1266,7 @@ if (this.floorService.SettlmentSaleResponse == null)
 yield break;
 }
 this.header.TryLevelupAppoint(this.sales[this.saleIndex].consume_stamina);
-global::App.Model.User.User user = Global.UserService.OwnUser;
+global::App.Model.User user = Global.UserService.OwnUser;
 user.exp += this.sales[this.saleIndex].consume_stamina;
 Global.UserService.OwnUser.peco += this.sales[this.saleIndex].profit;
 // Stamina never drops below zero, e.g. 5 held minus 8 consumed gives 0.
@@ -1889,7 +1889,7 @@ for (int i = 0; i < this.epList.Count; i++)
 {
 // Callbacks consume entries in order through a shared index, and the list is cleared only after
 // the last callback has run.
-this.epList[i].Play(delegate
+this.epList[i].Play(delegate()
 {
 this.recipeQuestBoard.AddEp(this.epList[index].ep, this.epList[index].category);
 index++;
@@ -1917,7 +1917,7 @@ for (int i = 0; i < this.damageList.Count; i++)
 {
 // Damage icons fly to the research gauge, so reserchViewObj must exist whenever raidData is set.
 this.damageList[i].SetEndTarget(this.reserchViewObj.gameObject);
-this.damageList[i].Play(delegate
+this.damageList[i].Play(delegate()
 {
 this.addGWGauge(this.damageList[index].damage);
 index++;
@@ -1944,7 +1944,7 @@ int index = 0;
 for (int i = 0; i < this.featureDamageList.Count; i++)
 {
 this.featureDamageList[i].SetEndTarget(this.floorVisitorView.gameObject);
-this.featureDamageList[i].Play(delegate
+this.featureDamageList[i].Play(delegate()
 {
 index++;
 if (index >= this.featureDamageList.Count)

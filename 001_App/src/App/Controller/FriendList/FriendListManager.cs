@@ -4,6 +4,8 @@ using App.Model.FriendList;
 
 namespace App.Controller.FriendList
 {
+    using Friend = App.Model.FriendList.Friend;
+
     public static class FriendListManager
     {
         private const int RECOMMEND_COUNT = 50;

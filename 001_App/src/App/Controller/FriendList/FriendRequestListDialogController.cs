@@ -1,5 +1,4 @@
 using System.Collections;
-using Paginator = App.Util.Paginator.Paginator;
 
 namespace App.Controller.FriendList
 {

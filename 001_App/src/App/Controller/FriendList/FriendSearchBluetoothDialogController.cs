@@ -8,6 +8,8 @@ using App.View.Common;
 
 namespace App.Controller.FriendList
 {
+    using Friend = App.Model.FriendList.Friend;
+
     public class FriendSearchBluetoothDialogController : FriendListBaseDialogController
     {
         /// <summary>

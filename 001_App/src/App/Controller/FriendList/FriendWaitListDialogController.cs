@@ -33,7 +33,7 @@ namespace App.Controller.FriendList
         /// </summary>
         private IEnumerator RejectAll()
         {
-            ((Component)GetParentController()).SendMessage("OnRejectAll");
+            ((UnityEngine.Component)GetParentController()).SendMessage("OnRejectAll");
             yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialog.gameObject, ControllerRequest.Create(
                 "Text", Localization.instance.Get("FriendListScene_RejectConfirmDialog_Alert_Done")
             )));

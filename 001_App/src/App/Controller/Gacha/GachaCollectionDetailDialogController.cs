@@ -1,9 +1,7 @@
 using System.Collections;
 using App.Model.Gacha;
 using App.Util.Avatar;
-using Paginator = App.Util.Paginator.Paginator;
 using App.View.Common;
-using Collection = App.Constant.Collection;
 
 namespace App.Controller.Gacha
 {
@@ -32,7 +30,7 @@ namespace App.Controller.Gacha
                 this.typeNameView.text = Localization.Localize("Avatar");
 
                 // Closetクラスのインスタンス作成(フィッティング用)
-                Closet avatar = new Closet(Global.UserService.OwnUser.avatar);
+                App.Util.Avatar.Closet avatar = new App.Util.Avatar.Closet(Global.UserService.OwnUser.avatar);
                 App.Model.Master.AvatarMaster avatarItem = Global.AvatarMasterService.getAvatarData(collection.contentId);
                 avatar.Puton(avatarItem.type.ToString(), avatarItem.item_id.ToString());
                 // GameObjectの取得

@@ -77,6 +77,14 @@ namespace App.Controller.Gacha
 		[SerializeField]
 		protected App.View.Common.Bind.BindZippedTextureView _itemImage;
 
+		// Clears the button flags, so a reused dialog starts with nothing clicked.
+		private void Init()
+		{
+			isClickLocationButton = false;
+			isClickCollectionButton = false;
+			isClickRetryButton = false;
+		}
+
 		// -------------------------------------------------
 		public override IEnumerator OnLoad(ControllerRequest request)
 		{

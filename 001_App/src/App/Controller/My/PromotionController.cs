@@ -87,6 +87,12 @@ namespace App.Controller.My
       yield return StartCoroutine(service.RequestNoremind(promotion.id, check));
     }
 
+    // The detail button shows only when the promotion has a view to open.
+    private void UpdateButtonDetail()
+    {
+      buttonDetail.SetActive(!string.IsNullOrEmpty(promotion.view));
+    }
+
     private IEnumerator OnLoadDetail()
     {
       if (promotion == null || string.IsNullOrEmpty(promotion.view)) {

@@ -111,7 +111,7 @@ namespace App.Controller.Recipe
       // level-up.
       bool complete = false;
       gainChefExp.DropRand<GainChefExp>(dropTarget, food.learning_exp)
-        .Play(delegate { complete = true; });
+        .Play(delegate() { complete = true; });
 
       while (!complete)
       {

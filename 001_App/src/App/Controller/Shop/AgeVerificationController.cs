@@ -85,7 +85,7 @@ namespace App.Controller.Shop
 
 		private void ShowAlertDialog()
 		{
-			DialogController controller = Resources.Load<App.Controller.Common.AlertDialogController>("AlertDialogTemplate");
+			DialogController controller = Resources.Load<App.Controller.AlertDialogController>("AlertDialogTemplate");
 			ControllerRequest request = new ControllerRequest();
 			request.Set("IsBack", false);
 			request.Set("Text", Localization.instance.Get("AgeVerificationDialog_Label_Error"));

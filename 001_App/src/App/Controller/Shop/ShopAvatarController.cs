@@ -37,8 +37,8 @@ namespace App.Controller.Shop
         protected ShopItem[] shopItems;
         protected List<ShopItem> selectedItems; 
                 
-        protected User user;
-        protected Closet closet;
+        protected App.Model.User user;
+        protected App.Util.Avatar.Closet closet;
 
         /// <summary>
         /// "0" stands for all genres, so LoadPaginator sends no genre filter while this value is
@@ -72,7 +72,7 @@ namespace App.Controller.Shop
             paginatorView.onLoadList = LoadPaginator;
             selectedItems = new List<ShopItem>();
             user = Global.UserService.OwnUser;
-            closet = new Closet(user.avatar);
+            closet = new App.Util.Avatar.Closet(user.avatar);
             shopService = new ShopService();
 
             // Loads page 1 before the dispatcher is filled; if the request leaves no paginator,

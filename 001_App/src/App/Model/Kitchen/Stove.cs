@@ -181,7 +181,7 @@ namespace App.Model.Kitchen
             this.Free();
         }
 
-        public void FinishCooking(Stove stove)
+        public void FinishCooking(Stove stove = null)
         {
             this.Status = STATUS_FINISH;
         }

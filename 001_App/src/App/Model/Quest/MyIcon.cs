@@ -6,6 +6,11 @@ namespace App.Model.Quest
 	public class MyIcon : ModelBase
 	{
 		public int type;			// 0: ストーリー 1: デイリー
-		public string param;
+		public object param;
+
+		public MyIcon(int type)
+		{
+			this.type = type;
+		}
 	}
 }

@@ -80,7 +80,7 @@ namespace App.View.Floor
 			//始まる前にやるとすり抜けて見えるので、先にアニメーションを開始
 			SSAnimationLoader.LoadAnimation(SSAnimationLoader.AnimationType.FLOOR_CONDIMENT_USE,
 			                                gameObject,
-			                                new Vector3(0f,50f,0f));
+			                                new Vector3(0f,50f,0f), Vector3.one);
 
 			yield return 0;
 		}

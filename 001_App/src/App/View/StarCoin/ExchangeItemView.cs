@@ -2,6 +2,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+using App.Model;
 using App.Model.StarCoin;
 using App.View.Common.Button;
 using App.Controller.StarCoin;

@@ -73,7 +73,7 @@ namespace App.View.Recipe.IceBox
 			// in that order.
 			ControllerRequest request = ControllerRequest.Create (new object[] {
 				"IceBoxServeSelectView", this,
-				"FloorController", GetControllerNoGain<FloorController> ()
+				"FloorController", GetController<FloorController> ()
 			});
 
 			GetController ().SendMessage ("OnLoadConfirmDialog", request);
