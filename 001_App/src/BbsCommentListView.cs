@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using App.View;
+using App.Controller;
 
 /// <summary>
 /// Comments stack upward, starting one page height below the origin. Each entry sits above the

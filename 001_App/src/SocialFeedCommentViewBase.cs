@@ -2,6 +2,7 @@ using UnityEngine;
 using App.View.Common.Bind;
 using System.Collections;
 using App.Controller;
+using App.View.Common;
 
 /// <summary>
 /// Shared comment row. It binds the author, date, counts and avatar and handles like, delete and

@@ -37,11 +37,12 @@ namespace App.Controller.Tutorial.Feature
         {
             // The title and comment come from localization, not from the request; only the image
             // URL is read from the request.
-            title.text = App.Global.Localization.Get("Tutorial_LetterTitle");
-            comment.text = App.Global.Localization.Get("Tutorial_LetterDesc");
+            title.text = Localization.instance.Get("Tutorial_LetterTitle");
+            comment.text = Localization.instance.Get("Tutorial_LetterDesc");
             // The handler is attached before the request so the loaded callback is not missed.
-            image.onLoaded += OnWebImageLoaded;
-            image.SetWebImage(request.Get<string>("Url"));
+            image._onWebImageLoaded += OnWebImageLoaded;
+            image.ImageUrl = request.Get<string>("Url");
+            image.Repaint();
 
             // Load does not finish until the image arrives, so the dialog opens already showing
             // the image.
