@@ -597,7 +597,7 @@ namespace App.Util
 			SyGlobal.BeginCoroutine(CallLoadDialog(controller, request, onLoaded));
 		}
 
-		public IEnumerator LoadDialogModel(DialogController controller, ControllerRequest request = null)
+		public IEnumerator LoadDialogModel<T>(T controller, ControllerRequest request = null) where T : DialogController
 		{
 			// Requests made during a scene load are ignored.
 			if (loading)
