@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using App.Controller;
 using App.Service;
-using App.Util;
 using static App.Global;
 
 /// <summary>
@@ -61,7 +60,7 @@ public class DebugAspectController : SceneController
 	{
         yield return "画面 Width:" + Screen.width;
         yield return "画面 Height:" + Screen.height;
-        yield return "アスペクト比:" + Util.GetAspect().ToString("0.00");
+        yield return "アスペクト比:" + App.Util.Util.GetAspect().ToString("0.00");
         yield return "dpi:" + Screen.dpi;
         yield return "カメラのサイズ比:" + cam.rect.width + "*" + cam.rect.height;
         // Camera pixel size is its viewport fraction times the screen size, for example 0.5 * 1080

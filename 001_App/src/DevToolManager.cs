@@ -25,7 +25,7 @@ public class DevToolManager : MonoBehaviour {
 	/// scene never loads.
 	/// </summary>
 	public void LoadToMyOtherById(string message) {
-		SceneManager.LoadScene("MyOther", ControllerRequest.Create(
+		App.Global.SceneManager.LoadScene("MyOther", ControllerRequest.Create(
 			"Uid", int.Parse(message)
 		));
 	}
@@ -47,7 +47,7 @@ public class DevToolManager : MonoBehaviour {
 	}
 
 	public void LoadStoryCinemaDebugScene() {
-		SceneManager.LoadScene("DebugStoryCinema");
+		App.Global.SceneManager.LoadScene("DebugStoryCinema");
 	}
 
 	/// <summary>
@@ -137,7 +137,7 @@ public class DevToolManager : MonoBehaviour {
 
 	private void ShowAlertMessage(string msg) {
 		if (Alert != null && msg != null) {
-            SceneManager.LoadDialog(Alert, ControllerRequest.Create("Text", msg));
+            App.Global.SceneManager.LoadDialog(Alert, ControllerRequest.Create("Text", msg));
         }
 	}
 
@@ -156,7 +156,7 @@ public class DevToolManager : MonoBehaviour {
 	}
 
 	public void LoadDebugMioRoom() {
-		SceneManager.LoadScene("DebugMioRoom");
+		App.Global.SceneManager.LoadScene("DebugMioRoom");
 	}
 
 	public class DebugResponse {
@@ -182,6 +182,6 @@ public class DevToolManager : MonoBehaviour {
 				Application.Quit();
 			}
 		};
-		yield return StartCoroutine(SceneManager.InstantiateDialogModal(sollevikUserRemoveConfirmDialogPrefab, null, null, callback));
+		yield return StartCoroutine(App.Global.SceneManager.InstantiateDialogModal(sollevikUserRemoveConfirmDialogPrefab, null, null, callback));
 	}
 }

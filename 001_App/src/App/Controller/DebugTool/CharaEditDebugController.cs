@@ -19,7 +19,7 @@ namespace App.Controller.DebugTool
         [SerializeField] protected BindPaginatorView paginatorView;
         [SerializeField] protected GameObject tabFocus;
         protected CharacterDebugServices service;
-        protected Closet closet;
+        protected App.Util.Avatar.Closet closet;
         protected Model.DebugCharacterAvatar selectChara;
         protected string selectedTab;
 		
@@ -36,7 +36,7 @@ namespace App.Controller.DebugTool
         	// The Closet is created on the first selection and reused afterwards; the other
         	// handlers do nothing until it exists.
         	if (closet == null) {
-        		closet = new Closet(chara);
+        		closet = new App.Util.Avatar.Closet(chara);
         	} else {
 	        	closet.Init(chara);
         	}
