@@ -250,7 +250,7 @@ namespace App.Controller.DecoRoomEdit
 		{
 			
 			paginatorView.maxListNum = 10;
-			paginatorView.onLoadList = LoadPaginator;
+			paginatorView.onLoadList = (page, perpage, complete) => LoadPaginator(page, perpage, complete);
 			if(roomSelectPaginatorView != null)
 			{
 				roomSelectPaginatorView.maxListNum = SyServerConfig.listNumRoomSelect;
@@ -1116,7 +1116,7 @@ namespace App.Controller.DecoRoomEdit
 
 		#region 家具一覧ページ切り換え
 
-		protected IEnumerator LoadPaginator(int page, int perpage, Action onComplete, bool isReload = false)
+		protected IEnumerator LoadPaginator(int page, int perpage, Action onComplete = null, bool isReload = false)
 		{
 			// The filter is captured before the request so it can be compared against the current
 			// one once the request returns.

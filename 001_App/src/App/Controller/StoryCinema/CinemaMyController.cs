@@ -602,7 +602,7 @@ namespace App.Controller.StoryCinema
         public IEnumerator StartPromotionListGet()
         {
             m_IsPromotionGetEnd = false;
-            yield return StartCoroutine(promotionService.RequestList(isOffline: false));
+            yield return StartCoroutine(promotionService.RequestList(false));
             m_IsPromotionGetEnd = true;
         }
 

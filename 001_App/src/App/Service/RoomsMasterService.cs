@@ -1,0 +1,31 @@
+using System.Collections;
+using App.Model;
+
+namespace App.Service
+{
+    /// <summary>
+    /// ルーム解放マスタ
+    /// </summary>
+    public class RoomsMasterService
+    {
+        public RoomsMaster master { get; protected set; }
+
+        protected class ResponseRoomsMaster
+        {
+            public RoomsMaster rooms;
+        }
+
+        public IEnumerator RequestMaster()
+        {
+            string url = "/master/rooms";
+            HttpClient client = new HttpClient();
+            yield return client.Execute(url, null);
+
+            ResponseRoomsMaster response = client.GetResult<ResponseRoomsMaster>();
+            if (response != null)
+            {
+                master = response.rooms;
+            }
+        }
+    }
+}
