@@ -10,7 +10,6 @@ using App.Controller.My;
 using App.Controller.StoryCinema;
 using static App.Global;
 using App.View.Common.Bind;
-using App.View.Common.Bind.xNGUI;
 using EaseType = Holoville.HOTween.EaseType;
 
 /// <summary>
@@ -111,9 +110,9 @@ public class QuestDetailController : App.Controller.DialogController
         _root_3d = MyController.getRoot3DMyRstrn();
         _quest_content = transform.FindChild("Camera").gameObject;
 
-        if (UserService.OwnUser == null)
+        if (App.Global.UserService.OwnUser == null)
         {
-            yield return StartCoroutine(UserService.RequestOwnUser());
+            yield return StartCoroutine(App.Global.UserService.RequestOwnUser());
         }
     }
 

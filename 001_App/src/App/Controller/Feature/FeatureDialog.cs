@@ -5,6 +5,7 @@ using App.Controller.StoryCinema;
 using App.Model;
 using App.Model.Feature;
 using App.Service;
+using App.View;
 using App.View.Common;
 using App.View.Common.Button;
 using UnityEngine;
@@ -289,7 +290,7 @@ namespace App.Controller.Feature {
 
 			string path = string.Format("/webview/feature/index?feature_id={0}", feature.master.id);
 
-			MultiTransition transition = new MultiTransition("webview", path);
+			MultiTransition transition = new MultiTransition("webview", path, null);
 			transition.Load();
 		}
 

@@ -51,9 +51,9 @@ namespace App.Controller.StoryCinema {
 
 			CinemaCharacter.CHARA_TYPE chara_type;
 			if (chara.character_type == 0){
-				chara_type = CinemaCharacter.CHARA_TYPE.MY_CHARA;
+				chara_type = CinemaCharacter.CHARA_TYPE.MY_SELF;
 			} else {
-				chara_type = CinemaCharacter.CHARA_TYPE.FRIEND_CHARA;
+				chara_type = CinemaCharacter.CHARA_TYPE.OTHERS;
 			}
 
 			// The player's avatar binds to one fixed path. Each friend's avatar gets its own path

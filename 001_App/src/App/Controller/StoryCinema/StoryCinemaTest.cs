@@ -140,7 +140,7 @@ namespace App.Controller.StoryCinema
                 // The quest dialog's own camera is off during the movie and turned back on after
                 // closing.
                 quest_camera.SetActive(false);
-                App.Controller.QuestDetailController quest_controller = dialog_instance.GetComponent<App.Controller.QuestDetailController>();
+                QuestDetailController quest_controller = dialog_instance.GetComponent<QuestDetailController>();
                 quest_controller.gameObject.SetActive(true);
                 quest_controller.SetCinemaTimeScale(time_scale);
 

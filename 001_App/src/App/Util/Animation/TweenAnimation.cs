@@ -377,7 +377,7 @@ namespace App.Util.Animation
         /// <param name="イージングタイプ">イージングタイプ</param>
         /// <param name="コールバック">コールバック</param>
         /// <returns>uiImageなどを対象にフェードアルファ用のTweenParams</returns>
-        public static TweenParms createAlphaParams(TweenParms parms, float val, EaseType ease_type, Callback callback)
+        public static TweenParms createAlphaParams(TweenParms parms, float val, EaseType ease_type = EaseType.Linear, Callback callback = null)
         {
 
 
@@ -396,7 +396,7 @@ namespace App.Util.Animation
         /// <param name="イージングタイプ">イージングタイプ</param>
         /// <param name="コールバック">コールバック</param>
         /// <returns>uiImageなどを対象に移動用のTweenParams</returns>
-        public static TweenParms createMoveParams(TweenParms parms, Vector3 val, EaseType ease_type, Callback callback)
+        public static TweenParms createMoveParams(TweenParms parms, Vector3 val, EaseType ease_type = EaseType.Linear, Callback callback = null)
         {
 
 
@@ -435,7 +435,7 @@ namespace App.Util.Animation
         /// <param name="イージングタイプ">イージングタイプ</param>
         /// <param name="コールバック">コールバック</param>
         /// <returns>HOTween用のフェード用Sequence</returns>
-        public static Sequence getFadeSequence(UnityEngine.Object target, float duration, float alpha, EaseType ease_type, Callback callback)
+        public static Sequence getFadeSequence(UnityEngine.Object target, float duration, float alpha, EaseType ease_type = EaseType.Linear, Callback callback = null)
         {
 
             var sequence = new Sequence();    //アニメーションシーケンスを作る

@@ -227,7 +227,7 @@ namespace App.View.StoryCinema
 
             GameObject add_chara = null;
 
-            if (CinemaCharacter.CHARA_TYPE.MY == type)
+            if (CinemaCharacter.CHARA_TYPE.MY_SELF == type)
             {
                 add_chara = NGUITools.AddChild(cell_object, MyChara);
             }
@@ -245,7 +245,7 @@ namespace App.View.StoryCinema
             view.SetDepth();
             add_chara.SetActive(true);
             
-            if (CinemaCharacter.CHARA_TYPE.MY == type)
+            if (CinemaCharacter.CHARA_TYPE.MY_SELF == type)
             {
                 // The prefab for each type must have a child with exactly this name.
                 GameObject _chara_object = add_chara.transform.Find("MyAvatar").gameObject;
@@ -273,7 +273,7 @@ namespace App.View.StoryCinema
             AvatarViewBase _avatar_base_view = null;
             if (avatars_table.TryGetValue(key, out _chara_add))
             {
-                if (CinemaCharacter.CHARA_TYPE.MY == type)
+                if (CinemaCharacter.CHARA_TYPE.MY_SELF == type)
                 {
                     GameObject _my_chara_object = _chara_add.transform.Find("MyAvatar").gameObject;
                     _avatar_base_view = _my_chara_object.GetComponent<AvatarViewBase>();
