@@ -3,7 +3,6 @@ using App;
 using App.Controller;
 using System.Collections;
 using App.View.Common;
-using UIEvent = App.UI.View.Event;
 
 /// <summary>
 /// Takes over an account with a code and password, then reports the Result to BackDialog if one was

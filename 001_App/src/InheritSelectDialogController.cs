@@ -3,7 +3,6 @@ using Global = App.Global;
 using AppInitialize = App.AppInitialize;
 using Controller = App.Controller;
 using View = App.View;
-using UIEvent = App.UI.View.Event;
 using System.Collections;
 
 /// <summary>

@@ -50,5 +50,19 @@ namespace App.Util
             CoinRouteGachaFiver,
             CoinRouteGachaBanner,
         }
+
+        // The SNS manager takes the provider as its name string.
+        public static class Provider
+        {
+            public const string Facebook = "facebook";
+            public const string Twitter = "twitter";
+        }
+
+        // Item ids of the user's consumables, as the gacha details read them.
+        public static class UserConsumeType
+        {
+            public const int Ticket = 2;
+            public const int RareTicket = 7;
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace App.Controller.Setting
 			{
 				Action action = null;
 				var reqAlert = ControllerRequest.Create("Text",  ALERT_TEXT_INVALID);
-				yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialogPrefab, reqAlert, action, null, null));
+				yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialogPrefab, reqAlert, null, null, null));
 				button.Enable();
 				yield break;
 			}
@@ -103,14 +103,14 @@ namespace App.Controller.Setting
 				
 				Action action = null;
 				var reqAlert = ControllerRequest.Create("Text", errorMsg);
-				yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialogPrefab, reqAlert, action));
+				yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialogPrefab, reqAlert, null));
 				button.Enable();
 				yield break;
 			}
 			
 			Action actionSuccess = null;
 			var reqSuccess = ControllerRequest.Create("Text", ALERT_TEXT_SUCCESS);
-			yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialogPrefab, reqSuccess, actionSuccess));
+			yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(alertDialogPrefab, reqSuccess, null));
 			button.Enable();
 		}
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using UnityEngine;
 using Global = App.Global;
-using App.Master.Datatable;
 using App.Util;
 using Sy;
 using App.Model;
@@ -59,46 +58,37 @@ namespace App.Controller.Setting
         [DebuggerHidden]
 		private IEnumerator ReloadAllResources()
 		{
-			var pathList = new List<string>(){
-				Master.MasterManager.Instance.Path
-			};
+			var pathList = new List<string>();
 
 			foreach (AssetDefinition ad in AssetDownloader.Instance.AssetDefinitions.Values)
 			{
-				if (ad.Group != Consts.AssetDefintionGroup) continue;
-				foreach (AssetGroup ag in ad.Groups.Values)
-				{
-					foreach (Asset gca in ag.Values)
-					{
-						pathList.Add(gca.Path);
-					}
-				}
+				pathList.Add(ad.Path);
 			}
 
 			AssetDownloader adc = AssetDownloader.Instance;
-			// Every path, including the master path, counts toward the bar's total.
+			// Every path counts toward the bar's total.
 			int totalCount = pathList.Count;
 			int currentCount = 0;
 
 			// Starts at most 5 downloads, each taking one path off the list. The wait below covers
 			// only those already started.
+			var started = new List<string>();
 			for (int i = 0; i < 5; i++)
 			{
 				if (pathList.Count > 0)
 				{
-					adc.DownloadAll(pathList.Pop(), new Pair<string, Dictionary<string, object>>[] { new Pair<string, Dictionary<string, object>>("TransitionFlag", new Dictionary<string, object>() { { "IsBackground", false } }) }, null, (asset) =>
-					{
-						currentCount++;
-						loadingBar.UpdateBar(currentCount, totalCount);
-					});
+					started.Add(pathList[pathList.Count - 1]);
+					pathList.RemoveAt(pathList.Count - 1);
 				}
 			}
+			int startedCount = started.Count;
+			int downloadId = adc.Download(started);
 
-            // Waits on the downloader's global count, so other downloads in progress also delay
-            // finishing.
-            while (adc.IsDownloadingCount != 0)
+            while (adc.GetRemainingDownloadCount(downloadId) != 0)
 			{
 				yield return null;
+				currentCount = startedCount - adc.GetRemainingDownloadCount(downloadId);
+				loadingBar.ProgressBarByPercent(100f * currentCount / totalCount);
 			}
 		}
 
