@@ -20,6 +20,13 @@ namespace App
 			get { return Environment.OSVersion.ToString(); }
 		}
 
+		// The screen's kind, as ChangeScaleByAspect tells them: 16:9 is iPhone5, anything else iPhone4S.
+		public static string GetResolutionType()
+		{
+			float ratio = (float)UnityEngine.Screen.height / UnityEngine.Screen.width;
+			return ratio.ToString("0.00") == "1.78" ? "iPhone5" : "iPhone4S";
+		}
+
 		public static bool IsLowMemoryDevice()
 		{
 			return GC.GetGCMemoryInfo().TotalAvailableMemoryBytes < LOW_MEMORY_BYTES;

@@ -12,6 +12,8 @@ namespace App
 		public static readonly StarCoinService StarCoinService = new StarCoinService();
 		public static readonly LoginBonusService LoginBonusService = new LoginBonusService();
 		public static readonly TutorialFuncService TutorialFuncService = new TutorialFuncService();
+		public static readonly RoomsMasterService RoomsMasterService = new RoomsMasterService();
+		public static readonly App.Util.ThumbnailManager ThumbnailManager = new App.Util.ThumbnailManager();
 		public static readonly SettingNoticeService SettingNoticeService = new SettingNoticeService();
 		public static readonly AdService AdService = new AdService();
 		public static readonly RecipeService RecipeService = new RecipeService();

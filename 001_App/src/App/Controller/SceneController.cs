@@ -113,7 +113,7 @@ namespace  App.Controller
 		}
 		
 		// from == 0は完全に隠しているとき
-		public void PlayMaskView(float from, float to, EventDelegate.Callback callback)
+		public void PlayMaskView(float from, float to, EventDelegate.Callback callback = null)
 		{
 			// Each call with a callback adds another handler to onFinished without removing
 			// earlier ones, so repeated calls stack callbacks.

@@ -1541,7 +1541,7 @@ namespace App.Controller.DecoRoomEdit
 			yield return new WaitForEndOfFrame();
 
 			Arguments arguments = new Arguments();
-			arguments.Set<CommonEnum.KeyType, List<int>>(CommonEnum.KeyType.KEY, new List<int>() { selectedId });
+			arguments.Set<CommonEnum.KeyType, List<int>>(CommonEnum.KeyType.Target, new List<int>() { selectedId });
 
 			Action onThumbnailWriteComplete = () => {
 				// Once written, the cached thumbnail for this room id is reloaded, and the room's
