@@ -81,12 +81,12 @@ namespace App.Util
             return callback();
         }
 
-        public void Show(ControllerRequest request)
+        public void Show(ControllerRequest request = null)
         {
             Global.SceneManager.InstantiateDialog(directiveTutorialPrefab.gameObject, CreateRequest(request), GetRootObject(), null);
         }
 
-        public IEnumerator ShowModal(ControllerRequest request)
+        public IEnumerator ShowModal(ControllerRequest request = null)
         {
             yield return StartCoroutine(Global.SceneManager.InstantiateDialogModal(directiveTutorialPrefab.gameObject, CreateRequest(request), GetRootObject(), null, null));
         }

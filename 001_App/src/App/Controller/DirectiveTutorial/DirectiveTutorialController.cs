@@ -10,6 +10,9 @@ using App.Controller.FriendList;
 
 namespace App.Controller.DirectiveTutorial
 {
+    // The game's quest StepView lives in the global namespace and would win over the using above.
+    using StepView = App.View.DirectiveTutorial.StepView;
+
     /// <summary>
     /// Base of step-by-step tutorials: shows StepViews one at a time and saves completion under
     /// GetTutorial() when the last step ends.

@@ -12,6 +12,7 @@ using UnityEngine;
 using App.Controller.My;
 using App.Controller.Common;
 using App.View.Navi;
+using Sy.Util;
 
 namespace App.Controller.Kitchen {
 
@@ -128,7 +129,7 @@ public class KitchenOtherController : SceneController
 			else
 			{
 				Sy.SyApiError error = new Sy.SyApiError(Sy.HttpStatusCode.InternalServerError, "Kitchen other error");
-				var coroutine = SySingleton<ErrorManager>.GetInstance().ShowErrorDialog(error);
+				var coroutine = SySingleton<ErrorManager>.GetInstance().ShowErrorDialog(error, null, null);
 				SyGlobal.BeginCoroutine(coroutine);
 				while(SySingleton<ErrorManager>.GetInstance().IsShowErrorDialog
 				|| SySingleton<ErrorManager>.GetInstance().IsShowingErrorDialog)

@@ -97,7 +97,7 @@ namespace App.Controller.Tutorial
 		/// Waits the given duration, not for the tween to end. Each call adds another onFinished
 		/// callback to the tween.
 		/// </summary>
-		protected IEnumerator PlayMask(float from, float to, float dulation, EventDelegate.Callback callback)
+		protected IEnumerator PlayMask(float from, float to, float dulation, EventDelegate.Callback callback = null)
 		{
 			if(maskTexture == null) yield break;
 			

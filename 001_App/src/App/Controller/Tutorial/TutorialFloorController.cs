@@ -67,7 +67,7 @@ namespace App.Controller.Tutorial
 		/// </summary>
 		public void onVisitorAppear()
 		{
-			StartCoroutine(myAvatar.Welcome(null));
+			StartCoroutine(myAvatar.Welcome());
 		}
 		#endregion
 		

@@ -52,7 +52,7 @@ namespace App.Controller.Tutorial
 		
 		[SerializeField] protected ProgressBarManager progressBarManager;
 		
-		protected Closet closet;
+		protected App.Util.Avatar.Closet closet;
 		
 		private int avatarTypeId;
 		private int hairTypeId;
@@ -131,7 +131,7 @@ namespace App.Controller.Tutorial
 			
 			HideCamera ();
 			
-			closet = new Closet ( new UserAvatar().GetDefault() );
+			closet = new App.Util.Avatar.Closet ( new UserAvatar().GetDefault() );
 			
 			// In examination mode the invite input is hidden.
 			CheckExaminationMode ();
@@ -161,7 +161,7 @@ namespace App.Controller.Tutorial
 		
 		protected void CheckExaminationMode ()
 		{
-			if ( !SyServerConfig.IsExamination )
+			if ( !Sy.SyServerConfig.IsExamination )
 			{
 				return;
 			}

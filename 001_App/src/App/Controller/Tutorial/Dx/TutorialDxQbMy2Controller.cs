@@ -7,8 +7,6 @@ using App.View.Common.Bind;
 using App.Controller.Common;
 using App.Model.Tutorial;
 using App.Service;
-using P = App.Model.Tutorial.TutorialPrompt;
-using Prm = App.Model.Tutorial.TutorialPrompterManager;
 
 namespace App.Controller.Tutorial.Dx
 {
