@@ -35,6 +35,8 @@ namespace Player
 			Sy.SyConfig.DomainAppSSL = domain;
 			Sy.SyConfig.DomainImg = domain;
 
+			// The device is a Japanese phone: the game's language comes from its locale.
+			System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("ja-JP");
 			Application.platform = RuntimePlatform.OSXEditor;
 			UnityEngine.Debug.isDebugBuild = true;
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
