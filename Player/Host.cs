@@ -11,6 +11,7 @@ using System.Text;
 using GameServer;
 using UnityEngine;
 using App.Controller;
+using App.View.Navi;
 
 namespace Player
 {
@@ -74,7 +75,16 @@ namespace Player
 			var scene = new GameObject(name);
 			scene.transform.parent = root.transform;
 			scene.AddComponent(type);
+			// The game's scenes past the title carry the common header, found by its tag.
+			if (!TitleScenes.Contains(name)) {
+				var header = new GameObject("Header");
+				header.tag = "CommonHeader";
+				header.transform.parent = root.transform;
+				header.AddComponent(name.StartsWith("Tutorial") ? typeof(TutorialMainHeaderNavi) : typeof(MainHeaderNavi));
+			}
 		}
+
+		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
 		static Type ControllerType(string scene)
 		{
@@ -186,7 +196,9 @@ namespace Player
 		public string Screen()
 		{
 			var text = new StringBuilder();
-			text.AppendLine("== scene: " + Application.loadedLevelName);
+			// Scenes load additively, so the scene shown is the active scene controller's.
+			SceneController scene = SceneController();
+			text.AppendLine("== scene: " + (scene != null ? scene.name : Application.loadedLevelName));
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
 			}
