@@ -180,7 +180,7 @@ namespace Player
 
 		public static SceneController SceneController()
 		{
-			return UnityEngine.Object.FindObjectsOfType<SceneController>().LastOrDefault();
+			return UnityEngine.Object.FindObjectsOfType<SceneController>().Where(c => !(c is DialogController)).LastOrDefault();
 		}
 
 		public static DialogController[] OpenDialogs()

@@ -55,21 +55,29 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public Collider collider { get { return go.collider; } }
-		public Renderer renderer { get { return go.renderer; } }
+		public Collider collider { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Collider)Sibling(typeof(Collider), System.Reflection.Assembly.GetCallingAssembly()); } }
+		public Renderer renderer { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Renderer)Sibling(typeof(Renderer), System.Reflection.Assembly.GetCallingAssembly()); } }
 		public Camera camera { get { return go.camera; } }
 		public Animation animation { get { return go.animation; } }
 		public AudioSource audio { get { return go.audio; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponent<T>()
 		{
-			return go.GetComponent<T>();
+			return (T)(object)Sibling(typeof(T), System.Reflection.Assembly.GetCallingAssembly());
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Component GetComponent(Type type)
 		{
-			return go.GetComponent(type);
+			return Sibling(type, System.Reflection.Assembly.GetCallingAssembly());
+		}
+
+		// A game component asking for a sibling: on a wired object the editor would have put it there.
+		Component Sibling(Type type, System.Reflection.Assembly caller)
+		{
+			return go.Find(type) ?? (go.wired || go.bare ? FieldFiller.Wire(go, type, caller) : null);
 		}
 
 		public Component GetComponent(string type)

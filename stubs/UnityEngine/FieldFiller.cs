@@ -64,6 +64,7 @@ namespace UnityEngine
 				if (mb != null && filling.Contains(mb))
 					return;
 				GameObject child = MakeChild(c, f.Name, mb);
+				child.bare = mb == null;
 				if (mb != null)
 					child.AddComponent(mb);
 				f.SetValue(c, child);
@@ -78,6 +79,7 @@ namespace UnityEngine
 		{
 			GameObject child = new GameObject(fieldName, holder.gameObject.registered);
 			child.isAsset = holder.gameObject.isAsset;
+			child.wired = true;
 			bool prefab = fieldName.EndsWith("Prefab") || (component != null && EngineLoop.IsPrefab != null && EngineLoop.IsPrefab(component));
 			if (prefab) {
 				child.activeSelfRaw = false;
@@ -85,6 +87,22 @@ namespace UnityEngine
 			}
 			child.transform.SetParentRaw(holder.transform);
 			return child;
+		}
+
+		// The component that the game's code asks a wired object for, added as the editor would have: only a concrete
+		// one, and none of the same game-defined kind as a component already there (one controller an object).
+		internal static Component Wire(GameObject go, Type type, Assembly caller)
+		{
+			if (caller == stubs || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
+					|| type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || filling.Contains(type))
+				return null;
+			for (Type b = type.BaseType; b != null && b.Assembly != stubs; b = b.BaseType) {
+				foreach (Component c in go.components) {
+					if (c.IsAlive && b.IsInstanceOfType(c))
+						return null;
+				}
+			}
+			return go.AddComponent(type);
 		}
 
 		static string Capitalise(string s)

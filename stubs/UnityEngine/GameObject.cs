@@ -14,6 +14,11 @@ namespace UnityEngine
 		internal bool isPrefab;
 		// A loaded prefab: no part of any scene.
 		internal bool isAsset;
+		// Made by the editor stand-in (a wired field, a never-written prefab) or copied from one: the editor would
+		// have put there the components that the code asks it for (see FieldFiller.Wire).
+		internal bool wired;
+		// A wired GameObject field with no component known by its name.
+		internal bool bare;
 		internal bool registered;
 		Transform tr;
 		string tagValue = "Untagged";
@@ -129,12 +134,19 @@ namespace UnityEngine
 			return t == null ? null : AddComponent(t);
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponent<T>()
 		{
-			return (T)(object)GetComponent(typeof(T));
+			return (T)(object)(Find(typeof(T)) ?? (bare ? FieldFiller.Wire(this, typeof(T), System.Reflection.Assembly.GetCallingAssembly()) : null));
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Component GetComponent(Type type)
+		{
+			return Find(type) ?? (bare ? FieldFiller.Wire(this, type, System.Reflection.Assembly.GetCallingAssembly()) : null);
+		}
+
+		internal Component Find(Type type)
 		{
 			foreach (Component c in components) {
 				if (c.IsAlive && type.IsInstanceOfType(c))

@@ -229,6 +229,8 @@ namespace UnityEngine
 			dst.isStatic = src.isStatic;
 			dst.activeSelfRaw = src.activeSelf;
 			dst.isPrefab = src.isPrefab;
+			dst.wired = src.wired;
+			dst.bare = src.bare;
 			foreach (Component c in src.components) {
 				if (!c.IsAlive)
 					continue;

@@ -362,9 +362,14 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 
+		// As in the editor, a renderer has a material to give (Unity makes the renderer's own copy on access).
 		public Material material
 		{
-			get { return materialList.Length > 0 ? materialList[0] : null; }
+			get {
+				if (materialList.Length == 0)
+					materialList = new[] { new Material((Shader)null) };
+				return materialList[0];
+			}
 			set { materialList = new[] { value }; }
 		}
 

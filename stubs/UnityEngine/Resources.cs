@@ -199,6 +199,7 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, false);
 			go.isAsset = true;
 			go.isPrefab = true;
+			go.wired = true;
 			go.activeSelfRaw = false;
 			Type behaviour = FieldFiller.FindBehaviour(name);
 			if (behaviour != null)
