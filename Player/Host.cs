@@ -26,6 +26,7 @@ namespace Player
 		public Host(string dataDir, TextWriter serverLog = null)
 		{
 			EngineLoop.Reset();
+			lastMade = null;
 			Server = new StandInServer();
 			if (serverLog != null) {
 				Server.Log = serverLog;
@@ -67,6 +68,7 @@ namespace Player
 			camera.transform.parent = root.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
+			lastMade = name;
 			Type type = ControllerType(name);
 			if (type == null) {
 				UnityEngine.Debug.LogWarning("no controller for scene " + name + ": an empty scene");
@@ -83,6 +85,8 @@ namespace Player
 				header.AddComponent(name.StartsWith("Tutorial") ? typeof(TutorialMainHeaderNavi) : typeof(MainHeaderNavi));
 			}
 		}
+
+		static string lastMade;
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
@@ -196,11 +200,19 @@ namespace Player
 		public string Screen()
 		{
 			var text = new StringBuilder();
-			// Scenes load additively, so the scene shown is the active scene controller's.
+			// Scenes load additively, so the scene shown is the active scene controller's, or the last one made when
+			// it has no controller.
 			SceneController scene = SceneController();
-			text.AppendLine("== scene: " + (scene != null ? scene.name : Application.loadedLevelName));
+			bool empty = lastMade != null && ControllerType(lastMade) == null;
+			text.AppendLine("== scene: " + (empty ? lastMade + " (empty)" : scene != null ? scene.name : Application.loadedLevelName));
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
+				// The texts that the dialog hands its bound labels.
+				foreach (string key in dialog.Dispatcher.Keys) {
+					if (dialog.Dispatcher.Get(key) is string value && value.Length > 0) {
+						text.AppendLine("  " + key + ": " + value);
+					}
+				}
 			}
 			foreach (UILabel label in Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())) {
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
@@ -213,6 +225,7 @@ namespace Player
 		public void Dispose()
 		{
 			EngineLoop.Reset();
+			lastMade = null;
 			Server.Stop();
 		}
 	}

@@ -15,6 +15,11 @@ namespace App
 		// A view registered after the first Notify is brought up to date at once.
 		protected bool notified = false;
 
+		public IEnumerable<string> Keys
+		{
+			get { return values.Keys; }
+		}
+
 		public void Set(string key, object value)
 		{
 			values[key] = value;
