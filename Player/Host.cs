@@ -184,7 +184,7 @@ namespace Player
 
 		public static SceneController SceneController()
 		{
-			return UnityEngine.Object.FindObjectsOfType<SceneController>().Where(c => !(c is DialogController)).LastOrDefault();
+			return UnityEngine.Object.FindObjectsOfType<SceneController>().LastOrDefault();
 		}
 
 		public static DialogController[] OpenDialogs()
