@@ -26,7 +26,7 @@ namespace Player
 		public Host(string dataDir, TextWriter serverLog = null)
 		{
 			EngineLoop.Reset();
-			lastMade = null;
+			emptyScene = null;
 			Server = new StandInServer();
 			if (serverLog != null) {
 				Server.Log = serverLog;
@@ -68,8 +68,8 @@ namespace Player
 			camera.transform.parent = root.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
-			lastMade = name;
 			Type type = ControllerType(name);
+			emptyScene = type == null ? name : null;
 			if (type == null) {
 				UnityEngine.Debug.LogWarning("no controller for scene " + name + ": an empty scene");
 				return;
@@ -86,7 +86,8 @@ namespace Player
 			}
 		}
 
-		static string lastMade;
+		// The last scene made, when it has no controller.
+		static string emptyScene;
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
@@ -203,8 +204,7 @@ namespace Player
 			// Scenes load additively, so the scene shown is the active scene controller's, or the last one made when
 			// it has no controller.
 			SceneController scene = SceneController();
-			bool empty = lastMade != null && ControllerType(lastMade) == null;
-			text.AppendLine("== scene: " + (empty ? lastMade + " (empty)" : scene != null ? scene.name : Application.loadedLevelName));
+			text.AppendLine("== scene: " + (emptyScene != null ? emptyScene + " (empty)" : scene != null ? scene.name : Application.loadedLevelName));
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
 				// The texts that the dialog hands its bound labels.
@@ -225,7 +225,7 @@ namespace Player
 		public void Dispose()
 		{
 			EngineLoop.Reset();
-			lastMade = null;
+			emptyScene = null;
 			Server.Stop();
 		}
 	}

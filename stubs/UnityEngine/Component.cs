@@ -77,7 +77,7 @@ namespace UnityEngine
 		// A game component asking for a sibling: on a wired object the editor would have put it there.
 		Component Sibling(Type type, System.Reflection.Assembly caller)
 		{
-			return go.Find(type) ?? (go.wired || go.bare ? FieldFiller.Wire(go, type, caller) : null);
+			return go.Get(type, caller, go.wired);
 		}
 
 		public Component GetComponent(string type)

@@ -137,13 +137,19 @@ namespace UnityEngine
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponent<T>()
 		{
-			return (T)(object)(Find(typeof(T)) ?? (bare ? FieldFiller.Wire(this, typeof(T), System.Reflection.Assembly.GetCallingAssembly()) : null));
+			return (T)(object)Get(typeof(T), System.Reflection.Assembly.GetCallingAssembly(), bare);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Component GetComponent(Type type)
 		{
-			return Find(type) ?? (bare ? FieldFiller.Wire(this, type, System.Reflection.Assembly.GetCallingAssembly()) : null);
+			return Get(type, System.Reflection.Assembly.GetCallingAssembly(), bare);
+		}
+
+		// The component of that type, or, where the editor would have put one there (wire), the one added for it.
+		internal Component Get(Type type, System.Reflection.Assembly caller, bool wire)
+		{
+			return Find(type) ?? (wire ? FieldFiller.Wire(this, type, caller) : null);
 		}
 
 		internal Component Find(Type type)
