@@ -11,7 +11,12 @@ using System.Text;
 using GameServer;
 using UnityEngine;
 using App.Controller;
+using App.Controller.Common;
+using App.Controller.StarCoin;
+using App.Controller.StarShop;
+using App.View.Common.Button;
 using App.View.Navi;
+using App.View.StarCoin;
 
 namespace Player
 {
@@ -43,6 +48,7 @@ namespace Player
 			UnityEngine.Debug.isDebugBuild = true;
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
 			EngineLoop.SceneMaker = MakeScene;
+			EngineLoop.Filled = Filled;
 		}
 
 		// The folder at a path relative to the repository, found upward from the current and the program's folder.
@@ -59,10 +65,14 @@ namespace Player
 			throw new DirectoryNotFoundException(relative);
 		}
 
-		// Laid out as the editor's scenes are: a UI Root with a camera, and under it the scene's controller.
+		// Laid out as the code looks the scene up: the object carrying the scene's controller (named as
+		// DebugPanelController.cs:82 shows), under it the UI Root with its camera (SceneManager.cs:573), and past the
+		// title the common header and footer under the camera (CommonFooterController.cs:123).
 		static void MakeScene(string name)
 		{
+			var scene = new GameObject("Scene" + name);
 			var root = new GameObject("UI Root");
+			root.transform.parent = scene.transform;
 			root.AddComponent<UIRoot>();
 			var camera = new GameObject("Camera");
 			camera.transform.parent = root.transform;
@@ -74,15 +84,128 @@ namespace Player
 				UnityEngine.Debug.LogWarning("no controller for scene " + name + ": an empty scene");
 				return;
 			}
-			var scene = new GameObject(name);
-			scene.transform.parent = root.transform;
-			scene.AddComponent(type);
-			// The game's scenes past the title carry the common header, found by its tag.
-			if (!TitleScenes.Contains(name)) {
-				var header = new GameObject("Header");
-				header.tag = "CommonHeader";
-				header.transform.parent = root.transform;
-				header.AddComponent(name.StartsWith("Tutorial") ? typeof(TutorialMainHeaderNavi) : typeof(MainHeaderNavi));
+			making = name;
+			header = null;
+			try {
+				Component controller = scene.AddComponent(type);
+				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
+					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
+				}
+				if (TitleScenes.Contains(name)) {
+					return;
+				}
+				if (header == null) {
+					Type headerType;
+					SceneTable.Headers.TryGetValue(name, out headerType);
+					UnderCamera(camera, "Header", headerType ?? (name.StartsWith("Tutorial") ? typeof(TutorialMainHeaderNavi) : typeof(MainHeaderNavi)));
+				}
+				// StarCoinController.cs:38 and StarShopBaseController.cs:31 draw the coins in their own header.
+				if (controller is StarCoinController || controller is StarShopBaseController) {
+					UnderCamera(camera, "StarCoinHeader", typeof(StarCoinHeaderView));
+				}
+				// CommonFooterController.cs:121 reads its anchor with no check.
+				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+			} finally {
+				making = null;
+			}
+		}
+
+		static void UnderCamera(GameObject camera, string name, params Type[] components)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = camera.transform;
+			foreach (Type component in components) {
+				go.AddComponent(component);
+			}
+		}
+
+		// The scene being made, and the header made for it so far.
+		static string making;
+		static HeaderNavi header;
+
+		// Sets what the editor's scenes hold beyond the rules, as the engine stand-in fills a component.
+		static void Filled(Component c)
+		{
+			Type type = c.GetType();
+			// The scene's first header is its common one, with the scene's type.
+			if (making != null && c is HeaderNavi && header == null) {
+				header = (HeaderNavi)c;
+				string sceneType;
+				if (SceneTable.SceneTypes.TryGetValue(making, out sceneType)) {
+					FieldInfo field = FindField(typeof(HeaderNavi), "sceneType");
+					field.SetValue(c, Enum.Parse(field.FieldType, sceneType));
+				}
+			}
+			if (making != null && (!(c is HeaderNavi) || c == header)) {
+				foreach (var tag in SceneTable.Tags.Where(t => t.Key.IsAssignableFrom(type))) {
+					c.gameObject.tag = tag.Value;
+				}
+			}
+			foreach (var entry in SceneTable.FieldTags.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				FieldInfo field = FindField(type, entry.Key.Split('.')[1]);
+				var go = field == null ? null : field.GetValue(c) as GameObject;
+				if (go != null) {
+					go.tag = entry.Value;
+				}
+			}
+			foreach (var entry in SceneTable.Values) {
+				string[] path = entry.Key.Split('.');
+				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
+					SetValue(c, path[path.Length - 1], entry.Value);
+				}
+			}
+		}
+
+		// Whether the component stands at the path: "<Component>.<field>…" names the component's class, then the
+		// fields down to it, whose wired objects carry the fields' names (DESIGN.md, "What the editor would have
+		// wired"), then the field to set.
+		static bool Holds(Component c, string[] path)
+		{
+			GameObject go = c.gameObject;
+			for (int i = path.Length - 2; i > 0; i--) {
+				if (go == null || go.name != path[i]) {
+					return false;
+				}
+				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
+			}
+			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+				&& (path.Length > 2 || Named(c.GetType(), path[0]));
+		}
+
+		static bool Named(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType) {
+				if (t.Name == name) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		const BindingFlags AnyField = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		static FieldInfo FindField(Type type, string name)
+		{
+			for (Type t = type; t != null; t = t.BaseType) {
+				FieldInfo field = t.GetField(name, AnyField | BindingFlags.DeclaredOnly);
+				if (field != null) {
+					return field;
+				}
+			}
+			return null;
+		}
+
+		// A GameObject field gets the component class, a prefab's controller or a row's view.
+		static void SetValue(Component c, string name, object value)
+		{
+			FieldInfo field = FindField(c.GetType(), name);
+			if (field.FieldType == typeof(GameObject)) {
+				var go = field.GetValue(c) as GameObject;
+				if (go != null && go.GetComponents((Type)value).Length == 0) {
+					go.AddComponent((Type)value);
+				}
+			} else {
+				field.SetValue(c, value);
 			}
 		}
 
@@ -91,12 +214,22 @@ namespace Player
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
+		// <Scene>Controller, else the name without underscores, else the one the code shows.
 		static Type ControllerType(string scene)
 		{
-			var named = gameTypes.Where(t => t.Name == scene + "Controller" && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
-			return named.OrderBy(t => typeof(SceneController).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
+			string shown;
+			SceneTable.Controllers.TryGetValue(scene, out shown);
+			foreach (string name in new[] { scene + "Controller", scene.Replace("_", "") + "Controller", shown }) {
+				var named = gameTypes.Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+				Type type = named.OrderBy(t => typeof(SceneController).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
+				if (type != null) {
+					return type;
+				}
+			}
+			return null;
 		}
 
+		// Opens the scene as the editor would.
 		public string LoadScene(string name)
 		{
 			Application.LoadLevel(name);
@@ -104,47 +237,74 @@ namespace Player
 			return Screen();
 		}
 
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, scene <Name> [key value ...], "
+			+ "dialog <Type> [key value ...], close, frames <N>, quit";
+
 		public string Command(string line)
 		{
 			string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			switch (words[0]) {
-			case "tap":
-				if (words.Length < 2) {
-					return "usage: tap <Method> [args] | tap <path/to/object>";
+			string error = null;
+			try {
+				switch (words[0]) {
+				case "tap":
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>" : Tap(words[1], words.Skip(2).ToArray());
+					break;
+				case "scene":
+					ControllerRequest request = Request(words);
+					if (words.Length < 2 || (words.Length > 2 && request == null)) {
+						return "usage: scene <Name> [key value ...]";
+					}
+					// What the menu's LoadSceneButton does.
+					App.Global.SceneManager.LoadScene(words[1], request);
+					break;
+				case "dialog":
+					error = words.Length < 2 || (words.Length > 2 && Request(words) == null)
+						? "usage: dialog <Type> [key value ...]" : Dialog(words[1], Request(words));
+					break;
+				case "close":
+					error = Close();
+					break;
+				case "frames":
+					int n;
+					if (words.Length < 2 || !int.TryParse(words[1], out n)) {
+						return "usage: frames <N>";
+					}
+					for (int i = 0; i < n; i++) {
+						EngineLoop.Step();
+					}
+					return Screen();
+				default:
+					return Usage;
 				}
-				string error = Tap(words[1], words.Skip(2).ToArray());
-				if (error != null) {
-					return error;
-				}
-				break;
-			case "scene":
-				if (words.Length < 2) {
-					return "usage: scene <Name>";
-				}
-				return LoadScene(words[1]);
-			case "frames":
-				int n;
-				if (words.Length < 2 || !int.TryParse(words[1], out n)) {
-					return "usage: frames <N>";
-				}
-				for (int i = 0; i < n; i++) {
-					EngineLoop.Step();
-				}
-				return Screen();
-			default:
-				return "commands: tap <Method> [args], tap <path/to/object>, scene <Name>, frames <N>, quit";
+			} catch (Exception e) {
+				UnityEngine.Debug.LogException(e is TargetInvocationException ? e.InnerException : e);
+			}
+			if (error != null) {
+				return error;
 			}
 			EngineLoop.RunUntilIdle(FramesPerCommand);
 			return Screen();
 		}
 
-		// Stands in for the touch that the editor's button wiring would deliver.
+		// The key and value pairs after the name; a value that reads as a number is one.
+		static ControllerRequest Request(string[] words)
+		{
+			if (words.Length <= 2) {
+				return null;
+			}
+			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
+				int n;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w;
+			}).ToArray());
+		}
+
+		// Stands in for the touch that the editor's button wiring, SendMessage or an NGUI event delegate would
+		// deliver; those reach handlers of any access.
 		string Tap(string target, string[] args)
 		{
 			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
 			if (!target.Contains("/") && receiver != null) {
-				MethodInfo method = receiver.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-					.FirstOrDefault(m => m.Name == target && m.GetParameters().Length == args.Length);
+				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
@@ -159,6 +319,50 @@ namespace Player
 				return "nothing to tap: " + target;
 			}
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			return null;
+		}
+
+		static MethodInfo Handler(Type type, string name, int argCount)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				MethodInfo method = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == argCount);
+				if (method != null) {
+					return method;
+				}
+			}
+			return null;
+		}
+
+		// What the scene's InstantiateDialogButton does with a prefab of that dialog class.
+		static string Dialog(string name, ControllerRequest request)
+		{
+			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(DialogController).IsAssignableFrom(t) && !t.IsAbstract);
+			if (type == null) {
+				return "no dialog class " + name;
+			}
+			App.Global.SceneManager.InstantiateDialog(Resources.Load<GameObject>(type.Name), request);
+			return null;
+		}
+
+		// What the top dialog's close button does: a CloseDialogButton on the dialog (not its background one), pressed.
+		static string Close()
+		{
+			DialogController dialog = TopDialog();
+			if (dialog == null) {
+				return "no dialog to close";
+			}
+			Transform placed = dialog.transform.Find("CloseButton");
+			var button = placed == null ? null : placed.GetComponent<CloseDialogButton>();
+			if (button == null) {
+				var go = new GameObject("CloseButton");
+				go.transform.parent = dialog.transform;
+				button = go.AddComponent<CloseDialogButton>();
+				button.dialog = dialog;
+				// The button takes presses from its Start on (ButtonBase.cs:13).
+				EngineLoop.Step();
+			}
+			button.SendMessage("OnPress", true);
 			return null;
 		}
 
@@ -183,9 +387,10 @@ namespace Player
 			return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
 		}
 
+		// The game's scene manager's current scene; a scene opened from the editor registers itself there.
 		public static SceneController SceneController()
 		{
-			return UnityEngine.Object.FindObjectsOfType<SceneController>().LastOrDefault();
+			return App.Global.SceneManager.currentScene;
 		}
 
 		public static DialogController[] OpenDialogs()
@@ -201,18 +406,21 @@ namespace Player
 		public string Screen()
 		{
 			var text = new StringBuilder();
-			// Scenes load additively, so the scene shown is the active scene controller's, or the last one made when
-			// it has no controller.
 			SceneController scene = SceneController();
-			text.AppendLine("== scene: " + (emptyScene != null ? emptyScene + " (empty)" : scene != null ? scene.name : Application.loadedLevelName));
+			string loading = App.Global.SceneManager.nowSceneName;
+			string name = scene != null ? scene.name.Substring("Scene".Length) : Application.loadedLevelName;
+			if (emptyScene != null) {
+				name = emptyScene + " (empty)";
+			} else if (loading != null && loading != name) {
+				name = loading + " (loading)";
+			}
+			text.AppendLine("== scene: " + name);
+			if (scene != null) {
+				Values(scene.Dispatcher, text);
+			}
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
-				// The texts that the dialog hands its bound labels.
-				foreach (string key in dialog.Dispatcher.Keys) {
-					if (dialog.Dispatcher.Get(key) is string value && value.Length > 0) {
-						text.AppendLine("  " + key + ": " + value);
-					}
-				}
+				Values(dialog.Dispatcher, text);
 			}
 			foreach (UILabel label in Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())) {
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
@@ -220,6 +428,22 @@ namespace Player
 				}
 			}
 			return text.ToString();
+		}
+
+		// The values a controller hands its views: texts as they are, a list or a paginator as its count.
+		static void Values(App.Dispatcher dispatcher, StringBuilder text)
+		{
+			foreach (string key in dispatcher.Keys) {
+				object value = dispatcher.Get(key);
+				if (value is App.Util.IPaginator) {
+					value = ((App.Util.IPaginator)value).GetList();
+				}
+				if (value is string && ((string)value).Length > 0) {
+					text.AppendLine("  " + key + ": " + value);
+				} else if (value is ICollection) {
+					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
+				}
+			}
 		}
 
 		public void Dispose()

@@ -18,6 +18,10 @@ namespace UnityEngine
 		// Whether a component type stands for a prefab (its wired objects start inactive); set by the host.
 		public static Func<Type, bool> IsPrefab;
 
+		// Called when a game component's serialized fields have been filled; the host sets what the editor's scenes
+		// hold beyond the rules.
+		public static Action<Component> Filled;
+
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> lateUpdaters = new List<MonoBehaviour>();

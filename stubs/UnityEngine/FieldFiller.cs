@@ -34,6 +34,8 @@ namespace UnityEngine
 			} finally {
 				filling.RemoveAt(filling.Count - 1);
 			}
+			if (EngineLoop.Filled != null)
+				EngineLoop.Filled(c);
 		}
 
 		static bool Serialized(FieldInfo f)
