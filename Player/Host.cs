@@ -408,15 +408,17 @@ namespace Player
 			var text = new StringBuilder();
 			SceneController scene = SceneController();
 			string loading = App.Global.SceneManager.nowSceneName;
-			string name = scene != null ? scene.name.Substring("Scene".Length) : Application.loadedLevelName;
-			if (emptyScene != null) {
-				name = emptyScene + " (empty)";
+			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
+			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
+			if (emptyScene != null && (loading == null || loading == emptyScene)) {
+				text.AppendLine("== scene: " + emptyScene + " (empty)");
 			} else if (loading != null && loading != name) {
-				name = loading + " (loading)";
-			}
-			text.AppendLine("== scene: " + name);
-			if (scene != null) {
-				Values(scene.Dispatcher, text);
+				text.AppendLine("== scene: " + loading + " (loading)");
+			} else {
+				text.AppendLine("== scene: " + name);
+				if (scene != null) {
+					Values(scene.Dispatcher, text);
+				}
 			}
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
