@@ -91,6 +91,17 @@ namespace Player
 			{ "MyController.myAvatarView.avatarView.BindPath", "MyAvatar" },
 			// AvatarViewBase.cs:229 reads it; MyController.cs:356 hands the visitor's avatar, :381 waits on this view.
 			{ "MyController.visitorAvatarView.avatarView.BindPath", "FriendAvatar" },
+			// AvatarViewBase.cs:229 reads it; KitchenController.cs:271 hands the own avatar, :282 waits on this view.
+			{ "KitchenController.myAvatarContainer.avatarView.BindPath", "MyAvatar" },
+			// AvatarViewBase.cs:229 reads it; KitchenOtherController.cs:64 hands the own avatar, :68 waits on this view.
+			{ "KitchenOtherController.myAvatarContainer.avatarView.BindPath", "MyAvatar" },
+			// AvatarViewBase.cs:229 reads it; KitchenOtherController.cs:80 hands the friend's avatar, :85 waits on it.
+			{ "KitchenOtherController.friendAvatar.BindPath", "FriendAvatar" },
+			// AvatarViewBase.cs:229 reads it; FloorBaseController.cs:64 hands the own avatar, :81 waits on this view.
+			{ "FloorBaseController.floorMyView.avatarView.BindPath", "MyAvatar" },
+			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
+			// for this view to dress it.
+			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
 		};
 	}
 }
