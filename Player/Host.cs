@@ -250,16 +250,17 @@ namespace Player
 					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
+				case "dialog":
 					ControllerRequest request = Request(words);
 					if (words.Length < 2 || (words.Length > 2 && request == null)) {
-						return "usage: scene <Name> [key value ...]";
+						return "usage: " + words[0] + (words[0] == "scene" ? " <Name>" : " <Type>") + " [key value ...]";
 					}
-					// What the menu's LoadSceneButton does.
-					App.Global.SceneManager.LoadScene(words[1], request);
-					break;
-				case "dialog":
-					error = words.Length < 2 || (words.Length > 2 && Request(words) == null)
-						? "usage: dialog <Type> [key value ...]" : Dialog(words[1], Request(words));
+					if (words[0] == "dialog") {
+						error = Dialog(words[1], request);
+					} else {
+						// What the menu's LoadSceneButton does.
+						App.Global.SceneManager.LoadScene(words[1], request);
+					}
 					break;
 				case "close":
 					error = Close();
