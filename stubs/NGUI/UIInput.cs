@@ -15,6 +15,12 @@ public class UIInput : MonoBehaviour
 		{
 			label = GetComponentInChildren<UILabel>();
 		}
+		// A wired input has the label the editor would have given it.
+		if (label == null && gameObject.wired)
+		{
+			label = NGUITools.AddChild(gameObject).AddComponent<UILabel>();
+			label.name = "Label";
+		}
 	}
 
 	public string value

@@ -57,10 +57,10 @@ namespace UnityEngine
 
 		public Collider collider { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Collider)Sibling(typeof(Collider), System.Reflection.Assembly.GetCallingAssembly()); } }
 		public Renderer renderer { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Renderer)Sibling(typeof(Renderer), System.Reflection.Assembly.GetCallingAssembly()); } }
-		public Camera camera { get { return go.camera; } }
-		public Animation animation { get { return go.animation; } }
-		public AudioSource audio { get { return go.audio; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
+		public Camera camera { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Camera)Sibling(typeof(Camera), System.Reflection.Assembly.GetCallingAssembly()); } }
+		public Animation animation { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Animation)Sibling(typeof(Animation), System.Reflection.Assembly.GetCallingAssembly()); } }
+		public AudioSource audio { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (AudioSource)Sibling(typeof(AudioSource), System.Reflection.Assembly.GetCallingAssembly()); } }
+		public ParticleSystem particleSystem { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (ParticleSystem)Sibling(typeof(ParticleSystem), System.Reflection.Assembly.GetCallingAssembly()); } }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponent<T>()

@@ -1,10 +1,11 @@
 // Stand-in for what the Unity editor would have wired into scenes and prefabs: the serialized fields of a new
-// component get child objects, empty strings and empty collections (see DESIGN.md, "What the editor would have
-// wired").
+// component get child objects, prefab assets, the controllers above, empty strings and collections, by rules that
+// follow what the code does with each field (see DESIGN.md, "What the editor would have wired").
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -49,44 +50,186 @@ namespace UnityEngine
 			if (ft == typeof(string)) {
 				f.SetValue(c, "");
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
-				f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
+				for (int i = 0; i < array.Length; i++)
+					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
+				f.SetValue(c, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
-				f.SetValue(c, Activator.CreateInstance(ft));
+				IList list = (IList)Activator.CreateInstance(ft);
+				int count = IndexedBy(c, f, ft.GetGenericArguments()[0]);
+				for (int i = 0; i < count; i++)
+					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
+				f.SetValue(c, list);
 			} else if (ft == typeof(GameObject)) {
-				string baseName = Capitalise(f.Name);
-				foreach (string suffix in new[] { "Prefab", "Obj" }) {
-					if (baseName.EndsWith(suffix) && baseName.Length > suffix.Length) {
-						baseName = baseName.Substring(0, baseName.Length - suffix.Length);
-						break;
-					}
-				}
-				Type mb = FindBehaviour(baseName);
-				if (mb != null && filling.Contains(mb))
-					return;
-				GameObject child = MakeChild(c, f.Name, mb);
-				child.bare = mb == null;
-				if (mb != null)
-					child.AddComponent(mb);
-				f.SetValue(c, child);
-			} else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !filling.Contains(ft)
-					&& ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour)) {
-				GameObject child = MakeChild(c, f.Name, ft);
-				f.SetValue(c, child.AddComponent(ft));
+				string baseName = BaseName(f.Name);
+				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
+				Component above = Above(c, mb);
+				if (above != null)
+					f.SetValue(c, above.gameObject);
+				else if (mb == null || !filling.Contains(mb))
+					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
+			} else if (Wirable(ft)) {
+				Component above = Above(c, ft);
+				Type concrete = above != null ? null : Concrete(c, f);
+				if (above != null)
+					f.SetValue(c, above);
+				else if (concrete != null && !filling.Contains(concrete))
+					f.SetValue(c, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
 			}
 		}
 
-		static GameObject MakeChild(Component holder, string fieldName, Type component)
+		static bool Wirable(Type t)
 		{
-			GameObject child = new GameObject(fieldName, holder.gameObject.registered);
-			child.isAsset = holder.gameObject.isAsset;
+			return typeof(Component).IsAssignableFrom(t) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
+		}
+
+		static object Element(Component c, string name, Type element)
+		{
+			if (element == typeof(GameObject))
+				return MakeChild(c.gameObject, name, null);
+			return element.IsAbstract ? null : MakeChild(c.gameObject, name, element).Find(element);
+		}
+
+		// The field's name without a leading m_ or _ and a trailing Prefab or Obj, capitalised.
+		static string BaseName(string field)
+		{
+			string name = Capitalise(field);
+			foreach (string suffix in new[] { "Prefab", "Obj" }) {
+				if (name.EndsWith(suffix) && name.Length > suffix.Length)
+					return name.Substring(0, name.Length - suffix.Length);
+			}
+			return name;
+		}
+
+		static bool IsPrefab(Type t)
+		{
+			return t != null && EngineLoop.IsPrefab != null && EngineLoop.IsPrefab(t);
+		}
+
+		// A prefab field's object is an asset outside the hierarchy (the code instantiates it, and its own resets of the
+		// holder's children leave it be); a dialog's stays an inactive child, as the code also loads it in place.
+		internal static GameObject MakeChild(GameObject holder, string name, Type component)
+		{
+			bool asset = name.EndsWith("Prefab");
+			GameObject child = new GameObject(name, holder.registered && !asset);
+			child.isAsset = asset || holder.isAsset;
 			child.wired = true;
-			bool prefab = fieldName.EndsWith("Prefab") || (component != null && EngineLoop.IsPrefab != null && EngineLoop.IsPrefab(component));
-			if (prefab) {
+			child.bare = component == null;
+			if (asset || IsPrefab(component)) {
 				child.activeSelfRaw = false;
 				child.isPrefab = true;
 			}
-			child.transform.SetParentRaw(holder.transform);
+			if (!asset)
+				child.transform.SetParentRaw(holder.transform);
+			if (component != null)
+				child.AddComponent(component);
 			return child;
+		}
+
+		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
+		// class, or of an abstract class it derives from, refers to.
+		static Component Above(Component c, Type type)
+		{
+			if (type == null || type.Assembly == stubs)
+				return null;
+			for (Transform t = c.transform; t != null; t = t.parent) {
+				foreach (Component o in t.gameObject.components) {
+					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
+						return o;
+				}
+			}
+			return null;
+		}
+
+		// The class a field typed with an abstract class or a dialog class gets: the one named like the field or whose
+		// name holds the field's name as a word ("empty": TableStatusEmptyView), else the dialog that the code shows for
+		// it, else the only concrete one.
+		static Type Concrete(Component c, FieldInfo f)
+		{
+			Type ft = f.FieldType;
+			if (ft.Assembly == stubs || !ft.IsAbstract && !IsPrefab(ft))
+				return ft.IsAbstract ? null : ft;
+			string name = BaseName(f.Name);
+			List<Type> kinds = Concretes(ft);
+			Type named = FindBehaviour(name);
+			if (named != null && ft.IsAssignableFrom(named))
+				return named;
+			List<Type> worded = kinds.FindAll(k => Regex.IsMatch(k.Name, Regex.Escape(name) + "(?![a-z])"));
+			if (worded.Count == 1)
+				return worded[0];
+			Type shown = Shown(c, f);
+			if (IsPrefab(shown))
+				return shown;
+			if (kinds.Count == 1)
+				return kinds[0];
+			return ft.IsAbstract ? null : ft;
+		}
+
+		// Whether a field read by the code may hold the class that the code casts to or asks for: a component field of a
+		// class it derives from; a GameObject field of the class named like it, of the dialog class its name ends with
+		// ("InheritDialogController"), or, named as a prefab, of any dialog class.
+		static bool Admits(FieldInfo f, Type shown)
+		{
+			if (typeof(Component).IsAssignableFrom(f.FieldType))
+				return f.FieldType.IsAssignableFrom(shown);
+			if (f.FieldType != typeof(GameObject) || !IsPrefab(shown))
+				return false;
+			string name = BaseName(f.Name);
+			Type kind = FindBehaviour(name);
+			for (int i = 1; kind == null && i < name.Length; i++) {
+				if (char.IsUpper(name[i]))
+					kind = FindType(name.Substring(i), typeof(MonoBehaviour));
+			}
+			return kind != null ? kind.IsAssignableFrom(shown) : f.Name.EndsWith("Prefab");
+		}
+
+		// The one class that the holder's code casts to or asks for in the methods that read the field, where no other
+		// field of the holder that they read may hold it.
+		static Type Shown(Component c, FieldInfo f)
+		{
+			List<Type> found = new List<Type>();
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					if (!part.Reads.Exists(r => CodeReader.Same(r, f)))
+						continue;
+					foreach (Type s in part.Shown) {
+						if (!s.IsAbstract && s != f.FieldType && Admits(f, s) && !found.Contains(s)
+								&& !part.Reads.Exists(r => !CodeReader.Same(r, f) && r.DeclaringType.IsInstanceOfType(c) && Admits(r, s)))
+							found.Add(s);
+					}
+				}
+			}
+			found.RemoveAll(a => found.Exists(b => b != a && a.IsAssignableFrom(b)));
+			return found.Count == 1 ? found[0] : null;
+		}
+
+		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number
+		// it subtracts): one element for each value.
+		static int IndexedBy(Component c, FieldInfo f, Type element)
+		{
+			if (element != typeof(GameObject) && !Wirable(element))
+				return 0;
+			int count = 0;
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						for (int i = 0; i < body.Ops.Count; i++) {
+							if (!(body.Ops[i].Operand is FieldInfo) || !CodeReader.Same((FieldInfo)body.Ops[i].Operand, f))
+								continue;
+							Type index = null;
+							int j = i + 1;
+							for (; j < body.Ops.Count && j < i + 8 && !CodeReader.Indexes(body.Ops[j]); j++)
+								index = body.EnumOf(body.Ops[j]) ?? index;
+							if (index == null || j == body.Ops.Count || !CodeReader.Indexes(body.Ops[j]))
+								continue;
+							int less = body.Ops[j - 1].Code == System.Reflection.Emit.OpCodes.Sub && body.Ops[j - 2].Operand is int ? (int)body.Ops[j - 2].Operand : 0;
+							foreach (object v in Enum.GetValues(index))
+								count = Math.Max(count, Convert.ToInt32(v) + 1 - less);
+						}
+					}
+				}
+			}
+			return count;
 		}
 
 		// The component that the game's code asks a wired object for, added as the editor would have: only a concrete
@@ -124,7 +267,15 @@ namespace UnityEngine
 			return t;
 		}
 
+		// The concrete classes of that class or derived from it.
+		static List<Type> Concretes(Type type)
+		{
+			FindType(type.Name, type);
+			return components.FindAll(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+		}
+
 		static Dictionary<string, List<Type>> typesByName;
+		static readonly List<Type> components = new List<Type>();
 		static int assemblyCount;
 
 		internal static Type FindType(string simpleName, Type baseType)
@@ -132,6 +283,7 @@ namespace UnityEngine
 			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
 			if (typesByName == null || assemblies.Length != assemblyCount) {
 				typesByName = new Dictionary<string, List<Type>>();
+				components.Clear();
 				assemblyCount = assemblies.Length;
 				foreach (Assembly a in assemblies) {
 					Type[] types;
@@ -143,6 +295,7 @@ namespace UnityEngine
 					foreach (Type t in types) {
 						if (t == null || !typeof(Component).IsAssignableFrom(t))
 							continue;
+						components.Add(t);
 						List<Type> list;
 						if (!typesByName.TryGetValue(t.Name, out list))
 							typesByName[t.Name] = list = new List<Type>();

@@ -104,12 +104,13 @@ namespace UnityEngine
 				EngineLoop.Deactivate(this);
 		}
 
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		// The game's wired components, as GetComponent gives them.
+		public Collider collider { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Collider)Get(typeof(Collider), System.Reflection.Assembly.GetCallingAssembly(), bare); } }
+		public Renderer renderer { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Renderer)Get(typeof(Renderer), System.Reflection.Assembly.GetCallingAssembly(), bare); } }
+		public Camera camera { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Camera)Get(typeof(Camera), System.Reflection.Assembly.GetCallingAssembly(), bare); } }
+		public Animation animation { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Animation)Get(typeof(Animation), System.Reflection.Assembly.GetCallingAssembly(), bare); } }
+		public AudioSource audio { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (AudioSource)Get(typeof(AudioSource), System.Reflection.Assembly.GetCallingAssembly(), bare); } }
+		public ParticleSystem particleSystem { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (ParticleSystem)Get(typeof(ParticleSystem), System.Reflection.Assembly.GetCallingAssembly(), bare); } }
 
 		public T AddComponent<T>() where T : Component
 		{

@@ -63,9 +63,11 @@ namespace UnityEngine
 			loaded.Clear();
 		}
 
+		// The type of what the caller asks for is the one it casts the result to.
 		public static Object Load(string path)
 		{
-			return Load(path, typeof(Object));
+			Type cast = CodeReader.CallerCast(typeof(Resources), "Load");
+			return Load(path, cast != null && typeof(Object).IsAssignableFrom(cast) ? cast : typeof(Object));
 		}
 
 		public static T Load<T>(string path) where T : Object

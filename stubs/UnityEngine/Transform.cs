@@ -96,7 +96,19 @@ namespace UnityEngine
 			return children[index];
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Transform Find(string n)
+		{
+			return Find(n, System.Reflection.Assembly.GetCallingAssembly());
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public Transform FindChild(string n)
+		{
+			return Find(n, System.Reflection.Assembly.GetCallingAssembly());
+		}
+
+		Transform Find(string n, System.Reflection.Assembly caller)
 		{
 			Transform t = this;
 			foreach (string part in n.Split('/')) {
@@ -109,16 +121,14 @@ namespace UnityEngine
 						break;
 					}
 				}
+				// On a wired object the child that the game's code finds by name is there, as the editor would have made it.
+				if (found == null && t.gameObject.wired && caller != typeof(Transform).Assembly)
+					found = FieldFiller.MakeChild(t.gameObject, part, null).transform;
 				if (found == null)
 					return null;
 				t = found;
 			}
 			return t;
-		}
-
-		public Transform FindChild(string n)
-		{
-			return Find(n);
 		}
 
 		public void DetachChildren()
