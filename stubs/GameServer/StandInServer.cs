@@ -1,8 +1,10 @@
 // Stand-in for the game's server: an HTTP listener on 127.0.0.1 that answers each request with
-// <dataDir>/<path>.json, logs every request and changes nothing when posted to.
+// <dataDir>/<path>.json (or <path>.<key>=<value>.json for one of the request's pairs), logs every request and
+// changes nothing when posted to.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -45,6 +47,8 @@ namespace GameServer
 	public class StandInServer : IDisposable
 	{
 		static readonly Regex VersionPrefix = new Regex(@"^/v\d+(?=/|$)");
+		static readonly char[] Separators = { '/', '\\' };
+		const string HostToken = "{host}";
 
 		readonly List<LoggedRequest> requests = new List<LoggedRequest>();
 		HttpListener listener;
@@ -142,9 +146,15 @@ namespace GameServer
 
 			int status = 200;
 			byte[] data;
-			string file = DataFile(logged.Path);
-			if (file != null && File.Exists(file)) {
+			string file = DataFile(logged);
+			if (file != null) {
 				data = File.ReadAllBytes(file);
+				// The data names the stand-in's address, chosen when it starts, as {host}: the URLs it hands out
+				// (the avatar's images) lead back here.
+				string text = Encoding.UTF8.GetString(data);
+				if (text.Contains(HostToken)) {
+					data = Encoding.UTF8.GetBytes(text.Replace(HostToken, "127.0.0.1:" + Port));
+				}
 			} else {
 				status = 404;
 				data = Encoding.UTF8.GetBytes("{\"error\":404,\"message\":" + JsonConvert.ToString("no data for " + logged.Path) + "}");
@@ -157,9 +167,11 @@ namespace GameServer
 			res.Close();
 		}
 
-		string DataFile(string path)
+		// A file named for one of the request's pairs (query, then form) answers before the plain one, so that
+		// /user/get?uid=2002 can answer another player.
+		string DataFile(LoggedRequest request)
 		{
-			path = VersionPrefix.Replace(path, "").TrimEnd('/');
+			string path = VersionPrefix.Replace(request.Path, "").TrimEnd('/');
 			if (path.Length == 0) {
 				return null;
 			}
@@ -168,7 +180,14 @@ namespace GameServer
 					return null;
 				}
 			}
-			return Path.Combine(DataDir, path.TrimStart('/') + ".json");
+			string plain = Path.Combine(DataDir, path.TrimStart('/'));
+			foreach (var pair in request.Query.Concat(request.Form)) {
+				string named = plain + "." + pair.Key + "=" + pair.Value + ".json";
+				if (pair.Key.IndexOfAny(Separators) < 0 && pair.Value.IndexOfAny(Separators) < 0 && File.Exists(named)) {
+					return named;
+				}
+			}
+			return File.Exists(plain + ".json") ? plain + ".json" : null;
 		}
 
 		static void ParsePairs(string text, Dictionary<string, string> into)

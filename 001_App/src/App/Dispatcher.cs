@@ -37,13 +37,12 @@ namespace App
 			return null;
 		}
 
-		public void Regist(ViewBase view)
+		public void Regist(ViewBase view, bool update)
 		{
-			if (views.Contains(view)) {
-				return;
+			if (!views.Contains(view)) {
+				views.Add(view);
 			}
-			views.Add(view);
-			if (notified) {
+			if (update && notified) {
 				view.UpdateView();
 			}
 		}

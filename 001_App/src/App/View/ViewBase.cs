@@ -8,7 +8,7 @@ using App.Model;
 namespace App.View
 {
 	/// <summary>
-	/// Base of every view: on Start it registers with the Dispatcher of the controller above it,
+	/// Base of every view: on Awake it registers with the Dispatcher of the controller above it,
 	/// which calls UpdateView on each Notify; Get and GetByPath read the values set there.
 	/// </summary>
 	public class ViewBase : MonoBehaviour
@@ -31,13 +31,16 @@ namespace App.View
 			}
 		}
 
+		// Registered on Awake, as the views that override Start without calling it (the avatar, the
+		// feed list) expect; one registered after the first Notify is brought up to date on Start.
 		public virtual void Awake()
 		{
+			RegistDispatcher(false);
 		}
 
 		public virtual void Start()
 		{
-			RegistDispatcher();
+			RegistDispatcher(true);
 		}
 
 		public virtual void OnDestroy()
@@ -65,18 +68,15 @@ namespace App.View
 		{
 		}
 
-		protected void RegistDispatcher()
+		protected void RegistDispatcher(bool update)
 		{
-			if (registered) {
-				return;
-			}
 			Dispatcher target = dispatcher;
 			if (target == null) {
 				return;
 			}
 			// Set before Regist, which may call UpdateView at once.
 			registered = true;
-			target.Regist(this);
+			target.Regist(this, update);
 		}
 
 		/// <summary>
