@@ -66,7 +66,7 @@ namespace App.Controller.Floor
 		public override IEnumerator OnLoad(ControllerRequest request) {
 			// モデルデータを取得
 			ownerUser       = request.Get<App.Model.User>("User");
-			string ownerUid = request.Get<string>("Uid");
+			string ownerUid = request.TryGetUid() == 0 ? null : request.TryGetUid().ToString();
 
 			// Zero means no visitor was passed in; a random visitor is then requested further down
 			// unless the friend "more eat" state applies.
