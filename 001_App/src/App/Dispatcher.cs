@@ -12,7 +12,7 @@ namespace App
 		protected Dictionary<string, object> values = new Dictionary<string, object>();
 		protected List<ViewBase> views = new List<ViewBase>();
 
-		// A view registered after the first Notify is brought up to date at once.
+		// A view that asks to be updated when it registers after the first Notify is brought up to date at once.
 		protected bool notified = false;
 
 		public IEnumerable<string> Keys
