@@ -49,6 +49,7 @@ namespace Player
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			Resources.Placeholder = Placeholder;
 		}
 
 		// The folder at a path relative to the repository, found upward from the current and the program's folder.
@@ -152,6 +153,16 @@ namespace Player
 				string[] path = entry.Key.Split('.');
 				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
 					SetValue(c, path[path.Length - 1], entry.Value);
+				}
+			}
+		}
+
+		static void Placeholder(UnityEngine.Object asset)
+		{
+			foreach (var entry in SceneTable.Assets) {
+				string[] path = entry.Key.Split('.');
+				if (Named(asset.GetType(), path[0])) {
+					FindField(asset.GetType(), path[1]).SetValue(asset, entry.Value);
 				}
 			}
 		}

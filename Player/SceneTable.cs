@@ -84,6 +84,13 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
+		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
+			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
+			// puts the dressed avatar's texture on it: an avatar animation is drawn with that material.
+			{ "SsAnimation.Materials", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "Avatar_texture_Mat_NonColorMixAlpha" } } },
+		};
+
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
 		// of the last field (a component class for a GameObject field: the prefab's controller or row view).
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object> {

@@ -36,6 +36,8 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".txt", ".json", ".csv", ".bytes", ".xml", ".html", ".htm", ".yaml" };
 		static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".tga", ".psd", ".gif", ".bmp" };
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		// Set by the host: what the editor's import gave a blank placeholder asset.
+		public static Action<Object> Placeholder;
 		static string root;
 		static bool rootSearched;
 
@@ -191,6 +193,13 @@ namespace UnityEngine
 				Texture2D blank = new Texture2D(2, 2);
 				blank.name = name;
 				return blank;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) {
+				ScriptableObject asset = ScriptableObject.CreateInstance(type);
+				asset.name = name;
+				if (Placeholder != null)
+					Placeholder(asset);
+				return asset;
 			}
 			return null;
 		}
