@@ -330,7 +330,9 @@ namespace Player
 			if (go == null) {
 				return "nothing to tap: " + target;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A message named after the path is what the object's own button sends it (a stove's DelayEventButton:
+			// OnClickEvent on a tap, OnDelayEvent on a long press).
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", SendMessageOptions.DontRequireReceiver);
 			return null;
 		}
 

@@ -109,6 +109,14 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Floor (issue 10). BindHelper.cs:166 reads it; FloorController.cs:1011 hands the tables to the list that
+			// TableListManager.cs:45 keeps beside it.
+			{ "FloorController.tableListManager.BindPath", "Tables" },
+			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
+			// takes the table.
+			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
+			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
 		};
 	}
 }

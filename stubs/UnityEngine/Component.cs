@@ -100,9 +100,10 @@ namespace UnityEngine
 			go.GetComponents(results);
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponentInChildren<T>()
 		{
-			return go.GetComponentInChildren<T>();
+			return (T)(object)go.InChildren(typeof(T), System.Reflection.Assembly.GetCallingAssembly());
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive)

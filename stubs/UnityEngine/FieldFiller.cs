@@ -28,7 +28,7 @@ namespace UnityEngine
 			try {
 				for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(Declared)) {
-						if (Serialized(f) && f.GetValue(c) == null)
+						if (Serialized(f) && f.GetValue(c) == null && !SetsItself(type, f))
 							FillField(c, f);
 					}
 				}
@@ -37,6 +37,21 @@ namespace UnityEngine
 			}
 			if (EngineLoop.Filled != null)
 				EngineLoop.Filled(c);
+		}
+
+		// A field that the component's own Awake or Start sets before it looks at it is the code's to fill, as it finds
+		// it in place (TableAnimation.cs:98).
+		static bool SetsItself(Type type, FieldInfo f)
+		{
+			CodeReader.Part part;
+			for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (string name in new[] { "Awake", "Start" }) {
+					if (CodeReader.Parts(t).TryGetValue(name, out part) && part.Bodies.Exists(b => b.Ops.Find(o =>
+							o.Operand is FieldInfo && CodeReader.Same((FieldInfo)o.Operand, f)).Code == System.Reflection.Emit.OpCodes.Stfld))
+						return true;
+				}
+			}
+			return false;
 		}
 
 		static bool Serialized(FieldInfo f)
@@ -235,7 +250,8 @@ namespace UnityEngine
 		}
 
 		// The component that the game's code asks a wired object for, added as the editor would have: only a concrete
-		// one, and none of the same game-defined kind as a component already there (one controller an object).
+		// one, and none of the same game-defined abstract kind as a component already there (one controller an object;
+		// a view may stand beside another view).
 		internal static Component Wire(GameObject go, Type type, Assembly caller)
 		{
 			if (caller == stubs || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
@@ -243,7 +259,7 @@ namespace UnityEngine
 				return null;
 			for (Type b = type.BaseType; b != null && b.Assembly != stubs; b = b.BaseType) {
 				foreach (Component c in go.components) {
-					if (c.IsAlive && b.IsInstanceOfType(c))
+					if (c.IsAlive && b.IsAbstract && b.IsInstanceOfType(c))
 						return null;
 				}
 			}

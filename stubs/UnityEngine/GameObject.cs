@@ -191,9 +191,17 @@ namespace UnityEngine
 			Collect(typeof(T), results, false, false);
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)GetComponentInChildren(typeof(T), false);
+			return (T)(object)InChildren(typeof(T), System.Reflection.Assembly.GetCallingAssembly());
+		}
+
+		// A stand-in widget (a balloon's label) that the game's code asks a wired object for: the editor put one in it.
+		internal Component InChildren(Type type, System.Reflection.Assembly caller)
+		{
+			Component c = GetComponentInChildren(type, false);
+			return c == null && wired && activeInHierarchy && type.Assembly == typeof(GameObject).Assembly ? FieldFiller.Wire(this, type, caller) : c;
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive)
