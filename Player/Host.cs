@@ -206,7 +206,8 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; a list of components
+		// gets that count of them, each on its own child.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
@@ -214,6 +215,13 @@ namespace Player
 				var go = field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					go.AddComponent((Type)value);
+				}
+			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType) && field.FieldType.IsGenericType) {
+				var list = (IList)field.GetValue(c);
+				for (int i = list.Count; i < (int)value; i++) {
+					var go = new GameObject(name + "[" + i + "]");
+					go.transform.parent = c.transform;
+					list.Add(go.AddComponent(field.FieldType.GetGenericArguments()[0]));
 				}
 			} else {
 				field.SetValue(c, value);
@@ -248,7 +256,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], set <field> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -258,7 +266,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -272,6 +280,9 @@ namespace Player
 						// What the menu's LoadSceneButton does.
 						App.Global.SceneManager.LoadScene(words[1], request);
 					}
+					break;
+				case "set":
+					error = words.Length < 3 ? "usage: set <field> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -311,7 +322,7 @@ namespace Player
 		}
 
 		// Stands in for the touch that the editor's button wiring, SendMessage or an NGUI event delegate would
-		// deliver; those reach handlers of any access.
+		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
 			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
@@ -330,7 +341,32 @@ namespace Player
 			if (go == null) {
 				return "nothing to tap: " + target;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A message other than the click, such as a switch's press, comes with its one argument.
+			bool flag;
+			object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+			return null;
+		}
+
+		// Stands in for the keyboard or the finger on the widget in a field of the top dialog, else of the scene's
+		// controller: an input's text, a slider's value, a label's text.
+		static string Set(string name, string value)
+		{
+			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
+			FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
+			var go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			if (go == null) {
+				return "nothing to set: " + name;
+			}
+			if (go.GetComponent<UIInput>() != null) {
+				go.GetComponent<UIInput>().value = value;
+			} else if (go.GetComponent<UISlider>() != null) {
+				go.GetComponent<UISlider>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+			} else if (go.GetComponent<UILabel>() != null) {
+				go.GetComponent<UILabel>().text = value;
+			} else {
+				return "nothing to set on " + name;
+			}
 			return null;
 		}
 
@@ -370,10 +406,10 @@ namespace Player
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
-				button.dialog = dialog;
-				// The button takes presses from its Start on (ButtonBase.cs:13).
-				EngineLoop.Step();
 			}
+			// The dialog's own button closes it; the button takes presses from its Start on (ButtonBase.cs:13).
+			button.dialog = dialog;
+			EngineLoop.Step();
 			button.SendMessage("OnPress", true);
 			return null;
 		}
@@ -419,7 +455,9 @@ namespace Player
 		{
 			var text = new StringBuilder();
 			SceneController scene = SceneController();
-			string loading = App.Global.SceneManager.nowSceneName;
+			// The scene being loaded, while the scene manager loads one (a maintenance load names none).
+			bool busy = (bool)FindField(typeof(App.Util.SceneManager), "loading").GetValue(App.Global.SceneManager);
+			string loading = busy ? App.Global.SceneManager.nowSceneName : null;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
 			if (emptyScene != null && (loading == null || loading == emptyScene)) {
@@ -452,7 +490,7 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
-				if (value is string && ((string)value).Length > 0) {
+				if (value is string && ((string)value).Length > 0 || value is ValueType) {
 					text.AppendLine("  " + key + ": " + value);
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: an HTTP listener on 127.0.0.1 that answers each request with
-// <dataDir>/<path>.json (or <path>.<key>=<value>.json for one of the request's pairs), logs every request and
-// changes nothing when posted to.
+// <dataDir>/<path>.json (or <path>.<key>=<value>.json for one of the request's pairs), with the HTTP status that
+// the document names first ("http_status", else 200), logs every request and changes nothing when posted to.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +49,7 @@ namespace GameServer
 		static readonly Regex VersionPrefix = new Regex(@"^/v\d+(?=/|$)");
 		static readonly char[] Separators = { '/', '\\' };
 		const string HostToken = "{host}";
+		static readonly Regex StatusField = new Regex(@"^\s*\{\s*""http_status""\s*:\s*(\d{3})");
 
 		readonly List<LoggedRequest> requests = new List<LoggedRequest>();
 		HttpListener listener;
@@ -154,6 +155,11 @@ namespace GameServer
 				string text = Encoding.UTF8.GetString(data);
 				if (text.Contains(HostToken)) {
 					data = Encoding.UTF8.GetBytes(text.Replace(HostToken, "127.0.0.1:" + Port));
+				}
+				// A document that opens with "http_status" answers with that status (maintenance is a 503).
+				Match named = StatusField.Match(text);
+				if (named.Success) {
+					status = int.Parse(named.Groups[1].Value);
 				}
 			} else {
 				status = 404;
