@@ -109,6 +109,18 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Settings and support.
+			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
+			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
+			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
+			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
+			// BindPoolListView.cs:108,109 read them; :111 names these counts.
+			{ "SettingNoticeController.listView.CellCount", 10 },
+			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
+			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
+			{ "SettingNoticeController.tabList", 2 },
+			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
+			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
 		};
 	}
 }

@@ -95,6 +95,8 @@ namespace App
 			// ユーザー（レシピ・家具・アイテムも合わせて読まれる）
 			Global.UserService.ReloadOwnUser = true;
 			yield return SyGlobal.BeginCoroutine(Global.UserService.RequestOwnUser(), true);
+			// 通知設定（設定画面と通知の可否が読む）
+			yield return SyGlobal.BeginCoroutine(Global.SettingNoticeService.Initialize(), true);
 
 			done = true;
 		}

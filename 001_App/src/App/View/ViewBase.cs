@@ -143,7 +143,7 @@ namespace App.View
 		}
 
 		/// <summary>
-		/// 前回と違うモデルの並びならtrueを返し、今回の並びを覚える
+		/// 前回と違うモデルの並びならtrueを返し、今回の並びを覚える（リストのビューはSetCacheModelsで受け取る）
 		/// </summary>
 		protected bool ChangeModels(IList models)
 		{
@@ -164,6 +164,7 @@ namespace App.View
 				foreach (object model in models) {
 					cachedModels.Add(model);
 				}
+				SendMessage("SetCacheModels", models, SendMessageOptions.DontRequireReceiver);
 			}
 			return changed;
 		}

@@ -136,9 +136,9 @@ namespace App.Controller.Setting
             foreach (var tmpSetting in tmpList)
             {
                 // Replaces the entry by index instead of assigning the loop variable, which would
-                // change nothing in the list. The element is overwritten, not removed, so
-                // iteration goes on without error.
-                if (tmpSetting.type.Equals(model.type)) { tmpList[tmpList.IndexOf(tmpSetting)] = model; }
+                // change nothing in the list. A type stands once, so the loop ends there, before the
+                // changed list is enumerated again.
+                if (tmpSetting.type.Equals(model.type)) { tmpList[tmpList.IndexOf(tmpSetting)] = model; break; }
             }
             toggleButton.Switch(true);
             yield break;
