@@ -206,8 +206,9 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; a list of components
-		// gets that count of them, each on its own child.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; a field of an abstract
+		// component class gets a child carrying the class; a list of components gets that count of them, each on its
+		// own child.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
@@ -216,6 +217,10 @@ namespace Player
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					go.AddComponent((Type)value);
 				}
+			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
+				var go = new GameObject(name);
+				go.transform.parent = c.transform;
+				field.SetValue(c, go.AddComponent((Type)value));
 			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType) && field.FieldType.IsGenericType) {
 				var list = (IList)field.GetValue(c);
 				for (int i = list.Count; i < (int)value; i++) {
@@ -473,6 +478,12 @@ namespace Player
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
 				Values(dialog.Dispatcher, text);
+				// A controller inside the dialog, such as its loading bar, with its own values.
+				foreach (ControllerBase inner in dialog.GetComponentsInChildren<ControllerBase>()) {
+					if (!(inner is DialogController)) {
+						Values(inner.Dispatcher, text);
+					}
+				}
 			}
 			foreach (UILabel label in Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())) {
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {

@@ -121,6 +121,9 @@ namespace Player
 			{ "SettingNoticeController.tabList", 2 },
 			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
 			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
+			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
+			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
+			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
 		};
 	}
 }

@@ -95,6 +95,10 @@ namespace App
 			// ユーザー（レシピ・家具・アイテムも合わせて読まれる）
 			Global.UserService.ReloadOwnUser = true;
 			yield return SyGlobal.BeginCoroutine(Global.UserService.RequestOwnUser(), true);
+			// ダウンロードするアセットの一覧（SyResources とリソース再取得が読む）
+			if (!Sy.Util.SyAssetBundle.GetInstance().IsInitialized) {
+				Sy.Util.SyAssetBundle.GetInstance().Initialize();
+			}
 			// 通知設定（設定画面と通知の可否が読む）
 			yield return SyGlobal.BeginCoroutine(Global.SettingNoticeService.Initialize(), true);
 

@@ -66,12 +66,10 @@ namespace App.Controller.Setting
 			}
 
 			AssetDownloader adc = AssetDownloader.Instance;
-			// Every path counts toward the bar's total.
-			int totalCount = pathList.Count;
 			int currentCount = 0;
 
-			// Starts at most 5 downloads, each taking one path off the list. The wait below covers
-			// only those already started.
+			// Starts at most 5 downloads, each taking one path off the list. The wait below and the
+			// bar cover only those started.
 			var started = new List<string>();
 			for (int i = 0; i < 5; i++)
 			{
@@ -88,7 +86,7 @@ namespace App.Controller.Setting
 			{
 				yield return null;
 				currentCount = startedCount - adc.GetRemainingDownloadCount(downloadId);
-				loadingBar.ProgressBarByPercent(100f * currentCount / totalCount);
+				loadingBar.ProgressBarByPercent(100f * currentCount / startedCount);
 			}
 		}
 
