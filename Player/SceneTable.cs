@@ -109,6 +109,21 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Settings and support.
+			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
+			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
+			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
+			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
+			// BindPoolListView.cs:108,109 read them; :111 names these counts.
+			{ "SettingNoticeController.listView.CellCount", 10 },
+			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
+			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
+			{ "SettingNoticeController.tabList", 2 },
+			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
+			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
+			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
+			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
+			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
 			// Floor (issue 10). BindHelper.cs:166 reads it; FloorController.cs:1011 hands the tables to the list that
 			// TableListManager.cs:45 keeps beside it.
 			{ "FloorController.tableListManager.BindPath", "Tables" },
