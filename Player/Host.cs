@@ -92,6 +92,11 @@ namespace Player
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
 				}
+				foreach (var view in SceneTable.Views.Where(v => Named(type, v.Key.Split('.')[0]))) {
+					var go = new GameObject(view.Key.Split('.')[1]);
+					go.transform.parent = scene.transform;
+					go.AddComponent(view.Value);
+				}
 				if (TitleScenes.Contains(name)) {
 					return;
 				}
@@ -106,6 +111,9 @@ namespace Player
 				}
 				// CommonFooterController.cs:121 reads its anchor with no check.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+				// The fever's controller loads with each scene past the title as the header and footer do: it skips its first
+				// load (FeverController.cs:38), spares the Gacha scene (:83) and moves its timer on My (FeverRemainTimer.cs:62).
+				UnderCamera(camera, "Fever", typeof(App.Controller.Fever.FeverController));
 			} finally {
 				making = null;
 			}
@@ -206,15 +214,17 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; a field of an abstract
-		// component class gets a child carrying the class; a list of components gets that count of them, each on its
-		// own child.
+		// A GameObject field, or the object of a component field, gets the component class, a prefab's controller or a
+		// row's view; a field of an abstract component class gets a child carrying the class; a list of components gets
+		// that count of them, each on its own child.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			if (field.FieldType == typeof(GameObject)) {
-				var go = field.GetValue(c) as GameObject;
+			if (field.FieldType == typeof(GameObject) || value is Type && field.GetValue(c) is Component) {
+				var go = field.GetValue(c) as GameObject ?? ((Component)field.GetValue(c))?.gameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
+					// A dialog stands for a prefab, inactive until the code opens it.
+					go.SetActive(go.activeSelf && !EngineLoop.IsPrefab((Type)value));
 					go.AddComponent((Type)value);
 				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {

@@ -84,6 +84,14 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// A view that the scene holds and no field names, under the object carrying the controller, named after the value
+		// it binds: "<Controller>.<name>" → its class.
+		public static readonly Dictionary<string, Type> Views = new Dictionary<string, Type> {
+			// FloorOtherController.cs:175 hands the friend's tables to a list that no field holds; its rows' dishes send
+			// OnClickFood (TableStatusServeView.cs:97).
+			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -132,6 +140,17 @@ namespace Player
 			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
 			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
 			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
+			// BindHelper.cs:166 reads it; FloorOtherController.cs:175 hands the friend's tables.
+			{ "FloorOtherController.Tables.BindPath", "Tables" },
+			// BindHelper.cs:196 makes a row of it, as on the own floor.
+			{ "FloorOtherController.Tables.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// StarsView.cs:84 indexes one star for each rating up to MAX_RATING (:15).
+			{ "TableStatusServeView.stars.stars", 4 },
+			// HoldingFoodsView.cs:59 fades each dish it holds, a copy of this sprite (TableAnimation.cs:387), by its
+			// FadeAnimation.
+			{ "TableAnimation.sprite", typeof(FadeAnimation) },
+			// FloorRouletteController.cs:127 opens it as a dialog with the Reward, :131 asks it for its controller.
+			{ "FloorRouletteController.itemResultAnimation", typeof(App.Controller.Common.RewardGetDialogController) },
 		};
 	}
 }

@@ -22,5 +22,26 @@ namespace App.Tests
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
+
+		const string FriendsDish = "tap SceneFloorOther/Tables/listPrefab(Clone)/servePrefab(Clone) OnClickEvent";
+
+		[Fact]
+		public void EatingAtAFriendsFloorAsksTheServerThenGoesOnToTheNextRestaurant()
+		{
+			var run = new PlayerRun().Run("Top", From("scene FloorOther Uid 2002", FriendsDish, "tap LoadMyOhterScene"));
+			string eaten = run.Output.Substring(run.Output.IndexOf("GET /eat?eat_to=2002&table_id=1"));
+			Assert.Contains("GET /floor/load?uid=2002", eaten);
+			Assert.Contains("GET /user/get?uid=2003", eaten);
+			Assert.StartsWith("== scene: MyOther", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void AFriendsFloorFeedsOnlyOnce()
+		{
+			var run = new PlayerRun().Run("Top", From("scene FloorOther Uid 2002", FriendsDish, FriendsDish));
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.Output, "GET /eat"));
+			Assert.Contains("== dialog: alaetUneatableDialog", run.Screen);
+		}
 	}
 }

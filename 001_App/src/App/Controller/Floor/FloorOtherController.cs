@@ -232,6 +232,11 @@ namespace App.Controller.Floor
 			
 		}
 
+		// テーブルの料理をタップ（TableStatusServeView.cs:97 が送る）
+		public IEnumerator OnClickFood(GameObject sender) {
+			yield return StartCoroutine(Eat(sender.GetComponent<App.View.Floor.TableAnimation>().GetTable(), sender.transform.position));
+		}
+
 		// 厨房をクリック
 		public void OnClickKitchenButton() {
 			Global.SceneManager.LoadScene("KitchenOther", ControllerRequest.Create("User", ownerUser));
