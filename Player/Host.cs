@@ -47,6 +47,9 @@ namespace Player
 			Application.platform = RuntimePlatform.OSXEditor;
 			UnityEngine.Debug.isDebugBuild = true;
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
+			EngineLoop.IsAsset = t => SceneTable.Prefabs.Any(p => p.IsAssignableFrom(t));
+			EngineLoop.Edited = (c, f) => SceneTable.Values.Where(e => Edited(f, e.Value) && e.Key.EndsWith("." + f.Name)
+				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
 			Resources.Placeholder = Placeholder;
@@ -149,9 +152,15 @@ namespace Player
 					go.tag = entry.Value;
 				}
 			}
+			foreach (string entry in SceneTable.Inactive) {
+				if (Holds(c, (entry + ".").Split('.'))) {
+					c.gameObject.SetActive(false);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
-				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
+				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
+				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
 			}
@@ -181,6 +190,13 @@ namespace Player
 			}
 			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
+		}
+
+		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
+		// the class of a component field.
+		static bool Edited(FieldInfo field, object value)
+		{
+			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
 		}
 
 		static bool Named(Type type, string name)
@@ -330,7 +346,9 @@ namespace Player
 			if (go == null) {
 				return "nothing to tap: " + target;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A message named after the path is what the object's own button sends it (a stove's DelayEventButton:
+			// OnClickEvent on a tap, OnDelayEvent on a long press).
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", SendMessageOptions.DontRequireReceiver);
 			return null;
 		}
 
@@ -364,8 +382,9 @@ namespace Player
 			if (dialog == null) {
 				return "no dialog to close";
 			}
-			Transform placed = dialog.transform.Find("CloseButton");
-			var button = placed == null ? null : placed.GetComponent<CloseDialogButton>();
+			// Looked up without the engine stand-in's wiring, which would make the button on a wired dialog.
+			Transform placed = Match(dialog.transform, new[] { "CloseButton" }, 0);
+			var button = placed == null ? null : placed.GetComponents<CloseDialogButton>().FirstOrDefault();
 			if (button == null) {
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
@@ -385,13 +404,28 @@ namespace Player
 					return root;
 				}
 				if (path.StartsWith(root.name + "/")) {
-					Transform found = root.transform.Find(path.Substring(root.name.Length + 1));
+					Transform found = Match(root.transform, path.Substring(root.name.Length + 1).Split('/'), 0);
 					if (found != null) {
 						return found.gameObject;
 					}
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The first object down the path, where rows made from one prefab share a name.
+		static Transform Match(Transform parent, string[] names, int i)
+		{
+			if (i == names.Length) {
+				return parent;
+			}
+			foreach (Transform child in parent) {
+				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				if (found != null) {
+					return found;
+				}
+			}
+			return null;
 		}
 
 		static IEnumerable<GameObject> Roots()

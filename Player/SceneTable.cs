@@ -89,10 +89,29 @@ namespace Player
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
 			// puts the dressed avatar's texture on it: an avatar animation is drawn with that material.
 			{ "SsAnimation.Materials", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "Avatar_texture_Mat_NonColorMixAlpha" } } },
+			// MyAvatarContainerView.cs:80 takes the avatar's food part, :84 carries the served dishes on it.
+			{ "SsAnimation.PartList", new[] { new SsPartRes { Name = "food" } } },
+		};
+
+		// Component classes whose wired objects are prefab assets outside the hierarchy, instantiated on use.
+		public static readonly Type[] Prefabs = {
+			// ContainerViewBase.cs:35 instantiates the status view it shows, :36 activates the copy; :33 clears the
+			// row's children (the stoves' and the tables' rows).
+			typeof(App.View.Common.StatusBase),
+			// HelpManager.cs:199 instantiates the gauge, :201 activates the copy, :203 waits until it destroys itself.
+			typeof(App.Controller.Kitchen.HelpGauge),
+		};
+
+		// Wired objects that the editor saved inactive, "<Component>.<field>[.<field>…]": the code opens them itself.
+		public static readonly string[] Inactive = {
+			// KitchenIceBoxController.cs:68 draws the ice box list on enable, which KitchenController.cs:313 loads first;
+			// KitchenController.cs:1015 opens it, :1067 closes it.
+			"KitchenController.kitchenIceBoxController",
 		};
 
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
-		// of the last field (a component class for a GameObject field: the prefab's controller or row view).
+		// of the last field (a component class for a GameObject field: the prefab's controller or row view; a count for
+		// a list; a class for a field typed with an abstract class).
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
 			// AvatarViewBase.cs:229 reads it; MyController.cs:349 hands the own avatar, :374 waits on this view.
 			{ "MyController.myAvatarView.avatarView.BindPath", "MyAvatar" },
@@ -109,6 +128,21 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Kitchen
+			// BindHelper.cs:166 reads it; KitchenController.cs:269 hands the own stoves.
+			{ "KitchenController.containerList.BindPath", "Stoves" },
+			// BindHelper.cs:196 instantiates the row, :199 asks it for its view; StoveContainerView.cs:70 picks the stove's status.
+			{ "KitchenController.containerList.listPrefab", typeof(App.View.Kitchen.StoveContainerView) },
+			// PagedRecipeDialogController.cs:331 fills nine recipe views a page, :283 counts nine recipes a page.
+			{ "PagedRecipeDialogController.recipeViews", 9 },
+			// RecipeDetailDialogController.cs:113 reads the first rank star; no line names how many the row holds.
+			{ "RecipeDetailDialogController.rank", 1 },
+			// StarsView.cs:83 draws MAX_RATING (:17) stars.
+			{ "StarsView.stars", 4 },
+			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
+			// level-up hint.
+			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
+			{ "KitchenController.recipeLevelupDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.RecipeLevelupDirectiveTutorialController) },
 		};
 	}
 }

@@ -14,12 +14,16 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
+		internal readonly Type[] Types;
+
 		public RequireComponent(Type requiredComponent)
 		{
+			Types = new[] { requiredComponent };
 		}
 
 		public RequireComponent(Type requiredComponent, Type requiredComponent2)
 		{
+			Types = new[] { requiredComponent, requiredComponent2 };
 		}
 	}
 

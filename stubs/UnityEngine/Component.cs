@@ -145,14 +145,22 @@ namespace UnityEngine
 			return go.GetComponentsInChildren(type, includeInactive);
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponentInParent<T>()
 		{
-			return go.GetComponentInParent<T>();
+			return (T)(object)InParent(typeof(T), System.Reflection.Assembly.GetCallingAssembly());
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Component GetComponentInParent(Type type)
 		{
-			return go.GetComponentInParent(type);
+			return InParent(type, System.Reflection.Assembly.GetCallingAssembly());
+		}
+
+		// A game component asking for one above it that none carries: on a wired object the editor would have put it there.
+		Component InParent(Type type, System.Reflection.Assembly caller)
+		{
+			return go.GetComponentInParent(type) ?? (go.wired ? FieldFiller.Wire(go, type, caller) : null);
 		}
 
 		public T[] GetComponentsInParent<T>(bool includeInactive = false)

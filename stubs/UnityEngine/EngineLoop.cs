@@ -18,6 +18,13 @@ namespace UnityEngine
 		// Whether a component type stands for a prefab (its wired objects start inactive); set by the host.
 		public static Func<Type, bool> IsPrefab;
 
+		// Whether a component type stands for a prefab asset outside the hierarchy, as a ...Prefab field's; set by the host.
+		public static Func<Type, bool> IsAsset;
+
+		// What the editor set in a component's field where no rule reads it (a list's count, the class of a field typed
+		// with an abstract class), or null; set by the host.
+		public static Func<Component, FieldInfo, object> Edited;
+
 		// Called when a game component's serialized fields have been filled; the host sets what the editor's scenes
 		// hold beyond the rules.
 		public static Action<Component> Filled;

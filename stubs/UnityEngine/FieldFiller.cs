@@ -51,14 +51,16 @@ namespace UnityEngine
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
 				f.SetValue(c, "");
+			} else if (ft == typeof(AnimationCurve)) {
+				f.SetValue(c, new AnimationCurve());
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
-				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
+				Array array = Array.CreateInstance(ft.GetElementType(), Count(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
 					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				f.SetValue(c, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
-				int count = IndexedBy(c, f, ft.GetGenericArguments()[0]);
+				int count = Count(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
 				f.SetValue(c, list);
@@ -72,7 +74,7 @@ namespace UnityEngine
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft)) {
 				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f);
+				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !filling.Contains(concrete))
@@ -112,7 +114,7 @@ namespace UnityEngine
 		// holder's children leave it be); a dialog's stays an inactive child, as the code also loads it in place.
 		internal static GameObject MakeChild(GameObject holder, string name, Type component)
 		{
-			bool asset = name.EndsWith("Prefab");
+			bool asset = name.EndsWith("Prefab") || component != null && EngineLoop.IsAsset != null && EngineLoop.IsAsset(component);
 			GameObject child = new GameObject(name, holder.registered && !asset);
 			child.isAsset = asset || holder.isAsset;
 			child.wired = true;
@@ -203,6 +205,12 @@ namespace UnityEngine
 			}
 			found.RemoveAll(a => found.Exists(b => b != a && a.IsAssignableFrom(b)));
 			return found.Count == 1 ? found[0] : null;
+		}
+
+		static int Count(Component c, FieldInfo f, Type element)
+		{
+			object edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
+			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
 		}
 
 		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number

@@ -121,6 +121,13 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform))
 				return tr;
+			// As in the editor, the components that the class requires come with it, ahead of it.
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
+				foreach (Type t in r.Types) {
+					if (Find(t) == null)
+						AddComponent(t);
+				}
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.AttachTo(this);
 			components.Add(c);
