@@ -213,6 +213,10 @@ namespace Player
 			if (field.FieldType == typeof(GameObject)) {
 				var go = field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
+					// A dialog's object is a prefab, inactive until the code instantiates it.
+					if (EngineLoop.IsPrefab((Type)value)) {
+						go.SetActive(false);
+					}
 					go.AddComponent((Type)value);
 				}
 			} else {
@@ -370,10 +374,11 @@ namespace Player
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
-				button.dialog = dialog;
-				// The button takes presses from its Start on (ButtonBase.cs:13).
-				EngineLoop.Step();
 			}
+			// The button closes the dialog it stands on, and takes presses from its Start on (ButtonBase.cs:13): the one
+			// made where the editor put it (Find and GetComponent on a wired dialog) starts in the next frame.
+			button.dialog = dialog;
+			EngineLoop.Step();
 			button.SendMessage("OnPress", true);
 			return null;
 		}

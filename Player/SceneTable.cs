@@ -109,6 +109,10 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Home (issue 8).
+			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
+			// no other code opens that dialog.
+			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
 		};
 	}
 }

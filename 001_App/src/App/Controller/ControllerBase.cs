@@ -67,7 +67,7 @@ namespace App.Controller
 			
 			// Only when nobody else has loaded this controller, for example when its scene is
 			// opened directly; it then loads with an empty request.
-			if(loadCalled == false) {
+			if(loadCalled == false && unloadCalled == false) {
 				App.Util.BgmManager.PlayBySceneName(Application.loadedLevelName.ToString());
 				yield return PrepareLoad(null);
 				yield return Load(null, true, false);

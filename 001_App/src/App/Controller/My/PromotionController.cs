@@ -36,6 +36,7 @@ namespace App.Controller.My
 
     public override IEnumerator OnLoad (App.Controller.ControllerRequest request)
     {
+      promotion = request.Get<App.Model.Promotion.Promotion>("Promotion") ?? promotion;
       // Without a promotion there is nothing to render, so the dialog closes itself before the
       // base load runs.
       if (promotion == null) {
@@ -43,7 +44,8 @@ namespace App.Controller.My
         yield break;
       }
 
-      yield return StartCoroutine(base.OnLoad(request));
+      yield return StartCoroutine(base.OnLoad(App.Controller.ControllerRequest.Create(
+            "Title", promotion.title, "Text", promotion.body, "ImageUrl", promotion.image_url)));
       backgroundBar.width = promotion.backgroundBarWidth;
       UpdateButtonDetail();
 
