@@ -231,6 +231,10 @@ namespace Player
 			if (field.FieldType == typeof(GameObject)) {
 				var go = field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
+					// A dialog's object is a prefab, inactive until the code instantiates it.
+					if (EngineLoop.IsPrefab((Type)value)) {
+						go.SetActive(false);
+					}
 					go.AddComponent((Type)value);
 				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
@@ -430,7 +434,8 @@ namespace Player
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
 			}
-			// The dialog's own button closes it; the button takes presses from its Start on (ButtonBase.cs:13).
+			// The button closes the dialog it stands on, and takes presses from its Start on (ButtonBase.cs:13): the one
+			// made where the editor put it (Find and GetComponent on a wired dialog) starts in the next frame.
 			button.dialog = dialog;
 			EngineLoop.Step();
 			button.SendMessage("OnPress", true);

@@ -158,6 +158,10 @@ namespace Player
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
 			{ "KitchenController.recipeLevelupDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.RecipeLevelupDirectiveTutorialController) },
+			// Home (issue 8).
+			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
+			// no other code opens that dialog.
+			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
 		};
 	}
 }
