@@ -162,6 +162,14 @@ namespace Player
 			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
 			// no other code opens that dialog.
 			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
+			// Floor (issue 10). BindHelper.cs:166 reads it; FloorController.cs:1011 hands the tables to the list that
+			// TableListManager.cs:45 keeps beside it.
+			{ "FloorController.tableListManager.BindPath", "Tables" },
+			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
+			// takes the table.
+			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
+			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
 		};
 	}
 }
