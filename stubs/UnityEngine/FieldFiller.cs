@@ -76,8 +76,25 @@ namespace UnityEngine
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !filling.Contains(concrete))
-					f.SetValue(c, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(c, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
+		}
+
+		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
+		// stands beside the holder, where the holder's own resets of its children leave it be.
+		static bool SoughtAbove(Component c, Type type)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						if (body.Ops.Exists(o => o.Operand is MethodInfo && ((MethodInfo)o.Operand).IsGenericMethod
+								&& (((MethodInfo)o.Operand).Name == "FindInParents" || ((MethodInfo)o.Operand).Name == "GetComponentInParent")
+								&& ((MethodInfo)o.Operand).GetGenericArguments()[0] == type))
+							return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		static bool Wirable(Type t)

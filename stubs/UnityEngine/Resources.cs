@@ -204,7 +204,8 @@ namespace UnityEngine
 			return null;
 		}
 
-		// A prefab that was never written: an inactive GameObject carrying the MonoBehaviour of that name.
+		// A prefab that was never written: an inactive GameObject carrying the MonoBehaviour of that name, else the
+		// component that the caller asks for.
 		static Object Prefab(string name, Type type)
 		{
 			GameObject go = new GameObject(name, false);
@@ -213,6 +214,8 @@ namespace UnityEngine
 			go.wired = true;
 			go.activeSelfRaw = false;
 			Type behaviour = FieldFiller.FindBehaviour(name);
+			if (behaviour == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+				behaviour = type;
 			if (behaviour != null)
 				go.AddComponent(behaviour);
 			if (typeof(Component).IsAssignableFrom(type))
