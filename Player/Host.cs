@@ -314,8 +314,9 @@ namespace Player
 		// deliver; those reach handlers of any access.
 		string Tap(string target, string[] args)
 		{
-			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
-			if (!target.Contains("/") && receiver != null) {
+			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
+			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it).
+			foreach (MonoBehaviour receiver in top == null || target.Contains("/") ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>())) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
@@ -444,7 +445,7 @@ namespace Player
 			return text.ToString();
 		}
 
-		// The values a controller hands its views: texts as they are, a list or a paginator as its count.
+		// The values a controller hands its views: texts, numbers and flags as they are, a list or a paginator as its count.
 		static void Values(App.Dispatcher dispatcher, StringBuilder text)
 		{
 			foreach (string key in dispatcher.Keys) {
@@ -452,7 +453,7 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
-				if (value is string && ((string)value).Length > 0) {
+				if (value is string && ((string)value).Length > 0 || value is ValueType) {
 					text.AppendLine("  " + key + ": " + value);
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
