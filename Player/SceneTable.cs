@@ -109,6 +109,14 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Shops and gacha.
+			// BindListViewBase reads BindPath (BindHelper.cs:519) and listPrefab (:533); ShopInteriorController.cs:294 sets
+			// "ShopItems", :121 takes the row's ShopInteriorItemView.
+			{ "ShopInteriorController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopInteriorController.paginatorView.listPrefab", typeof(App.View.Shop.ShopInteriorItemView) },
+			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
+			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
+			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
 		};
 	}
 }

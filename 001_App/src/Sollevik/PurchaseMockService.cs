@@ -3,17 +3,14 @@ using System;
 namespace Sollevik
 {
 	/// <summary>
-	/// Billing without a store: the store offers no products and nothing gets paid.
+	/// Billing without a store: the products come from the SDK's web API, and nothing gets paid.
 	/// </summary>
-	public class PurchaseMockService : IPurchaseService
+	public class PurchaseMockService : WebService, IPurchaseService
 	{
 		public void GetProductList(Action<ModelList<Product>> onSuccess, Action<Error> onError)
 		{
 			Logger.Buzz();
-			var list = new ModelList<Product>();
-			list.List = new Product[0];
-			list.TotalCount = 0;
-			onSuccess(list);
+			_Get<ModelList<Product>>("/v1/products", null, onSuccess, onError);
 		}
 
 		public void Create(string productId, Action<CurrencyInfo> onSuccess, Action<Error> onError)
