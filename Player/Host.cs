@@ -350,8 +350,9 @@ namespace Player
 		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
-			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
-			if (!target.Contains("/") && receiver != null) {
+			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
+			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it).
+			foreach (MonoBehaviour receiver in top == null || target.Contains("/") ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>())) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
@@ -531,7 +532,7 @@ namespace Player
 			return text.ToString();
 		}
 
-		// The values a controller hands its views: texts as they are, a list or a paginator as its count.
+		// The values a controller hands its views: texts, numbers and flags as they are, a list or a paginator as its count.
 		static void Values(App.Dispatcher dispatcher, StringBuilder text)
 		{
 			foreach (string key in dispatcher.Keys) {

@@ -170,6 +170,14 @@ namespace Player
 			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
 			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
 			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
+			// Shops and gacha.
+			// BindListViewBase reads BindPath (BindHelper.cs:519) and listPrefab (:533); ShopInteriorController.cs:294 sets
+			// "ShopItems", :121 takes the row's ShopInteriorItemView.
+			{ "ShopInteriorController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopInteriorController.paginatorView.listPrefab", typeof(App.View.Shop.ShopInteriorItemView) },
+			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
+			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
+			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
 		};
 	}
 }
