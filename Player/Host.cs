@@ -67,16 +67,15 @@ namespace Player
 		}
 
 		// Laid out as the code looks the scene up: the object carrying the scene's controller (named as
-		// DebugPanelController.cs:82 shows), under it the UI Root with its camera (SceneManager.cs:573), and past the
-		// title the common header and footer under the camera (CommonFooterController.cs:123).
+		// DebugPanelController.cs:82 shows) is the UI Root, found under the scene (SceneManager.cs:573) and above its
+		// views (InputFieldView.cs:41), with its camera; past the title the common header and footer under the camera
+		// (CommonFooterController.cs:123).
 		static void MakeScene(string name)
 		{
 			var scene = new GameObject("Scene" + name);
-			var root = new GameObject("UI Root");
-			root.transform.parent = scene.transform;
-			root.AddComponent<UIRoot>();
+			scene.AddComponent<UIRoot>();
 			var camera = new GameObject("Camera");
-			camera.transform.parent = root.transform;
+			camera.transform.parent = scene.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
 			Type type = ControllerType(name);
@@ -206,7 +205,8 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; a field typed with a
+		// controller gets the prefab of that class; a list or an array gets that count of wired objects.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
@@ -215,6 +215,22 @@ namespace Player
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					go.AddComponent((Type)value);
 				}
+			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
+				field.SetValue(c, Resources.Load<GameObject>(((Type)value).Name).GetComponent((Type)value));
+			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType)) {
+				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+				IList list = field.FieldType.IsArray ? Array.CreateInstance(element, (int)value) : (IList)Activator.CreateInstance(field.FieldType);
+				for (int i = 0; i < (int)value; i++) {
+					var go = new GameObject(name + "[" + i + "]");
+					go.transform.parent = c.transform;
+					Component e = go.AddComponent(element);
+					if (field.FieldType.IsArray) {
+						list[i] = e;
+					} else {
+						list.Add(e);
+					}
+				}
+				field.SetValue(c, list);
 			} else {
 				field.SetValue(c, value);
 			}
@@ -225,12 +241,12 @@ namespace Player
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
-		// <Scene>Controller, else the name without underscores, else the one the code shows.
+		// The one the code shows, else <Scene>Controller, else the name without underscores.
 		static Type ControllerType(string scene)
 		{
 			string shown;
 			SceneTable.Controllers.TryGetValue(scene, out shown);
-			foreach (string name in new[] { scene + "Controller", scene.Replace("_", "") + "Controller", shown }) {
+			foreach (string name in new[] { shown, scene + "Controller", scene.Replace("_", "") + "Controller" }) {
 				var named = gameTypes.Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 				Type type = named.OrderBy(t => typeof(SceneController).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
 				if (type != null) {

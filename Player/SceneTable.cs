@@ -14,7 +14,7 @@ namespace Player
 {
 	public static class SceneTable
 	{
-		// Scene → root controller, where neither <Scene>Controller nor the name without underscores is one.
+		// Scene → root controller, where the code shows another than <Scene>Controller or the name without underscores.
 		public static readonly Dictionary<string, string> Controllers = new Dictionary<string, string> {
 			// SocialFeedTopController.cs:44,47 embeds the own and the friends' feed.
 			{ "SocialFeed", "SocialFeedTopController" },
@@ -109,6 +109,22 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Friends and social.
+			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
+			{ "FriendListController.tabButtonOnList", 3 },
+			// HistoryController.cs:169 clicks a tab by its index, :193-222 name three: help, present, thanks.
+			{ "HistoryController.tabButtonOnList", 3 },
+			// SocialFeedTopController.cs:85 clicks a tab by its index, :109-124 name three: help, friend's, own activity.
+			{ "SocialFeedTopController.tabButtonOnList", 3 },
+			// FriendListController.cs:594 fills a view for each friend of a page, :29 shows nine a page.
+			{ "FriendListController.friendViews", 9 },
+			// DirectiveTutorialManager.cs:86 opens the prefab and keys its state by type; FriendListController.cs:224 shows
+			// the friend list's, the one FriendDirectiveTutorialController.cs:92,36 drives with that controller and type.
+			{ "FriendListController.friendDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.FriendDirectiveTutorialController) },
+			{ "FriendListController.friendDTManager.type", DirectiveTutorialManager.Type.Friend },
+			// DirectiveTutorialController.cs:163 shows the steps in turn; FriendDirectiveTutorialController.cs:54,67,83,150
+			// focus four: the friend tab, the request tab, the request button, the search tab.
+			{ "FriendDirectiveTutorialController.steps", 4 },
 		};
 	}
 }

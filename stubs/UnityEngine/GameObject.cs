@@ -138,13 +138,13 @@ namespace UnityEngine
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponent<T>()
 		{
-			return (T)(object)Get(typeof(T), System.Reflection.Assembly.GetCallingAssembly(), bare);
+			return (T)(object)Get(typeof(T), System.Reflection.Assembly.GetCallingAssembly(), wired);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Component GetComponent(Type type)
 		{
-			return Get(type, System.Reflection.Assembly.GetCallingAssembly(), bare);
+			return Get(type, System.Reflection.Assembly.GetCallingAssembly(), wired);
 		}
 
 		// The component of that type, or, where the editor would have put one there (wire), the one added for it.

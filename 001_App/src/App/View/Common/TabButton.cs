@@ -31,7 +31,7 @@ namespace App.View.Common
 		protected string message = string.Empty;
 
 		[SerializeField]
-		protected int tabIndex = 0;
+		protected string argument = string.Empty;
 
 		/// <summary>
 		/// タップと同じく、タブを切り替える
@@ -55,7 +55,7 @@ namespace App.View.Common
 				gameObject.SetActive(false);
 			}
 			if (!string.IsNullOrEmpty(message) && controller != null) {
-				controller.SendMessage(message, tabIndex, SendMessageOptions.DontRequireReceiver);
+				controller.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 
