@@ -334,7 +334,8 @@ namespace Player
 			if (!target.Contains("/") && receiver != null) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					// A sender's GameObject is named by its path, as tap names an object.
+					object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject) ? FindObject(args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -386,10 +387,11 @@ namespace Player
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
-				button.dialog = dialog;
-				// The button takes presses from its Start on (ButtonBase.cs:13).
-				EngineLoop.Step();
 			}
+			// The button closes the dialog it stands on, and takes presses from its Start on (ButtonBase.cs:13): the one
+			// made where the editor put it (Find and GetComponent on a wired dialog) starts in the next frame.
+			button.dialog = dialog;
+			EngineLoop.Step();
 			button.SendMessage("OnPress", true);
 			return null;
 		}
@@ -460,7 +462,7 @@ namespace Player
 			return text.ToString();
 		}
 
-		// The values a controller hands its views: texts as they are, a list or a paginator as its count.
+		// The values a controller hands its views: texts and numbers as they are, a list or a paginator as its count.
 		static void Values(App.Dispatcher dispatcher, StringBuilder text)
 		{
 			foreach (string key in dispatcher.Keys) {
@@ -468,7 +470,7 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
-				if (value is string && ((string)value).Length > 0) {
+				if (value is string && ((string)value).Length > 0 || value is int) {
 					text.AppendLine("  " + key + ": " + value);
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");

@@ -125,6 +125,23 @@ namespace Player
 			// DirectiveTutorialController.cs:163 shows the steps in turn; FriendDirectiveTutorialController.cs:54,67,83,150
 			// focus four: the friend tab, the request tab, the request button, the search tab.
 			{ "FriendDirectiveTutorialController.steps", 4 },
+			// FriendListSelectDialogController.cs:94,102 read the id of the filter or sort button pressed;
+			// FriendListController.cs:123-137 name each choice and :164-177 give its id.
+			{ "FriendListSelectDialogController.filterTab.All.buttonId", 0 },
+			{ "FriendListSelectDialogController.filterTab.CanHelp.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Name.buttonId", 0 },
+			{ "FriendListSelectDialogController.sortTab.New.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Old.buttonId", 2 },
+			{ "FriendListSelectDialogController.sortTab.HighLevel.buttonId", 3 },
+			{ "FriendListSelectDialogController.sortTab.LowLevel.buttonId", 4 },
+			{ "FriendListSelectDialogController.sortTab.Login.buttonId", 5 },
+			// BindPoolPaginatorView.cs:23 pages by the cells a list holds; FriendListService.cs:49,84 page a friend list ten
+			// at a time. Each row is a FriendItemView: FriendItemView.cs:187-205 send the row's uid to
+			// FriendListController.cs:244,366,405,441 and FriendListBaseDialogController.cs:60,75-87.
+			{ "FriendListController.searchPoolPaginator.CellCount", 10 },
+			{ "FriendListController.searchPoolPaginator.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellCount", 10 },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
 		};
 	}
 }
