@@ -264,7 +264,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object>[/<Method> [text]], scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -274,7 +274,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>[/<Method> [text]]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -342,6 +342,14 @@ namespace Player
 					}
 					return null;
 				}
+			}
+			// tap <path>/<Method> [text]: what an NGUI event delegate, or a plug-in's message, delivers to that object.
+			int slash = target.LastIndexOf('/');
+			string message = target.Substring(slash + 1);
+			GameObject holder = slash < 0 ? null : FindObject(target.Substring(0, slash));
+			if (holder != null && holder.GetComponents<MonoBehaviour>().Any(m => Handler(m.GetType(), message, 0) != null || Handler(m.GetType(), message, 1) != null)) {
+				holder.SendMessage(message, args.Length > 0 ? string.Join(" ", args) : null, SendMessageOptions.DontRequireReceiver);
+				return null;
 			}
 			GameObject go = FindObject(target);
 			if (go == null) {

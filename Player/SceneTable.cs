@@ -142,6 +142,12 @@ namespace Player
 			{ "FriendListController.searchPoolPaginator.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
 			{ "FriendListBaseDialogController.poolPaginatorView.CellCount", 10 },
 			{ "FriendListBaseDialogController.poolPaginatorView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			// The history lists page the same way: HistoryController.cs:203,211,219 and SocialFeedTopController.cs:115
+			// load a first page of the cells a list holds.
+			{ "HistoryController.helpPaginator.CellCount", 10 },
+			{ "HistoryController.presentPaginator.CellCount", 10 },
+			{ "HistoryController.thanksPaginator.CellCount", 10 },
+			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
 		};
 	}
 }

@@ -19,7 +19,7 @@ public class BbsComment
 	public bool is_unread;			// 未読か
 	public bool is_npc;				// NPC の書き込みか
 	public int child_count;
-	public List<BbsComment> child;
+	public List<BbsComment> child = new List<BbsComment>();
 
 	// 親の書き込みを表示している View（いいね・返信数の表示を更新する）
 	private SocialFeedCommentViewBase view;

@@ -298,7 +298,7 @@ public class SocialFeedListView : App.View.ViewBase
 
 	private void OnCommentClick(GameObject go)
 	{
-		controller.SendMessage("OnCommentClick", go, SendMessageOptions.DontRequireReceiver);
+		go.GetComponent<SocialFeedCommentView>().OnCommentClick();
 	}
 
 	public void SetColliderEnabled(bool flg)

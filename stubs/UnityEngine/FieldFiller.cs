@@ -13,8 +13,9 @@ namespace UnityEngine
 	{
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		// The component types being filled further up the chain.
+		// The component types being filled further up the chain, and where each prefab being filled starts in it.
 		static readonly List<Type> filling = new List<Type>();
+		static readonly List<int> prefabStarts = new List<int>();
 
 		static readonly Assembly stubs = typeof(FieldFiller).Assembly;
 
@@ -24,6 +25,9 @@ namespace UnityEngine
 			// The other stand-ins' own fields are theirs to set: only the game's classes are wired.
 			if (type.Assembly == stubs)
 				return;
+			bool prefab = c.gameObject.isPrefab;
+			if (prefab)
+				prefabStarts.Add(filling.Count);
 			filling.Add(type);
 			try {
 				for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
@@ -34,6 +38,8 @@ namespace UnityEngine
 				}
 			} finally {
 				filling.RemoveAt(filling.Count - 1);
+				if (prefab)
+					prefabStarts.RemoveAt(prefabStarts.Count - 1);
 			}
 			if (EngineLoop.Filled != null)
 				EngineLoop.Filled(c);
@@ -68,16 +74,24 @@ namespace UnityEngine
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(c, above.gameObject);
-				else if (mb == null || !filling.Contains(mb))
+				else if (mb == null || !Filling(mb))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft)) {
 				Component above = Above(c, ft);
 				Type concrete = above != null ? null : Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
-				else if (concrete != null && !filling.Contains(concrete))
+				else if (concrete != null && !Filling(concrete))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
 			}
+		}
+
+		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
+		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it).
+		static bool Filling(Type t)
+		{
+			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
+			return filling.IndexOf(t, start) >= 0;
 		}
 
 		static bool Wirable(Type t)
@@ -129,7 +143,7 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to.
+		// class, or of an abstract class it derives from, refers to; within a prefab, one of the prefab's own.
 		static Component Above(Component c, Type type)
 		{
 			if (type == null || type.Assembly == stubs)
@@ -139,6 +153,8 @@ namespace UnityEngine
 					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
 						return o;
 				}
+				if (t.gameObject.isPrefab)
+					break;
 			}
 			return null;
 		}

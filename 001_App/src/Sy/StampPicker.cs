@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using UnityEngine;
 
 namespace Sy
 {
@@ -15,9 +16,10 @@ namespace Sy
 
 	/// <summary>
 	/// The native picker of stamps and text over the BBS screens. There is no native view here:
-	/// it keeps its configuration and open state, and closing it tells the listeners.
+	/// it keeps its configuration and open state; what the native side sends to its object
+	/// (DidSendText, DidSendStamp) and closing it tell the listeners.
 	/// </summary>
-	public class StampPicker
+	public class StampPicker : MonoBehaviour
 	{
 		private static StampPicker instance;
 
@@ -25,7 +27,9 @@ namespace Sy
 		{
 			get {
 				if (instance == null) {
-					instance = new StampPicker();
+					GameObject go = new GameObject("StampPicker");
+					DontDestroyOnLoad(go);
+					instance = go.AddComponent<StampPicker>();
 				}
 				return instance;
 			}
@@ -47,6 +51,26 @@ namespace Sy
 		public void Open()
 		{
 			isOpen = true;
+		}
+
+		/// <summary>
+		/// The native side's send of the typed text.
+		/// </summary>
+		private void DidSendText(string text)
+		{
+			if (didSendTextEvent != null) {
+				didSendTextEvent(text);
+			}
+		}
+
+		/// <summary>
+		/// The native side's send of a stamp, as "group,stamp".
+		/// </summary>
+		private void DidSendStamp(string stamp)
+		{
+			if (didSendStampEvent != null) {
+				didSendStampEvent(stamp);
+			}
 		}
 
 		/// <summary>
