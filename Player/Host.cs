@@ -70,16 +70,15 @@ namespace Player
 		}
 
 		// Laid out as the code looks the scene up: the object carrying the scene's controller (named as
-		// DebugPanelController.cs:82 shows), under it the UI Root with its camera (SceneManager.cs:573), and past the
-		// title the common header and footer under the camera (CommonFooterController.cs:123).
+		// DebugPanelController.cs:82 shows) is the UI Root, found under the scene (SceneManager.cs:573) and above its
+		// views (InputFieldView.cs:41), with its camera; past the title the common header and footer under the camera
+		// (CommonFooterController.cs:123).
 		static void MakeScene(string name)
 		{
 			var scene = new GameObject("Scene" + name);
-			var root = new GameObject("UI Root");
-			root.transform.parent = scene.transform;
-			root.AddComponent<UIRoot>();
+			scene.AddComponent<UIRoot>();
 			var camera = new GameObject("Camera");
-			camera.transform.parent = root.transform;
+			camera.transform.parent = scene.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
 			Type type = ControllerType(name);
@@ -222,9 +221,9 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; a field of an abstract
-		// component class gets a child carrying the class; a list of components gets that count of them, each on its
-		// own child.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; a field typed with a
+		// dialog's controller gets the prefab of that class, one of another component class a child carrying the class;
+		// a list or an array gets that count of wired objects.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
@@ -238,16 +237,27 @@ namespace Player
 					go.AddComponent((Type)value);
 				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
-				var go = new GameObject(name);
-				go.transform.parent = c.transform;
-				field.SetValue(c, go.AddComponent((Type)value));
-			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType) && field.FieldType.IsGenericType) {
-				var list = (IList)field.GetValue(c);
-				for (int i = list.Count; i < (int)value; i++) {
+				if (EngineLoop.IsPrefab((Type)value)) {
+					field.SetValue(c, Resources.Load<GameObject>(((Type)value).Name).GetComponent((Type)value));
+				} else {
+					var go = new GameObject(name);
+					go.transform.parent = c.transform;
+					field.SetValue(c, go.AddComponent((Type)value));
+				}
+			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType)) {
+				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+				IList list = field.FieldType.IsArray ? Array.CreateInstance(element, (int)value) : (IList)Activator.CreateInstance(field.FieldType);
+				for (int i = 0; i < (int)value; i++) {
 					var go = new GameObject(name + "[" + i + "]");
 					go.transform.parent = c.transform;
-					list.Add(go.AddComponent(field.FieldType.GetGenericArguments()[0]));
+					Component e = go.AddComponent(element);
+					if (field.FieldType.IsArray) {
+						list[i] = e;
+					} else {
+						list.Add(e);
+					}
 				}
+				field.SetValue(c, list);
 			} else {
 				field.SetValue(c, value);
 			}
@@ -258,12 +268,12 @@ namespace Player
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
-		// <Scene>Controller, else the name without underscores, else the one the code shows.
+		// The one the code shows, else <Scene>Controller, else the name without underscores.
 		static Type ControllerType(string scene)
 		{
 			string shown;
 			SceneTable.Controllers.TryGetValue(scene, out shown);
-			foreach (string name in new[] { scene + "Controller", scene.Replace("_", "") + "Controller", shown }) {
+			foreach (string name in new[] { shown, scene + "Controller", scene.Replace("_", "") + "Controller" }) {
 				var named = gameTypes.Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 				Type type = named.OrderBy(t => typeof(SceneController).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
 				if (type != null) {
@@ -281,7 +291,8 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], set <field> <value>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
+			+ "set <field> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -291,7 +302,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]]" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]] | tap <path/to/object>/<Method> [text]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -355,13 +366,22 @@ namespace Player
 			foreach (MonoBehaviour receiver in top == null || target.Contains("/") ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>())) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					// A sender's GameObject is named by its path, as tap names an object.
+					object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject) ? FindObject(args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
 					}
 					return null;
 				}
+			}
+			// tap <path>/<Method> [text]: what an NGUI event delegate, or a plug-in's message, delivers to that object.
+			int slash = target.LastIndexOf('/');
+			string message = target.Substring(slash + 1);
+			GameObject holder = slash < 0 ? null : FindObject(target.Substring(0, slash));
+			if (holder != null && holder.GetComponents<MonoBehaviour>().Any(m => Handler(m.GetType(), message, 0) != null || Handler(m.GetType(), message, 1) != null)) {
+				holder.SendMessage(message, args.Length > 0 ? string.Join(" ", args) : null, SendMessageOptions.DontRequireReceiver);
+				return null;
 			}
 			GameObject go = FindObject(target);
 			if (go == null) {
