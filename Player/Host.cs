@@ -89,6 +89,9 @@ namespace Player
 			header = null;
 			try {
 				Component controller = scene.AddComponent(type);
+				foreach (var beside in SceneTable.Beside.Where(b => b.Key.IsInstanceOfType(controller))) {
+					scene.AddComponent(beside.Value);
+				}
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
 				}
@@ -206,12 +209,13 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; so does the object of a
+		// component field.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			if (field.FieldType == typeof(GameObject)) {
-				var go = field.GetValue(c) as GameObject;
+			if (value is Type) {
+				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					go.AddComponent((Type)value);
 				}
@@ -248,7 +252,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, tap <button text>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -314,11 +318,13 @@ namespace Player
 		// deliver; those reach handlers of any access.
 		string Tap(string target, string[] args)
 		{
-			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
-			if (!target.Contains("/") && receiver != null) {
+			// The scene's buttons reach the behaviours beside its controller too (SceneTable.Beside).
+			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
+			MonoBehaviour[] receivers = top is SceneController ? top.GetComponents<MonoBehaviour>() : new[] { top };
+			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -327,11 +333,32 @@ namespace Player
 				}
 			}
 			GameObject go = FindObject(target);
-			if (go == null) {
-				return "nothing to tap: " + target;
+			if (go != null) {
+				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return null;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-			return null;
+			// Else a button that a behaviour draws in OnGUI, touched by its text.
+			GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
+			EngineLoop.Step();
+			bool pressed = GUI.Touched == null;
+			GUI.Touched = null;
+			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
+		}
+
+		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row
+		// view), or the word as a value.
+		static object Arg(string word, Type type)
+		{
+			if (type == typeof(UnityEngine.UI.InputField)) {
+				var input = new GameObject("InputField").AddComponent<UnityEngine.UI.InputField>();
+				input.text = word;
+				return input;
+			}
+			if (typeof(Component).IsAssignableFrom(type)) {
+				GameObject go = FindObject(word);
+				return go == null ? null : go.GetComponent(type);
+			}
+			return Convert.ChangeType(word, type);
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -364,8 +391,8 @@ namespace Player
 			if (dialog == null) {
 				return "no dialog to close";
 			}
-			Transform placed = dialog.transform.Find("CloseButton");
-			var button = placed == null ? null : placed.GetComponent<CloseDialogButton>();
+			// Looked up without Transform.Find, which makes the child that the game's code finds on a wired dialog.
+			var button = dialog.GetComponentsInChildren<CloseDialogButton>(true).FirstOrDefault(b => b.name == "CloseButton");
 			if (button == null) {
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
@@ -422,7 +449,8 @@ namespace Player
 			string loading = App.Global.SceneManager.nowSceneName;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
-			if (emptyScene != null && (loading == null || loading == emptyScene)) {
+			// Application.LoadLevel loads a scene past the game's scene manager (DevToolManager.cs:19).
+			if (emptyScene != null && (loading == null || loading == emptyScene || scene == null && Application.loadedLevelName == emptyScene)) {
 				text.AppendLine("== scene: " + emptyScene + " (empty)");
 			} else if (loading != null && loading != name) {
 				text.AppendLine("== scene: " + loading + " (loading)");
@@ -441,6 +469,12 @@ namespace Player
 					text.AppendLine(label.name + ": " + label.text);
 				}
 			}
+			// The debug screens' uGUI texts (DebugTableView.cs:21, DebugAspectController.cs:17).
+			foreach (UnityEngine.UI.Text label in Roots().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>())) {
+				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
+					text.AppendLine(label.name + ": " + label.text);
+				}
+			}
 			return text.ToString();
 		}
 
@@ -452,8 +486,12 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
-				if (value is string && ((string)value).Length > 0) {
+				FieldInfo id = value == null ? null : value.GetType().GetField("uid") ?? value.GetType().GetField("id");
+				if (value is string && ((string)value).Length > 0 || value is ValueType) {
 					text.AppendLine("  " + key + ": " + value);
+				} else if (value is App.Model.ModelBase && id != null) {
+					// A model by its id.
+					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
 				}

@@ -5,8 +5,10 @@ using System.Collections.Generic;
 using App.Controller;
 using App.Controller.Common;
 using App.Controller.My;
+using App.Controller.DebugTool;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Common.Button;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -84,6 +86,13 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// Behaviours on the scene's object beside its controller, whose public handlers the scene's buttons call.
+		public static readonly Dictionary<Type, Type> Beside = new Dictionary<Type, Type> {
+			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
+			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
+			{ typeof(DebugToolController), typeof(DevToolManager) },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -109,6 +118,9 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
+			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
+			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
 		};
 	}
 }

@@ -51,6 +51,8 @@ namespace UnityEngine
 				Invokes.Run();
 				Coroutines.Resume(Coroutines.Phase.Normal);
 				Run(lateUpdaters, m => m.lateUpdateCall);
+				if (GUI.Touched != null)
+					RunGUI();
 				Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 				EndOfFrame();
 			} finally {
@@ -143,7 +145,7 @@ namespace UnityEngine
 		// The magic methods of a component class, looked up once: any access level, in the class or its bases.
 		internal sealed class Magic
 		{
-			public MethodInfo Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy;
+			public MethodInfo Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy, OnGUI;
 		}
 
 		static readonly Dictionary<Type, Magic> magicByType = new Dictionary<Type, Magic>();
@@ -161,6 +163,7 @@ namespace UnityEngine
 					OnEnable = Messages.FindNoArgs(t, "OnEnable"),
 					OnDisable = Messages.FindNoArgs(t, "OnDisable"),
 					OnDestroy = Messages.FindNoArgs(t, "OnDestroy"),
+					OnGUI = Messages.FindNoArgs(t, "OnGUI"),
 				};
 				magicByType[t] = m;
 			}
@@ -223,6 +226,16 @@ namespace UnityEngine
 			}
 			if (dead)
 				list.RemoveAll(m => !m.IsAlive);
+		}
+
+		// Nothing is drawn, so OnGUI runs only for an input event: the host's touch on an immediate-mode button.
+		static void RunGUI()
+		{
+			foreach (Object o in FindObjects(typeof(MonoBehaviour))) {
+				MonoBehaviour m = (MonoBehaviour)o;
+				if (m.started && m.enabledRaw && m.magic != null && m.magic.OnGUI != null)
+					Call(m, m.magic.OnGUI);
+			}
 		}
 
 		static void RunStarts()

@@ -1,5 +1,5 @@
-// Stand-in for Unity's immediate-mode GUI (debug panels): nothing is drawn and no button is ever pressed; text
-// fields give back their text.
+// Stand-in for Unity's immediate-mode GUI (debug panels): nothing is drawn; a button is pressed only by the host's
+// touch on its text (Touched), which the engine loop delivers to OnGUI; text fields give back their text.
 namespace UnityEngine
 {
 	public class RectOffset
@@ -39,14 +39,20 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; } = Color.white;
 
+		// The text of the button that the host touches; the button that answers the touch clears it.
+		public static string Touched { get; set; }
+
 		public static bool Button(Rect position, string text)
 		{
-			return false;
+			if (Touched == null || text != Touched)
+				return false;
+			Touched = null;
+			return true;
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
-			return false;
+			return Button(position, text);
 		}
 
 		public static void Label(Rect position, string text)
