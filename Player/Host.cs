@@ -88,10 +88,13 @@ namespace Player
 			making = name;
 			header = null;
 			try {
-				Component controller = scene.AddComponent(type);
-				foreach (var beside in SceneTable.Beside.Where(b => b.Key.IsInstanceOfType(controller))) {
-					scene.AddComponent(beside.Value);
+				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
+				foreach (Type part in Parts(type)) {
+					var go = new GameObject(part.Name);
+					go.transform.parent = scene.transform;
+					go.AddComponent(part);
 				}
+				Component controller = scene.AddComponent(type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
 				}
@@ -214,7 +217,16 @@ namespace Player
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			if (value is Type) {
+			Transform part = value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && making != null
+				? GameObject.Find("Scene" + making + "/" + ((Type)value).Name)?.transform : null;
+			if (part != null) {
+				// A field of a part's class refers to the scene's part, instead of the one the engine made for it.
+				var made = field.GetValue(c) as Component;
+				if (made != null) {
+					UnityEngine.Object.Destroy(made.gameObject);
+				}
+				field.SetValue(c, part.GetComponents((Type)value)[0]);
+			} else if (value is Type) {
 				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					go.AddComponent((Type)value);
@@ -252,7 +264,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, tap <button text>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, tap <button text>, type <path/to/input> <text>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -276,6 +288,9 @@ namespace Player
 						// What the menu's LoadSceneButton does.
 						App.Global.SceneManager.LoadScene(words[1], request);
 					}
+					break;
+				case "type":
+					error = words.Length < 2 ? "usage: type <path/to/input> <text>" : Type(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -318,9 +333,12 @@ namespace Player
 		// deliver; those reach handlers of any access.
 		string Tap(string target, string[] args)
 		{
-			// The scene's buttons reach the behaviours beside its controller too (SceneTable.Beside).
+			// The scene's buttons reach its parts too (SceneTable.Parts).
 			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
-			MonoBehaviour[] receivers = top is SceneController ? top.GetComponents<MonoBehaviour>() : new[] { top };
+			IEnumerable<MonoBehaviour> receivers = new[] { top };
+			if (top is SceneController) {
+				receivers = receivers.Concat(Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
+			}
 			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
@@ -356,9 +374,31 @@ namespace Player
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
-				return go == null ? null : go.GetComponent(type);
+				return go == null ? null : go.GetComponents(type).FirstOrDefault();
 			}
 			return Convert.ChangeType(word, type);
+		}
+
+		// What the user's typing leaves in an input (NGUI's, uGUI's, or the label that an input writes to).
+		static string Type(string path, string text)
+		{
+			GameObject go = FindObject(path);
+			if (go != null && go.GetComponents<UIInput>().Length > 0) {
+				go.GetComponents<UIInput>()[0].value = text;
+			} else if (go != null && go.GetComponents<UnityEngine.UI.InputField>().Length > 0) {
+				go.GetComponents<UnityEngine.UI.InputField>()[0].text = text;
+			} else if (go != null && go.GetComponents<UILabel>().Length > 0) {
+				go.GetComponents<UILabel>()[0].text = text;
+			} else {
+				return "nothing to type into: " + path;
+			}
+			return null;
+		}
+
+		static Type[] Parts(Type controller)
+		{
+			Type[] parts;
+			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -412,7 +452,11 @@ namespace Player
 					return root;
 				}
 				if (path.StartsWith(root.name + "/")) {
-					Transform found = root.transform.Find(path.Substring(root.name.Length + 1));
+					// Walked by name: Transform.Find makes the child that the game's code finds on a wired object.
+					Transform found = root.transform;
+					foreach (string part in path.Substring(root.name.Length + 1).Split('/')) {
+						found = found == null ? null : found.Cast<Transform>().FirstOrDefault(t => t.name == part);
+					}
 					if (found != null) {
 						return found.gameObject;
 					}

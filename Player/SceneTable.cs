@@ -3,12 +3,16 @@
 using System;
 using System.Collections.Generic;
 using App.Controller;
+using App.Controller.Closet;
 using App.Controller.Common;
 using App.Controller.My;
 using App.Controller.DebugTool;
+using App.Controller.DecoRoomEdit;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Common.Bind;
 using App.View.Common.Button;
+using App.View.DebugTool;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -86,11 +90,17 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// Behaviours on the scene's object beside its controller, whose public handlers the scene's buttons call.
-		public static readonly Dictionary<Type, Type> Beside = new Dictionary<Type, Type> {
+		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
+		// the editor put it there; the scene's buttons call their handlers.
+		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
 			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
-			{ typeof(DebugToolController), typeof(DevToolManager) },
+			{ typeof(DebugToolController), new[] { typeof(DevToolManager) } },
+			// CharaEditPanelController.cs:37 hands the chosen character to its parent, CharaEditDebugController.cs:34.
+			{ typeof(CharaEditDebugController), new[] { typeof(CharaEditPanelController) } },
+			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
+			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
+			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -121,6 +131,13 @@ namespace Player
 			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
 			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
 			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
+			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each: CharaNameView.cs:31 hands
+			// its character to the panel's OnCharaSelect.
+			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
+			{ "CharaEditPanelController.grid.BindPath", "Characters" },
+			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
+			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
+			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
 		};
 	}
 }
