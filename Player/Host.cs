@@ -90,6 +90,12 @@ namespace Player
 			making = name;
 			header = null;
 			try {
+				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
+				foreach (Type part in Parts(type)) {
+					var go = new GameObject(part.Name);
+					go.transform.parent = scene.transform;
+					go.AddComponent(part);
+				}
 				Component controller = scene.AddComponent(type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
@@ -221,14 +227,23 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; a field typed with a
-		// dialog's controller gets the prefab of that class, one of another component class a child carrying the class;
-		// a list or an array gets that count of wired objects.
+		// A GameObject field gets the component class, a prefab's controller or a row's view, and so does the object of
+		// a component field; an empty field typed with a dialog's controller gets the prefab of that class, one of
+		// another component class a child carrying the class; a list or an array gets that count of wired objects.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			if (field.FieldType == typeof(GameObject)) {
-				var go = field.GetValue(c) as GameObject;
+			Transform part = value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && making != null
+				? GameObject.Find("Scene" + making + "/" + ((Type)value).Name)?.transform : null;
+			if (part != null) {
+				// A field of a part's class refers to the scene's part, instead of the one the engine made for it.
+				var made = field.GetValue(c) as Component;
+				if (made != null) {
+					UnityEngine.Object.Destroy(made.gameObject);
+				}
+				field.SetValue(c, part.GetComponents((Type)value)[0]);
+			} else if (value is Type && (field.FieldType == typeof(GameObject) || field.GetValue(c) is Component)) {
+				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					// A dialog's object is a prefab, inactive until the code instantiates it.
 					if (EngineLoop.IsPrefab((Type)value)) {
@@ -292,7 +307,7 @@ namespace Player
 		}
 
 		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
-			+ "set <field> <value>, scene <Name> [key value ...], "
+			+ "tap <button text>, set <field or path/to/widget> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -318,7 +333,7 @@ namespace Player
 					}
 					break;
 				case "set":
-					error = words.Length < 3 ? "usage: set <field> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
+					error = words.Length < 3 ? "usage: set <field or path/to/widget> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -361,13 +376,17 @@ namespace Player
 		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
+			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it); the
+			// scene's buttons reach its parts too (SceneTable.Parts).
 			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
-			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it).
-			foreach (MonoBehaviour receiver in top == null || target.Contains("/") ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>())) {
+			IEnumerable<MonoBehaviour> receivers = top == null ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>());
+			if (top is SceneController) {
+				receivers = receivers.Concat(Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
+			}
+			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
-					// A sender's GameObject is named by its path, as tap names an object.
-					object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject) ? FindObject(args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -384,37 +403,74 @@ namespace Player
 				return null;
 			}
 			GameObject go = FindObject(target);
-			if (go == null) {
-				return "nothing to tap: " + target;
+			if (go != null) {
+				// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
+				// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
+				bool flag;
+				object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
+				go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+				return null;
 			}
-			// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
-			// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
-			bool flag;
-			object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
-			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
-			return null;
+			// Else a button that a behaviour draws in OnGUI, touched by its text.
+			GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
+			EngineLoop.Step();
+			bool pressed = GUI.Touched == null;
+			GUI.Touched = null;
+			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
 		}
 
-		// Stands in for the keyboard or the finger on the widget in a field of the top dialog, else of the scene's
-		// controller: an input's text, a slider's value, a label's text.
+		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row
+		// view), or the word as a value.
+		static object Arg(string word, Type type)
+		{
+			if (type == typeof(UnityEngine.UI.InputField)) {
+				var input = new GameObject("InputField").AddComponent<UnityEngine.UI.InputField>();
+				input.text = word;
+				return input;
+			}
+			if (type == typeof(GameObject)) {
+				return FindObject(word);
+			}
+			if (typeof(Component).IsAssignableFrom(type)) {
+				GameObject go = FindObject(word);
+				return go == null ? null : go.GetComponents(type).FirstOrDefault();
+			}
+			return Convert.ChangeType(word, type);
+		}
+
+		// Stands in for the keyboard or the finger on a widget: at a path, or in a field of the top dialog, else of the
+		// scene's controller: an input's text (NGUI's or uGUI's), a slider's value, a label's text.
 		static string Set(string name, string value)
 		{
-			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
-			FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
-			var go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			GameObject go;
+			if (name.Contains("/")) {
+				go = FindObject(name);
+			} else {
+				MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
+				FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
+				go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			}
 			if (go == null) {
 				return "nothing to set: " + name;
 			}
-			if (go.GetComponent<UIInput>() != null) {
-				go.GetComponent<UIInput>().value = value;
-			} else if (go.GetComponent<UISlider>() != null) {
-				go.GetComponent<UISlider>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
-			} else if (go.GetComponent<UILabel>() != null) {
-				go.GetComponent<UILabel>().text = value;
+			if (go.GetComponents<UIInput>().Length > 0) {
+				go.GetComponents<UIInput>()[0].value = value;
+			} else if (go.GetComponents<UnityEngine.UI.InputField>().Length > 0) {
+				go.GetComponents<UnityEngine.UI.InputField>()[0].text = value;
+			} else if (go.GetComponents<UISlider>().Length > 0) {
+				go.GetComponents<UISlider>()[0].value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+			} else if (go.GetComponents<UILabel>().Length > 0) {
+				go.GetComponents<UILabel>()[0].text = value;
 			} else {
 				return "nothing to set on " + name;
 			}
 			return null;
+		}
+
+		static Type[] Parts(Type controller)
+		{
+			Type[] parts;
+			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -524,7 +580,8 @@ namespace Player
 			string loading = busy ? App.Global.SceneManager.nowSceneName : null;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
-			if (emptyScene != null && (loading == null || loading == emptyScene)) {
+			// Application.LoadLevel loads a scene past the game's scene manager (DevToolManager.cs:19).
+			if (emptyScene != null && (loading == null || loading == emptyScene || scene == null && Application.loadedLevelName == emptyScene)) {
 				text.AppendLine("== scene: " + emptyScene + " (empty)");
 			} else if (loading != null && loading != name) {
 				text.AppendLine("== scene: " + loading + " (loading)");
@@ -549,6 +606,12 @@ namespace Player
 					text.AppendLine(label.name + ": " + label.text);
 				}
 			}
+			// The debug screens' uGUI texts (DebugTableView.cs:21, DebugAspectController.cs:17).
+			foreach (UnityEngine.UI.Text label in Roots().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>())) {
+				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
+					text.AppendLine(label.name + ": " + label.text);
+				}
+			}
 			return text.ToString();
 		}
 
@@ -560,8 +623,12 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
+				FieldInfo id = value == null ? null : value.GetType().GetField("uid") ?? value.GetType().GetField("id");
 				if (value is string && ((string)value).Length > 0 || value is ValueType) {
 					text.AppendLine("  " + key + ": " + value);
+				} else if (value is App.Model.ModelBase && id != null) {
+					// A model by its id.
+					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
 				}
