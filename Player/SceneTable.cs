@@ -127,6 +127,9 @@ namespace Player
 			typeof(App.View.Common.StatusBase),
 			// HelpManager.cs:199 instantiates the gauge, :201 activates the copy, :203 waits until it destroys itself.
 			typeof(App.Controller.Kitchen.HelpGauge),
+			// Popup.cs:20,29 instantiate a status view's unlock and time-short popups; TableAnimation.cs:131 activates
+			// every child of a table's status view.
+			typeof(App.Controller.PopupDialogController),
 		};
 
 		// Wired objects that the editor saved inactive, "<Component>.<field>[.<field>…]": the code opens them itself.
@@ -134,6 +137,9 @@ namespace Player
 			// KitchenIceBoxController.cs:68 draws the ice box list on enable, which KitchenController.cs:313 loads first;
 			// KitchenController.cs:1015 opens it, :1067 closes it.
 			"KitchenController.kitchenIceBoxController",
+			// FeverRemainTimer.cs:119 shows it when a fever starts, which starts its countdown (TimerBase.cs:83), and
+			// :114 hides it when the countdown ends.
+			"FeverController.gachaFeverRemainTimer",
 		};
 
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
