@@ -121,11 +121,13 @@ namespace UnityEngine
 		}
 
 		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
-		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it).
+		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it), or
+		// a prefab's own class.
 		static bool Filling(Type t)
 		{
 			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
-			return filling.IndexOf(t, start) >= 0;
+			// A prefab of a class already being made as a prefab further up is that same asset, not a new one.
+			return filling.IndexOf(t, start) >= 0 || prefabStarts.Exists(i => filling[i] == t);
 		}
 
 		static bool Wirable(Type t)
