@@ -109,6 +109,12 @@ namespace Player
 				}
 				// CommonFooterController.cs:121 reads its anchor with no check.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+				// After the header, as the rows' own fields may hold a header.
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					var go = new GameObject(child.Key.Split('.')[1]);
+					go.transform.parent = scene.transform;
+					go.AddComponent(child.Value);
+				}
 			} finally {
 				making = null;
 			}

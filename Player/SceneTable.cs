@@ -84,6 +84,14 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// component (its values below, by that name).
+		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
+			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
+			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
+			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -154,6 +162,9 @@ namespace Player
 			{ "RecipeDetailDialogController.rank", 1 },
 			// StarsView.cs:83 draws MAX_RATING (:17) stars.
 			{ "StarsView.stars", 4 },
+			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.
+			{ "KitchenOtherController.Stoves.BindPath", "Stoves" },
+			{ "KitchenOtherController.Stoves.listPrefab", typeof(App.View.Kitchen.StoveOtherContainerView) },
 			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },

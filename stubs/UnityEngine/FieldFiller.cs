@@ -79,7 +79,7 @@ namespace UnityEngine
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
 				f.SetValue(c, list);
-			} else if (ft == typeof(GameObject)) {
+			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
 				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
@@ -87,7 +87,7 @@ namespace UnityEngine
 					f.SetValue(c, above.gameObject);
 				else if (mb == null || !filling.Contains(mb))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
-			} else if (Wirable(ft)) {
+			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				Component above = Above(c, ft);
 				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
 				if (above != null)
@@ -95,6 +95,34 @@ namespace UnityEngine
 				else if (concrete != null && !filling.Contains(concrete))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
 			}
+		}
+
+		// A field that the holder's code fills itself with what it looks up, the editor left empty: where it stores the
+		// lookup's result before any read of the field (`kitchenController = GetController<KitchenController>();`), or,
+		// for a GameObject, after finding it empty (`if (target == null) target = gameObject;`).
+		static bool FilledByCode(Component c, FieldInfo f)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						bool read = false, tested = false;
+						for (int i = 1; i + 2 < body.Ops.Count; i++) {
+							FieldInfo op = body.Ops[i].Operand as FieldInfo;
+							if (op == null || !CodeReader.Same(op, f))
+								continue;
+							MethodInfo before = body.Ops[i - 1].Operand as MethodInfo, after = body.Ops[i + 2].Operand as MethodInfo;
+							if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Ldfld) {
+								read = true;
+								tested |= body.Ops[i + 1].Code == System.Reflection.Emit.OpCodes.Ldnull && after != null && after.Name == "op_Equality";
+							} else if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Stfld && before != null
+									&& f.FieldType.IsAssignableFrom(before.ReturnType) && (!read || tested && f.FieldType == typeof(GameObject))) {
+								return true;
+							}
+						}
+					}
+				}
+			}
+			return false;
 		}
 
 		static bool Wirable(Type t)

@@ -91,6 +91,7 @@ namespace App
 			yield return SyGlobal.BeginCoroutine(Global.FoodMasterService.RequestFoodMaster(), true);
 			yield return SyGlobal.BeginCoroutine(Global.MasterService.RequestAll(), true);
 			Global.VersionManager.CopyFromServerConfig();
+			yield return SyGlobal.BeginCoroutine(Global.IceBoxService.RequestGetMaster(), true);
 
 			// ユーザー（レシピ・家具・アイテムも合わせて読まれる）
 			Global.UserService.ReloadOwnUser = true;
