@@ -340,7 +340,7 @@ namespace Player
 			return Screen();
 		}
 
-		// The key and value pairs after the name; a value that reads as a number is one.
+		// The key and value pairs after the name; a value that reads as a number is one, unless it stands in quotes.
 		static ControllerRequest Request(string[] words)
 		{
 			if (words.Length <= 2) {
@@ -348,7 +348,7 @@ namespace Player
 			}
 			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
 				int n;
-				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Trim('"');
 			}).ToArray());
 		}
 
@@ -360,7 +360,7 @@ namespace Player
 			if (!target.Contains("/") && receiver != null) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					object[] values = method.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -400,6 +400,16 @@ namespace Player
 				return "nothing to set on " + name;
 			}
 			return null;
+		}
+
+		// A handler's argument: a dialog class names the prefab that the button hands on (a select dialog), as the
+		// dialog command loads it; other values are read as the parameter's type.
+		static object Argument(string word, Type type)
+		{
+			if (typeof(DialogController).IsAssignableFrom(type)) {
+				return Resources.Load<GameObject>(word).GetComponents(type).FirstOrDefault();
+			}
+			return Convert.ChangeType(word, type);
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)

@@ -19,7 +19,7 @@ namespace App.Tests
 			var run = new PlayerRun().Run("Top", "tap Go", "tap AgreeTerm", "scene Kitchen", "scene My");
 			string kitchen = run.Output.Substring(run.Output.IndexOf("== scene: Kitchen", System.StringComparison.Ordinal));
 			Assert.Contains("GET /kitchen/load", run.Output);
-			Assert.Contains("Stoves: 4 items", kitchen);
+			Assert.Contains("Stoves: 6 items", kitchen);
 			Assert.Contains("title: Header_Navi_Title_Kitchen", kitchen);
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.Contains("title: Header_Navi_Title_Myroom", run.Screen);

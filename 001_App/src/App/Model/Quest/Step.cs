@@ -62,6 +62,7 @@ namespace App.Model.Quest
 				case "cooking":
 					actionScene = "Kitchen";
 					actionRequest.Set("FoodId", target_id);
+					actionRequest.Set("Foodid", target_id.ToString());
 					break;
 				case "add_stove":
 				case "upgrade_stove":
