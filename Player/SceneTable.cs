@@ -3,10 +3,16 @@
 using System;
 using System.Collections.Generic;
 using App.Controller;
+using App.Controller.Closet;
 using App.Controller.Common;
 using App.Controller.My;
+using App.Controller.DebugTool;
+using App.Controller.DecoRoomEdit;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Common.Bind;
+using App.View.Common.Button;
+using App.View.DebugTool;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -14,7 +20,7 @@ namespace Player
 {
 	public static class SceneTable
 	{
-		// Scene → root controller, where neither <Scene>Controller nor the name without underscores is one.
+		// Scene → root controller, where the code shows another than <Scene>Controller or the name without underscores.
 		public static readonly Dictionary<string, string> Controllers = new Dictionary<string, string> {
 			// SocialFeedTopController.cs:44,47 embeds the own and the friends' feed.
 			{ "SocialFeed", "SocialFeedTopController" },
@@ -82,6 +88,19 @@ namespace Player
 		// parent for the MyController.
 		public static readonly Dictionary<Type, string> ChildTags = new Dictionary<Type, string> {
 			{ typeof(MyController), "3D_MyRstrn" },
+		};
+
+		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
+		// the editor put it there; the scene's buttons call their handlers.
+		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
+			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
+			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
+			{ typeof(DebugToolController), new[] { typeof(DevToolManager) } },
+			// CharaEditPanelController.cs:37 hands the chosen character to its parent, CharaEditDebugController.cs:34.
+			{ typeof(CharaEditDebugController), new[] { typeof(CharaEditPanelController) } },
+			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
+			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
+			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
 		};
 
 		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
@@ -181,6 +200,63 @@ namespace Player
 			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
 			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
 			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
+			// Shops and gacha.
+			// BindListViewBase reads BindPath (BindHelper.cs:519) and listPrefab (:533); ShopInteriorController.cs:294 sets
+			// "ShopItems", :121 takes the row's ShopInteriorItemView.
+			{ "ShopInteriorController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopInteriorController.paginatorView.listPrefab", typeof(App.View.Shop.ShopInteriorItemView) },
+			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
+			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
+			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// Friends and social.
+			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
+			{ "FriendListController.tabButtonOnList", 3 },
+			// HistoryController.cs:169 clicks a tab by its index, :193-222 name three: help, present, thanks.
+			{ "HistoryController.tabButtonOnList", 3 },
+			// SocialFeedTopController.cs:85 clicks a tab by its index, :109-124 name three: help, friend's, own activity.
+			{ "SocialFeedTopController.tabButtonOnList", 3 },
+			// FriendListController.cs:594 fills a view for each friend of a page, :29 shows nine a page.
+			{ "FriendListController.friendViews", 9 },
+			// DirectiveTutorialManager.cs:86 opens the prefab and keys its state by type; FriendListController.cs:224 shows
+			// the friend list's, the one FriendDirectiveTutorialController.cs:92,36 drives with that controller and type.
+			{ "FriendListController.friendDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.FriendDirectiveTutorialController) },
+			{ "FriendListController.friendDTManager.type", DirectiveTutorialManager.Type.Friend },
+			// DirectiveTutorialController.cs:163 shows the steps in turn; FriendDirectiveTutorialController.cs:54,67,83,150
+			// focus four: the friend tab, the request tab, the request button, the search tab.
+			{ "FriendDirectiveTutorialController.steps", 4 },
+			// FriendListSelectDialogController.cs:94,102 read the id of the filter or sort button pressed;
+			// FriendListController.cs:123-137 name each choice and :164-177 give its id.
+			{ "FriendListSelectDialogController.filterTab.All.buttonId", 0 },
+			{ "FriendListSelectDialogController.filterTab.CanHelp.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Name.buttonId", 0 },
+			{ "FriendListSelectDialogController.sortTab.New.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Old.buttonId", 2 },
+			{ "FriendListSelectDialogController.sortTab.HighLevel.buttonId", 3 },
+			{ "FriendListSelectDialogController.sortTab.LowLevel.buttonId", 4 },
+			{ "FriendListSelectDialogController.sortTab.Login.buttonId", 5 },
+			// BindPoolPaginatorView.cs:23 pages by the cells a list holds; FriendListService.cs:49,84 page a friend list ten
+			// at a time. Each row is a FriendItemView: FriendItemView.cs:187-205 send the row's uid to
+			// FriendListController.cs:244,366,405,441 and FriendListBaseDialogController.cs:60,75-87.
+			{ "FriendListController.searchPoolPaginator.CellCount", 10 },
+			{ "FriendListController.searchPoolPaginator.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellCount", 10 },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			// The history lists page the same way: HistoryController.cs:203,211,219 and SocialFeedTopController.cs:115
+			// load a first page of the cells a list holds.
+			{ "HistoryController.helpPaginator.CellCount", 10 },
+			{ "HistoryController.presentPaginator.CellCount", 10 },
+			{ "HistoryController.thanksPaginator.CellCount", 10 },
+			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
+			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
+			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
+			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each: CharaNameView.cs:31 hands
+			// its character to the panel's OnCharaSelect.
+			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
+			{ "CharaEditPanelController.grid.BindPath", "Characters" },
+			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
+			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
+			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
 		};
 	}
 }

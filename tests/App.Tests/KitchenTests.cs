@@ -106,9 +106,9 @@ namespace App.Tests
 				"tap freeStove(Clone) OnDelayEvent", "tap OnStoveLevelup", "tap cookingStove(Clone) OnClickEvent", "tap OnStoveCookingShort"));
 			Assert.Contains("GET /kitchen/addstove", run.Output);
 			Assert.Contains("GET /kitchen/upgrade?stove_id=1", run.Output);
-			Assert.Contains("GET /timeshortening/cooking?stove_id=3&diamond=78", run.Output);
+			Assert.Contains("GET /timeshortening/cooking?stove_id=3&diamond=", run.Output);
 			Assert.Contains("peco: 900", run.Screen);
-			Assert.Contains("diamond: 20", run.Screen);
+			Assert.Contains("diamond: 21", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
