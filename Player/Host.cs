@@ -100,11 +100,6 @@ namespace Player
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
 				}
-				foreach (var view in SceneTable.Views.Where(v => Named(type, v.Key.Split('.')[0]))) {
-					var go = new GameObject(view.Key.Split('.')[1]);
-					go.transform.parent = scene.transform;
-					go.AddComponent(view.Value);
-				}
 				if (TitleScenes.Contains(name)) {
 					return;
 				}
@@ -119,6 +114,12 @@ namespace Player
 				}
 				// CommonFooterController.cs:121 reads its anchor with no check.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+				// After the header, as the rows' own fields may hold a header.
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					var go = new GameObject(child.Key.Split('.')[1]);
+					go.transform.parent = scene.transform;
+					go.AddComponent(child.Value);
+				}
 				// The fever's controller loads with each scene past the title as the header and footer do: it skips its first
 				// load (FeverController.cs:38), spares the Gacha scene (:83) and moves its timer on My (FeverRemainTimer.cs:62).
 				UnderCamera(camera, "Fever", typeof(App.Controller.Fever.FeverController));
@@ -368,7 +369,7 @@ namespace Player
 			return Screen();
 		}
 
-		// The key and value pairs after the name; a value that reads as a number is one.
+		// The key and value pairs after the name; a value that reads as a number is one, unless it stands in quotes.
 		static ControllerRequest Request(string[] words)
 		{
 			if (words.Length <= 2) {
@@ -376,7 +377,7 @@ namespace Player
 			}
 			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
 				int n;
-				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Trim('"');
 			}).ToArray());
 		}
 
@@ -441,6 +442,10 @@ namespace Player
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
+				// A dialog class names the prefab that the button hands on (a select dialog), as the dialog command loads it.
+				if (go == null && typeof(DialogController).IsAssignableFrom(type)) {
+					go = Resources.Load<GameObject>(word);
+				}
 				return go == null ? null : go.GetComponents(type).FirstOrDefault();
 			}
 			return Convert.ChangeType(word, type);

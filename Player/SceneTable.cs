@@ -90,14 +90,6 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// A view that the scene holds and no field names, under the object carrying the controller, named after the value
-		// it binds: "<Controller>.<name>" → its class.
-		public static readonly Dictionary<string, Type> Views = new Dictionary<string, Type> {
-			// FloorOtherController.cs:175 hands the friend's tables to a list that no field holds; its rows' dishes send
-			// OnClickFood (TableStatusServeView.cs:97).
-			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
-		};
-
 		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
 		// the editor put it there; the scene's buttons call their handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
@@ -109,6 +101,17 @@ namespace Player
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
 			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+		};
+
+		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// component (its values below, by that name).
+		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
+			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
+			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
+			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+			// FloorOtherController.cs:175 hands the friend's tables to a bound list, as the own floor's; its rows' dishes
+			// send their tap to the controller (TableStatusServeView.cs:97).
+			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -187,6 +190,9 @@ namespace Player
 			{ "RecipeDetailDialogController.rank", 1 },
 			// StarsView.cs:83 draws MAX_RATING (:17) stars.
 			{ "StarsView.stars", 4 },
+			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.
+			{ "KitchenOtherController.Stoves.BindPath", "Stoves" },
+			{ "KitchenOtherController.Stoves.listPrefab", typeof(App.View.Kitchen.StoveOtherContainerView) },
 			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
