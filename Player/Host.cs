@@ -207,10 +207,11 @@ namespace Player
 		}
 
 		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
-		// the class of a component field.
+		// the class of a component field (one that is not of the field's class goes on the field's object).
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
+				&& field.FieldType.IsAssignableFrom((Type)value);
 		}
 
 		static bool Named(Type type, string name)

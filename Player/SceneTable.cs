@@ -275,6 +275,15 @@ namespace Player
 			{ "TableAnimation.sprite", typeof(FadeAnimation) },
 			// FloorRouletteController.cs:127 opens it as a dialog with the Reward, :131 asks it for its controller.
 			{ "FloorRouletteController.itemResultAnimation", typeof(App.Controller.Common.RewardGetDialogController) },
+			// FloorController.cs:681 opens it with the RaidAppear that GourmetwriterConfirmDialogController.cs:31 reads.
+			{ "FloorController.raidConfirmDialog", typeof(App.Controller.Floor.GourmetwriterConfirmDialogController) },
+			// FloorController.cs:733 opens it with the Rewards and Label that GWRewardDialogController.cs:20,21 reads.
+			{ "FloorController.gwRewardDialog", typeof(App.Controller.Floor.GWRewardDialogController) },
+			// FloorController.cs:775 opens it with the Msg and AutoCloseTime that GourmetwriterMsgDialogController.cs:36,37
+			// reads.
+			{ "FloorController.gwMsgDialog", typeof(App.Controller.Floor.GourmetwriterMsgDialogController) },
+			// FloorController.cs:1562 puts the gauge under the header and :1564 asks it for its GWReserchView.
+			{ "FloorController.gwReserchGauge", typeof(GWReserchView) },
 		};
 	}
 }

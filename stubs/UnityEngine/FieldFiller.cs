@@ -74,6 +74,9 @@ namespace UnityEngine
 				f.SetValue(c, "");
 			} else if (ft == typeof(AnimationCurve)) {
 				f.SetValue(c, new AnimationCurve());
+			} else if (ft == typeof(AnimationClip)) {
+				// Missing art: a blank clip, named after its field.
+				f.SetValue(c, new AnimationClip { name = f.Name });
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
 				Array array = Array.CreateInstance(ft.GetElementType(), Count(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
@@ -95,7 +98,8 @@ namespace UnityEngine
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
+				// The class the editor put there, where the host's table names one, else the one the rules read.
+				Type concrete = above != null ? null : (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null) ?? Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))

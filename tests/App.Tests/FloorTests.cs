@@ -40,10 +40,20 @@ namespace App.Tests
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
+		// The run with the shipped sale's events but those named.
+		static PlayerRun Without(params string[] events)
+		{
+			var run = new PlayerRun();
+			foreach (string e in events) {
+				Changed(run, "floor/sale", "\"" + e + "\":", "\"no_" + e + "\":");
+			}
+			return run;
+		}
+
 		[Fact]
 		public void ServingADishSettlesTheSaleAndTheSatisfiedVisitorMakesWayForTheNext()
 		{
-			var run = Changed(new PlayerRun(), "floor/sale", "\"roulette\"", "\"none\"").Run("Floor", Dish);
+			var run = Without("roulette", "feature_recipe", "raid_result", "feature_result").Run("Floor", Dish);
 			string served = After(run.Output, "GET /floor/saleSettlement?sale_cnt=0");
 			Assert.Contains("GET /image/getavatar?id=2", served);
 			Assert.Contains("peco: 1030", run.Screen);
@@ -53,13 +63,27 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void TheSalesRouletteSpinsToItsRewardBeforeTheVisitorLeaves()
+		public void TheSalesEventsComeInTheirOrderBeforeTheVisitorLeaves()
 		{
-			var run = new PlayerRun().Run("Floor", Dish, "tap StartRoulette 100", "close");
-			string spun = After(run.Output, "== dialog: result(Clone)");
-			Assert.Contains("Comment: 50 peco", spun);
-			Assert.DoesNotContain("GET /image/getavatar?id=2", run.Output.Substring(0, run.Output.IndexOf("== dialog: result(Clone)")));
-			Assert.Contains("GET /image/getavatar?id=2", spun);
+			var run = new PlayerRun().Run("Floor", Dish, "tap StartRoulette 100", "close", "close", "close", "close", "close", "close");
+			string events = After(run.Output, "Comment: 50 peco");
+			events = After(events, "== dialog: featuerQuestClearController(Clone)");
+			events = After(events, "== dialog: raidResultDialog(Clone)");
+			Assert.Contains("Msg: The writer loved it!", events);
+			events = After(events, "== dialog: featureResultDialog(Clone)");
+			Assert.Contains("Msg: The fair is over.", events);
+			Assert.DoesNotContain("GET /image/getavatar?id=2", run.Output.Substring(0, run.Output.IndexOf("== dialog: featureResultDialog(Clone)")));
+			Assert.Contains("GET /image/getavatar?id=2", events);
+			Assert.DoesNotContain("== dialog", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void TheSalesRouletteSpinsToItsReward()
+		{
+			var run = Without("feature_recipe", "raid_result", "feature_result").Run("Floor", Dish, "tap StartRoulette 100");
+			Assert.Contains("== dialog: result(Clone)", run.Screen);
+			Assert.Contains("Comment: 50 peco", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
@@ -87,6 +111,50 @@ namespace App.Tests
 			Assert.Contains("GET /floor/sale", recovered);
 			Assert.DoesNotContain("stamina: 0/10", run.Screen);
 			Assert.DoesNotContain("== dialog", run.Screen);
+		}
+
+		// A gourmet writer on the floor: appearing (the confirm), or open with its time running out.
+		static PlayerRun Raid(string status, string events)
+		{
+			var run = new PlayerRun();
+			string floor = System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "floor/saleSettlement.json"));
+			run.Answer("floor/sale", floor.Replace("\"first_view\": {", "\"first_view\": {\"raid\": {\"raid_id\": 7, \"status\": \"" + status
+				+ "\", \"hp\": 100, \"damage\": 40, \"remainTime\": 5, \"loseMsg\": \"The writer left.\"},")
+				.Replace("{\"no_stamina\": {\"consume_stamina\": 10}}", events));
+			return run;
+		}
+
+		const string RaidAppears = "{\"raid_appear\": {\"visitor\": {\"raid_id\": 7, \"nickname\": \"Writer\", \"raid_rank\": 1, "
+			+ "\"press_name\": \"Gourmet Press\"}, \"appear_msg\": \"A writer came for {0}!\", \"time_limit\": 600, \"clear_count\": 0, "
+			+ "\"rewards\": [{\"type\": \"peco\", \"num\": 100}, {\"type\": \"diamond\", \"num\": 1}]}}";
+
+		[Fact]
+		public void AGourmetWritersVisitIsConfirmedOpenedAndRewarded()
+		{
+			var run = Raid("appear", RaidAppears).Run("Floor", "tap Ok");
+			string open = After(run.Output, "AppearMsg: A writer came for 10分00秒!");
+			open = After(open, "POST /raid/open");
+			Assert.Contains("form: raid_id=7", open);
+			Assert.Contains("== dialog: gwRewardDialog(Clone)", open);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void DecliningTheWritersVisitCancelsItAndTheFloorReloads()
+		{
+			var run = Raid("appear", RaidAppears).Run("Floor", "tap Cancel");
+			string cancelled = After(run.Output, "POST /raid/cancel");
+			Assert.Contains("form: raid_id=7", cancelled);
+			Assert.Contains("GET /floor/sale", cancelled);
+			Assert.DoesNotContain("POST /raid/open", run.Output);
+		}
+
+		[Fact]
+		public void TheWritersTimeRunningOutTellsTheServer()
+		{
+			var run = Raid("open", "{}").Run("Floor");
+			Assert.Contains("POST /raid/timeover", run.Output);
+			Assert.DoesNotContain("Exception", run.Output);
 		}
 
 		[Fact]
