@@ -113,6 +113,32 @@ namespace App.Tests
 			Assert.DoesNotContain("== dialog", run.Screen);
 		}
 
+		const string Row = "SceneFloor/tableListManager/listPrefab(Clone)/";
+
+		[Fact]
+		public void TablesAreAddedAndLevelledUpThroughTheirPopupsAndTheListReloads()
+		{
+			var run = new PlayerRun().Run("Floor", "tap " + Row + "emptyPrefab(Clone) OnClickEvent", "tap OnTableExpand",
+				"tap " + Row + "freePrefab(Clone) OnDelayEvent", "tap OnTableLevelup");
+			string added = After(run.Output, "GET /floor/addtable");
+			Assert.Contains("peco: 800", After(added, "GET /floor/sale"));
+			string levelled = After(added, "GET /floor/upgrade?table_id=2");
+			Assert.Contains("GET /floor/sale", levelled);
+			Assert.Contains("peco: 900", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void AddingAndUpgradingTablesAreShortenedWithDiamonds()
+		{
+			var run = new PlayerRun().Run("Floor", "tap " + Row + "addPrefab(Clone) OnClickEvent", "tap OnTableExpandShort",
+				"tap " + Row + "upgradePrefab(Clone) OnClickEvent", "tap OnTableLevelupShort");
+			Assert.Contains("GET /timeshortening/tableadd?table_id=3&diamond=", run.Output);
+			Assert.Contains("GET /timeshortening/tableupgrade?table_id=4&diamond=", run.Output);
+			Assert.Contains("diamond: 5", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
 		// A gourmet writer on the floor: appearing (the confirm), or open with its time running out.
 		static PlayerRun Raid(string status, string events)
 		{
