@@ -284,6 +284,10 @@ namespace Player
 			{ "FloorController.gwMsgDialog", typeof(App.Controller.Floor.GourmetwriterMsgDialogController) },
 			// FloorController.cs:1562 puts the gauge under the header and :1564 asks it for its GWReserchView.
 			{ "FloorController.gwReserchGauge", typeof(GWReserchView) },
+			// TableContainerView.cs:144 shows it for a gold dish, which TableStatusServeView.cs:50 marks rare.
+			{ "TableContainerView.serveRarePrefab", typeof(TableStatusServeView) },
+			// TableContainerView.cs:151 shows it for a table upgrading with a dish still on it.
+			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
 		};
 	}
 }

@@ -87,7 +87,9 @@ namespace App.Tests
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
-		// The floor after a sale that spent the last stamina (the shipped settlement's answer).
+		const string RareDish = "tap SceneFloor/tableListManager/listPrefab(Clone)/serveRarePrefab(Clone) OnClickEvent";
+
+		// The floor after a sale that spent the last stamina (the shipped settlement's answer), with a gold dish.
 		static PlayerRun OutOfStamina()
 		{
 			var run = new PlayerRun();
@@ -98,7 +100,7 @@ namespace App.Tests
 		[Fact]
 		public void ServingWithNoStaminaLeftBringsTheStaminaOutDialogInsteadOfASale()
 		{
-			var run = OutOfStamina().Run("Floor", Dish, "close");
+			var run = OutOfStamina().Run("Floor", RareDish, "close");
 			Assert.Contains("== dialog: staminaOutController(Clone)", run.Screen);
 			Assert.DoesNotContain("GET /floor/saleSettlement", run.Output);
 		}
@@ -106,7 +108,7 @@ namespace App.Tests
 		[Fact]
 		public void AHeartRecoversTheStaminaAndTheFloorReloads()
 		{
-			var run = OutOfStamina().Run("Floor", Dish, "close", "tap OnClickRecoverStamina Heart");
+			var run = OutOfStamina().Run("Floor", RareDish, "close", "tap OnClickRecoverStamina Heart");
 			string recovered = After(run.Output, "GET /timeshortening/staminarecover?type=heart&num=1");
 			Assert.Contains("GET /floor/sale", recovered);
 			Assert.DoesNotContain("stamina: 0/10", run.Screen);
