@@ -288,6 +288,8 @@ namespace Player
 			{ "TableContainerView.serveRarePrefab", typeof(TableStatusServeView) },
 			// TableContainerView.cs:151 shows it for a table upgrading with a dish still on it.
 			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
+			// IceBoxServeDialogController.cs:76 reads the first rank star, as the recipe detail does.
+			{ "IceBoxServeDialogController.rank", 1 },
 		};
 	}
 }

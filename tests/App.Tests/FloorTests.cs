@@ -141,6 +141,18 @@ namespace App.Tests
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
+		[Fact]
+		public void ADishIsServedFromTheIceBoxInTheAmountChosen()
+		{
+			var run = new PlayerRun().Run("Floor", "tap OnIceBoxShow", "tap SceneFloor/iceBoxDialogPrefab(Clone)/recipeViews[0] OnClickEvent",
+				"tap SceneFloor/serveDialog(Clone)/_panel/rateViewPrefab(Clone)", "tap OnClickSeletNum 1", "tap OnClickFix");
+			string chosen = After(run.Output, "GET /icebox/serveSimulate?food_id=101&rate=1&feature_rate=0&num=3");
+			chosen = After(chosen, "GET /icebox/serveSimulate?food_id=101&rate=1&feature_rate=0&num=1");
+			Assert.Contains("GET /floor/sale", After(chosen, "GET /icebox/serve?food_id=101&rate=1&feature_rate=0&num=1"));
+			Assert.DoesNotContain("== dialog", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
 		// A gourmet writer on the floor: appearing (the confirm), or open with its time running out.
 		static PlayerRun Raid(string status, string events)
 		{
