@@ -318,7 +318,7 @@ namespace Player
 
 		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
 			+ "tap <button text>, set <field or path/to/widget> <value>, scene <Name> [key value ...], "
-			+ "dialog <Type> [key value ...], close, frames <N>, quit";
+			+ "dialog <Type> [key value ...], close, flick right|left|up|down, frames <N>, quit";
 
 		public string Command(string line)
 		{
@@ -347,6 +347,9 @@ namespace Player
 					break;
 				case "close":
 					error = Close();
+					break;
+				case "flick":
+					error = Flick(words.Length < 2 ? null : words[1]);
 					break;
 				case "frames":
 					int n;
@@ -450,6 +453,25 @@ namespace Player
 				return go == null ? null : go.GetComponents(type).FirstOrDefault();
 			}
 			return Convert.ChangeType(word, type);
+		}
+
+		// Stands in for the finger that flicks across the screen: it presses, crosses half the screen in a sixth of a second
+		// and lifts, which a flick needs (KitchenFloorFlickInput.cs:13,18: under 0.5 s, over 40 % of the screen).
+		static string Flick(string direction)
+		{
+			int way = Array.IndexOf(new[] { "right", "left", "up", "down" }, direction);
+			if (way < 0) {
+				return "usage: flick right|left|up|down";
+			}
+			Vector3 across = new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down }[way];
+			across = new Vector3(across.x * UnityEngine.Screen.width, across.y * UnityEngine.Screen.height, 0f) * 0.5f;
+			Vector3 start = new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, 0f) * 0.5f - across * 0.5f;
+			for (int i = 0; i <= 5; i++) {
+				Input.Finger(true, start + across * (i / 5f));
+				EngineLoop.Step();
+			}
+			Input.Finger(false, start + across);
+			return null;
 		}
 
 		// Stands in for the keyboard or the finger on a widget: at a path, or in a field of the top dialog, else of the

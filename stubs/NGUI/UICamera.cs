@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: the event camera. With no touch input there is no current event camera and no touch.
+// Stand-in for NGUI's UICamera: the event camera. Only the host's finger (Input.Finger) touches the screen.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,8 +6,11 @@ public class UICamera : MonoBehaviour
 {
 	static readonly List<UICamera> mList = new List<UICamera>();
 
-	// The camera that delivered the event being handled; no input reaches the stand-in, so it stays null.
-	public static Camera currentCamera;
+	// The camera that delivers the touch being handled: the first one's while the host's finger is on the screen.
+	public static Camera currentCamera
+	{
+		get { return Input.GetMouseButton(0) || Input.GetMouseButtonUp(0) ? mainCamera : null; }
+	}
 
 	public static int touchCount
 	{

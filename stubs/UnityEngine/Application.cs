@@ -235,24 +235,38 @@ namespace UnityEngine
 			throw new ArgumentOutOfRangeException("index", "Index out of bounds.");
 		}
 
+		// The host's finger, read as the editor's mouse: where it is, whether it presses, and the frame it went down or up.
+		static Vector3 finger;
+		static bool pressed;
+		static int changedAt = -1;
+
+		// Where the host's finger is from the next frame on, and whether it presses the screen.
+		public static void Finger(bool press, Vector3 position)
+		{
+			if (press != pressed)
+				changedAt = Time.frameCount + 1;
+			pressed = press;
+			finger = position;
+		}
+
 		public static Vector3 mousePosition
 		{
-			get { return Vector3.zero; }
+			get { return finger; }
 		}
 
 		public static bool GetMouseButton(int button)
 		{
-			return false;
+			return button == 0 && pressed;
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && pressed && changedAt == Time.frameCount;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return false;
+			return button == 0 && !pressed && changedAt == Time.frameCount;
 		}
 
 		public static bool GetKeyDown(KeyCode key)

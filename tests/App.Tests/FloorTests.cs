@@ -29,13 +29,13 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void TheFloorOpensWithItsTablesAndGoesBackHome()
+		public void TheFloorOpensWithItsTablesFlicksToTheKitchenAndGoesBackHome()
 		{
-			var run = new PlayerRun().Run("Top", From("scene Floor", "scene My"));
-			string floor = run.Output.Substring(run.Output.IndexOf("== scene: Floor"));
-			Assert.Contains("GET /floor/sale", run.Output);
+			var run = new PlayerRun().Run("Top", From("scene Floor", "flick right", "scene My"));
+			string floor = After(After(run.Output, "GET /floor/sale"), "== scene: Floor");
 			Assert.Contains("title: Header_Navi_Title_Floor", floor);
 			Assert.Contains("LvLabel: LV 1", floor);
+			Assert.Contains("== scene: Kitchen", After(floor, "GET /kitchen/load"));
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
