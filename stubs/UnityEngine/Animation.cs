@@ -216,22 +216,25 @@ namespace UnityEngine
 	{
 	}
 
+	// Plays from its creation for its duration, as Unity's defaults do (play on awake, five seconds, no loop).
 	public sealed class ParticleSystem : Component
 	{
-		bool playing;
+		bool playing = true;
+		float started = Time.time;
 
-		public float duration { get; set; }
+		public float duration { get; set; } = 5f;
 		public float startDelay { get; set; }
 		public int maxParticles { get; set; } = 1000;
 
 		public bool isPlaying
 		{
-			get { return playing; }
+			get { return playing && Time.time - started < startDelay + duration; }
 		}
 
 		public void Play()
 		{
 			playing = true;
+			started = Time.time;
 		}
 
 		public void Stop()

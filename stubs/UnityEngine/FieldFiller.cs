@@ -51,6 +51,8 @@ namespace UnityEngine
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
 				f.SetValue(c, "");
+			} else if (ft == typeof(AnimationCurve)) {
+				f.SetValue(c, new AnimationCurve());
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
 				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
@@ -71,17 +73,19 @@ namespace UnityEngine
 				else if (mb == null || !filling.Contains(mb))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft)) {
-				Component above = Above(c, ft);
+				bool sought = SoughtAbove(c, ft);
+				Component above = Above(c, ft, sought);
 				Type concrete = above != null ? null : Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !filling.Contains(concrete))
-					f.SetValue(c, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(c, MakeChild(sought && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
 		}
 
-		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
-		// stands beside the holder, where the holder's own resets of its children leave it be.
+		// Whether the holder's code also looks for the class in its parents (a close button's dialog, a list's scroll
+		// panel): the field refers to one of that class above, else its object stands beside the holder, where the
+		// holder's own resets of its children leave it be.
 		static bool SoughtAbove(Component c, Type type)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
@@ -146,14 +150,15 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to.
-		static Component Above(Component c, Type type)
+		// class, or of an abstract class it derives from (of any class, where the holder's code looks for it in its
+		// parents), refers to.
+		static Component Above(Component c, Type type, bool any = false)
 		{
-			if (type == null || type.Assembly == stubs)
+			if (type == null || type.Assembly == stubs && !any)
 				return null;
 			for (Transform t = c.transform; t != null; t = t.parent) {
 				foreach (Component o in t.gameObject.components) {
-					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
+					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || (type.IsAbstract || any) && type.IsInstanceOfType(o)))
 						return o;
 				}
 			}
