@@ -372,9 +372,9 @@ namespace Player
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
 				button.dialog = dialog;
-				// The button takes presses from its Start on (ButtonBase.cs:13).
-				EngineLoop.Step();
 			}
+			// The button takes presses from its Start on (ButtonBase.cs:13).
+			EngineLoop.Step();
 			button.SendMessage("OnPress", true);
 			return null;
 		}
