@@ -117,6 +117,16 @@ namespace Player
 			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
 			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
 			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// The same for the avatar shop: ShopAvatarController.cs:80 loads, :383 hands the items, ShopAvatarItemView.cs:186
+			// hands the row's item; AvatarViewBase.cs:229 reads the avatar that ShopAvatarController.cs:89 hands.
+			{ "ShopAvatarController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopAvatarController.paginatorView.listPrefab", typeof(App.View.Shop.ShopAvatarItemView) },
+			{ "ShopAvatarController.paginatorView._itemCountPerPage", 10 },
+			{ "ShopAvatarController.myAvatarView.BindPath", "FittingAvatar" },
+			// And the peco packs: ShopPecoController.cs:33 loads, :102 hands the packs, ShopPecoItemView.cs:66 the row.
+			{ "ShopPecoController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopPecoController.paginatorView.listPrefab", typeof(App.View.Shop.ShopPecoItemView) },
+			{ "ShopPecoController.paginatorView._itemCountPerPage", 10 },
 		};
 	}
 }
