@@ -49,6 +49,7 @@ namespace Player
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			EngineLoop.ClipEvent = clip => SceneTable.ClipEvents.TryGetValue(clip, out string call) ? call : null;
 			Resources.Placeholder = Placeholder;
 		}
 
@@ -298,7 +299,7 @@ namespace Player
 			return Screen();
 		}
 
-		// The key and value pairs after the name; a value that reads as a number is one.
+		// The key and value pairs after the name; a value that reads as a number is one, unless it is quoted.
 		static ControllerRequest Request(string[] words)
 		{
 			if (words.Length <= 2) {
@@ -306,7 +307,7 @@ namespace Player
 			}
 			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
 				int n;
-				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Length > 1 && w[0] == '"' && w.EndsWith("\"") ? w.Trim('"') : w;
 			}).ToArray());
 		}
 
@@ -331,7 +332,9 @@ namespace Player
 			if (go == null) {
 				return "nothing to tap: " + target;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A message named after the path is what the object's own button sends it (a stove's DelayEventButton:
+			// OnClickEvent on a tap, OnDelayEvent on a long press).
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", SendMessageOptions.DontRequireReceiver);
 			return null;
 		}
 

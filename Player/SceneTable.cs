@@ -91,6 +91,13 @@ namespace Player
 			{ "SsAnimation.Materials", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "Avatar_texture_Mat_NonColorMixAlpha" } } },
 		};
 
+		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name.
+		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
+			// GachaAnimationController.cs:126 plays Gacha_1 and waits for OnReadyCake, which :124 says the clip's event
+			// calls; GachaSEController.cs:22 sends it to the animated object's parent, where :138 plays on.
+			{ "Gacha_1", "GachaSEController.ReadyCake" },
+		};
+
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
 		// of the last field (a component class for a GameObject field: the prefab's controller or row view).
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
@@ -127,6 +134,10 @@ namespace Player
 			{ "ShopPecoController.paginatorView.BindPath", "ShopItems" },
 			{ "ShopPecoController.paginatorView.listPrefab", typeof(App.View.Shop.ShopPecoItemView) },
 			{ "ShopPecoController.paginatorView._itemCountPerPage", 10 },
+			// GachaTopController.cs:383,387 open a draw's result with a GachaResult and an OnClose, which
+			// GachaResultController.cs:93,95 read; it shows a multiple draw at :150.
+			{ "GachaTopController.gachaResultDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			{ "GachaTopController.gachaResultMultipleDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
 		};
 	}
 }

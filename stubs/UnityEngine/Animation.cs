@@ -88,6 +88,13 @@ namespace UnityEngine
 			s.enabled = true;
 			s.time = 0f;
 			playingUntil = Time.timeD + Duration(s);
+			string clipEvent = EngineLoop.ClipEvent == null ? null : EngineLoop.ClipEvent(animation);
+			if (clipEvent != null) {
+				// The event calls its function on the animated object's component, at the clip's end.
+				Type receiver = FieldFiller.FindType(clipEvent.Split('.')[0], typeof(MonoBehaviour));
+				var on = (MonoBehaviour)(gameObject.GetComponent(receiver) ?? gameObject.AddComponent(receiver));
+				Invokes.Add(on, clipEvent.Split('.')[1], (float)Duration(s), 0f);
+			}
 			return true;
 		}
 

@@ -22,6 +22,10 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
+		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name, or
+		// null; set by the host (the clips are missing art).
+		public static Func<string, string> ClipEvent;
+
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> lateUpdaters = new List<MonoBehaviour>();

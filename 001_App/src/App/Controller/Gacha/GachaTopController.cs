@@ -377,7 +377,7 @@ namespace App.Controller.Gacha
 					{
 						isClosed = true;
 					};
-					var reqResult = ControllerRequest.Create("GachaResult", result, "OnClose", onClose);
+					var reqResult = ControllerRequest.Create("GachaResult", result, "OnClose", onClose, "GachaTopController", this);
                     if (result.isMultiple())
 					{
 						Global.SceneManager.InstantiateDialog(gachaResultMultipleDialogPrefab, reqResult, this.gameObject, null);
