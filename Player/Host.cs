@@ -115,6 +115,12 @@ namespace Player
 				}
 				// CommonFooterController.cs:121 reads its anchor with no check.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+				// After the header, as the rows' own fields may hold a header.
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					var go = new GameObject(child.Key.Split('.')[1]);
+					go.transform.parent = scene.transform;
+					go.AddComponent(child.Value);
+				}
 			} finally {
 				making = null;
 			}
@@ -361,7 +367,7 @@ namespace Player
 			return Screen();
 		}
 
-		// The key and value pairs after the name; a value that reads as a number is one, unless it is quoted.
+		// The key and value pairs after the name; a value that reads as a number is one, unless it stands in quotes.
 		static ControllerRequest Request(string[] words)
 		{
 			if (words.Length <= 2) {
@@ -369,7 +375,7 @@ namespace Player
 			}
 			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
 				int n;
-				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Length > 1 && w[0] == '"' && w.EndsWith("\"") ? w.Trim('"') : w;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Trim('"');
 			}).ToArray());
 		}
 
@@ -434,6 +440,10 @@ namespace Player
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
+				// A dialog class names the prefab that the button hands on (a select dialog), as the dialog command loads it.
+				if (go == null && typeof(DialogController).IsAssignableFrom(type)) {
+					go = Resources.Load<GameObject>(word);
+				}
 				return go == null ? null : go.GetComponents(type).FirstOrDefault();
 			}
 			return Convert.ChangeType(word, type);
