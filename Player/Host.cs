@@ -93,7 +93,7 @@ namespace Player
 			try {
 				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
 				foreach (Type part in Parts(type)) {
-					var go = new GameObject(part.Name);
+					var go = EngineLoop.Placed(part.Name);
 					go.transform.parent = scene.transform;
 					go.AddComponent(part);
 				}
@@ -143,6 +143,13 @@ namespace Player
 		static void Filled(Component c)
 		{
 			Type type = c.GetType();
+			if (c is DialogController) {
+				foreach (Type part in Parts(type)) {
+					var go = EngineLoop.Placed(part.Name);
+					go.transform.parent = c.transform;
+					go.AddComponent(part);
+				}
+			}
 			// The scene's first header is its common one, with the scene's type.
 			if (making != null && c is HeaderNavi && header == null) {
 				header = (HeaderNavi)c;
@@ -642,6 +649,11 @@ namespace Player
 					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
+				} else if (value != null && value.GetType().Assembly == typeof(ControllerBase).Assembly && !(value is App.Model.ModelBase)
+						&& !(value is UnityEngine.Object) && !(value is Delegate)) {
+					// Another of the game's values by its fields (a gacha's shortage).
+					text.AppendLine("  " + key + ": " + string.Join(", ", value.GetType().GetFields()
+						.Where(f => !f.IsStatic && (f.FieldType == typeof(string) || f.FieldType.IsValueType)).Select(f => f.Name + " " + f.GetValue(value))));
 				}
 			}
 		}

@@ -90,8 +90,8 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
-		// the editor put it there; the scene's buttons call their handlers.
+		// Parts of a scene or a dialog that no field holds: a child of its object named after the class and carrying it,
+		// as the editor put it there; the scene's buttons call their handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
 			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
@@ -101,6 +101,12 @@ namespace Player
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
 			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+			// GachaListsView.cs:20 lays out the GachaList that GachaController.cs:82 hands; a machine's tap
+			// (GachaListView.cs:68) opens it through GachaController.cs:136.
+			{ typeof(App.Controller.Gacha.GachaController), new[] { typeof(App.View.Gacha.GachaListsView) } },
+			// A dialog's parts: GachaCollectionListsView.cs:22 lays out what GachaCollectionController.cs:36 hands; a
+			// cell's tap (GachaCollectionListView.cs:86) opens its detail through GachaController.cs:118.
+			{ typeof(App.Controller.Gacha.GachaCollectionController), new[] { typeof(App.View.Gacha.GachaCollectionListsView) } },
 		};
 
 		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the

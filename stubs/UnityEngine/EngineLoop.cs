@@ -29,6 +29,12 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
+		// An object that the editor put in a scene or a prefab: the game's code finds on it the components it asks for.
+		public static GameObject Placed(string name)
+		{
+			return new GameObject(name) { wired = true, bare = true };
+		}
+
 		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name, or
 		// null; set by the host (the clips are missing art).
 		public static Func<string, string> ClipEvent;

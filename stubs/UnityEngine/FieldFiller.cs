@@ -210,7 +210,7 @@ namespace UnityEngine
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
 		// class, or of an abstract class it derives from (of any class, where the holder's code looks for it in its
-		// parents), refers to; within a prefab, one of the prefab's own.
+		// parents), refers to; within a prefab, one of the prefab's own, but for the dialog that holds it.
 		static Component Above(Component c, Type type, bool any = false)
 		{
 			if (type == null || type.Assembly == stubs && !any)
@@ -220,7 +220,7 @@ namespace UnityEngine
 					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || (type.IsAbstract || any) && type.IsInstanceOfType(o)))
 						return o;
 				}
-				if (t.gameObject.isPrefab)
+				if (t.gameObject.isPrefab && !IsPrefab(type))
 					break;
 			}
 			return null;
