@@ -207,7 +207,9 @@ namespace Player
 				}
 				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
 			}
-			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+			// The scene's parts are made before its controller.
+			return go != null && (go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+					|| making != null && go.name == "Scene" + making && Named(ControllerType(making), path[0]))
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 

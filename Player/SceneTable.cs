@@ -107,6 +107,13 @@ namespace Player
 			// A dialog's parts: GachaCollectionListsView.cs:22 lays out what GachaCollectionController.cs:36 hands; a
 			// cell's tap (GachaCollectionListView.cs:86) opens its detail through GachaController.cs:118.
 			{ typeof(App.Controller.Gacha.GachaCollectionController), new[] { typeof(App.View.Gacha.GachaCollectionListsView) } },
+			// StarCoinController.cs:46 hands the exchanges as "List" to a bound list; a row's tap (ExchangeItemView.cs:40)
+			// sends OnExchange (StarCoinController.cs:92).
+			{ typeof(App.Controller.StarCoin.StarCoinController), new[] { typeof(App.View.Common.Bind.BindListView) } },
+			// StarShopBaseController.cs:39,40 hand the contents and their "Total", the count a paginator reads
+			// (BindPaginatorView.cs:59); a cell's tap sends OnSelect (StarShopItemView.cs:71). A tab sends the method it
+			// names with itself (MenuTabButtonView.cs:70).
+			{ typeof(App.Controller.StarShop.StarShopAvatarController), new[] { typeof(App.View.Common.Bind.BindPaginatorView), typeof(App.View.StarShop.AvatarMenuTabButtonView) } },
 		};
 
 		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
@@ -235,6 +242,18 @@ namespace Player
 			// GachaResultController.cs:93,95 read; it shows a multiple draw at :150.
 			{ "GachaTopController.gachaResultDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
 			{ "GachaTopController.gachaResultMultipleDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			// BindHelper.cs:519 reads the list that StarCoinController.cs:46 hands; :533 makes an ExchangeItemView a row.
+			{ "StarCoinController.BindListView.BindPath", "List" },
+			{ "StarCoinController.BindListView.listPrefab", typeof(App.View.StarCoin.ExchangeItemView) },
+			{ "StarShopAvatarController.BindPaginatorView.BindPath", "Contents" },
+			{ "StarShopAvatarController.BindPaginatorView.listPrefab", typeof(App.View.StarShop.StarShopItemView) },
+			{ "StarShopAvatarController.BindPaginatorView._itemCountPerPage", 10 },
+			// StarShopItemController.cs:99 filters by the tab's argument; StarShopAvatarController.cs:39 names "0",
+			// every item.
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.methodName", "OnFilterByCategory" },
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.argument", "0" },
+			// StarShopRecipeController.cs:129 fills nine recipe views a page, :76 counts nine recipes a page.
+			{ "StarShopRecipeController.recipeViews", 9 },
 			// Friends and social.
 			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
 			{ "FriendListController.tabButtonOnList", 3 },

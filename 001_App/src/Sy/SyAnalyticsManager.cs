@@ -11,8 +11,9 @@ namespace Sy
 	/// </summary>
 	public static class SyAnalyticsManager
 	{
-		// This build is not the one sold through the Rakuten store.
-		private const bool IsRakutenApp = false;
+		// The Rakuten coin notices (the title's refund, the coin shop's warning and block) follow the server's
+		// settings (SyServerConfig.RakutenCoin*), which turn each on.
+		private const bool IsRakutenApp = true;
 
 		private static string coinRoute = string.Empty;
 		private static Dictionary<CommonEnum.TimerType, string> coinRouteTypes = new Dictionary<CommonEnum.TimerType, string>();
