@@ -228,6 +228,8 @@ namespace Player
 			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
 			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
 			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// ShopInteriorController.cs:160 shows the tab of a number, :34-41 name six.
+			{ "ShopInteriorController.genreTabs", 6 },
 			// The same for the avatar shop: ShopAvatarController.cs:80 loads, :383 hands the items, ShopAvatarItemView.cs:186
 			// hands the row's item; AvatarViewBase.cs:229 reads the avatar that ShopAvatarController.cs:89 hands.
 			{ "ShopAvatarController.paginatorView.BindPath", "ShopItems" },
