@@ -49,6 +49,7 @@ namespace Player
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			EngineLoop.Given = Given;
 			Resources.Placeholder = Placeholder;
 		}
 
@@ -151,10 +152,46 @@ namespace Player
 			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
-				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
+				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
+				if (Holds(c, path) && field != null && !Wired(field)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
+				// A prefab field's object is an asset outside the hierarchy: its values are reached through the holder.
+				string[] holder = path.Take(path.Length - 1).ToArray();
+				FieldInfo held = path.Length > 3 && Holds(c, holder) ? FindField(c.GetType(), holder[holder.Length - 1]) : null;
+				var asset = held == null ? null : held.GetValue(c) as Component;
+				if (asset != null && asset.transform.parent == null && FindField(asset.GetType(), path[path.Length - 1]) != null) {
+					SetValue(asset, path[path.Length - 1], entry.Value);
+				}
 			}
+			foreach (var entry in SceneTable.Finished.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var tween = (UITweener)FindField(type, entry.Key.Split('.')[1]).GetValue(c);
+				MethodInfo handler = Handler(type, entry.Value, 0);
+				EventDelegate.Set(tween.onFinished, () => handler.Invoke(c, null));
+			}
+			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
+				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				child.transform.parent = parent.transform;
+			}
+		}
+
+		// The table's class for a component or GameObject field (a prefab's controller, a row's view), or count for a
+		// list, as the engine stand-in wires the field.
+		static object Given(Component c, FieldInfo f)
+		{
+			foreach (var entry in SceneTable.Values) {
+				string[] path = entry.Key.Split('.');
+				if (path[path.Length - 1] == f.Name && Wired(f) && Holds(c, path)) {
+					return entry.Value;
+				}
+			}
+			return null;
+		}
+
+		static bool Wired(FieldInfo f)
+		{
+			return f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) || typeof(IList).IsAssignableFrom(f.FieldType);
 		}
 
 		static void Placeholder(UnityEngine.Object asset)
@@ -177,6 +214,10 @@ namespace Player
 				if (go == null || go.name != path[i]) {
 					return false;
 				}
+				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
+			}
+			// An object that the engine stand-in puts above a wired one (a list's panel) may stand between.
+			while (go != null && path.Length > 2 && !go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))) {
 				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
 			}
 			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
@@ -206,18 +247,9 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view.
 		static void SetValue(Component c, string name, object value)
 		{
-			FieldInfo field = FindField(c.GetType(), name);
-			if (field.FieldType == typeof(GameObject)) {
-				var go = field.GetValue(c) as GameObject;
-				if (go != null && go.GetComponents((Type)value).Length == 0) {
-					go.AddComponent((Type)value);
-				}
-			} else {
-				field.SetValue(c, value);
-			}
+			FindField(c.GetType(), name).SetValue(c, value);
 		}
 
 		// The last scene made, when it has no controller.
@@ -317,8 +349,14 @@ namespace Player
 			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
 			if (!target.Contains("/") && receiver != null) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
+				MethodInfo touched = method == null && args.Length % 2 == 0 ? Handler(receiver.GetType(), target, 1) : null;
+				Type button = touched == null ? null : touched.GetParameters()[0].ParameterType;
+				if (button != null && typeof(Component).IsAssignableFrom(button)) {
+					method = touched;
+				}
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					object[] values = method == touched ? new object[] { Button(receiver, button, args) }
+						: method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -332,6 +370,20 @@ namespace Player
 			}
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			return null;
+		}
+
+		// The button that a handler taking it was touched through (a tab that sends itself), carrying the values that
+		// the editor set on it: tap OnTabClick type 0.
+		static Component Button(MonoBehaviour receiver, Type type, string[] pairs)
+		{
+			var go = new GameObject(type.Name);
+			go.transform.parent = receiver.transform;
+			Component button = go.AddComponent(type);
+			for (int i = 0; i < pairs.Length; i += 2) {
+				FieldInfo field = FindField(type, pairs[i]);
+				field.SetValue(button, Convert.ChangeType(pairs[i + 1], field.FieldType));
+			}
+			return button;
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -371,9 +423,9 @@ namespace Player
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
 				button.dialog = dialog;
-				// The button takes presses from its Start on (ButtonBase.cs:13).
-				EngineLoop.Step();
 			}
+			// The button takes presses from its Start on (ButtonBase.cs:13); a wired dialog's is made when found.
+			EngineLoop.Step();
 			button.SendMessage("OnPress", true);
 			return null;
 		}

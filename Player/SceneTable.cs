@@ -5,8 +5,12 @@ using System.Collections.Generic;
 using App.Controller;
 using App.Controller.Common;
 using App.Controller.My;
+using App.Controller.DirectiveTutorial;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Closet;
+using App.View.Common.Bind;
+using App.View.DecoRoomEdit;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -109,6 +113,62 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Closet and room editing.
+			// ClosetController.cs:175 dresses only a shown avatar, :311 dresses it; ClosetAvatarView.cs:17 plays the
+			// closet's animations.
+			{ "ClosetController.myAvatarView", typeof(ClosetAvatarView) },
+			// AvatarViewBase.cs:229 reads it; ClosetController.cs:91 hands the avatar being fitted.
+			{ "ClosetController.myAvatarView.BindPath", "MyAvatar" },
+			// BindPaginatorView.cs:129,289 lay out a page of the maxListNum (BindHelper.cs:464) items that
+			// ClosetController.cs:158 loads; :93 hands the items.
+			{ "ClosetController.paginatorView.BindPath", "ClosetItems" },
+			{ "ClosetController.paginatorView._itemCountPerPage", 10 },
+			{ "ClosetController.paginatorView.listPrefab", typeof(ClosetItemView) },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type, :86 shows its prefab; the managers are named for
+			// the hints (DirectiveTutorialManager.cs:32-36), ClosetSave and Interior have their own controllers, the
+			// others the common one that takes the hint's type (CommonDirectiveTutorialController.cs:8).
+			{ "ClosetController.closetDTManager.type", DirectiveTutorialManager.Type.Closet },
+			{ "ClosetController.closetDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "ClosetController.closetDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.Closet },
+			{ "ClosetController.closetSaveDTManager.type", DirectiveTutorialManager.Type.ClosetSave },
+			{ "ClosetController.closetSaveDTManager.directiveTutorialPrefab", typeof(ClosetSaveDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorDTManager.type", DirectiveTutorialManager.Type.Interior },
+			{ "DecoRoomEditController.interiorDTManager.directiveTutorialPrefab", typeof(InteriorDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorSaveDTManager.type", DirectiveTutorialManager.Type.InteriorSave },
+			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorSave },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.type", DirectiveTutorialManager.Type.InteriorNoSave },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorNoSave },
+			// DirectiveTutorialController.cs:57,163 show steps[0] as a hint loads: a hint has a step at least.
+			{ "DirectiveTutorialController.steps", 1 },
+			// DecoRoomEditController.cs:568-572 hands it the OK button's action, which ConfirmDialogController.cs:37 takes.
+			{ "DecoRoomEditController.confirmAllClearDialogPrefab", typeof(ConfirmDialogController) },
+			// DecoRoomEditController.cs:1208,1220 show the panel of a tab's number, :43-51 names the six tabs.
+			{ "DecoRoomEditController.PanelFilterbuttons", 6 },
+			// DecoRoomEditController.cs:252 pages the furniture by ten, :1134 hands them, :1135 their total.
+			{ "DecoRoomEditController.paginatorView.BindPath", "InteriorItems" },
+			{ "DecoRoomEditController.paginatorView._itemCountPerPage", 10 },
+			{ "DecoRoomEditController.paginatorView.listPrefab", typeof(DecoRoomEditInteriorItemView) },
+			// DecoRoomEditController.cs:256 pages the rooms by the server's count, :414 hands a page, :418 its count
+			// under the path that this paginator names: any but the furniture's "Total"; a page's cells are
+			// maxListNum's (BindHelper.cs:464).
+			{ "DecoRoomEditController.roomSelectPaginatorView.BindPath", "SelectRooms" },
+			{ "DecoRoomEditController.roomSelectPaginatorView.pathOfTotalCount", "SelectRoomsTotal" },
+			{ "DecoRoomEditController.roomSelectPaginatorView._itemCountPerPage", 10 },
+			{ "DecoRoomEditController.roomSelectPaginatorView.listPrefab", typeof(DecoRoomEditRoomSelectView) },
+		};
+
+		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
+		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
+			// MenuButton.cs:144-146 takes taps again only once its slide has ended, :336 names the end's handler.
+			{ "MenuButton.menuSlide", "OnTweenFinish" },
+		};
+
+		// A field's object placed under another field's object of the same component, as the code reaches it.
+		public static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
+			// ClosetController.cs:429,438 show and hide the balloon's text through its parent, the balloon (:36).
+			{ "ClosetController.avatarFukidashi", "avatarFukidashiBox" },
 		};
 	}
 }

@@ -22,6 +22,10 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
+		// What the editor set for a serialized field before the rules would wire it, else null: the class its object
+		// carries, or a list's count; set by the host.
+		public static Func<Component, FieldInfo, object> Given;
+
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> lateUpdaters = new List<MonoBehaviour>();

@@ -49,22 +49,23 @@ namespace UnityEngine
 		static void FillField(Component c, FieldInfo f)
 		{
 			Type ft = f.FieldType;
+			object given = EngineLoop.Given == null ? null : EngineLoop.Given(c, f);
 			if (ft == typeof(string)) {
 				f.SetValue(c, "");
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
-				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
+				Array array = Array.CreateInstance(ft.GetElementType(), given is int ? (int)given : IndexedBy(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
 					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				f.SetValue(c, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
-				int count = IndexedBy(c, f, ft.GetGenericArguments()[0]);
+				int count = given is int ? (int)given : IndexedBy(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
 				f.SetValue(c, list);
 			} else if (ft == typeof(GameObject)) {
 				string baseName = BaseName(f.Name);
-				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
+				Type mb = given as Type ?? FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(c, above.gameObject);
@@ -72,7 +73,17 @@ namespace UnityEngine
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft)) {
 				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f);
+				Transform up = c.transform.parent;
+				if (above == null && up != null && SoughtAbove(c, f)) {
+					for (Transform t = up; t != null && above == null; t = t.parent)
+						above = t.gameObject.components.Find(o => o.IsAlive && ft.IsInstanceOfType(o));
+					if (above == null && !ft.IsAbstract && !IsPrefab(ft)) {
+						GameObject stand = MakeChild(up.gameObject, c.gameObject.name + "." + f.Name, ft);
+						c.transform.SetParentRaw(stand.transform);
+						above = stand.Find(ft);
+					}
+				}
+				Type concrete = above != null ? null : (given as Type ?? Concrete(c, f));
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !filling.Contains(concrete))
@@ -141,6 +152,27 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		// Whether the holder's code, finding the field empty, looks for it among its parents (FindInParents,
+		// GetComponentInParent): its object stands above the holder, which the holder's own resets of its children
+		// leave be.
+		static bool SoughtAbove(Component c, FieldInfo f)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						for (int i = 1; i < body.Ops.Count; i++) {
+							MethodInfo call = body.Ops[i - 1].Operand as MethodInfo;
+							FieldInfo set = body.Ops[i].Operand as FieldInfo;
+							if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Stfld && set != null && CodeReader.Same(set, f)
+									&& call != null && call.Name.Contains("InParent"))
+								return true;
+						}
+					}
+				}
+			}
+			return false;
 		}
 
 		// The class a field typed with an abstract class or a dialog class gets: the one named like the field or whose

@@ -353,7 +353,14 @@ namespace UnityEngine
 
 	public sealed class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		Mesh instance;
+
+		// As in Unity, a filter with no mesh makes one on access.
+		public Mesh mesh
+		{
+			get { return instance ?? (instance = new Mesh()); }
+			set { instance = value; }
+		}
 	}
 
 	public class Renderer : Component

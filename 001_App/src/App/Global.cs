@@ -66,6 +66,7 @@ namespace App
 			{
 				if (cacheManager == null) {
 					cacheManager = GlobalObject.AddComponent<CacheManager>();
+					ThumbnailManager.ReadRooms(cacheManager.Get<int, Texture2D>(CommonEnum.Category.Thumbnail_Room));
 				}
 				return cacheManager;
 			}

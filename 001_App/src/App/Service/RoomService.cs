@@ -38,6 +38,12 @@ namespace App.Service
             }
             rooms = response.rooms;
 
+            // 部屋の解放の判定にマスタを使う
+            if (Global.RoomsMasterService.master == null)
+            {
+                yield return SyGlobal.BeginCoroutine(Global.RoomsMasterService.RequestMaster(), false);
+            }
+
             var ownRooms = Global.UserService.OwnUser.rooms;
             isLoadUnlockRoom = rooms != null && ownRooms != null && rooms.rooms.Count > ownRooms.rooms.Count;
         }
@@ -63,6 +69,8 @@ namespace App.Service
             {
                 yield break;
             }
+            // 表示中の部屋は画面が決める（サーバーの答えには無い）
+            response.rooms.show_id = rooms.show_id;
             this.rooms = response.rooms;
         }
 
@@ -80,6 +88,7 @@ namespace App.Service
             {
                 yield break;
             }
+            response.rooms.show_id = rooms.show_id;
             rooms = response.rooms;
 
             if (onComplete != null)
@@ -133,7 +142,7 @@ namespace App.Service
             return rooms != null && (rooms.rooms.Count > 1 || !SyServerConfig.isBlockRoomExpansion);
         }
 
-        // The room master must be loaded (Global.RoomsMasterService.RequestMaster) before the unlock checks below.
+        // The room master comes with the rooms (RequestLoad).
         public bool IsUnlockMax()
         {
             return Global.RoomsMasterService.master.IsMax(rooms.rooms.Count);

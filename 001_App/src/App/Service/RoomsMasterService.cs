@@ -17,9 +17,8 @@ namespace App.Service
 
         public IEnumerator RequestMaster()
         {
-            string url = "/master/rooms";
             HttpClient client = new HttpClient();
-            yield return client.Execute(url, null);
+            yield return client.Execute(ServerConfig.roomMasterUrl, null);
 
             ResponseRoomsMaster response = client.GetResult<ResponseRoomsMaster>();
             if (response != null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace App.Util
@@ -22,8 +23,42 @@ namespace App.Util
                 : FileManager.TextureManager.CreateScreenCaptureTexture();
             FileManager.TextureManager.TextureChengeScale(texture, WIDTH, HEIGHT);
 
-            var writeFile = new FileManager.WriteFile(Application.persistentDataPath + "/Thumbnail/" + category + "/", id + ".png", texture.EncodeToPNG(), onComplete);
+            var writeFile = new FileManager.WriteFile(Folder(category), id + ".png", texture.EncodeToPNG(), onComplete);
             yield return SyGlobal.BeginCoroutine(writeFile.Write(), false);
+        }
+
+        /// <summary>
+        /// 部屋のサムネイルのキャッシュは Write が書いたファイルを読む（Load_Unit は対象の部屋、Load_All は自分の部屋すべて）。
+        /// 読めなかった部屋は Failed になる
+        /// </summary>
+        public void ReadRooms(CacheManager.Cache<int, Texture2D> cache)
+        {
+            cache.SetAction(CacheManager.ActionType.Load_Unit, args => Read(cache, args.Get<CommonEnum.KeyType, List<int>>(CommonEnum.KeyType.Target)));
+            cache.SetAction(CacheManager.ActionType.Load_All, args => Read(cache, Global.UserService.OwnUser.rooms.rooms.ConvertAll(room => room.id)));
+        }
+
+        private void Read(CacheManager.Cache<int, Texture2D> cache, List<int> ids)
+        {
+            foreach (int id in ids)
+            {
+                var file = new FileManager.LoadTexture2D(Folder(CommonEnum.Category.Thumbnail_Room) + id + ".png");
+                file.onComplete = () => { cache.Set(id, file.GetTexture()); cache.Complete(id); };
+                file.onFailed = () => cache.Failed(id);
+                // まだ書いていないサムネイルは読まずに失敗とする
+                if (System.IO.File.Exists(file.path))
+                {
+                    file.Load();
+                }
+                else
+                {
+                    file.onFailed();
+                }
+            }
+        }
+
+        private static string Folder(CommonEnum.Category category)
+        {
+            return Application.persistentDataPath + "/Thumbnail/" + category + "/";
         }
     }
 }

@@ -7,13 +7,16 @@ namespace App.Model.Interior
 	/// </summary>
 	public class Rooms : ModelBase
 	{
-		// 部屋選択メニューの1ページの部屋数
-		public const int ROOMS_PER_PAGE = 3;
-
 		public List<Room> rooms = new List<Room>();
 		public int selected_id;
 		public int show_id;
 		public int page_number = 1;		// 表示中のページ（1から）
+
+		// 部屋選択メニューの1ページの部屋数（DecoRoomEditController がメニューのページに読む数）
+		static int PerPage
+		{
+			get { return Sy.SyServerConfig.listNumRoomSelect; }
+		}
 
 		public Room GetRoom(int id)
 		{
@@ -32,7 +35,7 @@ namespace App.Model.Interior
 
 		public int GetPageNum()
 		{
-			return (rooms.Count + ROOMS_PER_PAGE - 1) / ROOMS_PER_PAGE;
+			return (rooms.Count + PerPage - 1) / PerPage;
 		}
 
 		public int GetPageIndex()
@@ -44,7 +47,7 @@ namespace App.Model.Interior
 		public int GetPageIndex(int id)
 		{
 			int index = rooms.FindIndex(room => room.id == id);
-			return index < 0 ? 1 : index / ROOMS_PER_PAGE + 1;
+			return index < 0 ? 1 : index / PerPage + 1;
 		}
 
 		// page が 0 以下なら表示中のページ
@@ -54,12 +57,12 @@ namespace App.Model.Interior
 			{
 				page = page_number;
 			}
-			int start = (page - 1) * ROOMS_PER_PAGE;
+			int start = (page - 1) * PerPage;
 			if (start < 0 || start >= rooms.Count)
 			{
 				return new List<Room>();
 			}
-			return rooms.GetRange(start, System.Math.Min(ROOMS_PER_PAGE, rooms.Count - start));
+			return rooms.GetRange(start, System.Math.Min(PerPage, rooms.Count - start));
 		}
 	}
 }
