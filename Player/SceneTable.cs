@@ -142,7 +142,7 @@ namespace Player
 			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorNoSave },
 			// DirectiveTutorialController.cs:57,163 show steps[0] as a hint loads: a hint has a step at least.
 			{ "DirectiveTutorialController.steps", 1 },
-			// DecoRoomEditController.cs:568-572 hands it the OK button's action, which ConfirmDialogController.cs:37 takes.
+			// DecoRoomEditController.cs:568-572 hands it the OK button's action, which ConfirmDialogController.cs:36 takes.
 			{ "DecoRoomEditController.confirmAllClearDialogPrefab", typeof(ConfirmDialogController) },
 			// DecoRoomEditController.cs:1208,1220 show the panel of a tab's number, :43-51 names the six tabs.
 			{ "DecoRoomEditController.PanelFilterbuttons", 6 },
@@ -161,7 +161,7 @@ namespace Player
 
 		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
 		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
-			// MenuButton.cs:144-146 takes taps again only once its slide has ended, :336 names the end's handler.
+			// MenuButton.cs:144-147 takes taps again only once its slide has ended, :336 names the end's handler.
 			{ "MenuButton.menuSlide", "OnTweenFinish" },
 		};
 

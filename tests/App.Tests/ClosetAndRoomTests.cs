@@ -76,6 +76,24 @@ namespace App.Tests
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
+		[Theory]
+		[InlineData("OnClickFlipButton", ",{\"item_id\":3001,\"pos_x\":6,\"pos_y\":6,\"pos_z\":0,\"rotation\":0,")]
+		[InlineData("OnClickRemoveButton", ",\"type\":30302,\"child_roomItems\":null}]")]
+		public void TheEditButtonsActOnThePlacedItem(string button, string saved)
+		{
+			var run = Run("DecoRoomEdit", "tap OnClickListButton", FurnitureRow + "3", "tap " + button, "tap OnClickFixButton", "tap OnClickSaveButton", "tap Ok");
+			Assert.Contains(saved, run.Output);
+		}
+
+		[Theory]
+		[InlineData("2", "InteriorItems: 2 items")]
+		[InlineData("0", "InteriorItems: 5 items")]
+		public void AFilterPanelListsItsFurniture(string tab, string shown)
+		{
+			var run = Run("DecoRoomEdit", "tap ChangeFilterButtonPanel 2", "tap ChangeFilterButtonPanel " + tab);
+			Assert.Contains(shown, run.Screen);
+		}
+
 		[Fact]
 		public void AllClearEmptiesTheRoomButWallAndFloor()
 		{
