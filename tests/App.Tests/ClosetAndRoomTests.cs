@@ -5,9 +5,9 @@ namespace App.Tests
 {
 	public class ClosetAndRoomTests
 	{
-		const string ClosetRow = "tap SceneCloset/paginatorView.draggablePanel/page_0000/offset/";
+		const string ClosetRow = "tap SceneCloset/draggablePanel/page_0000/offset/";
 		// The furniture by date, newest first: wood floor, flower wallpaper, round table, table, chair.
-		const string FurnitureRow = "tap SceneDecoRoomEdit/paginatorView.draggablePanel/page_0000/offset/";
+		const string FurnitureRow = "tap SceneDecoRoomEdit/draggablePanel/page_0000/offset/";
 		// The save's data: the wall and the floor first, then the room's chair.
 		const string SavedRoom = "data=[{\"item_id\":9,\"pos_x\":0,\"pos_y\":0,\"pos_z\":0,\"rotation\":30101,\"type\":30101,\"child_roomItems\":null},"
 			+ "{\"item_id\":10,\"pos_x\":0,\"pos_y\":0,\"pos_z\":0,\"rotation\":30102,\"type\":30102,\"child_roomItems\":null}";
