@@ -148,6 +148,18 @@ namespace Player
 			{ "HistoryController.presentPaginator.CellCount", 10 },
 			{ "HistoryController.thanksPaginator.CellCount", 10 },
 			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// RankingDialogController.cs:167 clicks a tab by its index, :173-182 name three: total, my total, friend total.
+			{ "RankingDialogController.tabButtons", 3 },
+			// RankingDialogController.cs:135,147,159 hand each tab's ranking to its list, which holds a page; each row is a
+			// RankingItemView: RankingItemView.cs:130,135 send the row's uid to RankingDialogController.cs:207,220.
+			{ "RankingDialogController.totalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.totalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			// RankingItemView.cs:95 alternates two background colours below the top three; which ones, no line shows.
+			{ "RankingItemView.colorCycle", new List<UnityEngine.Color> { new UnityEngine.Color(), new UnityEngine.Color() } },
 		};
 	}
 }

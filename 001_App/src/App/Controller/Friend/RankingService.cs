@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using App.Model;
 using App.Service;
+using App.Util;
 
 namespace App.Controller.Friend
 {
@@ -17,12 +18,13 @@ namespace App.Controller.Friend
 
 		private class ResponseList
 		{
+			public int total;
 			public List<Ranking> list;
 		}
 
-		public List<Ranking> totalRanking { get; private set; }
-		public List<Ranking> myTotalRanking { get; private set; }
-		public List<Ranking> friendlTotalRanking { get; private set; }
+		public Paginator<Ranking> totalRanking { get; private set; }
+		public Paginator<Ranking> myTotalRanking { get; private set; }
+		public Paginator<Ranking> friendlTotalRanking { get; private set; }
 
 		public RankingService() : base()
 		{
@@ -55,13 +57,14 @@ namespace App.Controller.Friend
 		}
 
 		// 1ページ目は新しい一覧、それ以降は後ろに足す
-		private static List<Ranking> AddPage(List<Ranking> current, ResponseList response, int page)
+		private static Paginator<Ranking> AddPage(Paginator<Ranking> current, ResponseList response, int page)
 		{
 			if (current == null || page == 1) {
-				current = new List<Ranking>();
+				current = new Paginator<Ranking>();
 			}
-			if (response != null && response.list != null) {
-				current.AddRange(response.list);
+			if (response != null) {
+				current.total = response.total;
+				current.AddList(response.list);
 			}
 			return current;
 		}

@@ -206,6 +206,10 @@ namespace App.View.Common.Bind
                     Init(models);
                     initialized = true;
                 }
+                else
+                {
+                    SetCacheModels(models);
+                }
 
                 RefreshCells();
 
