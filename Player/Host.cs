@@ -47,6 +47,9 @@ namespace Player
 			Application.platform = RuntimePlatform.OSXEditor;
 			UnityEngine.Debug.isDebugBuild = true;
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
+			EngineLoop.IsAsset = t => SceneTable.Prefabs.Any(p => p.IsAssignableFrom(t));
+			EngineLoop.Edited = (c, f) => SceneTable.Values.Where(e => Edited(f, e.Value) && e.Key.EndsWith("." + f.Name)
+				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
 			Resources.Placeholder = Placeholder;
@@ -148,9 +151,15 @@ namespace Player
 					go.tag = entry.Value;
 				}
 			}
+			foreach (string entry in SceneTable.Inactive) {
+				if (Holds(c, (entry + ".").Split('.'))) {
+					c.gameObject.SetActive(false);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
-				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
+				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
+				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
 			}
@@ -182,6 +191,13 @@ namespace Player
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
+		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
+		// the class of a component field.
+		static bool Edited(FieldInfo field, object value)
+		{
+			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+		}
+
 		static bool Named(Type type, string name)
 		{
 			for (Type t = type; t != null; t = t.BaseType) {
@@ -206,17 +222,28 @@ namespace Player
 		}
 
 		// A GameObject field gets the component class, a prefab's controller or a row's view; a field typed with a
-		// controller gets the prefab of that class; a list or an array gets that count of wired objects.
+		// dialog's controller gets the prefab of that class, one of another component class a child carrying the class;
+		// a list or an array gets that count of wired objects.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
 			if (field.FieldType == typeof(GameObject)) {
 				var go = field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
+					// A dialog's object is a prefab, inactive until the code instantiates it.
+					if (EngineLoop.IsPrefab((Type)value)) {
+						go.SetActive(false);
+					}
 					go.AddComponent((Type)value);
 				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
-				field.SetValue(c, Resources.Load<GameObject>(((Type)value).Name).GetComponent((Type)value));
+				if (EngineLoop.IsPrefab((Type)value)) {
+					field.SetValue(c, Resources.Load<GameObject>(((Type)value).Name).GetComponent((Type)value));
+				} else {
+					var go = new GameObject(name);
+					go.transform.parent = c.transform;
+					field.SetValue(c, go.AddComponent((Type)value));
+				}
 			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType)) {
 				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 				IList list = field.FieldType.IsArray ? Array.CreateInstance(element, (int)value) : (IList)Activator.CreateInstance(field.FieldType);
@@ -264,7 +291,8 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>[/<Method> [text]], scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
+			+ "set <field> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -274,7 +302,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>[/<Method> [text]]" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]] | tap <path/to/object>/<Method> [text]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -288,6 +316,9 @@ namespace Player
 						// What the menu's LoadSceneButton does.
 						App.Global.SceneManager.LoadScene(words[1], request);
 					}
+					break;
+				case "set":
+					error = words.Length < 3 ? "usage: set <field> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -327,11 +358,12 @@ namespace Player
 		}
 
 		// Stands in for the touch that the editor's button wiring, SendMessage or an NGUI event delegate would
-		// deliver; those reach handlers of any access.
+		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
-			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
-			if (!target.Contains("/") && receiver != null) {
+			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
+			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it).
+			foreach (MonoBehaviour receiver in top == null || target.Contains("/") ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>())) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					// A sender's GameObject is named by its path, as tap names an object.
@@ -355,7 +387,33 @@ namespace Player
 			if (go == null) {
 				return "nothing to tap: " + target;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
+			// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
+			bool flag;
+			object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+			return null;
+		}
+
+		// Stands in for the keyboard or the finger on the widget in a field of the top dialog, else of the scene's
+		// controller: an input's text, a slider's value, a label's text.
+		static string Set(string name, string value)
+		{
+			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
+			FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
+			var go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			if (go == null) {
+				return "nothing to set: " + name;
+			}
+			if (go.GetComponent<UIInput>() != null) {
+				go.GetComponent<UIInput>().value = value;
+			} else if (go.GetComponent<UISlider>() != null) {
+				go.GetComponent<UISlider>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+			} else if (go.GetComponent<UILabel>() != null) {
+				go.GetComponent<UILabel>().text = value;
+			} else {
+				return "nothing to set on " + name;
+			}
 			return null;
 		}
 
@@ -389,8 +447,9 @@ namespace Player
 			if (dialog == null) {
 				return "no dialog to close";
 			}
-			Transform placed = dialog.transform.Find("CloseButton");
-			var button = placed == null ? null : placed.GetComponent<CloseDialogButton>();
+			// Looked up without the engine stand-in's wiring, which would make the button on a wired dialog.
+			Transform placed = Match(dialog.transform, new[] { "CloseButton" }, 0);
+			var button = placed == null ? null : placed.GetComponents<CloseDialogButton>().FirstOrDefault();
 			if (button == null) {
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
@@ -411,13 +470,28 @@ namespace Player
 					return root;
 				}
 				if (path.StartsWith(root.name + "/")) {
-					Transform found = root.transform.Find(path.Substring(root.name.Length + 1));
+					Transform found = Match(root.transform, path.Substring(root.name.Length + 1).Split('/'), 0);
 					if (found != null) {
 						return found.gameObject;
 					}
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The first object down the path, where rows made from one prefab share a name.
+		static Transform Match(Transform parent, string[] names, int i)
+		{
+			if (i == names.Length) {
+				return parent;
+			}
+			foreach (Transform child in parent) {
+				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				if (found != null) {
+					return found;
+				}
+			}
+			return null;
 		}
 
 		static IEnumerable<GameObject> Roots()
@@ -445,7 +519,9 @@ namespace Player
 		{
 			var text = new StringBuilder();
 			SceneController scene = SceneController();
-			string loading = App.Global.SceneManager.nowSceneName;
+			// The scene being loaded, while the scene manager loads one (a maintenance load names none).
+			bool busy = (bool)FindField(typeof(App.Util.SceneManager), "loading").GetValue(App.Global.SceneManager);
+			string loading = busy ? App.Global.SceneManager.nowSceneName : null;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
 			if (emptyScene != null && (loading == null || loading == emptyScene)) {
@@ -461,6 +537,12 @@ namespace Player
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
 				Values(dialog.Dispatcher, text);
+				// A controller inside the dialog, such as its loading bar, with its own values.
+				foreach (ControllerBase inner in dialog.GetComponentsInChildren<ControllerBase>()) {
+					if (!(inner is DialogController)) {
+						Values(inner.Dispatcher, text);
+					}
+				}
 			}
 			foreach (UILabel label in Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())) {
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
@@ -470,7 +552,7 @@ namespace Player
 			return text.ToString();
 		}
 
-		// The values a controller hands its views: texts and numbers as they are, a list or a paginator as its count.
+		// The values a controller hands its views: texts, numbers and flags as they are, a list or a paginator as its count.
 		static void Values(App.Dispatcher dispatcher, StringBuilder text)
 		{
 			foreach (string key in dispatcher.Keys) {
@@ -478,7 +560,7 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
-				if (value is string && ((string)value).Length > 0 || value is int) {
+				if (value is string && ((string)value).Length > 0 || value is ValueType) {
 					text.AppendLine("  " + key + ": " + value);
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");

@@ -32,7 +32,7 @@ namespace UnityEngine
 			try {
 				for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(Declared)) {
-						if (Serialized(f) && f.GetValue(c) == null)
+						if (Serialized(f) && f.GetValue(c) == null && !SetsItself(type, f))
 							FillField(c, f);
 					}
 				}
@@ -43,6 +43,21 @@ namespace UnityEngine
 			}
 			if (EngineLoop.Filled != null)
 				EngineLoop.Filled(c);
+		}
+
+		// A field that the component's own Awake or Start sets before it looks at it is the code's to fill, as it finds
+		// it in place (TableAnimation.cs:98).
+		static bool SetsItself(Type type, FieldInfo f)
+		{
+			CodeReader.Part part;
+			for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (string name in new[] { "Awake", "Start" }) {
+					if (CodeReader.Parts(t).TryGetValue(name, out part) && part.Bodies.Exists(b => b.Ops.Find(o =>
+							o.Operand is FieldInfo && CodeReader.Same((FieldInfo)o.Operand, f)).Code == System.Reflection.Emit.OpCodes.Stfld))
+						return true;
+				}
+			}
+			return false;
 		}
 
 		static bool Serialized(FieldInfo f)
@@ -57,14 +72,16 @@ namespace UnityEngine
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
 				f.SetValue(c, "");
+			} else if (ft == typeof(AnimationCurve)) {
+				f.SetValue(c, new AnimationCurve());
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
-				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
+				Array array = Array.CreateInstance(ft.GetElementType(), Count(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
 					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				f.SetValue(c, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
-				int count = IndexedBy(c, f, ft.GetGenericArguments()[0]);
+				int count = Count(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
 				f.SetValue(c, list);
@@ -78,12 +95,29 @@ namespace UnityEngine
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft)) {
 				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f);
+				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))
-					f.SetValue(c, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(c, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
+		}
+
+		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
+		// stands beside the holder, where the holder's own resets of its children leave it be.
+		static bool SoughtAbove(Component c, Type type)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						if (body.Ops.Exists(o => o.Operand is MethodInfo && ((MethodInfo)o.Operand).IsGenericMethod
+								&& (((MethodInfo)o.Operand).Name == "FindInParents" || ((MethodInfo)o.Operand).Name == "GetComponentInParent")
+								&& ((MethodInfo)o.Operand).GetGenericArguments()[0] == type))
+							return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
@@ -126,7 +160,7 @@ namespace UnityEngine
 		// holder's children leave it be); a dialog's stays an inactive child, as the code also loads it in place.
 		internal static GameObject MakeChild(GameObject holder, string name, Type component)
 		{
-			bool asset = name.EndsWith("Prefab");
+			bool asset = name.EndsWith("Prefab") || component != null && EngineLoop.IsAsset != null && EngineLoop.IsAsset(component);
 			GameObject child = new GameObject(name, holder.registered && !asset);
 			child.isAsset = asset || holder.isAsset;
 			child.wired = true;
@@ -221,6 +255,12 @@ namespace UnityEngine
 			return found.Count == 1 ? found[0] : null;
 		}
 
+		static int Count(Component c, FieldInfo f, Type element)
+		{
+			object edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
+			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
+		}
+
 		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number
 		// it subtracts): one element for each value.
 		static int IndexedBy(Component c, FieldInfo f, Type element)
@@ -251,7 +291,8 @@ namespace UnityEngine
 		}
 
 		// The component that the game's code asks a wired object for, added as the editor would have: only a concrete
-		// one, and none of the same game-defined kind as a component already there (one controller an object).
+		// one, and none of the same game-defined abstract kind as a component already there (one controller an object;
+		// a view may stand beside another view).
 		internal static Component Wire(GameObject go, Type type, Assembly caller)
 		{
 			if (caller == stubs || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
@@ -259,7 +300,7 @@ namespace UnityEngine
 				return null;
 			for (Type b = type.BaseType; b != null && b.Assembly != stubs; b = b.BaseType) {
 				foreach (Component c in go.components) {
-					if (c.IsAlive && b.IsInstanceOfType(c))
+					if (c.IsAlive && b.IsAbstract && b.IsInstanceOfType(c))
 						return null;
 				}
 			}
