@@ -195,7 +195,7 @@ namespace Player
 		// the class of a component field.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
 		}
 
 		static bool Named(Type type, string name)
@@ -367,7 +367,7 @@ namespace Player
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					// A sender's GameObject is named by its path, as tap names an object.
-					object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject) ? FindObject(args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					object[] values = method.GetParameters().Select((p, i) => p.ParameterType == typeof(GameObject) ? Sender(args[i]) : Convert.ChangeType(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -477,6 +477,15 @@ namespace Player
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The button that sends itself: on a wired object, the one the editor placed there under that name.
+		static GameObject Sender(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			GameObject holder = slash < 0 ? null : FindObject(path.Substring(0, slash));
+			Transform placed = holder == null ? null : holder.transform.Find(path.Substring(slash + 1));
+			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
 		}
 
 		// The first object down the path, where rows made from one prefab share a name.

@@ -206,10 +206,6 @@ namespace App.View.Common.Bind
                     Init(models);
                     initialized = true;
                 }
-                else
-                {
-                    SetCacheModels(models);
-                }
 
                 RefreshCells();
 
