@@ -120,12 +120,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
-		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it).
+		// Whether the type is being filled further up the chain; a prefab is an asset of its own, which may hold a
+		// component of the class that holds the prefab (a thread dialog's own feed).
 		static bool Filling(Type t)
 		{
-			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
-			return filling.IndexOf(t, start) >= 0;
+			int start = prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
+			bool holder = start > 0 && filling[start - 1] == t && filling.IndexOf(t, start) < 0;
+			return filling.Contains(t) && !(holder && !IsPrefab(t) && !prefabStarts.Exists(i => filling[i] == t));
 		}
 
 		static bool Wirable(Type t)
