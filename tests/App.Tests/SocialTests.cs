@@ -55,9 +55,13 @@ namespace App.Tests
 		[Fact]
 		public void RequestsAreSentAcceptedCancelledAndAllRejected()
 		{
-			var run = new PlayerRun().Run("FriendList", Friends("tap OnTabSelect request", "tap OnRequest 2008", "tap Ok",
+			var run = new PlayerRun();
+			string user = System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "user", "get.json"));
+			run.Answer("user/get", user.Replace("\"is_connected_facebook\": 0", "\"is_connected_facebook\": 1"));
+			run.Run("FriendList", Friends("tap OnTabSelect request", "tap OnRequest 2008", "tap Ok",
 				"tap OnAccept 2006", "tap OnCancel 2004", "tap OnLoadWaitListDialog", "tap OnRejectAll", "tap Ok"));
 			Assert.Contains("GET /friend/recommend?page=1&count=50", run.Output);
+			Assert.Contains("  FacebookList: 2 items", From(run, "GET /friend/facebooklist?page=1&count=3"));
 			Assert.Contains("  RequestList: 2 items", From(run, "GET /friend/requesting?page=1&count=3"));
 			Assert.Contains("confirmText: Push_Confirm_Text_Friend", From(run, "== dialog: pushConfirmDialog"));
 			Assert.Contains("GET /friend/request?friend_uid=2008", run.Output);
