@@ -3,10 +3,16 @@
 using System;
 using System.Collections.Generic;
 using App.Controller;
+using App.Controller.Closet;
 using App.Controller.Common;
 using App.Controller.My;
+using App.Controller.DebugTool;
+using App.Controller.DecoRoomEdit;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Common.Bind;
+using App.View.Common.Button;
+using App.View.DebugTool;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -84,6 +90,27 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
+		// the editor put it there; the scene's buttons call their handlers.
+		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
+			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
+			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
+			{ typeof(DebugToolController), new[] { typeof(DevToolManager) } },
+			// CharaEditPanelController.cs:37 hands the chosen character to its parent, CharaEditDebugController.cs:34.
+			{ typeof(CharaEditDebugController), new[] { typeof(CharaEditPanelController) } },
+			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
+			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
+			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+		};
+
+		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// component (its values below, by that name).
+		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
+			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
+			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
+			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -154,6 +181,9 @@ namespace Player
 			{ "RecipeDetailDialogController.rank", 1 },
 			// StarsView.cs:83 draws MAX_RATING (:17) stars.
 			{ "StarsView.stars", 4 },
+			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.
+			{ "KitchenOtherController.Stoves.BindPath", "Stoves" },
+			{ "KitchenOtherController.Stoves.listPrefab", typeof(App.View.Kitchen.StoveOtherContainerView) },
 			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
@@ -229,6 +259,16 @@ namespace Player
 			{ "RankingDialogController.friendTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
 			// RankingItemView.cs:95 alternates two background colours below the top three; which ones, no line shows.
 			{ "RankingItemView.colorCycle", new List<UnityEngine.Color> { new UnityEngine.Color(), new UnityEngine.Color() } },
+			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
+			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
+			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
+			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each: CharaNameView.cs:31 hands
+			// its character to the panel's OnCharaSelect.
+			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
+			{ "CharaEditPanelController.grid.BindPath", "Characters" },
+			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
+			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
+			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
 		};
 	}
 }
