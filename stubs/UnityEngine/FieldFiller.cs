@@ -96,7 +96,8 @@ namespace UnityEngine
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				bool sought = SoughtAbove(c, ft);
 				Component above = Above(c, ft, sought);
-				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
+				Type edited = Edited(c, f) as Type;
+				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))
@@ -150,14 +151,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
-		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it), or
-		// a prefab's own class.
+		// Whether the type is being filled further up the chain; a prefab is an asset of its own, which may hold a
+		// component of the class that holds the prefab (a thread dialog's own feed).
 		static bool Filling(Type t)
 		{
-			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
-			// A prefab of a class already being made as a prefab further up is that same asset, not a new one.
-			return filling.IndexOf(t, start) >= 0 || prefabStarts.Exists(i => filling[i] == t);
+			int start = prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
+			bool holder = start > 0 && filling[start - 1] == t && filling.IndexOf(t, start) < 0;
+			return filling.Contains(t) && !(holder && !IsPrefab(t) && !prefabStarts.Exists(i => filling[i] == t));
 		}
 
 		static bool Wirable(Type t)
@@ -290,8 +290,13 @@ namespace UnityEngine
 
 		static int Count(Component c, FieldInfo f, Type element)
 		{
-			object edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
+			object edited = Edited(c, f);
 			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
+		}
+
+		static object Edited(Component c, FieldInfo f)
+		{
+			return EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
 		}
 
 		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number
