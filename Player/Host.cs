@@ -52,6 +52,7 @@ namespace Player
 				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			EngineLoop.ClipEvent = clip => SceneTable.ClipEvents.TryGetValue(clip, out string call) ? call : null;
 			Resources.Placeholder = Placeholder;
 		}
 
@@ -92,7 +93,7 @@ namespace Player
 			try {
 				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
 				foreach (Type part in Parts(type)) {
-					var go = new GameObject(part.Name);
+					var go = EngineLoop.Placed(part.Name);
 					go.transform.parent = scene.transform;
 					go.AddComponent(part);
 				}
@@ -145,6 +146,13 @@ namespace Player
 		static void Filled(Component c)
 		{
 			Type type = c.GetType();
+			if (c is DialogController) {
+				foreach (Type part in Parts(type)) {
+					var go = EngineLoop.Placed(part.Name);
+					go.transform.parent = c.transform;
+					go.AddComponent(part);
+				}
+			}
 			// The scene's first header is its common one, with the scene's type.
 			if (making != null && c is HeaderNavi && header == null) {
 				header = (HeaderNavi)c;
@@ -177,6 +185,23 @@ namespace Player
 				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
+				// A prefab field's object is an asset outside the hierarchy: its values are reached through the holder.
+				string[] holder = path.Take(path.Length - 1).ToArray();
+				FieldInfo held = path.Length > 3 && Holds(c, holder) ? FindField(c.GetType(), holder[holder.Length - 1]) : null;
+				var asset = held == null ? null : held.GetValue(c) as Component;
+				if (asset != null && asset.transform.parent == null && FindField(asset.GetType(), path[path.Length - 1]) != null) {
+					SetValue(asset, path[path.Length - 1], entry.Value);
+				}
+			}
+			foreach (var entry in SceneTable.Finished.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var tween = (UITweener)FindField(type, entry.Key.Split('.')[1]).GetValue(c);
+				MethodInfo handler = Handler(type, entry.Value, 0);
+				EventDelegate.Set(tween.onFinished, () => handler.Invoke(c, null));
+			}
+			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
+				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				child.transform.parent = parent.transform;
 			}
 		}
 
@@ -202,7 +227,9 @@ namespace Player
 				}
 				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
 			}
-			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+			// The scene's parts are made before its controller.
+			return go != null && (go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+					|| making != null && go.name == "Scene" + making && Named(ControllerType(making), path[0]))
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
@@ -210,7 +237,7 @@ namespace Player
 		// the class of a component field (one that is not of the field's class goes on the field's object).
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
+			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
 				&& field.FieldType.IsAssignableFrom((Type)value);
 		}
 
@@ -398,8 +425,14 @@ namespace Player
 			}
 			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
+				MethodInfo touched = method == null && args.Length % 2 == 0 ? Handler(receiver.GetType(), target, 1) : null;
+				Type button = touched == null ? null : touched.GetParameters()[0].ParameterType;
+				if (button != null && typeof(Component).IsAssignableFrom(button)) {
+					method = touched;
+				}
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
+					object[] values = method == touched ? new object[] { Button(receiver, button, args) }
+						: method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -432,6 +465,20 @@ namespace Player
 			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
 		}
 
+		// The button that a handler taking it was touched through (a tab that sends itself), carrying the values that
+		// the editor set on it: tap OnTabClick type 0.
+		static Component Button(MonoBehaviour receiver, Type type, string[] pairs)
+		{
+			var go = new GameObject(type.Name);
+			go.transform.parent = receiver.transform;
+			Component button = go.AddComponent(type);
+			for (int i = 0; i < pairs.Length; i += 2) {
+				FieldInfo field = FindField(type, pairs[i]);
+				field.SetValue(button, Convert.ChangeType(pairs[i + 1], field.FieldType));
+			}
+			return button;
+		}
+
 		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row
 		// view), or the word as a value.
 		static object Arg(string word, Type type)
@@ -442,7 +489,7 @@ namespace Player
 				return input;
 			}
 			if (type == typeof(GameObject)) {
-				return FindObject(word);
+				return Sender(word);
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
@@ -571,6 +618,15 @@ namespace Player
 			return GameObject.Find(path);
 		}
 
+		// The button that sends itself: on a wired object, the one the editor placed there under that name.
+		static GameObject Sender(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			GameObject holder = slash < 0 ? null : FindObject(path.Substring(0, slash));
+			Transform placed = holder == null ? null : holder.transform.Find(path.Substring(slash + 1));
+			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
+		}
+
 		// The first object down the path, where rows made from one prefab share a name.
 		static Transform Match(Transform parent, string[] names, int i)
 		{
@@ -667,6 +723,11 @@ namespace Player
 					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
+				} else if (value != null && value.GetType().Assembly == typeof(ControllerBase).Assembly && !(value is App.Model.ModelBase)
+						&& !(value is UnityEngine.Object) && !(value is Delegate)) {
+					// Another of the game's values by its fields (a gacha's shortage).
+					text.AppendLine("  " + key + ": " + string.Join(", ", value.GetType().GetFields()
+						.Where(f => !f.IsStatic && (f.FieldType == typeof(string) || f.FieldType.IsValueType)).Select(f => f.Name + " " + f.GetValue(value))));
 				}
 			}
 		}

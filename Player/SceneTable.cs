@@ -8,11 +8,14 @@ using App.Controller.Common;
 using App.Controller.My;
 using App.Controller.DebugTool;
 using App.Controller.DecoRoomEdit;
+using App.Controller.DirectiveTutorial;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Closet;
 using App.View.Common.Bind;
 using App.View.Common.Button;
 using App.View.DebugTool;
+using App.View.DecoRoomEdit;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -90,8 +93,8 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
-		// the editor put it there; the scene's buttons call their handlers.
+		// Parts of a scene or a dialog that no field holds: a child of its object named after the class and carrying it,
+		// as the editor put it there; the scene's buttons call their handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
 			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
@@ -101,6 +104,19 @@ namespace Player
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
 			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+			// GachaListsView.cs:20 lays out the GachaList that GachaController.cs:82 hands; a machine's tap
+			// (GachaListView.cs:68) opens it through GachaController.cs:136.
+			{ typeof(App.Controller.Gacha.GachaController), new[] { typeof(App.View.Gacha.GachaListsView) } },
+			// A dialog's parts: GachaCollectionListsView.cs:22 lays out what GachaCollectionController.cs:36 hands; a
+			// cell's tap (GachaCollectionListView.cs:86) opens its detail through GachaController.cs:118.
+			{ typeof(App.Controller.Gacha.GachaCollectionController), new[] { typeof(App.View.Gacha.GachaCollectionListsView) } },
+			// StarCoinController.cs:46 hands the exchanges as "List" to a bound list; a row's tap (ExchangeItemView.cs:40)
+			// sends OnExchange (StarCoinController.cs:92).
+			{ typeof(App.Controller.StarCoin.StarCoinController), new[] { typeof(App.View.Common.Bind.BindListView) } },
+			// StarShopBaseController.cs:39,40 hand the contents and their "Total", the count a paginator reads
+			// (BindPaginatorView.cs:59); a cell's tap sends OnSelect (StarShopItemView.cs:71). A tab sends the method it
+			// names with itself (MenuTabButtonView.cs:70).
+			{ typeof(App.Controller.StarShop.StarShopAvatarController), new[] { typeof(App.View.Common.Bind.BindPaginatorView), typeof(App.View.StarShop.AvatarMenuTabButtonView) } },
 		};
 
 		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
@@ -143,6 +159,13 @@ namespace Player
 			// FeverRemainTimer.cs:119 shows it when a fever starts, which starts its countdown (TimerBase.cs:83), and
 			// :114 hides it when the countdown ends.
 			"FeverController.gachaFeverRemainTimer",
+		};
+
+		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name.
+		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
+			// GachaAnimationController.cs:126 plays Gacha_1 and waits for OnReadyCake, which :124 says the clip's event
+			// calls; GachaSEController.cs:22 sends it to the animated object's parent, where :138 plays on.
+			{ "Gacha_1", "GachaSEController.ReadyCake" },
 		};
 
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
@@ -201,14 +224,6 @@ namespace Player
 			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
 			// no other code opens that dialog.
 			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
-			// Floor (issue 10). BindHelper.cs:166 reads it; FloorController.cs:1011 hands the tables to the list that
-			// TableListManager.cs:45 keeps beside it.
-			{ "FloorController.tableListManager.BindPath", "Tables" },
-			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
-			// takes the table.
-			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
-			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
-			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
 			// Shops and gacha.
 			// BindListViewBase reads BindPath (BindHelper.cs:519) and listPrefab (:533); ShopInteriorController.cs:294 sets
 			// "ShopItems", :121 takes the row's ShopInteriorItemView.
@@ -217,6 +232,34 @@ namespace Player
 			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
 			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
 			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// ShopInteriorController.cs:160 shows the tab of a number, :34-41 name six.
+			{ "ShopInteriorController.genreTabs", 6 },
+			// The same for the avatar shop: ShopAvatarController.cs:80 loads, :383 hands the items, ShopAvatarItemView.cs:186
+			// hands the row's item; AvatarViewBase.cs:229 reads the avatar that ShopAvatarController.cs:89 hands.
+			{ "ShopAvatarController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopAvatarController.paginatorView.listPrefab", typeof(App.View.Shop.ShopAvatarItemView) },
+			{ "ShopAvatarController.paginatorView._itemCountPerPage", 10 },
+			{ "ShopAvatarController.myAvatarView.BindPath", "FittingAvatar" },
+			// And the peco packs: ShopPecoController.cs:33 loads, :102 hands the packs, ShopPecoItemView.cs:66 the row.
+			{ "ShopPecoController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopPecoController.paginatorView.listPrefab", typeof(App.View.Shop.ShopPecoItemView) },
+			{ "ShopPecoController.paginatorView._itemCountPerPage", 10 },
+			// GachaTopController.cs:383,387 open a draw's result with a GachaResult and an OnClose, which
+			// GachaResultController.cs:93,95 read; it shows a multiple draw at :150.
+			{ "GachaTopController.gachaResultDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			{ "GachaTopController.gachaResultMultipleDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			// BindHelper.cs:519 reads the list that StarCoinController.cs:46 hands; :533 makes an ExchangeItemView a row.
+			{ "StarCoinController.BindListView.BindPath", "List" },
+			{ "StarCoinController.BindListView.listPrefab", typeof(App.View.StarCoin.ExchangeItemView) },
+			{ "StarShopAvatarController.BindPaginatorView.BindPath", "Contents" },
+			{ "StarShopAvatarController.BindPaginatorView.listPrefab", typeof(App.View.StarShop.StarShopItemView) },
+			{ "StarShopAvatarController.BindPaginatorView._itemCountPerPage", 10 },
+			// StarShopItemController.cs:99 filters by the tab's argument; StarShopAvatarController.cs:39 names "0",
+			// every item.
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.methodName", "OnFilterByCategory" },
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.argument", "0" },
+			// StarShopRecipeController.cs:129 fills nine recipe views a page, :76 counts nine recipes a page.
+			{ "StarShopRecipeController.recipeViews", 9 },
 			// Friends and social.
 			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
 			{ "FriendListController.tabButtonOnList", 3 },
@@ -256,6 +299,18 @@ namespace Player
 			{ "HistoryController.presentPaginator.CellCount", 10 },
 			{ "HistoryController.thanksPaginator.CellCount", 10 },
 			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// RankingDialogController.cs:167 clicks a tab by its index, :173-182 name three: total, my total, friend total.
+			{ "RankingDialogController.tabButtons", 3 },
+			// RankingDialogController.cs:135,147,159 hand each tab's ranking to its list, which holds a page; each row is a
+			// RankingItemView: RankingItemView.cs:130,135 send the row's uid to RankingDialogController.cs:207,220.
+			{ "RankingDialogController.totalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.totalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			// RankingItemView.cs:95 alternates two background colours below the top three; which ones, no line shows.
+			{ "RankingItemView.colorCycle", new List<UnityEngine.Color> { new UnityEngine.Color(), new UnityEngine.Color() } },
 			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
 			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
 			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
@@ -266,6 +321,62 @@ namespace Player
 			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
 			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
 			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
+			// Closet and room editing.
+			// ClosetController.cs:175 dresses only a shown avatar, :311 dresses it; ClosetAvatarView.cs:17 plays the
+			// closet's animations.
+			{ "ClosetController.myAvatarView", typeof(ClosetAvatarView) },
+			// AvatarViewBase.cs:229 reads it; ClosetController.cs:91 hands the avatar being fitted.
+			{ "ClosetController.myAvatarView.BindPath", "MyAvatar" },
+			// BindPaginatorView.cs:129,289 lay out a page of the maxListNum (BindHelper.cs:464) items that
+			// ClosetController.cs:158 loads; :93 hands the items.
+			{ "ClosetController.paginatorView.BindPath", "ClosetItems" },
+			{ "ClosetController.paginatorView._itemCountPerPage", 10 },
+			{ "ClosetController.paginatorView.listPrefab", typeof(ClosetItemView) },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type, :86 shows its prefab; the managers are named for
+			// the hints (DirectiveTutorialManager.cs:32-36), ClosetSave and Interior have their own controllers, the
+			// others the common one that takes the hint's type (CommonDirectiveTutorialController.cs:8).
+			{ "ClosetController.closetDTManager.type", DirectiveTutorialManager.Type.Closet },
+			{ "ClosetController.closetDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "ClosetController.closetDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.Closet },
+			{ "ClosetController.closetSaveDTManager.type", DirectiveTutorialManager.Type.ClosetSave },
+			{ "ClosetController.closetSaveDTManager.directiveTutorialPrefab", typeof(ClosetSaveDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorDTManager.type", DirectiveTutorialManager.Type.Interior },
+			{ "DecoRoomEditController.interiorDTManager.directiveTutorialPrefab", typeof(InteriorDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorSaveDTManager.type", DirectiveTutorialManager.Type.InteriorSave },
+			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorSave },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.type", DirectiveTutorialManager.Type.InteriorNoSave },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorNoSave },
+			// DirectiveTutorialController.cs:57,163 show steps[0] as a hint loads: a hint has a step at least; these
+			// controllers name none of theirs.
+			{ "CommonDirectiveTutorialController.steps", 1 },
+			{ "ClosetSaveDirectiveTutorialController.steps", 1 },
+			{ "InteriorDirectiveTutorialController.steps", 1 },
+			// DecoRoomEditController.cs:568-572 hands it the OK button's action, which ConfirmDialogController.cs:36 takes.
+			{ "DecoRoomEditController.confirmAllClearDialogPrefab", typeof(ConfirmDialogController) },
+			// DecoRoomEditController.cs:1208,1220 show the panel of a tab's number, :43-51 names the six tabs.
+			{ "DecoRoomEditController.PanelFilterbuttons", 6 },
+			// DecoRoomEditController.cs:252 pages the furniture by ten, :1134 hands them, :1135 their total.
+			{ "DecoRoomEditController.paginatorView.BindPath", "InteriorItems" },
+			{ "DecoRoomEditController.paginatorView._itemCountPerPage", 10 },
+			{ "DecoRoomEditController.paginatorView.listPrefab", typeof(DecoRoomEditInteriorItemView) },
+			// DecoRoomEditController.cs:256 pages the rooms by the server's count, :414 hands a page, :418 its count
+			// under the path that this paginator names: any but the furniture's "Total"; a page's cells are
+			// maxListNum's (BindHelper.cs:464).
+			{ "DecoRoomEditController.roomSelectPaginatorView.BindPath", "SelectRooms" },
+			{ "DecoRoomEditController.roomSelectPaginatorView.pathOfTotalCount", "SelectRoomsTotal" },
+			{ "DecoRoomEditController.roomSelectPaginatorView._itemCountPerPage", 10 },
+			{ "DecoRoomEditController.roomSelectPaginatorView.listPrefab", typeof(DecoRoomEditRoomSelectView) },
+			// Floor.
+			// BindHelper.cs:166 reads it; FloorController.cs:1011 hands the tables to the list that
+			// TableListManager.cs:45 keeps beside it.
+			{ "FloorController.tableListManager.BindPath", "Tables" },
+			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
+			// takes the table.
+			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
+			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
 			// BindHelper.cs:166 reads it; FloorOtherController.cs:175 hands the friend's tables.
 			{ "FloorOtherController.Tables.BindPath", "Tables" },
 			// BindHelper.cs:196 makes a row of it, as on the own floor.
@@ -273,9 +384,9 @@ namespace Player
 			// HoldingFoodsView.cs:59 fades each dish it holds, a copy of this sprite (TableAnimation.cs:387), by its
 			// FadeAnimation.
 			{ "TableAnimation.sprite", typeof(FadeAnimation) },
-			// FloorRouletteController.cs:127 opens it as a dialog with the Reward, :131 asks it for its controller.
+			// FloorRouletteController.cs:126 opens it as a dialog with the Reward, :131 asks it for its controller.
 			{ "FloorRouletteController.itemResultAnimation", typeof(App.Controller.Common.RewardGetDialogController) },
-			// FloorController.cs:681 opens it with the RaidAppear that GourmetwriterConfirmDialogController.cs:31 reads.
+			// FloorController.cs:680 opens it with the RaidAppear that GourmetwriterConfirmDialogController.cs:31 reads.
 			{ "FloorController.raidConfirmDialog", typeof(App.Controller.Floor.GourmetwriterConfirmDialogController) },
 			// FloorController.cs:733 opens it with the Rewards and Label that GWRewardDialogController.cs:20,21 reads.
 			{ "FloorController.gwRewardDialog", typeof(App.Controller.Floor.GWRewardDialogController) },
@@ -290,6 +401,18 @@ namespace Player
 			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
 			// IceBoxServeDialogController.cs:76 reads the first rank star, as the recipe detail does.
 			{ "IceBoxServeDialogController.rank", 1 },
+		};
+
+		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
+		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
+			// MenuButton.cs:144-147 takes taps again only once its slide has ended, :336 names the end's handler.
+			{ "MenuButton.menuSlide", "OnTweenFinish" },
+		};
+
+		// A field's object placed under another field's object of the same component, as the code reaches it.
+		public static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
+			// ClosetController.cs:429,438 show and hide the balloon's text through its parent, the balloon (:36).
+			{ "ClosetController.avatarFukidashi", "avatarFukidashiBox" },
 		};
 	}
 }

@@ -200,11 +200,11 @@ namespace App.Tests
 		[Fact]
 		public void AGachaFeverStartsOnTheNextSceneShowsItsTimeAndEndsWithTheServer()
 		{
-			var run = Changed(new PlayerRun(), "gacha/getCurrentFeverInfo", "\"feverTime\": 20", "\"feverTime\": 90");
+			var run = Changed(new PlayerRun(), "gacha/getCurrentFeverInfo", "\"feverTime\": 1800", "\"feverTime\": 90");
 			run.Run("Top", From("scene Floor", "frames 1800"));
 			string floor = After(run.Output, "GET /gacha/tryFeverStart");
-			Assert.Contains("label: Gacha fever   0分", floor);
-			Assert.Contains("GET /gacha/isFever", floor.Substring(floor.IndexOf("label: Gacha fever")));
+			Assert.Contains("label: 料理ガチャのフィーバー中   0分", floor);
+			Assert.Contains("GET /gacha/isFever", After(floor, "label: 料理ガチャのフィーバー中"));
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
