@@ -100,6 +100,16 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void ARecipeSoldForCoinsIsNotBoughtWhenTheCoinsAreShort()
+		{
+			var run = new PlayerRun();
+			run.Answer("starcoin/get", "{\"star_coin\": {\"bronze\": 0}}");
+			run.Run("Shop", "scene StarShopRecipe StarShopId 2", "tap recipeViews[0] OnClickEvent", "tap OnPurchaseCoin");
+			Assert.Contains("AlertText: Coin is not enough!", run.Screen);
+			Assert.DoesNotContain("GET /starshop/purchase", run.Output);
+		}
+
+		[Fact]
 		public void StovesAreAddedLevelledUpAndShortenedThroughTheirPopups()
 		{
 			var run = new PlayerRun().Run("Top", Kitchen("tap emptyStove(Clone) OnClickEvent", "tap OnStoveExpand",

@@ -185,12 +185,16 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void TheRecipeStarShopPagesItsRecipesIntoItsViews()
+		public void TheRecipeStarShopPagesItsRecipesAndSellsOneForCoinsInItsDetail()
 		{
-			var run = new PlayerRun().Run("Shop", "scene StarShopRecipe StarShopId 2", "tap recipeViews[0] OnClickEvent");
+			var run = new PlayerRun().Run("Shop", "scene StarShopRecipe StarShopId 2", "tap recipeViews[0] OnClickEvent", "tap OnPurchaseCoin");
 			Assert.Contains("GET /starshop/list?star_shop_id=2&shop_type=recipe", run.Output);
 			Assert.Contains("cookTime: 1分30秒", run.Output);
-			Assert.Contains("== dialog: recipeDetailDialog(Clone)", run.Screen);
+			Assert.Contains("POST /recipe/get", run.Output);
+			Assert.Contains("GET /starshop/purchase?star_shop_id=2&content_index=0&", run.Output);
+			Assert.Contains("== dialog: recipeLearnDialog(Clone)", run.Screen);
+			Assert.Contains("bronze: 1", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
 		}
 
 		[Fact]

@@ -70,8 +70,11 @@ namespace App.Service
 		/// </summary>
 		public IEnumerator RequestGet(int food_id)
 		{
-			Recipe = Global.UserRecipeService.createRecipesAddRequiredRecipes(food_id);
-			yield break;
+			Dictionary<string, string> post = new Dictionary<string, string>();
+			post.Add("food_id", food_id.ToString());
+			HttpClient client = new HttpClient();
+			yield return client.Execute(ServerConfig.recipeGetUrl, post);
+			Recipe = client.GetResult<Recipes>();
 		}
 
 		/// <summary>
