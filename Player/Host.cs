@@ -149,6 +149,13 @@ namespace Player
 					go.tag = entry.Value;
 				}
 			}
+			foreach (var entry in SceneTable.Views.Where(v => v.Key.IsInstanceOfType(c))) {
+				var go = new GameObject(entry.Value.Last().Name);
+				go.transform.parent = c.transform;
+				foreach (Type component in entry.Value) {
+					go.AddComponent(component);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
 				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
@@ -206,9 +213,9 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; a field of an abstract
-		// component class gets a child carrying the class; a list of components gets that count of them, each on its
-		// own child.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; a component field gets
+		// the class in place of the one the rules gave it (on a new child, where they gave none); a list of components
+		// gets that count of them, each on its own child.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
@@ -218,8 +225,13 @@ namespace Player
 					go.AddComponent((Type)value);
 				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
-				var go = new GameObject(name);
-				go.transform.parent = c.transform;
+				var placed = field.GetValue(c) as Component;
+				GameObject go = placed != null ? placed.gameObject : new GameObject(name);
+				if (placed != null) {
+					UnityEngine.Object.DestroyImmediate(placed);
+				} else {
+					go.transform.parent = c.transform;
+				}
 				field.SetValue(c, go.AddComponent((Type)value));
 			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType) && field.FieldType.IsGenericType) {
 				var list = (IList)field.GetValue(c);
@@ -419,20 +431,25 @@ namespace Player
 			return null;
 		}
 
+		// The path starts at a root or at any active object; "Name#2" is the second child of that name (the rows that a
+		// list view makes share one).
 		static GameObject FindObject(string path)
 		{
-			foreach (GameObject root in Roots()) {
-				if (path == root.name) {
-					return root;
+			string[] parts = path.Split('/');
+			GameObject go = Roots().FirstOrDefault(r => r.name == parts[0]) ?? GameObject.Find(parts[0]);
+			for (int i = 1; go != null && i < parts.Length; i++) {
+				string name = parts[i];
+				int n = 1;
+				int hash = name.LastIndexOf('#');
+				if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) {
+					name = name.Substring(0, hash);
+				} else {
+					n = 1;
 				}
-				if (path.StartsWith(root.name + "/")) {
-					Transform found = root.transform.Find(path.Substring(root.name.Length + 1));
-					if (found != null) {
-						return found.gameObject;
-					}
-				}
+				Transform child = go.transform.Cast<Transform>().Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(n - 1).FirstOrDefault();
+				go = child == null ? null : child.gameObject;
 			}
-			return GameObject.Find(path);
+			return go;
 		}
 
 		static IEnumerable<GameObject> Roots()

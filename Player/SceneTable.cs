@@ -84,6 +84,13 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// The views that the editor put under a controller and the code binds by their own key, with no field that
+		// names them: a child named after the last class, carrying the classes.
+		public static readonly Dictionary<Type, Type[]> Views = new Dictionary<Type, Type[]> {
+			// FaqListView.cs:21 draws the FaqList that FaqController.cs:89,96 hand, :48 lays its rows out with the grid.
+			{ typeof(FaqController), new[] { typeof(UIGrid), typeof(App.View.FaqListView) } },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -124,6 +131,13 @@ namespace Player
 			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
 			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
 			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
+			// FaqController.cs:57,78 open it with an id that FaqDetailController.cs:14 reads.
+			{ "FaqController.detail", typeof(FaqDetailController) },
+			// FaqController.cs:71,118 open it for the terms entry (85000), :74,123 for the privacy policy (86000);
+			// FaqTermController.cs:22 reads which of the two it shows.
+			{ "FaqController.term", typeof(FaqTermController) },
+			{ "FaqController.privacypolicy", typeof(FaqTermController) },
+			{ "FaqController.privacypolicy.isPrivacyPolicy", true },
 		};
 	}
 }

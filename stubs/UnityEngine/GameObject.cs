@@ -121,6 +121,13 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform))
 				return tr;
+			// As in Unity, the components that the class requires come first.
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true)) {
+				foreach (Type t in required.types) {
+					if (!t.IsAbstract && Find(t) == null)
+						AddComponent(t);
+				}
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.AttachTo(this);
 			components.Add(c);

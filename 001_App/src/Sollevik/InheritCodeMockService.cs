@@ -4,41 +4,37 @@ using System.Collections.Generic;
 namespace Sollevik
 {
 	/// <summary>
-	/// Transfer codes and their passwords, in memory; none exists at first.
+	/// Transfer codes, issued and kept by the platform's web API on the game's server, where the
+	/// login with a code (/v1/authenticates/withCode) finds them.
 	/// </summary>
-	public class InheritCodeMockService : IInheritCodeService
+	public class InheritCodeMockService : WebService, IInheritCodeService
 	{
-		private readonly Dictionary<string, string> passwords = new Dictionary<string, string>();
-		private readonly Dictionary<string, InheritCode> codes = new Dictionary<string, InheritCode>();
-
 		public void CreateWithPassword(string password, Action<InheritCode> onSuccess, Action<Error> onError)
 		{
 			Logger.Buzz();
-			Session session = Service.GetService<IPlatform>().GetSession();
-			if (session == null) {
-				onError(new Error(Error.NOT_AUTHENTICATED, "Please login first"));
-				return;
-			}
-			var code = new InheritCode();
-			code.Guid = session.Guid;
-			code.AppId = session.AppId;
-			code.Code = Generator.RandomString(10);
-			code.Available = true;
-			codes[code.Code] = code;
-			passwords[code.Code] = password;
-			onSuccess(code);
+			Post("/v1/inheritcodes/create", null, password, onSuccess, onError);
 		}
 
 		public void UpdatePassword(string inhertCode, string password, Action<InheritCode> onSuccess, Action<Error> onError)
 		{
 			Logger.Buzz();
-			InheritCode code;
-			if (inhertCode == null || !codes.TryGetValue(inhertCode, out code)) {
-				onError(new Error(Error.NOT_FOUND, "no such code: " + inhertCode));
+			Post("/v1/inheritcodes/update", inhertCode, password, onSuccess, onError);
+		}
+
+		private void Post(string path, string code, string password, Action<InheritCode> onSuccess, Action<Error> onError)
+		{
+			Session session = platform.GetSession();
+			if (session == null) {
+				onError(new Error(Error.NOT_AUTHENTICATED, "Please login first"));
 				return;
 			}
-			passwords[inhertCode] = password;
-			onSuccess(code);
+			var parameters = new Dictionary<string, object>();
+			parameters.Add("session_id", session.SessionId);
+			if (code != null) {
+				parameters.Add("code", code);
+			}
+			parameters.Add("password", password);
+			_Post<InheritCode>(path, parameters, onSuccess, onError);
 		}
 	}
 }

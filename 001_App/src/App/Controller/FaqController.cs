@@ -52,7 +52,7 @@ namespace App.Controller{
 		#region PrivateMethod
 		public void LoadToDetail(string argument) {
 			ControllerRequest req = ControllerRequest.Create(
-				"id", argument
+				"id", int.Parse(argument)
 			);
 			Global.SceneManager.InstantiateDialog(detail.gameObject, req);
 		}

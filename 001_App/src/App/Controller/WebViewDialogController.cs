@@ -45,6 +45,8 @@ namespace App.Controller
 			}
 
 			SetMargins();
+			// The platform's web view shows the page over the dialog, until the dialog closes.
+			new Sollevik.WebView().Open<Sollevik.Model>(url, null, null, null);
 			yield return 0;
 		}
 
@@ -59,13 +61,14 @@ namespace App.Controller
 
 		/// <summary>
 		/// The margins in screen pixels, as [top, left, bottom, right]; a camera narrower than the
-		/// screen adds its side bars to left and right.
+		/// screen adds its side bars to left and right. A camera not yet awake (the dialog is still
+		/// hidden while it loads) counts as the whole screen.
 		/// </summary>
 		public int[] GetModifiedMargins()
 		{
 			float scale = Screen.width / UI_WIDTH;
 			float side = 0f;
-			if (cameraRect != null) {
+			if (cameraRect != null && cameraRect.isActiveAndEnabled) {
 				float cameraWidth = cameraRect.GetPixcelDimensions()[0];
 				scale = cameraWidth / UI_WIDTH;
 				side = (Screen.width - cameraWidth) / 2f;
