@@ -56,7 +56,7 @@ public class InheritLoginDialogController : DialogController
 			code,
 			password,
 			LanguagePlugin.CurrentLanguage(),
-			(session) => { OnSuccessInherit (session); },
+			(session) => { StartCoroutine (OnSuccessInherit (session)); },
 			() => { },
 			(error) => {
 				LoadAlertDialog();
@@ -75,10 +75,11 @@ public class InheritLoginDialogController : DialogController
 		passwordInput.text = string.Empty;
 	}
 	
-	public void OnSuccessInherit(Sollevik.Session session)
+	public IEnumerator OnSuccessInherit(Sollevik.Session session)
 	{
 		Global.bridgeSession = session;
-		Sy.SyCert.Login ();
+		// The game's login with the new account ends before the scene goes on with it.
+		yield return Sy.SyCert.Login ();
 		AppInitialize.GetTerm();
 		backDialog = null;
 		InheritResult = true;

@@ -46,37 +46,48 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 
-		static void FillField(Component c, FieldInfo f)
+		// A field of a [Serializable] class of the game's, held by the component (or by such a class: into), gets an
+		// instance whose own fields are filled the same way, as Unity serializes it inline.
+		static void FillField(Component c, FieldInfo f, object into = null)
 		{
+			into = into ?? c;
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
-				f.SetValue(c, "");
+				f.SetValue(into, "");
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
 				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
 					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
-				f.SetValue(c, array);
+				f.SetValue(into, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
 				int count = IndexedBy(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
-				f.SetValue(c, list);
+				f.SetValue(into, list);
 			} else if (ft == typeof(GameObject)) {
 				string baseName = BaseName(f.Name);
 				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
-					f.SetValue(c, above.gameObject);
+					f.SetValue(into, above.gameObject);
 				else if (mb == null || !filling.Contains(mb))
-					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
+					f.SetValue(into, MakeChild(c.gameObject, f.Name, mb));
+			} else if (ft.IsClass && ft.IsSerializable && ft.Assembly == c.GetType().Assembly
+					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
+				object inner = Activator.CreateInstance(ft);
+				foreach (FieldInfo g in ft.GetFields(Declared)) {
+					if (Serialized(g) && g.GetValue(inner) == null && g.FieldType != ft)
+						FillField(c, g, inner);
+				}
+				f.SetValue(into, inner);
 			} else if (Wirable(ft)) {
 				Component above = Above(c, ft);
 				Type concrete = above != null ? null : Concrete(c, f);
 				if (above != null)
-					f.SetValue(c, above);
+					f.SetValue(into, above);
 				else if (concrete != null && !filling.Contains(concrete))
-					f.SetValue(c, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(into, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
 			}
 		}
 
