@@ -14,16 +14,16 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal readonly Type[] types;
+		internal readonly Type[] Types;
 
 		public RequireComponent(Type requiredComponent)
 		{
-			types = new[] { requiredComponent };
+			Types = new[] { requiredComponent };
 		}
 
 		public RequireComponent(Type requiredComponent, Type requiredComponent2)
 		{
-			types = new[] { requiredComponent, requiredComponent2 };
+			Types = new[] { requiredComponent, requiredComponent2 };
 		}
 	}
 

@@ -18,6 +18,13 @@ namespace UnityEngine
 		// Whether a component type stands for a prefab (its wired objects start inactive); set by the host.
 		public static Func<Type, bool> IsPrefab;
 
+		// Whether a component type stands for a prefab asset outside the hierarchy, as a ...Prefab field's; set by the host.
+		public static Func<Type, bool> IsAsset;
+
+		// What the editor set in a component's field where no rule reads it (a list's count, the class of a field typed
+		// with an abstract class), or null; set by the host.
+		public static Func<Component, FieldInfo, object> Edited;
+
 		// Called when a game component's serialized fields have been filled; the host sets what the editor's scenes
 		// hold beyond the rules.
 		public static Action<Component> Filled;
@@ -51,6 +58,8 @@ namespace UnityEngine
 				Invokes.Run();
 				Coroutines.Resume(Coroutines.Phase.Normal);
 				Run(lateUpdaters, m => m.lateUpdateCall);
+				if (GUI.Touched != null)
+					RunGUI();
 				Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 				EndOfFrame();
 			} finally {
@@ -143,7 +152,7 @@ namespace UnityEngine
 		// The magic methods of a component class, looked up once: any access level, in the class or its bases.
 		internal sealed class Magic
 		{
-			public MethodInfo Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy;
+			public MethodInfo Awake, Start, Update, LateUpdate, FixedUpdate, OnEnable, OnDisable, OnDestroy, OnGUI;
 		}
 
 		static readonly Dictionary<Type, Magic> magicByType = new Dictionary<Type, Magic>();
@@ -161,6 +170,7 @@ namespace UnityEngine
 					OnEnable = Messages.FindNoArgs(t, "OnEnable"),
 					OnDisable = Messages.FindNoArgs(t, "OnDisable"),
 					OnDestroy = Messages.FindNoArgs(t, "OnDestroy"),
+					OnGUI = Messages.FindNoArgs(t, "OnGUI"),
 				};
 				magicByType[t] = m;
 			}
@@ -223,6 +233,16 @@ namespace UnityEngine
 			}
 			if (dead)
 				list.RemoveAll(m => !m.IsAlive);
+		}
+
+		// Nothing is drawn, so OnGUI runs only for an input event: the host's touch on an immediate-mode button.
+		static void RunGUI()
+		{
+			foreach (Object o in FindObjects(typeof(MonoBehaviour))) {
+				MonoBehaviour m = (MonoBehaviour)o;
+				if (m.started && m.enabledRaw && m.magic != null && m.magic.OnGUI != null)
+					Call(m, m.magic.OnGUI);
+			}
 		}
 
 		static void RunStarts()

@@ -13,8 +13,9 @@ namespace UnityEngine
 	{
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		// The component types being filled further up the chain.
+		// The component types being filled further up the chain, and where each prefab being filled starts in it.
 		static readonly List<Type> filling = new List<Type>();
+		static readonly List<int> prefabStarts = new List<int>();
 
 		static readonly Assembly stubs = typeof(FieldFiller).Assembly;
 
@@ -24,19 +25,39 @@ namespace UnityEngine
 			// The other stand-ins' own fields are theirs to set: only the game's classes are wired.
 			if (type.Assembly == stubs)
 				return;
+			bool prefab = c.gameObject.isPrefab;
+			if (prefab)
+				prefabStarts.Add(filling.Count);
 			filling.Add(type);
 			try {
 				for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(Declared)) {
-						if (Serialized(f) && f.GetValue(c) == null)
+						if (Serialized(f) && f.GetValue(c) == null && !SetsItself(type, f))
 							FillField(c, f);
 					}
 				}
 			} finally {
 				filling.RemoveAt(filling.Count - 1);
+				if (prefab)
+					prefabStarts.RemoveAt(prefabStarts.Count - 1);
 			}
 			if (EngineLoop.Filled != null)
 				EngineLoop.Filled(c);
+		}
+
+		// A field that the component's own Awake or Start sets before it looks at it is the code's to fill, as it finds
+		// it in place (TableAnimation.cs:98).
+		static bool SetsItself(Type type, FieldInfo f)
+		{
+			CodeReader.Part part;
+			for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (string name in new[] { "Awake", "Start" }) {
+					if (CodeReader.Parts(t).TryGetValue(name, out part) && part.Bodies.Exists(b => b.Ops.Find(o =>
+							o.Operand is FieldInfo && CodeReader.Same((FieldInfo)o.Operand, f)).Code == System.Reflection.Emit.OpCodes.Stfld))
+						return true;
+				}
+			}
+			return false;
 		}
 
 		static bool Serialized(FieldInfo f)
@@ -54,24 +75,26 @@ namespace UnityEngine
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
 				f.SetValue(into, "");
+			} else if (ft == typeof(AnimationCurve)) {
+				f.SetValue(into, new AnimationCurve());
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
-				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
+				Array array = Array.CreateInstance(ft.GetElementType(), Count(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
 					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				f.SetValue(into, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
-				int count = IndexedBy(c, f, ft.GetGenericArguments()[0]);
+				int count = Count(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
 				f.SetValue(into, list);
-			} else if (ft == typeof(GameObject)) {
+			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
 				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(into, above.gameObject);
-				else if (mb == null || !filling.Contains(mb))
+				else if (mb == null || !Filling(mb))
 					f.SetValue(into, MakeChild(c.gameObject, f.Name, mb));
 			} else if (ft.IsClass && ft.IsSerializable && ft.Assembly == c.GetType().Assembly
 					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
@@ -81,14 +104,70 @@ namespace UnityEngine
 						FillField(c, g, inner);
 				}
 				f.SetValue(into, inner);
-			} else if (Wirable(ft)) {
+			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f);
+				Type edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(into, above);
-				else if (concrete != null && !filling.Contains(concrete))
-					f.SetValue(into, MakeChild(c.gameObject, f.Name, concrete).Find(concrete));
+				else if (concrete != null && !Filling(concrete))
+					f.SetValue(into, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
+		}
+
+		// A field that the holder's code fills itself with what it looks up, the editor left empty: where it stores the
+		// lookup's result before any read of the field (`kitchenController = GetController<KitchenController>();`), or,
+		// for a GameObject, after finding it empty (`if (target == null) target = gameObject;`).
+		static bool FilledByCode(Component c, FieldInfo f)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						bool read = false, tested = false;
+						for (int i = 1; i + 2 < body.Ops.Count; i++) {
+							FieldInfo op = body.Ops[i].Operand as FieldInfo;
+							if (op == null || !CodeReader.Same(op, f))
+								continue;
+							MethodInfo before = body.Ops[i - 1].Operand as MethodInfo, after = body.Ops[i + 2].Operand as MethodInfo;
+							if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Ldfld) {
+								read = true;
+								tested |= body.Ops[i + 1].Code == System.Reflection.Emit.OpCodes.Ldnull && after != null && after.Name == "op_Equality";
+							} else if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Stfld && before != null
+									&& f.FieldType.IsAssignableFrom(before.ReturnType) && (!read || tested && f.FieldType == typeof(GameObject))) {
+								return true;
+							}
+						}
+					}
+				}
+			}
+			return false;
+		}
+
+		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
+		// stands beside the holder, where the holder's own resets of its children leave it be.
+		static bool SoughtAbove(Component c, Type type)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						if (body.Ops.Exists(o => o.Operand is MethodInfo && ((MethodInfo)o.Operand).IsGenericMethod
+								&& (((MethodInfo)o.Operand).Name == "FindInParents" || ((MethodInfo)o.Operand).Name == "GetComponentInParent")
+								&& ((MethodInfo)o.Operand).GetGenericArguments()[0] == type))
+							return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
+		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it), or
+		// a prefab's own class.
+		static bool Filling(Type t)
+		{
+			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
+			// A prefab of a class already being made as a prefab further up is that same asset, not a new one.
+			return filling.IndexOf(t, start) >= 0 || prefabStarts.Exists(i => filling[i] == t);
 		}
 
 		static bool Wirable(Type t)
@@ -123,7 +202,7 @@ namespace UnityEngine
 		// holder's children leave it be); a dialog's stays an inactive child, as the code also loads it in place.
 		internal static GameObject MakeChild(GameObject holder, string name, Type component)
 		{
-			bool asset = name.EndsWith("Prefab");
+			bool asset = name.EndsWith("Prefab") || component != null && EngineLoop.IsAsset != null && EngineLoop.IsAsset(component);
 			GameObject child = new GameObject(name, holder.registered && !asset);
 			child.isAsset = asset || holder.isAsset;
 			child.wired = true;
@@ -140,7 +219,7 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to.
+		// class, or of an abstract class it derives from, refers to; within a prefab, one of the prefab's own.
 		static Component Above(Component c, Type type)
 		{
 			if (type == null || type.Assembly == stubs)
@@ -150,6 +229,8 @@ namespace UnityEngine
 					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
 						return o;
 				}
+				if (t.gameObject.isPrefab)
+					break;
 			}
 			return null;
 		}
@@ -216,6 +297,12 @@ namespace UnityEngine
 			return found.Count == 1 ? found[0] : null;
 		}
 
+		static int Count(Component c, FieldInfo f, Type element)
+		{
+			object edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
+			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
+		}
+
 		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number
 		// it subtracts): one element for each value.
 		static int IndexedBy(Component c, FieldInfo f, Type element)
@@ -246,7 +333,8 @@ namespace UnityEngine
 		}
 
 		// The component that the game's code asks a wired object for, added as the editor would have: only a concrete
-		// one, and none of the same game-defined kind as a component already there (one controller an object).
+		// one, and none of the same game-defined abstract kind as a component already there (one controller an object;
+		// a view may stand beside another view).
 		internal static Component Wire(GameObject go, Type type, Assembly caller)
 		{
 			if (caller == stubs || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)
@@ -254,7 +342,7 @@ namespace UnityEngine
 				return null;
 			for (Type b = type.BaseType; b != null && b.Assembly != stubs; b = b.BaseType) {
 				foreach (Component c in go.components) {
-					if (c.IsAlive && b.IsInstanceOfType(c))
+					if (c.IsAlive && b.IsAbstract && b.IsInstanceOfType(c))
 						return null;
 				}
 			}

@@ -121,10 +121,10 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform))
 				return tr;
-			// As in Unity, the components that the class requires come first.
-			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type t in required.types) {
-					if (!t.IsAbstract && Find(t) == null)
+			// As in the editor, the components that the class requires come with it, ahead of it.
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true)) {
+				foreach (Type t in r.Types) {
+					if (Find(t) == null)
 						AddComponent(t);
 				}
 			}
@@ -145,13 +145,13 @@ namespace UnityEngine
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponent<T>()
 		{
-			return (T)(object)Get(typeof(T), System.Reflection.Assembly.GetCallingAssembly(), bare);
+			return (T)(object)Get(typeof(T), System.Reflection.Assembly.GetCallingAssembly(), wired);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Component GetComponent(Type type)
 		{
-			return Get(type, System.Reflection.Assembly.GetCallingAssembly(), bare);
+			return Get(type, System.Reflection.Assembly.GetCallingAssembly(), wired);
 		}
 
 		// The component of that type, or, where the editor would have put one there (wire), the one added for it.
@@ -198,9 +198,17 @@ namespace UnityEngine
 			Collect(typeof(T), results, false, false);
 		}
 
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)GetComponentInChildren(typeof(T), false);
+			return (T)(object)InChildren(typeof(T), System.Reflection.Assembly.GetCallingAssembly());
+		}
+
+		// A stand-in widget (a balloon's label) that the game's code asks a wired object for: the editor put one in it.
+		internal Component InChildren(Type type, System.Reflection.Assembly caller)
+		{
+			Component c = GetComponentInChildren(type, false);
+			return c == null && wired && activeInHierarchy && type.Assembly == typeof(GameObject).Assembly ? FieldFiller.Wire(this, type, caller) : c;
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive)

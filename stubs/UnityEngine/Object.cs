@@ -274,7 +274,7 @@ namespace UnityEngine
 		static bool Inline(FieldInfo f, object v)
 		{
 			Type vt = v.GetType();
-			return vt.IsClass && vt.IsSerializable && vt.Assembly != typeof(object).Assembly && vt.Assembly != typeof(Object).Assembly
+			return vt.IsClass && !vt.IsArray && vt.IsSerializable && vt.Assembly != typeof(object).Assembly && vt.Assembly != typeof(Object).Assembly
 				&& !(v is Object) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized;
 		}
 
