@@ -181,6 +181,23 @@ namespace Player
 				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
+				// A prefab field's object is an asset outside the hierarchy: its values are reached through the holder.
+				string[] holder = path.Take(path.Length - 1).ToArray();
+				FieldInfo held = path.Length > 3 && Holds(c, holder) ? FindField(c.GetType(), holder[holder.Length - 1]) : null;
+				var asset = held == null ? null : held.GetValue(c) as Component;
+				if (asset != null && asset.transform.parent == null && FindField(asset.GetType(), path[path.Length - 1]) != null) {
+					SetValue(asset, path[path.Length - 1], entry.Value);
+				}
+			}
+			foreach (var entry in SceneTable.Finished.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var tween = (UITweener)FindField(type, entry.Key.Split('.')[1]).GetValue(c);
+				MethodInfo handler = Handler(type, entry.Value, 0);
+				EventDelegate.Set(tween.onFinished, () => handler.Invoke(c, null));
+			}
+			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
+				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				child.transform.parent = parent.transform;
 			}
 		}
 
@@ -398,8 +415,14 @@ namespace Player
 			}
 			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
+				MethodInfo touched = method == null && args.Length % 2 == 0 ? Handler(receiver.GetType(), target, 1) : null;
+				Type button = touched == null ? null : touched.GetParameters()[0].ParameterType;
+				if (button != null && typeof(Component).IsAssignableFrom(button)) {
+					method = touched;
+				}
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
+					object[] values = method == touched ? new object[] { Button(receiver, button, args) }
+						: method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -430,6 +453,20 @@ namespace Player
 			bool pressed = GUI.Touched == null;
 			GUI.Touched = null;
 			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
+		}
+
+		// The button that a handler taking it was touched through (a tab that sends itself), carrying the values that
+		// the editor set on it: tap OnTabClick type 0.
+		static Component Button(MonoBehaviour receiver, Type type, string[] pairs)
+		{
+			var go = new GameObject(type.Name);
+			go.transform.parent = receiver.transform;
+			Component button = go.AddComponent(type);
+			for (int i = 0; i < pairs.Length; i += 2) {
+				FieldInfo field = FindField(type, pairs[i]);
+				field.SetValue(button, Convert.ChangeType(pairs[i + 1], field.FieldType));
+			}
+			return button;
 		}
 
 		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row

@@ -106,7 +106,7 @@ namespace UnityEngine
 				f.SetValue(into, inner);
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				Component above = Above(c, ft);
-				Type edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+				Type edited = Edited(c, f) as Type;
 				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(into, above);
@@ -299,8 +299,13 @@ namespace UnityEngine
 
 		static int Count(Component c, FieldInfo f, Type element)
 		{
-			object edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
+			object edited = Edited(c, f);
 			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
+		}
+
+		static object Edited(Component c, FieldInfo f)
+		{
+			return EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
 		}
 
 		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number
