@@ -479,7 +479,7 @@ namespace Player
 				return input;
 			}
 			if (type == typeof(GameObject)) {
-				return FindObject(word);
+				return Sender(word);
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
@@ -592,6 +592,15 @@ namespace Player
 			GameObject first = GameObject.Find(names[0]);
 			Transform below = first == null ? null : Match(first.transform, names, 1);
 			return below != null ? below.gameObject : GameObject.Find(path);
+		}
+
+		// The button that sends itself: on a wired object, the one the editor placed there under that name.
+		static GameObject Sender(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			GameObject holder = slash < 0 ? null : FindObject(path.Substring(0, slash));
+			Transform placed = holder == null ? null : holder.transform.Find(path.Substring(slash + 1));
+			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
 		}
 
 		// The first object down the path, where rows made from one prefab share a name.
