@@ -105,13 +105,14 @@ namespace UnityEngine
 				}
 				f.SetValue(into, inner);
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
-				Component above = Above(c, ft);
+				bool sought = SoughtAbove(c, ft);
+				Component above = Above(c, ft, sought);
 				Type edited = Edited(c, f) as Type;
 				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(into, above);
 				else if (concrete != null && !Filling(concrete))
-					f.SetValue(into, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(into, MakeChild(sought && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
 		}
 
@@ -143,8 +144,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
-		// stands beside the holder, where the holder's own resets of its children leave it be.
+		// Whether the holder's code also looks for the class in its parents (a close button's dialog, a list's scroll
+		// panel): the field refers to one of that class above, else its object stands beside the holder, where the
+		// holder's own resets of its children leave it be.
 		static bool SoughtAbove(Component c, Type type)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
@@ -218,17 +220,18 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to; within a prefab, one of the prefab's own.
-		static Component Above(Component c, Type type)
+		// class, or of an abstract class it derives from (of any class, where the holder's code looks for it in its
+		// parents), refers to; within a prefab, one of the prefab's own, but for the dialog that holds it.
+		static Component Above(Component c, Type type, bool any = false)
 		{
-			if (type == null || type.Assembly == stubs)
+			if (type == null || type.Assembly == stubs && !any)
 				return null;
 			for (Transform t = c.transform; t != null; t = t.parent) {
 				foreach (Component o in t.gameObject.components) {
-					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
+					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || (type.IsAbstract || any) && type.IsInstanceOfType(o)))
 						return o;
 				}
-				if (t.gameObject.isPrefab)
+				if (t.gameObject.isPrefab && !IsPrefab(type))
 					break;
 			}
 			return null;
