@@ -130,6 +130,13 @@ namespace Player
 			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
 		};
 
+		// The views that the editor put under a controller and the code binds by their own key, with no field that
+		// names them: a child named after the last class, carrying the classes.
+		public static readonly Dictionary<Type, Type[]> Views = new Dictionary<Type, Type[]> {
+			// FaqListView.cs:21 draws the FaqList that FaqController.cs:89,96 hand, :48 lays its rows out with the grid.
+			{ typeof(FaqController), new[] { typeof(UIGrid), typeof(App.View.FaqListView) } },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -187,21 +194,6 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
-			// Settings and support.
-			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
-			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
-			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
-			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
-			// BindPoolListView.cs:108,109 read them; :111 names these counts.
-			{ "SettingNoticeController.listView.CellCount", 10 },
-			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
-			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
-			{ "SettingNoticeController.tabList", 2 },
-			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
-			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
-			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
-			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
-			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
 			// Kitchen
 			// BindHelper.cs:166 reads it; KitchenController.cs:269 hands the own stoves.
 			{ "KitchenController.containerList.BindPath", "Stoves" },
@@ -401,6 +393,28 @@ namespace Player
 			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
 			// IceBoxServeDialogController.cs:76 reads the first rank star, as the recipe detail does.
 			{ "IceBoxServeDialogController.rank", 1 },
+			// Settings and support.
+			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
+			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
+			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
+			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
+			// BindPoolListView.cs:108,109 read them; :111 names these counts.
+			{ "SettingNoticeController.listView.CellCount", 10 },
+			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
+			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
+			{ "SettingNoticeController.tabList", 2 },
+			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
+			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
+			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
+			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
+			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
+			// FaqController.cs:57,78 open it with an id that FaqDetailController.cs:14 reads.
+			{ "FaqController.detail", typeof(FaqDetailController) },
+			// FaqController.cs:71,118 open it for the terms entry (85000), :74,123 for the privacy policy (86000);
+			// FaqTermController.cs:22 reads which of the two it shows.
+			{ "FaqController.term", typeof(FaqTermController) },
+			{ "FaqController.privacypolicy", typeof(FaqTermController) },
+			{ "FaqController.privacypolicy.isPrivacyPolicy", true },
 		};
 
 		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
