@@ -189,9 +189,22 @@ namespace Player
 			}
 			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
 				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
-				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				object held = FindField(type, entry.Value)?.GetValue(c);
+				var parent = (held as Component)?.gameObject ?? held as GameObject ?? Placed(c, entry.Value);
 				child.transform.parent = parent.transform;
 			}
+		}
+
+		// An object that no field holds, placed under the component's object: it carries the class of its name.
+		static GameObject Placed(Component c, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.parent = c.transform;
+			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+			if (type != null) {
+				go.AddComponent(type);
+			}
+			return go;
 		}
 
 		static void Placeholder(UnityEngine.Object asset)

@@ -10,6 +10,7 @@ using App.Controller.DebugTool;
 using App.Controller.DecoRoomEdit;
 using App.Controller.DirectiveTutorial;
 using App.Controller.StoryCinema;
+using App.Controller.Tutorial;
 using App.Util;
 using App.View.Closet;
 using App.View.Common.Bind;
@@ -18,6 +19,7 @@ using App.View.DebugTool;
 using App.View.DecoRoomEdit;
 using App.View.Navi;
 using App.View.StarCoin;
+using TutorialStep = App.View.DirectiveTutorial.StepView;
 
 namespace Player
 {
@@ -307,18 +309,47 @@ namespace Player
 			{ "DecoRoomEditController.roomSelectPaginatorView.pathOfTotalCount", "SelectRoomsTotal" },
 			{ "DecoRoomEditController.roomSelectPaginatorView._itemCountPerPage", 10 },
 			{ "DecoRoomEditController.roomSelectPaginatorView.listPrefab", typeof(DecoRoomEditRoomSelectView) },
+			// The tutorial (issue 14). TutorialInitializeController.cs:181,230 read a title for each of the eleven panels
+			// that :72-91 list; the titles' keys are the editor's (empty: the header stays hidden).
+			{ "TutorialInitializeController.titles", 11 },
+			// TutorialControllerBase.cs:175 shows the panel of each of those steps: :420 takes the fifth as the room's;
+			// the letter to the new nickname (StoryStepView.cs:44) follows the profile's input (InputFormView); a setup
+			// view each for gender, face, hair and outfit (AvaterSetupView.cs:16-22), the avatar's confirm
+			// (AvaterConfirmView), its picture at the end (FinishPanelView.cs:15).
+			{ "TutorialInitializeController.panelList", new[] { typeof(SimpleImageView), typeof(SimpleImageView), typeof(InputFormView),
+				typeof(StoryStepView), typeof(InteriorSetupView), typeof(AvaterSetupView), typeof(AvaterSetupView), typeof(AvaterSetupView),
+				typeof(AvaterSetupView), typeof(AvaterConfirmView), typeof(FinishPanelView) } },
+			// AvaterSetupView.cs:62 restores the choice of its type.
+			{ "TutorialInitializeController.panelList[5].type", AvaterSetupView.SettingAvatarType.GENDER },
+			{ "TutorialInitializeController.panelList[6].type", AvaterSetupView.SettingAvatarType.AVATAR },
+			{ "TutorialInitializeController.panelList[7].type", AvaterSetupView.SettingAvatarType.HAIR },
+			{ "TutorialInitializeController.panelList[8].type", AvaterSetupView.SettingAvatarType.CORDE },
+			// A step scene's steps: TutorialStepController.cs shows steps[0] as it loads, a step's tap (StepViewBase.cs:92)
+			// moves on. TutorialGuideController.cs:77 moves on from the walk's step to the next one.
+			{ "TutorialGuideController.steps", new[] { typeof(TutorialStep), typeof(TutorialStep) } },
+			{ "TutorialDxGuideController.steps", new[] { typeof(TutorialStep), typeof(TutorialStep) } },
+			{ "TutorialStepController.steps", new[] { typeof(TutorialStep) } },
 		};
 
 		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
 		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
 			// MenuButton.cs:144-147 takes taps again only once its slide has ended, :336 names the end's handler.
 			{ "MenuButton.menuSlide", "OnTweenFinish" },
+			// TutorialGuideController.cs:59 starts the walk, :72 names its end's handler.
+			{ "TutorialGuideController.tweenAvatar", "OnFinishWalk" },
+			{ "TutorialDxGuideController.tweenAvatar", "OnFinishWalk" },
 		};
 
 		// A field's object placed under another field's object of the same component, as the code reaches it.
 		public static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
 			// ClosetController.cs:429,438 show and hide the balloon's text through its parent, the balloon (:36).
 			{ "ClosetController.avatarFukidashi", "avatarFukidashiBox" },
+			// TableContainerView.cs:63 puts the steam under the table's grandparent, :64 asks its parent for the tables'
+			// manager: the tutorial floor's table stands under one, as the floor's rows do.
+			{ "TutorialFloorController.tableContainer", "TableListManager" },
+			// InputFormView.cs:29 hides a setup panel's avatar through its parent, AvaterSetupView.cs:54 shows it again:
+			// the avatar stands in the panel's container, which holds it and its parents (TutorialContainerManager.cs:27,29).
+			{ "TutorialSetupViewBase.avatar", "containerManager" },
 		};
 	}
 }

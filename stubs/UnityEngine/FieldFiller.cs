@@ -77,13 +77,13 @@ namespace UnityEngine
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
 				Array array = Array.CreateInstance(ft.GetElementType(), Count(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
-					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
+					array.SetValue(Element(c, f, i, ft.GetElementType()), i);
 				f.SetValue(c, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
 				int count = Count(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
-					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
+					list.Add(Element(c, f, i, ft.GetGenericArguments()[0]));
 				f.SetValue(c, list);
 			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
@@ -164,11 +164,24 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(t) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
 		}
 
-		static object Element(Component c, string name, Type element)
+		// An element of the list at its index: a child object carrying the element's class, or the class that the host
+		// gives for that index; an element of a plain serializable class is an instance, its strings empty.
+		static object Element(Component c, FieldInfo f, int i, Type element)
 		{
+			string name = f.Name + "[" + i + "]";
+			Type[] kinds = Edited(c, f) as Type[];
+			Type kind = kinds != null ? kinds[i] : element == typeof(GameObject) ? null : element;
+			if (!typeof(Component).IsAssignableFrom(element) && element != typeof(GameObject)) {
+				object plain = Activator.CreateInstance(element, true);
+				foreach (FieldInfo s in element.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+					if (s.FieldType == typeof(string) && s.GetValue(plain) == null)
+						s.SetValue(plain, "");
+				}
+				return plain;
+			}
 			if (element == typeof(GameObject))
-				return MakeChild(c.gameObject, name, null);
-			return element.IsAbstract ? null : MakeChild(c.gameObject, name, element).Find(element);
+				return MakeChild(c.gameObject, name, kind);
+			return kind.IsAbstract ? null : MakeChild(c.gameObject, name, kind).Find(kind);
 		}
 
 		// The field's name without a leading m_ or _ and a trailing Prefab or Obj, capitalised.
@@ -289,7 +302,7 @@ namespace UnityEngine
 		static int Count(Component c, FieldInfo f, Type element)
 		{
 			object edited = Edited(c, f);
-			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
+			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : edited is Type[] ? ((Type[])edited).Length : 0);
 		}
 
 		static object Edited(Component c, FieldInfo f)

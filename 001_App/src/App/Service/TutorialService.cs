@@ -160,6 +160,8 @@ namespace App.Service {
         public IEnumerator RequestSaveAvatar( TutorialInput input, System.Action OnError = null ) {
             // The ids in TutorialInput are zero-based, and the server receives them one-based. For
             // example, avatarId 0 is sent as face_id=1.
+            // The saved avatar is the user's: the next user request reads it back.
+            Global.UserService.ReloadOwnUser = true;
             string url = ServerConfig.tutorialSaveAvatarUrl +
 			     "?face_id=" + (input.avatarId + 1) +
                  "&hair_id=" + (input.hairId + 1) +
@@ -264,6 +266,8 @@ namespace App.Service {
         //------------------------------------------------------------------------------
         public IEnumerator RequestOpen( Action OnError = null ) {
             string url = ServerConfig.tutorialOpenUrl;
+            // The open user's status comes with the next user request.
+            Global.UserService.ReloadOwnUser = true;
 
             var client = new HttpClient();
             yield return client.Execute(url, null);

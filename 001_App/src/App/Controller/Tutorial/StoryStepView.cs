@@ -71,7 +71,7 @@ namespace App.Controller.Tutorial
 		public override void OnNext()
         {
             if (mController == null) return;
-            mController.SendMessage("OnStoryFinish");
+            mController.SendMessage("FadeToNext");
         }
     }
 }

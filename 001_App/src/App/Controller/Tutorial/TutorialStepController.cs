@@ -8,14 +8,13 @@ namespace App.Controller.Tutorial
 	/// <summary>
 	/// A tutorial scene shown as a row of steps, one at a time. A step's objects send
 	/// "OnNextStep" to move on; after the last step Finish runs, which by default loads
-	/// nextSceneName. index is shared by the tutorial scenes, so a scene can tell which step of
-	/// the tutorial it has been opened at.
+	/// nextSceneName. index is static, so a scene's own code can read the step it stands at.
 	/// </summary>
 	public abstract class TutorialStepController : SceneController
 	{
 		public static int index;
 
-		[SerializeField] protected List<GameObject> steps = new List<GameObject>();
+		[SerializeField] protected List<GameObject> steps;
 		[SerializeField] protected string nextSceneName;
 
 		protected bool isStep;
@@ -24,6 +23,13 @@ namespace App.Controller.Tutorial
 		/// The tutorial progress step recorded when this scene is reached; empty records none.
 		/// </summary>
 		protected abstract string GetTutorial();
+
+		public override void Awake()
+		{
+			base.Awake();
+			// A step scene opens at its first step, as it does on a new start from the progress.
+			index = 0;
+		}
 
 		/// <summary>
 		/// Puts the scene's objects in their starting places before the first step shows.
@@ -72,13 +78,19 @@ namespace App.Controller.Tutorial
 			yield break;
 		}
 
+		/// <summary>
+		/// Without a next scene the tutorial stays here, until a new start loads the progress.
+		/// </summary>
 		public void LoadNextScene()
 		{
-			Global.SceneManager.LoadScene(nextSceneName);
+			if (!string.IsNullOrEmpty(nextSceneName)) {
+				Global.SceneManager.LoadScene(nextSceneName);
+			}
 		}
 
 		protected void ShowStep()
 		{
+			App.UnityWrap.Debug.Log(string.Format("tutorial step {0} of {1}", index + 1, steps.Count));
 			for (int i = 0; i < steps.Count; i++) {
 				if (steps[i] != null) {
 					steps[i].SetActive(i == index);
