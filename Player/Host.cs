@@ -52,6 +52,7 @@ namespace Player
 				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			EngineLoop.ClipEvent = clip => SceneTable.ClipEvents.TryGetValue(clip, out string call) ? call : null;
 			Resources.Placeholder = Placeholder;
 		}
 
@@ -92,7 +93,7 @@ namespace Player
 			try {
 				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
 				foreach (Type part in Parts(type)) {
-					var go = new GameObject(part.Name);
+					var go = EngineLoop.Placed(part.Name);
 					go.transform.parent = scene.transform;
 					go.AddComponent(part);
 				}
@@ -142,6 +143,13 @@ namespace Player
 		static void Filled(Component c)
 		{
 			Type type = c.GetType();
+			if (c is DialogController) {
+				foreach (Type part in Parts(type)) {
+					var go = EngineLoop.Placed(part.Name);
+					go.transform.parent = c.transform;
+					go.AddComponent(part);
+				}
+			}
 			// The scene's first header is its common one, with the scene's type.
 			if (making != null && c is HeaderNavi && header == null) {
 				header = (HeaderNavi)c;
@@ -198,7 +206,7 @@ namespace Player
 		// An object that no field holds, placed under the component's object: it carries the class of its name.
 		static GameObject Placed(Component c, string name)
 		{
-			var go = new GameObject(name);
+			var go = EngineLoop.Placed(name);
 			go.transform.parent = c.transform;
 			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
 			if (type != null) {
@@ -229,7 +237,9 @@ namespace Player
 				}
 				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
 			}
-			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+			// The scene's parts are made before its controller.
+			return go != null && (go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+					|| making != null && go.name == "Scene" + making && Named(ControllerType(making), path[0]))
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
@@ -237,7 +247,7 @@ namespace Player
 		// the class of a component field.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
 		}
 
 		static bool Named(Type type, string name)
@@ -485,7 +495,7 @@ namespace Player
 				return input;
 			}
 			if (type == typeof(GameObject)) {
-				return FindObject(word);
+				return Sender(word);
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
@@ -595,6 +605,15 @@ namespace Player
 			return GameObject.Find(path);
 		}
 
+		// The button that sends itself: on a wired object, the one the editor placed there under that name.
+		static GameObject Sender(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			GameObject holder = slash < 0 ? null : FindObject(path.Substring(0, slash));
+			Transform placed = holder == null ? null : holder.transform.Find(path.Substring(slash + 1));
+			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
+		}
+
 		// The first object down the path, where rows made from one prefab share a name.
 		static Transform Match(Transform parent, string[] names, int i)
 		{
@@ -691,6 +710,11 @@ namespace Player
 					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
+				} else if (value != null && value.GetType().Assembly == typeof(ControllerBase).Assembly && !(value is App.Model.ModelBase)
+						&& !(value is UnityEngine.Object) && !(value is Delegate)) {
+					// Another of the game's values by its fields (a gacha's shortage).
+					text.AppendLine("  " + key + ": " + string.Join(", ", value.GetType().GetFields()
+						.Where(f => !f.IsStatic && (f.FieldType == typeof(string) || f.FieldType.IsValueType)).Select(f => f.Name + " " + f.GetValue(value))));
 				}
 			}
 		}
