@@ -247,7 +247,7 @@ namespace Player
 		// the class of a component field.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) && (value is int || value is Type[]) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
 		}
 
 		static bool Named(Type type, string name)
