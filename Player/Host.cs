@@ -171,6 +171,13 @@ namespace Player
 					go.tag = entry.Value;
 				}
 			}
+			foreach (var entry in SceneTable.Views.Where(v => v.Key.IsInstanceOfType(c))) {
+				var go = new GameObject(entry.Value.Last().Name);
+				go.transform.parent = c.transform;
+				foreach (Type component in entry.Value) {
+					go.AddComponent(component);
+				}
+			}
 			foreach (string entry in SceneTable.Inactive) {
 				if (Holds(c, (entry + ".").Split('.'))) {
 					c.gameObject.SetActive(false);
@@ -589,6 +596,8 @@ namespace Player
 			return null;
 		}
 
+		// The path starts at a root, else at any active object; "Name#2" is the second child of that name (the rows
+		// that a list view makes share one).
 		static GameObject FindObject(string path)
 		{
 			foreach (GameObject root in Roots()) {
@@ -602,7 +611,10 @@ namespace Player
 					}
 				}
 			}
-			return GameObject.Find(path);
+			string[] names = path.Split('/');
+			GameObject first = GameObject.Find(names[0]);
+			Transform below = first == null ? null : Match(first.transform, names, 1);
+			return below != null ? below.gameObject : GameObject.Find(path);
 		}
 
 		// The button that sends itself: on a wired object, the one the editor placed there under that name.
@@ -620,8 +632,16 @@ namespace Player
 			if (i == names.Length) {
 				return parent;
 			}
+			string name = names[i];
+			int n;
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) {
+				name = name.Substring(0, hash);
+			} else {
+				n = 1;
+			}
 			foreach (Transform child in parent) {
-				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				Transform found = child.name == name && --n <= 0 ? Match(child, names, i + 1) : null;
 				if (found != null) {
 					return found;
 				}
