@@ -207,9 +207,22 @@ namespace Player
 			}
 			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
 				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
-				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				object held = FindField(type, entry.Value)?.GetValue(c);
+				var parent = (held as Component)?.gameObject ?? held as GameObject ?? Placed(c, entry.Value);
 				child.transform.parent = parent.transform;
 			}
+		}
+
+		// An object that no field holds, placed under the component's object: it carries the class of its name.
+		static GameObject Placed(Component c, string name)
+		{
+			var go = EngineLoop.Placed(name);
+			go.transform.parent = c.transform;
+			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+			if (type != null) {
+				go.AddComponent(type);
+			}
+			return go;
 		}
 
 		static void Placeholder(UnityEngine.Object asset)
@@ -244,7 +257,7 @@ namespace Player
 		// the class of a component field (one that is not of the field's class goes on the field's object).
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
+			return typeof(IList).IsAssignableFrom(field.FieldType) && (value is int || value is Type[]) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
 				&& field.FieldType.IsAssignableFrom((Type)value);
 		}
 
