@@ -32,6 +32,7 @@ namespace App.Tests
 		public void TheFloorOpensWithItsTablesFlicksToTheKitchenAndGoesBackHome()
 		{
 			var run = new PlayerRun().Run("Top", From("scene Floor", "flick right", "scene My"));
+			Assert.Contains("GET /image/getavatar?id=1" + System.Environment.NewLine, After(run.Output, "GET /floor/sale"));
 			string floor = After(After(run.Output, "GET /floor/sale"), "== scene: Floor");
 			Assert.Contains("title: Header_Navi_Title_Floor", floor);
 			Assert.Contains("LvLabel: LV 1", floor);
