@@ -168,6 +168,12 @@ namespace Player
 					c.gameObject.SetActive(false);
 				}
 			}
+			// A dialog's prefab holds its parts too (SceneTable.Children), as a scene's do (MakeScene).
+			if (c is DialogController) {
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					EngineLoop.MakeChild(c.gameObject, child.Key.Split('.')[1], child.Value);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
 				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
@@ -545,14 +551,18 @@ namespace Player
 			return GameObject.Find(path);
 		}
 
-		// The first object down the path, where rows made from one prefab share a name.
+		// The first object down the path, where rows made from one prefab share a name; "name[N]" is the N-th of them.
 		static Transform Match(Transform parent, string[] names, int i)
 		{
 			if (i == names.Length) {
 				return parent;
 			}
+			var indexed = System.Text.RegularExpressions.Regex.Match(names[i], @"^(.*)\[(\d+)\]$");
+			int nth = 0;
 			foreach (Transform child in parent) {
-				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				bool named = child.name == names[i] || indexed.Success && child.name == indexed.Groups[1].Value
+					&& nth++ == int.Parse(indexed.Groups[2].Value);
+				Transform found = named ? Match(child, names, i + 1) : null;
 				if (found != null) {
 					return found;
 				}

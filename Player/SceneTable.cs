@@ -109,6 +109,13 @@ namespace Player
 			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
 			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
 			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+			// The quest dialog's steps and rewards: StepListView.cs:80 and RewardListView.cs:29 read the lists that
+			// QuestDetailController.cs:74,75 hands them; StepView.cs:97 sends a step's tap to that dialog.
+			{ "QuestDetailController.Steps", typeof(StepListView) },
+			{ "QuestDetailController.Rewards", typeof(RewardListView) },
+			// The quest board's list: QuestboardDialogController.cs:36 hands it the quests, QuestboardItemView.cs:37 takes
+			// that dialog for each row's taps.
+			{ "QuestboardDialogController.List", typeof(App.View.Common.Bind.BindSingleListView) },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -257,6 +264,32 @@ namespace Player
 			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
 			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
 			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
+			// Quests and events (issue 15). MyController.cs:816 opens the quest dialog; RecipeDetailDialogController.cs:421
+			// takes the dialog that opened it from the quest for a QuestDetailController.
+			{ "MyController.questDialogPrefab", typeof(QuestDetailController) },
+			// QuestDetailController.cs:494 instantiates it for a story's cinema, :497 casts its dialog to the cinema's.
+			{ "QuestDetailController.StoryCinema", typeof(CinemaDialogController) },
+			// MyController.cs:689,692 pick the quest's or the board's clear effect and :697 shows it; the quest dialog's own
+			// clear effect is a QuestClearDialogController (QuestDetailController.cs:23).
+			{ "MyController.QuestClearAnimationPrefab", typeof(QuestClearDialogController) },
+			{ "MyController.QuestboardClearAnimationPrefab", typeof(QuestClearDialogController) },
+			// CinemaViewBase.cs:31 and CinemaPanelControllerBase.cs:19-48 send each step's end to the cinema by message;
+			// CinemaDialogController.cs:179-202 receives them, the controller above the panels and views.
+			{ "CinemaViewBase.cinema_controller", typeof(CinemaDialogController) },
+			{ "CinemaPanelControllerBase.cinema_controller", typeof(CinemaDialogController) },
+			// StepListView.cs:80 and RewardListView.cs:29 read them, QuestDetailController.cs:74,75 hands the lists;
+			// StepListView.cs:107 and RewardListView.cs:55 ask each row for its view.
+			{ "QuestDetailController.Steps.BindPath", "Steps" },
+			{ "QuestDetailController.Rewards.BindPath", "Rewards" },
+			{ "StepListView.stepPrefab", typeof(StepView) },
+			{ "StepListView.stepNoButtonPrefab", typeof(StepView) },
+			{ "RewardListView.rewardPrefab", typeof(RewardView) },
+			// BindSingleListView.cs:28 reads it, :42 asks each row for its ListViewBase; QuestboardDialogController.cs:36 sets
+			// "quests", QuestboardItemView.cs:45 takes a row's quest.
+			{ "QuestboardDialogController.List.BindPath", "quests" },
+			{ "QuestboardDialogController.List.itemPrefab", typeof(App.Questboard.QuestboardItemView) },
+			// QuestboardDialogController.cs:58 opens it with the quest, QuestPopupDialogController.cs:31 reads it.
+			{ "QuestboardDialogController.questlistPopup", typeof(QuestPopupDialogController) },
 		};
 	}
 }

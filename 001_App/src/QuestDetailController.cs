@@ -65,6 +65,57 @@ public class QuestDetailController : App.Controller.DialogController
         yield return StartCoroutine(base.OnUnloadAnimationCompleted());
     }
 
+    /// <summary>
+    /// The tutorial quest the first time (its opening cinema, then the quest it hands back), else the quest the
+    /// opener passes (IconManager.CallQuestDialog) or the current one; a receivable story first plays its ending.
+    /// </summary>
+    public override IEnumerator OnLoad(ControllerRequest request)
+    {
+        yield return StartCoroutine(Init());
+        SetLocarizeStrings();
+        questType = request.Get<string>("Type");
+        yield return StartCoroutine(TryShowTutorialQuest(() => questType = "Tutorial"));
+        if (questType == "Tutorial" || m_IsDialogOpenCancel)
+        {
+            yield break;
+        }
+
+        service = new QuestService();
+        quest = questModel = request.Get<Quest>("Quest");
+        if (quest == null)
+        {
+            yield return StartCoroutine(service.RequestQuest());
+            quest = questModel = service.quest;
+        }
+        yield return StartCoroutine(LoadSceneManagePanel());
+
+        Story story = quest.chapter.story;
+        dispatcher.Set("isShowCloseDate", false);
+        dispatcher.Set("Clear", false);
+        dispatcher.Set("Message", story.clear_message);
+        dispatcher.Set("Quest", quest);
+        dispatcher.Set("Chapter", quest.chapter);
+        dispatcher.Set("Title", quest.chapter.chapter_title);
+        dispatcher.Set("Status", story.Status);
+        dispatcher.Set("Avatar", story.character);
+        dispatcher.Set("CaracterName", story.character.name);
+        dispatcher.Set("Steps", story.steps);
+        dispatcher.Set("Rewards", story.rewards);
+        dispatcher.Set("CanReceive", quest.isCanRecive);
+        dispatcher.Notify();
+
+        loadAnimationCompleted = startCharacterAnime;
+        if (quest.isCanRecive && !IsClearAnimeChecked())
+        {
+            yield return StartCoroutine(ClearAnime());
+            if (HasMyController())
+            {
+                GetMyController().IsQuestClearAnimationChecked = true;
+            }
+        }
+        _activeGameObjectForCinema(_root_3d, _quest_content, quest.isCanRecive);
+    }
+
     public override IEnumerator OnUnload()
     {
         CharacterOnUnload();

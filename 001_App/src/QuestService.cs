@@ -41,6 +41,13 @@ public class QuestService : ServiceBase
 		public bool is_open;
 	}
 
+	protected class JudgeResponse
+	{
+		// 判定でクリアになったクエスト（マイレストランでクリア演出を出す）
+		public bool clear;
+		public bool questboard_clear;
+	}
+
 	protected class RewardResponse
 	{
 		public bool result;
@@ -146,6 +153,16 @@ public class QuestService : ServiceBase
 	{
 		HttpClient client = new HttpClient();
 		yield return client.Execute(ServerConfig.questJudge);
+		JudgeResponse response = client.GetResult<JudgeResponse>();
+		if (response == null) {
+			yield break;
+		}
+		if (response.clear) {
+			App.Global.UserService.SetClearQuest(true, App.Prefs.Quest.QuestType.Quest);
+		}
+		if (response.questboard_clear) {
+			App.Global.UserService.SetClearQuest(true, App.Prefs.Quest.QuestType.Questboard);
+		}
 	}
 
 	/// <summary>

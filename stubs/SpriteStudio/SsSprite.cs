@@ -77,9 +77,10 @@ public class SsSprite : MonoBehaviour
 		playing = false;
 	}
 
+	// A sprite with no animation yet (one the editor's prefab would hold, not loaded) plays nothing.
 	public bool IsPlaying()
 	{
-		return playing;
+		return playing && animation_ != null;
 	}
 
 	public void ResetAnimationStatus()

@@ -29,6 +29,12 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
+		// An object of the editor's that no field holds, under its holder, wired as a field's would be; for the host.
+		public static GameObject MakeChild(GameObject holder, string name, Type component)
+		{
+			return FieldFiller.MakeChild(holder, name, component);
+		}
+
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> lateUpdaters = new List<MonoBehaviour>();

@@ -94,8 +94,10 @@ namespace UnityEngine
 				else if (mb == null || !Filling(mb))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
-				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
+				// The class that the host names for the field: one of it above is the one it refers to.
+				Type edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+				Component above = Above(c, edited ?? ft);
+				Type concrete = above != null ? null : Concrete(c, f) ?? edited;
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))

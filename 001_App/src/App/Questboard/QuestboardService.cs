@@ -11,7 +11,7 @@ namespace App.Questboard
 		public IEnumerator Request()
 		{
 			var client = new HttpClient();
-			yield return client.Execute(ServerConfig.ServerApiUrl + "/questboard/list");
+			yield return client.Execute(ServerConfig.questBoard);
 			var response = client.GetResult<ResponseList>();
 			if (response == null)
 			{
@@ -24,7 +24,7 @@ namespace App.Questboard
 		public IEnumerator Finish(int id)
 		{
 			var client = new HttpClient();
-			yield return client.Execute(ServerConfig.ServerApiUrl + "/questboard/finish?id=" + id);
+			yield return client.Execute(ServerConfig.questBoardFinish + "?id=" + id);
 		}
 
 		protected class ResponseList

@@ -67,7 +67,6 @@ namespace App.Model.Quest
 				case "add_stove":
 				case "upgrade_stove":
 					actionScene = "Kitchen";
-					actionRequest.Set("StoveIds", stoveIds);
 					break;
 				case "selling":
 					actionScene = "Floor";
@@ -75,7 +74,6 @@ namespace App.Model.Quest
 				case "add_table":
 				case "upgrade_table":
 					actionScene = "Floor";
-					actionRequest.Set("TableIds", tableIds);
 					break;
 				case "requesting_friend":
 				case "making_friend":
