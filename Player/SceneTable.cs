@@ -116,6 +116,10 @@ namespace Player
 			// The quest board's list: QuestboardDialogController.cs:36 hands it the quests, QuestboardItemView.cs:37 takes
 			// that dialog for each row's taps.
 			{ "QuestboardDialogController.List", typeof(App.View.Common.Bind.BindSingleListView) },
+			// A recipe event's quest lines and its rewards: FeatureRecipeDialog.cs:71 and FeatureRecipeRewardDialog.cs:230
+			// hand the lists; RecipeQuestView.cs and RecipeRewardView.cs send a row's taps to those dialogs.
+			{ "FeatureRecipeDialog.QuestList", typeof(App.View.Common.Bind.BindSingleListView) },
+			{ "FeatureRecipeRewardDialog.RewardList", typeof(App.View.Common.Bind.BindSingleListView) },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -290,6 +294,22 @@ namespace Player
 			{ "QuestboardDialogController.List.itemPrefab", typeof(App.Questboard.QuestboardItemView) },
 			// QuestboardDialogController.cs:58 opens it with the quest, QuestPopupDialogController.cs:31 reads it.
 			{ "QuestboardDialogController.questlistPopup", typeof(QuestPopupDialogController) },
+			// BindSingleListView.cs:28 reads them, :42 asks each row for its ListViewBase: FeatureRecipeDialog.cs:71 hands
+			// the quest lines and :140 the ranking's rewards, FeatureRecipeRewardDialog.cs:230 the rewards of a line.
+			{ "FeatureRecipeDialog.QuestList.BindPath", "QuestList" },
+			{ "FeatureRecipeDialog.QuestList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestView) },
+			{ "FeatureRecipeDialog.rankingRewardList.BindPath", "CurrentRewardList" },
+			{ "FeatureRecipeDialog.rankingRewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRankingRewardView) },
+			{ "FeatureRecipeRewardDialog.RewardList.BindPath", "RewardList" },
+			{ "FeatureRecipeRewardDialog.RewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRewardView) },
+			// FeatureRecipeRewardDialog.cs:249 presses a line's tab, one for each of the event's lines (:190 names them
+			// TabName1, TabName2 …; the data holds two); :254 presses the unreceived (0) or received (1) tab; :280 shows
+			// THUMB_MAX (:14) thumbnails.
+			{ "FeatureRecipeRewardDialog.categoryTabList", 2 },
+			{ "FeatureRecipeRewardDialog.compTabList", 2 },
+			{ "FeatureRecipeRewardDialog.rewardImage", 4 },
+			// RankingDialogController.cs:167 presses a tab by its index, :176-184 name three: total, own, friends.
+			{ "RankingDialogController.tabButtons", 3 },
 		};
 	}
 }

@@ -102,6 +102,9 @@ namespace App
 			}
 			// 通知設定（設定画面と通知の可否が読む）
 			yield return SyGlobal.BeginCoroutine(Global.SettingNoticeService.Initialize(), true);
+			// 機能紹介の未読（各画面が TutorialFuncManager に尋ねる）。画像は待たずに先読みする
+			yield return SyGlobal.BeginCoroutine(Global.TutorialFuncService.RequestLoad(), true);
+			SyGlobal.BeginCoroutine(TutorialFuncManager.Warmup(), true);
 
 			done = true;
 		}

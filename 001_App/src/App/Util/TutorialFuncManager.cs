@@ -209,7 +209,7 @@ namespace App.Util {
         yield return SyGlobal.BeginCoroutine(Global.SceneManager.InstantiateDialogModal(
           TutorialFuncManager.dialogPrefab,
           ControllerRequest.Create(
-            "Intro", intro
+            "Url", intro.image_url
           ), parent
         ));
       }
