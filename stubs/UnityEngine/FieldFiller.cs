@@ -95,9 +95,9 @@ namespace UnityEngine
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				// The class that the host names for the field: one of it above is the one it refers to.
-				Type edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+				Type edited = Edited(c, f) as Type;
 				Component above = Above(c, edited ?? ft);
-				Type concrete = above != null ? null : Concrete(c, f) ?? edited;
+				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))
@@ -289,8 +289,13 @@ namespace UnityEngine
 
 		static int Count(Component c, FieldInfo f, Type element)
 		{
-			object edited = EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
+			object edited = Edited(c, f);
 			return Math.Max(IndexedBy(c, f, element), edited is int ? (int)edited : 0);
+		}
+
+		static object Edited(Component c, FieldInfo f)
+		{
+			return EngineLoop.Edited != null ? EngineLoop.Edited(c, f) : null;
 		}
 
 		// The count of a list or array of objects that the holder's code indexes with an enum's value (less the number
