@@ -87,7 +87,7 @@ namespace Player
 			{ "CinemaMyController.fingureGesture", "FingureGesture" }, // CinemaMyController.cs:156,159
 		};
 
-		// A tagged child of the object carrying the component: QuestDetailController.cs:110 finds it, :246 asks its
+		// A tagged child of the object carrying the component: QuestDetailController.cs:161 finds it, :297 asks its
 		// parent for the MyController.
 		public static readonly Dictionary<Type, string> ChildTags = new Dictionary<Type, string> {
 			{ typeof(MyController), "3D_MyRstrn" },
@@ -106,21 +106,21 @@ namespace Player
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
 		};
 
-		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// Objects that the editor put under the scene's or a dialog's controller and no field holds: "<Controller>.<name>" → the
 		// component (its values below, by that name).
 		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
 			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
 			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
 			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
-			// The quest dialog's steps and rewards: StepListView.cs:80 and RewardListView.cs:29 read the lists that
-			// QuestDetailController.cs:74,75 hands them; StepView.cs:97 sends a step's tap to that dialog.
+			// The quest dialog's steps and rewards: StepListView.cs:80 and RewardListView.cs:28 read the lists that
+			// QuestDetailController.cs:102,103 hand them; StepView.cs:97 sends a step's tap to that dialog.
 			{ "QuestDetailController.Steps", typeof(StepListView) },
 			{ "QuestDetailController.Rewards", typeof(RewardListView) },
-			// The quest board's list: QuestboardDialogController.cs:36 hands it the quests, QuestboardItemView.cs:37 takes
+			// The quest board's list: QuestboardDialogController.cs:36 hands it the quests, QuestboardItemView.cs:41 takes
 			// that dialog for each row's taps.
 			{ "QuestboardDialogController.List", typeof(App.View.Common.Bind.BindSingleListView) },
 			// A recipe event's quest lines and its rewards: FeatureRecipeDialog.cs:71 and FeatureRecipeRewardDialog.cs:230
-			// hand the lists; RecipeQuestView.cs and RecipeRewardView.cs send a row's taps to those dialogs.
+			// hand the lists; RecipeQuestView.cs:89,94 and RecipeRewardView.cs:131 send a row's taps to those dialogs.
 			{ "FeatureRecipeDialog.QuestList", typeof(App.View.Common.Bind.BindSingleListView) },
 			{ "FeatureRecipeRewardDialog.RewardList", typeof(App.View.Common.Bind.BindSingleListView) },
 		};
@@ -321,30 +321,32 @@ namespace Player
 			// Quests and events (issue 15). MyController.cs:816 opens the quest dialog; RecipeDetailDialogController.cs:421
 			// takes the dialog that opened it from the quest for a QuestDetailController.
 			{ "MyController.questDialogPrefab", typeof(QuestDetailController) },
+			// CinemaMyController.cs:530 opens the same quest dialog from the cinema's home.
+			{ "CinemaMyController.questDialogPrefab", typeof(QuestDetailController) },
 			// QuestDetailController.cs:494 instantiates it for a story's cinema, :497 casts its dialog to the cinema's.
 			{ "QuestDetailController.StoryCinema", typeof(CinemaDialogController) },
 			// MyController.cs:689,692 pick the quest's or the board's clear effect and :697 shows it; the quest dialog's own
 			// clear effect is a QuestClearDialogController (QuestDetailController.cs:23).
 			{ "MyController.QuestClearAnimationPrefab", typeof(QuestClearDialogController) },
 			{ "MyController.QuestboardClearAnimationPrefab", typeof(QuestClearDialogController) },
-			// CinemaViewBase.cs:31 and CinemaPanelControllerBase.cs:19-48 send each step's end to the cinema by message;
+			// CinemaViewBase.cs:30 and CinemaPanelControllerBase.cs:19-48 send each step's end to the cinema by message;
 			// CinemaDialogController.cs:179-202 receives them, the controller above the panels and views.
 			{ "CinemaViewBase.cinema_controller", typeof(CinemaDialogController) },
 			{ "CinemaPanelControllerBase.cinema_controller", typeof(CinemaDialogController) },
-			// StepListView.cs:80 and RewardListView.cs:29 read them, QuestDetailController.cs:74,75 hands the lists;
-			// StepListView.cs:107 and RewardListView.cs:55 ask each row for its view.
+			// StepListView.cs:80 and RewardListView.cs:28 read them, QuestDetailController.cs:102,103 hand the lists;
+			// StepListView.cs:108 and RewardListView.cs:55 ask each row for its view.
 			{ "QuestDetailController.Steps.BindPath", "Steps" },
 			{ "QuestDetailController.Rewards.BindPath", "Rewards" },
 			{ "StepListView.stepPrefab", typeof(StepView) },
 			{ "StepListView.stepNoButtonPrefab", typeof(StepView) },
 			{ "RewardListView.rewardPrefab", typeof(RewardView) },
-			// BindSingleListView.cs:28 reads it, :42 asks each row for its ListViewBase; QuestboardDialogController.cs:36 sets
-			// "quests", QuestboardItemView.cs:45 takes a row's quest.
+			// BindSingleListView.cs:28 reads it, :45 asks each row for its ListViewBase; QuestboardDialogController.cs:36 sets
+			// "quests", QuestboardItemView.cs:55 takes a row's quest.
 			{ "QuestboardDialogController.List.BindPath", "quests" },
 			{ "QuestboardDialogController.List.itemPrefab", typeof(App.Questboard.QuestboardItemView) },
 			// QuestboardDialogController.cs:58 opens it with the quest, QuestPopupDialogController.cs:31 reads it.
 			{ "QuestboardDialogController.questlistPopup", typeof(QuestPopupDialogController) },
-			// BindSingleListView.cs:28 reads them, :42 asks each row for its ListViewBase: FeatureRecipeDialog.cs:71 hands
+			// BindSingleListView.cs:28 reads them, :45 asks each row for its ListViewBase: FeatureRecipeDialog.cs:71 hands
 			// the quest lines and :140 the ranking's rewards, FeatureRecipeRewardDialog.cs:230 the rewards of a line.
 			{ "FeatureRecipeDialog.QuestList.BindPath", "QuestList" },
 			{ "FeatureRecipeDialog.QuestList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestView) },
@@ -354,12 +356,18 @@ namespace Player
 			{ "FeatureRecipeRewardDialog.RewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRewardView) },
 			// FeatureRecipeRewardDialog.cs:249 presses a line's tab, one for each of the event's lines (:190 names them
 			// TabName1, TabName2 …; the data holds two); :254 presses the unreceived (0) or received (1) tab; :280 shows
-			// THUMB_MAX (:14) thumbnails.
+			// THUMB_MAX (:18) thumbnails.
 			{ "FeatureRecipeRewardDialog.categoryTabList", 2 },
 			{ "FeatureRecipeRewardDialog.compTabList", 2 },
 			{ "FeatureRecipeRewardDialog.rewardImage", 4 },
-			// RankingDialogController.cs:167 presses a tab by its index, :176-184 name three: total, own, friends.
+			// RankingDialogController.cs:167 presses a tab by its index, :177-184 name three: total, own, friends.
 			{ "RankingDialogController.tabButtons", 3 },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type, :91 opens its prefab; MyController.cs:520,542 show the
+			// story quest's, the one StoryQuestDirectiveTutorialController.cs:56 keys by StoryQuest; its steps are the two
+			// guidances whose tails :17,18 hold.
+			{ "MyController.storyQuestDTManager.type", DirectiveTutorialManager.Type.StoryQuest },
+			{ "MyController.storyQuestDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.StoryQuestDirectiveTutorialController) },
+			{ "StoryQuestDirectiveTutorialController.steps", 2 },
 		};
 
 		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
