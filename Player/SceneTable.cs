@@ -93,8 +93,8 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
-		// the editor put it there; the scene's buttons call their handlers.
+		// Parts of a scene or a dialog that no field holds: a child of its object named after the class and carrying it,
+		// as the editor put it there; the scene's buttons call their handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
 			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
@@ -104,6 +104,19 @@ namespace Player
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
 			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+			// GachaListsView.cs:20 lays out the GachaList that GachaController.cs:82 hands; a machine's tap
+			// (GachaListView.cs:68) opens it through GachaController.cs:136.
+			{ typeof(App.Controller.Gacha.GachaController), new[] { typeof(App.View.Gacha.GachaListsView) } },
+			// A dialog's parts: GachaCollectionListsView.cs:22 lays out what GachaCollectionController.cs:36 hands; a
+			// cell's tap (GachaCollectionListView.cs:86) opens its detail through GachaController.cs:118.
+			{ typeof(App.Controller.Gacha.GachaCollectionController), new[] { typeof(App.View.Gacha.GachaCollectionListsView) } },
+			// StarCoinController.cs:46 hands the exchanges as "List" to a bound list; a row's tap (ExchangeItemView.cs:40)
+			// sends OnExchange (StarCoinController.cs:92).
+			{ typeof(App.Controller.StarCoin.StarCoinController), new[] { typeof(App.View.Common.Bind.BindListView) } },
+			// StarShopBaseController.cs:39,40 hand the contents and their "Total", the count a paginator reads
+			// (BindPaginatorView.cs:59); a cell's tap sends OnSelect (StarShopItemView.cs:71). A tab sends the method it
+			// names with itself (MenuTabButtonView.cs:70).
+			{ typeof(App.Controller.StarShop.StarShopAvatarController), new[] { typeof(App.View.Common.Bind.BindPaginatorView), typeof(App.View.StarShop.AvatarMenuTabButtonView) } },
 		};
 
 		// Objects that the editor put under the scene's or a dialog's controller and no field holds: "<Controller>.<name>" → the
@@ -148,6 +161,13 @@ namespace Player
 			// KitchenIceBoxController.cs:68 draws the ice box list on enable, which KitchenController.cs:313 loads first;
 			// KitchenController.cs:1015 opens it, :1067 closes it.
 			"KitchenController.kitchenIceBoxController",
+		};
+
+		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name.
+		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
+			// GachaAnimationController.cs:126 plays Gacha_1 and waits for OnReadyCake, which :124 says the clip's event
+			// calls; GachaSEController.cs:22 sends it to the animated object's parent, where :138 plays on.
+			{ "Gacha_1", "GachaSEController.ReadyCake" },
 		};
 
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
@@ -222,6 +242,34 @@ namespace Player
 			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
 			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
 			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// ShopInteriorController.cs:160 shows the tab of a number, :34-41 name six.
+			{ "ShopInteriorController.genreTabs", 6 },
+			// The same for the avatar shop: ShopAvatarController.cs:80 loads, :383 hands the items, ShopAvatarItemView.cs:186
+			// hands the row's item; AvatarViewBase.cs:229 reads the avatar that ShopAvatarController.cs:89 hands.
+			{ "ShopAvatarController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopAvatarController.paginatorView.listPrefab", typeof(App.View.Shop.ShopAvatarItemView) },
+			{ "ShopAvatarController.paginatorView._itemCountPerPage", 10 },
+			{ "ShopAvatarController.myAvatarView.BindPath", "FittingAvatar" },
+			// And the peco packs: ShopPecoController.cs:33 loads, :102 hands the packs, ShopPecoItemView.cs:66 the row.
+			{ "ShopPecoController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopPecoController.paginatorView.listPrefab", typeof(App.View.Shop.ShopPecoItemView) },
+			{ "ShopPecoController.paginatorView._itemCountPerPage", 10 },
+			// GachaTopController.cs:383,387 open a draw's result with a GachaResult and an OnClose, which
+			// GachaResultController.cs:93,95 read; it shows a multiple draw at :150.
+			{ "GachaTopController.gachaResultDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			{ "GachaTopController.gachaResultMultipleDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			// BindHelper.cs:519 reads the list that StarCoinController.cs:46 hands; :533 makes an ExchangeItemView a row.
+			{ "StarCoinController.BindListView.BindPath", "List" },
+			{ "StarCoinController.BindListView.listPrefab", typeof(App.View.StarCoin.ExchangeItemView) },
+			{ "StarShopAvatarController.BindPaginatorView.BindPath", "Contents" },
+			{ "StarShopAvatarController.BindPaginatorView.listPrefab", typeof(App.View.StarShop.StarShopItemView) },
+			{ "StarShopAvatarController.BindPaginatorView._itemCountPerPage", 10 },
+			// StarShopItemController.cs:99 filters by the tab's argument; StarShopAvatarController.cs:39 names "0",
+			// every item.
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.methodName", "OnFilterByCategory" },
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.argument", "0" },
+			// StarShopRecipeController.cs:129 fills nine recipe views a page, :76 counts nine recipes a page.
+			{ "StarShopRecipeController.recipeViews", 9 },
 			// Friends and social.
 			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
 			{ "FriendListController.tabButtonOnList", 3 },
@@ -261,6 +309,18 @@ namespace Player
 			{ "HistoryController.presentPaginator.CellCount", 10 },
 			{ "HistoryController.thanksPaginator.CellCount", 10 },
 			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// RankingDialogController.cs:167 clicks a tab by its index, :173-182 name three: total, my total, friend total.
+			{ "RankingDialogController.tabButtons", 3 },
+			// RankingDialogController.cs:135,147,159 hand each tab's ranking to its list, which holds a page; each row is a
+			// RankingItemView: RankingItemView.cs:130,135 send the row's uid to RankingDialogController.cs:207,220.
+			{ "RankingDialogController.totalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.totalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			// RankingItemView.cs:95 alternates two background colours below the top three; which ones, no line shows.
+			{ "RankingItemView.colorCycle", new List<UnityEngine.Color> { new UnityEngine.Color(), new UnityEngine.Color() } },
 			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
 			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
 			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },

@@ -94,14 +94,15 @@ namespace UnityEngine
 				else if (mb == null || !Filling(mb))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
+				bool sought = SoughtAbove(c, ft);
 				// The class that the host names for the field: one of it above is the one it refers to.
 				Type edited = Edited(c, f) as Type;
-				Component above = Above(c, edited ?? ft);
+				Component above = Above(c, edited ?? ft, sought);
 				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))
-					f.SetValue(c, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(c, MakeChild(sought && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
 		}
 
@@ -133,8 +134,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
-		// stands beside the holder, where the holder's own resets of its children leave it be.
+		// Whether the holder's code also looks for the class in its parents (a close button's dialog, a list's scroll
+		// panel): the field refers to one of that class above, else its object stands beside the holder, where the
+		// holder's own resets of its children leave it be.
 		static bool SoughtAbove(Component c, Type type)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
@@ -150,14 +152,13 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
-		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it), or
-		// a prefab's own class.
+		// Whether the type is being filled further up the chain; a prefab is an asset of its own, which may hold a
+		// component of the class that holds the prefab (a thread dialog's own feed).
 		static bool Filling(Type t)
 		{
-			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
-			// A prefab of a class already being made as a prefab further up is that same asset, not a new one.
-			return filling.IndexOf(t, start) >= 0 || prefabStarts.Exists(i => filling[i] == t);
+			int start = prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
+			bool holder = start > 0 && filling[start - 1] == t && filling.IndexOf(t, start) < 0;
+			return filling.Contains(t) && !(holder && !IsPrefab(t) && !prefabStarts.Exists(i => filling[i] == t));
 		}
 
 		static bool Wirable(Type t)
@@ -209,17 +210,18 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to; within a prefab, one of the prefab's own.
-		static Component Above(Component c, Type type)
+		// class, or of an abstract class it derives from (of any class, where the holder's code looks for it in its
+		// parents), refers to; within a prefab, one of the prefab's own, but for the dialog that holds it.
+		static Component Above(Component c, Type type, bool any = false)
 		{
-			if (type == null || type.Assembly == stubs)
+			if (type == null || type.Assembly == stubs && !any)
 				return null;
 			for (Transform t = c.transform; t != null; t = t.parent) {
 				foreach (Component o in t.gameObject.components) {
-					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
+					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || (type.IsAbstract || any) && type.IsInstanceOfType(o)))
 						return o;
 				}
-				if (t.gameObject.isPrefab)
+				if (t.gameObject.isPrefab && !IsPrefab(type))
 					break;
 			}
 			return null;
