@@ -598,9 +598,6 @@ namespace Player
 			return GameObject.Find(path);
 		}
 
-<<<<<<< HEAD
-		// The first object down the path, where rows made from one prefab share a name; "name[N]" is the N-th of them.
-=======
 		// The button that sends itself: on a wired object, the one the editor placed there under that name.
 		static GameObject Sender(string path)
 		{
@@ -610,8 +607,7 @@ namespace Player
 			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
 		}
 
-		// The first object down the path, where rows made from one prefab share a name.
->>>>>>> main
+		// The first object down the path, where rows made from one prefab share a name; "name[N]" is the N-th of them.
 		static Transform Match(Transform parent, string[] names, int i)
 		{
 			if (i == names.Length) {

@@ -29,14 +29,12 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
-<<<<<<< HEAD
 		// An object of the editor's that no field holds, under its holder, wired as a field's would be; for the host.
 		public static GameObject MakeChild(GameObject holder, string name, Type component)
 		{
 			return FieldFiller.MakeChild(holder, name, component);
 		}
 
-=======
 		// An object that the editor put in a scene or a prefab: the game's code finds on it the components it asks for.
 		public static GameObject Placed(string name)
 		{
@@ -47,7 +45,6 @@ namespace UnityEngine
 		// null; set by the host (the clips are missing art).
 		public static Func<string, string> ClipEvent;
 
->>>>>>> main
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> lateUpdaters = new List<MonoBehaviour>();
