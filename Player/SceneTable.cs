@@ -420,8 +420,6 @@ namespace Player
 			{ "FeatureRecipeRewardDialog.categoryTabList", 2 },
 			{ "FeatureRecipeRewardDialog.compTabList", 2 },
 			{ "FeatureRecipeRewardDialog.rewardImage", 4 },
-			// RankingDialogController.cs:167 presses a tab by its index, :177-184 name three: total, own, friends.
-			{ "RankingDialogController.tabButtons", 3 },
 			// DirectiveTutorialManager.cs:76 keys the hint by its type, :91 opens its prefab; MyController.cs:520,542 show the
 			// story quest's, the one StoryQuestDirectiveTutorialController.cs:56 keys by StoryQuest; its steps are the two
 			// guidances whose tails :17,18 hold.
