@@ -112,7 +112,7 @@ namespace App.Tests
 		[Fact]
 		public void TheQuestBoardFinishesAQuestAndLeadsToAnother()
 		{
-			var run = new PlayerRun().Run("Top", Home("tap OnClickQuestboardIcon", "tap " + Board + "[1]/OnClickFinish", "close",
+			var run = new PlayerRun().Run("Top", Home("tap OnClickQuestboardIcon", "tap " + Board + "#2/OnClickFinish", "close",
 				"tap OnClickQuestboardIcon", "tap " + Board, "tap OnClickButton"));
 			Assert.Contains("quests: 2 items", run.Output);
 			Assert.Contains("count: 4/10", run.Output);
