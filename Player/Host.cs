@@ -210,9 +210,22 @@ namespace Player
 			}
 			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
 				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
-				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				object held = FindField(type, entry.Value)?.GetValue(c);
+				var parent = (held as Component)?.gameObject ?? held as GameObject ?? Placed(c, entry.Value);
 				child.transform.parent = parent.transform;
 			}
+		}
+
+		// An object that no field holds, placed under the component's object: it carries the class of its name.
+		static GameObject Placed(Component c, string name)
+		{
+			var go = EngineLoop.Placed(name);
+			go.transform.parent = c.transform;
+			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+			if (type != null) {
+				go.AddComponent(type);
+			}
+			return go;
 		}
 
 		static void Placeholder(UnityEngine.Object asset)
@@ -247,7 +260,7 @@ namespace Player
 		// the class of a component field.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) && (value is int || value is Type[]) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
 		}
 
 		static bool Named(Type type, string name)
@@ -619,7 +632,7 @@ namespace Player
 			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
 		}
 
-		// The first object down the path, where rows made from one prefab share a name; "name[N]" is the N-th of them.
+		// The first object down the path, where rows made from one prefab share a name.
 		static Transform Match(Transform parent, string[] names, int i)
 		{
 			if (i == names.Length) {
