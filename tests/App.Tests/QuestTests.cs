@@ -71,11 +71,15 @@ namespace App.Tests
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
-		[Fact]
-		public void AcceptingTheRewardTellsTheServerShowsTheAlertAndReturnsHome()
+		[Theory]
+		[InlineData(false, "POST /quest/rewardget?")]
+		[InlineData(true, "POST /dailyquest/rewardget?")]
+		public void AcceptingTheRewardTellsTheServerShowsTheAlertAndReturnsHome(bool daily, string request)
 		{
-			var run = new PlayerRun().Run("Top", Home("tap OnClickQuestIcon", "tap OnClickAcceptButton", "close"));
-			Assert.Contains("POST /quest/rewardget?format=json&_pf=android&_ss=s-0001 form: chapter_id=1 story_id=2", run.Output);
+			var run = new PlayerRun();
+			run.Answer("quest", System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "quest.json")).Replace("{\"quest\": {", "{\"quest\": {\"isDaily\": " + daily.ToString().ToLower() + ", "));
+			run.Run("Top", Home("tap OnClickQuestIcon", "tap OnClickAcceptButton", "close"));
+			Assert.Contains(request + "format=json&_pf=android&_ss=s-0001 form: chapter_id=1 story_id=2", run.Output);
 			Assert.Contains("AlertText: QuestDetailDialog_Alert_PresentToBox", run.Output);
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("== dialog:", run.Screen);
