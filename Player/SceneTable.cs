@@ -89,7 +89,7 @@ namespace Player
 			{ "CinemaMyController.fingureGesture", "FingureGesture" }, // CinemaMyController.cs:156,159
 		};
 
-		// A tagged child of the object carrying the component: QuestDetailController.cs:110 finds it, :246 asks its
+		// A tagged child of the object carrying the component: QuestDetailController.cs:161 finds it, :297 asks its
 		// parent for the MyController.
 		public static readonly Dictionary<Type, string> ChildTags = new Dictionary<Type, string> {
 			{ typeof(MyController), "3D_MyRstrn" },
@@ -121,7 +121,7 @@ namespace Player
 			{ typeof(App.Controller.StarShop.StarShopAvatarController), new[] { typeof(App.View.Common.Bind.BindPaginatorView), typeof(App.View.StarShop.AvatarMenuTabButtonView) } },
 		};
 
-		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// Objects that the editor put under the scene's or a dialog's controller and no field holds: "<Controller>.<name>" → the
 		// component (its values below, by that name).
 		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
 			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
@@ -130,6 +130,17 @@ namespace Player
 			// FloorOtherController.cs:175 hands the friend's tables to a bound list, as the own floor's; its rows' dishes
 			// send their tap to the controller (TableStatusServeView.cs:97).
 			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
+			// The quest dialog's steps and rewards: StepListView.cs:80 and RewardListView.cs:28 read the lists that
+			// QuestDetailController.cs:102,103 hand them; StepView.cs:97 sends a step's tap to that dialog.
+			{ "QuestDetailController.Steps", typeof(StepListView) },
+			{ "QuestDetailController.Rewards", typeof(RewardListView) },
+			// The quest board's list: QuestboardDialogController.cs:36 hands it the quests, QuestboardItemView.cs:41 takes
+			// that dialog for each row's taps.
+			{ "QuestboardDialogController.List", typeof(App.View.Common.Bind.BindSingleListView) },
+			// A recipe event's quest lines and its rewards: FeatureRecipeDialog.cs:71 and FeatureRecipeRewardDialog.cs:230
+			// hand the lists; RecipeQuestView.cs:89,94 and RecipeRewardView.cs:131 send a row's taps to those dialogs.
+			{ "FeatureRecipeDialog.QuestList", typeof(App.View.Common.Bind.BindSingleListView) },
+			{ "FeatureRecipeRewardDialog.RewardList", typeof(App.View.Common.Bind.BindSingleListView) },
 		};
 
 		// The views that the editor put under a controller and the code binds by their own key, with no field that
@@ -395,6 +406,54 @@ namespace Player
 			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
 			// IceBoxServeDialogController.cs:76 reads the first rank star, as the recipe detail does.
 			{ "IceBoxServeDialogController.rank", 1 },
+			// Quests and events (issue 15). MyController.cs:816 opens the quest dialog; RecipeDetailDialogController.cs:421
+			// takes the dialog that opened it from the quest for a QuestDetailController.
+			{ "MyController.questDialogPrefab", typeof(QuestDetailController) },
+			// CinemaMyController.cs:530 opens the same quest dialog from the cinema's home.
+			{ "CinemaMyController.questDialogPrefab", typeof(QuestDetailController) },
+			// QuestDetailController.cs:494 instantiates it for a story's cinema, :497 casts its dialog to the cinema's.
+			{ "QuestDetailController.StoryCinema", typeof(CinemaDialogController) },
+			// MyController.cs:689,692 pick the quest's or the board's clear effect and :697 shows it; the quest dialog's own
+			// clear effect is a QuestClearDialogController (QuestDetailController.cs:23).
+			{ "MyController.QuestClearAnimationPrefab", typeof(QuestClearDialogController) },
+			{ "MyController.QuestboardClearAnimationPrefab", typeof(QuestClearDialogController) },
+			// CinemaViewBase.cs:30 and CinemaPanelControllerBase.cs:19-48 send each step's end to the cinema by message;
+			// CinemaDialogController.cs:179-202 receives them, the controller above the panels and views.
+			{ "CinemaViewBase.cinema_controller", typeof(CinemaDialogController) },
+			{ "CinemaPanelControllerBase.cinema_controller", typeof(CinemaDialogController) },
+			// StepListView.cs:80 and RewardListView.cs:28 read them, QuestDetailController.cs:102,103 hand the lists;
+			// StepListView.cs:108 and RewardListView.cs:55 ask each row for its view.
+			{ "QuestDetailController.Steps.BindPath", "Steps" },
+			{ "QuestDetailController.Rewards.BindPath", "Rewards" },
+			{ "StepListView.stepPrefab", typeof(StepView) },
+			{ "StepListView.stepNoButtonPrefab", typeof(StepView) },
+			{ "RewardListView.rewardPrefab", typeof(RewardView) },
+			// BindSingleListView.cs:28 reads it, :45 asks each row for its ListViewBase; QuestboardDialogController.cs:36 sets
+			// "quests", QuestboardItemView.cs:55 takes a row's quest.
+			{ "QuestboardDialogController.List.BindPath", "quests" },
+			{ "QuestboardDialogController.List.itemPrefab", typeof(App.Questboard.QuestboardItemView) },
+			// QuestboardDialogController.cs:58 opens it with the quest, QuestPopupDialogController.cs:31 reads it.
+			{ "QuestboardDialogController.questlistPopup", typeof(QuestPopupDialogController) },
+			// BindSingleListView.cs:28 reads them, :45 asks each row for its ListViewBase: FeatureRecipeDialog.cs:71 hands
+			// the quest lines and :140 the ranking's rewards, FeatureRecipeRewardDialog.cs:230 the rewards of a line.
+			{ "FeatureRecipeDialog.QuestList.BindPath", "QuestList" },
+			{ "FeatureRecipeDialog.QuestList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestView) },
+			{ "FeatureRecipeDialog.rankingRewardList.BindPath", "CurrentRewardList" },
+			{ "FeatureRecipeDialog.rankingRewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRankingRewardView) },
+			{ "FeatureRecipeRewardDialog.RewardList.BindPath", "RewardList" },
+			{ "FeatureRecipeRewardDialog.RewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRewardView) },
+			// FeatureRecipeRewardDialog.cs:249 presses a line's tab, one for each of the event's lines (:190 names them
+			// TabName1, TabName2 …; the data holds two); :254 presses the unreceived (0) or received (1) tab; :280 shows
+			// THUMB_MAX (:18) thumbnails.
+			{ "FeatureRecipeRewardDialog.categoryTabList", 2 },
+			{ "FeatureRecipeRewardDialog.compTabList", 2 },
+			{ "FeatureRecipeRewardDialog.rewardImage", 4 },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type, :91 opens its prefab; MyController.cs:520,542 show the
+			// story quest's, the one StoryQuestDirectiveTutorialController.cs:56 keys by StoryQuest; its steps are the two
+			// guidances whose tails :17,18 hold.
+			{ "MyController.storyQuestDTManager.type", DirectiveTutorialManager.Type.StoryQuest },
+			{ "MyController.storyQuestDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.StoryQuestDirectiveTutorialController) },
+			{ "StoryQuestDirectiveTutorialController.steps", 2 },
 			// The tutorial (issue 14). TutorialInitializeController.cs:181,230 read a title for each of the eleven panels
 			// that :72-91 list; the titles' keys are the editor's (empty: the header stays hidden).
 			{ "TutorialInitializeController.titles", 11 },

@@ -29,6 +29,12 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
+		// An object of the editor's that no field holds, under its holder, wired as a field's would be; for the host.
+		public static GameObject MakeChild(GameObject holder, string name, Type component)
+		{
+			return FieldFiller.MakeChild(holder, name, component);
+		}
+
 		// An object that the editor put in a scene or a prefab: the game's code finds on it the components it asks for.
 		public static GameObject Placed(string name)
 		{
