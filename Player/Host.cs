@@ -219,6 +219,21 @@ namespace Player
 					}
 					go.AddComponent((Type)value);
 				}
+			} else if (value is Array && field.FieldType.IsGenericType) {
+				// A list of plain values: an element for each that the table gives, holding its strings and numbers,
+				// its objects wired under one named after it.
+				var list = (IList)Activator.CreateInstance(field.FieldType);
+				foreach (object given in (Array)value) {
+					object e = Activator.CreateInstance(given.GetType(), true);
+					foreach (FieldInfo f in given.GetType().GetFields().Where(f => f.FieldType == typeof(string) || f.FieldType.IsValueType)) {
+						f.SetValue(e, f.GetValue(given));
+					}
+					var go = new GameObject(name + "[" + list.Count + "]");
+					go.transform.parent = c.transform;
+					EngineLoop.Fill(e, go);
+					list.Add(e);
+				}
+				field.SetValue(c, list);
 			} else {
 				field.SetValue(c, value);
 			}
@@ -252,7 +267,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message], scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -262,7 +277,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -334,7 +349,8 @@ namespace Player
 			if (go == null) {
 				return "nothing to tap: " + target;
 			}
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A button's message other than the click (a UIButtonMessage's function) is named after the path.
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", SendMessageOptions.DontRequireReceiver);
 			return null;
 		}
 
@@ -415,9 +431,11 @@ namespace Player
 			return Roots().SelectMany(r => r.GetComponentsInChildren<DialogController>()).ToArray();
 		}
 
+		// The dialog opened last, as the game's dialog history holds it.
 		public static DialogController TopDialog()
 		{
-			return OpenDialogs().LastOrDefault();
+			DialogController top = App.Global.History.PeekDialog();
+			return top != null && top.gameObject.activeInHierarchy ? top : OpenDialogs().LastOrDefault();
 		}
 
 		public string Screen()

@@ -113,6 +113,26 @@ namespace Player
 			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
 			// no other code opens that dialog.
 			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
+			// MyPresentController.cs:166 finds a tab by its type; :20 names the item tab, :122 "item or food" (料理), the
+			// food presents that :305 serves.
+			{ "MyPresentController.presentTabList", new[] { new MyPresentController.PresentTab { type = "item" }, new MyPresentController.PresentTab { type = "food" } } },
+			// MyPresentController.cs:93 binds a tab's presents under its list's key, as :99 binds its count under the tab's
+			// type: each list's key is its tab's type.
+			{ "MyPresentController.presentTabList[0].paginatorView.BindPath", "item" },
+			{ "MyPresentController.presentTabList[1].paginatorView.BindPath", "food" },
+			// BindPoolListView.cs:386 makes the rows of a tab's list; MyPresentController.cs:93 binds the presents, whose
+			// row PresentItemView.cs:58 shows.
+			{ "MyPresentController.presentTabList[0].paginatorView.CellPrefab", typeof(App.View.My.PresentItemView) },
+			{ "MyPresentController.presentTabList[1].paginatorView.CellPrefab", typeof(App.View.My.PresentItemView) },
+			// BindPoolListView.cs:284 shows as many rows as the cell count, MyPresentController.cs:82 asks for a page of
+			// that many; MyPresentService.cs:24 names a page of presents twenty.
+			{ "MyPresentController.presentTabList[0].paginatorView.CellCount", 20 },
+			{ "MyPresentController.presentTabList[1].paginatorView.CellCount", 20 },
+			// MyPresentReceivedController.cs:56 binds the received presents as "List", :71 plays the drop of each row under
+			// listParent, PresentReceivedItemView.cs:40 shows one: a list of a row a present.
+			{ "MyPresentReceivedController.listParent", typeof(App.View.Common.Bind.BindSingleListView) },
+			{ "MyPresentReceivedController.listParent.BindPath", "List" },
+			{ "MyPresentReceivedController.listParent.itemPrefab", typeof(App.View.My.PresentReceivedItemView) },
 		};
 	}
 }

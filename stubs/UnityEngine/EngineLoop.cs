@@ -39,6 +39,13 @@ namespace UnityEngine
 			get { return inFrame; }
 		}
 
+		// Fills a value of a [Serializable] class of the game's as the editor would have, its objects under the holder; the
+		// host calls it for the elements of a list that its table gives.
+		public static void Fill(object value, GameObject holder)
+		{
+			FieldFiller.FillPlain(value, holder);
+		}
+
 		public static void Step()
 		{
 			inFrame = true;

@@ -39,7 +39,32 @@ namespace UnityEngine
 				EngineLoop.Filled(c);
 		}
 
-		static bool Serialized(FieldInfo f)
+		// A value of a [Serializable] class of the game's (an element of a list in the inspector): its serialized fields
+		// are filled as a component's are, their objects made under the holder.
+		internal static void FillPlain(object o, GameObject holder)
+		{
+			for (Type t = o.GetType(); t != null && t.Assembly != stubs && t != typeof(object); t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(Declared)) {
+					Type ft = f.FieldType;
+					if (!Serialized(f) || f.GetValue(o) != null)
+						continue;
+					if (ft == typeof(string))
+						f.SetValue(o, "");
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(o, Activator.CreateInstance(ft));
+					else if (Wirable(ft) && !ft.IsAbstract)
+						f.SetValue(o, MakeChild(holder, f.Name, ft).Find(ft));
+				}
+			}
+		}
+
+		internal static bool Plain(Type t)
+		{
+			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+				&& t.Assembly != stubs && t.Assembly != typeof(object).Assembly;
+		}
+
+		internal static bool Serialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
 				return false;
@@ -51,6 +76,9 @@ namespace UnityEngine
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
 				f.SetValue(c, "");
+			} else if (ft == typeof(AnimationCurve)) {
+				// Unity's serializer never leaves a curve null: an empty one, flat at 0.
+				f.SetValue(c, new AnimationCurve());
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
 				Array array = Array.CreateInstance(ft.GetElementType(), IndexedBy(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)

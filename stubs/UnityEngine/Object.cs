@@ -262,15 +262,29 @@ namespace UnityEngine
 					object v = f.GetValue(c);
 					if (v == null)
 						continue;
-					object nv = RemapValue(v, map);
+					object nv = RemapValue(v, map, FieldFiller.Serialized(f));
 					if (!ReferenceEquals(nv, v))
 						f.SetValue(c, nv);
 				}
 			}
 		}
 
-		static object RemapValue(object v, Dictionary<Object, Object> map)
+		// A serialized value of a plain [Serializable] class is copied as Unity's serialization copies it: a new instance
+		// holding the original's serialized fields.
+		static object RemapValue(object v, Dictionary<Object, Object> map, bool serialized = false)
 		{
+			if (v == null)
+				return null;
+			if (serialized && FieldFiller.Plain(v.GetType())) {
+				object copy = Activator.CreateInstance(v.GetType(), true);
+				for (Type t = v.GetType(); t != typeof(object); t = t.BaseType) {
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+						if (FieldFiller.Serialized(f))
+							f.SetValue(copy, RemapValue(f.GetValue(v), map, true));
+					}
+				}
+				return copy;
+			}
 			Object o = v as Object;
 			if (o != null) {
 				Object to;
@@ -281,8 +295,8 @@ namespace UnityEngine
 				Array na = (Array)a.Clone();
 				for (int i = 0; i < na.Length; i++) {
 					object e = na.GetValue(i);
-					if (e is Object)
-						na.SetValue(RemapValue(e, map), i);
+					if (e is Object || serialized)
+						na.SetValue(RemapValue(e, map, serialized), i);
 				}
 				return na;
 			}
@@ -291,7 +305,7 @@ namespace UnityEngine
 				IList src = (IList)v;
 				IList nl = (IList)Activator.CreateInstance(vt);
 				foreach (object e in src)
-					nl.Add(e is Object ? RemapValue(e, map) : e);
+					nl.Add(e is Object || serialized ? RemapValue(e, map, serialized) : e);
 				return nl;
 			}
 			return v;

@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace App.Tests
+{
+	public class HomeTests
+	{
+		// Home past its startup sequence: start dash, its alert, the daily and the fixed bonus, two promotions.
+		static readonly string[] Home = { "tap Go", "tap AgreeTerm", "close", "close", "close", "close", "close", "close" };
+
+		static PlayerRun RunHome(PlayerRun run, params string[] commands)
+		{
+			return run.Run("Top", Home.Concat(commands).ToArray());
+		}
+
+		static void InOrder(string output, params string[] parts)
+		{
+			int at = 0;
+			foreach (string part in parts) {
+				int found = output.IndexOf(part, at, StringComparison.Ordinal);
+				Assert.True(found >= 0, part + " not found after " + at);
+				at = found + part.Length;
+			}
+		}
+
+		[Fact]
+		public void ArrivingHomeLoadsItsDataAndClosesEachStartupDialogInTurn()
+		{
+			var run = RunHome(new PlayerRun());
+			foreach (string call in new[] { "/myrstn/loginbonus", "/ad/master", "/banner/list", "/myrstn?", "/room/load", "/promotion/list",
+					"/quest/judge", "/quest/check", "/myrstn/getpresentnum", "/thanksLetter/status" }) {
+				Assert.Contains("GET " + call, run.Output);
+			}
+			InOrder(run.Output, "== dialog: startdashController(Clone)", "AlertText: MyScene_StartdashDialog_Alert_PresentBox",
+				"== dialog: loginDailyBonusDialog(Clone)", "GET /image/getthumb?id=fixed", "== dialog: loginFixedBonusDialog(Clone)",
+				"title: Spring fair", "GET /promotion/noremind?id=11&is_checked=0", "title: Thank you", "GET /promotion/noremind?id=12");
+			Assert.DoesNotContain("== dialog:", run.Screen);
+			Assert.Contains("OtherUserProfile: よろしくね", run.Screen);
+			foreach (string value in new[] { "level: 1", "exp: 0/100", "stamina: 10/10", "peco: 1000", "diamond: 0", "badgeNumText: !", "badgeNumText: 3", "badgeNumText: 2" }) {
+				Assert.Contains(value, run.Screen);
+			}
+		}
+
+		[Fact]
+		public void TheStatusDialogOpensUnderTheScene()
+		{
+			var run = RunHome(new PlayerRun(), "tap LoadMyStatusDialog");
+			Assert.Contains("== dialog: statusDialogPrefab(Clone)", run.Screen);
+			Assert.Contains("MaxFriendsNumber: 30", run.Screen);
+		}
+
+		[Fact]
+		public void APresentTakenRaisesTheHeadersPecoAndReceivingAllOpensWhatWasReceived()
+		{
+			var run = RunHome(new PlayerRun(), "tap SceneMy/myIconViewManager/presentView",
+				"tap presentDialog(Clone)/presentTabList[0]/paginatorView/CellContainer/CellPrefab(Clone)/button", "tap OnReceiveAll",
+				"tap OnClickMyRestaurant");
+			InOrder(run.Output, "GET /present/list?page=1&count=20&format", "GET /present/list?page=1&count=20&type=food", "name: オムライス",
+				"GET /present/take?present_id=101", "peco: 1500", "GET /present/takeAll", "== dialog: presentReceivedDialog(Clone)",
+				"name: Top", "button: MyScene_PresentReceivedDialog_Button_Next", "GET /myrstn/getpresentnum", "== dialog: presentDialog(Clone)");
+		}
+
+		[Fact]
+		public void APresentAlreadyTakenShowsTheServersMessage()
+		{
+			var run = new PlayerRun();
+			run.Answer("present/take", "{\"peco\": 1000, \"exp\": 0, \"diamond\": 0, \"error_message\": \"受け取り済みです\"}");
+			RunHome(run, "tap SceneMy/myIconViewManager/presentView",
+				"tap presentDialog(Clone)/presentTabList[0]/paginatorView/CellContainer/CellPrefab(Clone)/button");
+			Assert.Contains("AlertText: 受け取り済みです", run.Screen);
+		}
+
+		[Fact]
+		public void WithNothingLeftThePresentsCloseIntoTheAllReceivedAlert()
+		{
+			var run = new PlayerRun();
+			run.Answer("present/list", "{\"total\": 0, \"list\": []}");
+			run.Answer("present/list.type=food", "{\"total\": 0, \"list\": []}");
+			RunHome(run, "tap SceneMy/myIconViewManager/presentView");
+			Assert.Contains("AlertText: PresentDialog_AllAccept_Message", run.Screen);
+			Assert.DoesNotContain("presentDialog(Clone)", run.Screen);
+		}
+
+		[Fact]
+		public void TheLoginBonusShowsTodaysRewardThenTomorrowsThenCloses()
+		{
+			var run = RunHome(new PlayerRun(), "dialog MyLoginBonusController", "tap TapAction", "tap TapAction");
+			InOrder(run.Output, "BonusText: 今日のログインボーナスは経験値だよ！", "RewardUrl: http://127.0.0.1", "getthumb?id=r3",
+				"BonusText: 明日はこれだよ！");
+			Assert.DoesNotContain("== dialog:", run.Screen);
+		}
+
+		[Fact]
+		public void TheDailyBonusIconOpensTheDailyBonusAgain()
+		{
+			var run = RunHome(new PlayerRun(), "tap SceneMy/myIconViewManager/loginDailyBonusView");
+			Assert.Contains("== dialog: loginDailyBonusDialog(Clone)", run.Screen);
+			Assert.Contains("messageText: ログインボーナス 2日目", run.Screen);
+		}
+	}
+}
