@@ -219,6 +219,12 @@ namespace Player
 					}
 					go.AddComponent((Type)value);
 				}
+			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAssignableFrom((Type)value)) {
+				// A view that the editor put beside a wired component.
+				var go = ((Component)field.GetValue(c)).gameObject;
+				if (go.GetComponents((Type)value).Length == 0) {
+					go.AddComponent((Type)value);
+				}
 			} else if (value is Array && field.FieldType.IsGenericType) {
 				// A list of plain values: an element for each that the table gives, holding its strings and numbers,
 				// its objects wired under one named after it.

@@ -133,6 +133,12 @@ namespace Player
 			{ "MyPresentReceivedController.listParent", typeof(App.View.Common.Bind.BindSingleListView) },
 			{ "MyPresentReceivedController.listParent.BindPath", "List" },
 			{ "MyPresentReceivedController.listParent.itemPrefab", typeof(App.View.My.PresentReceivedItemView) },
+			// Carousel.cs:67 pages through as many banners as BannerController.cs:40 counts; BannerController.cs:39 binds the
+			// banners, each a page of the carousel's grid (Carousel.cs:51), BannerView.cs:16 showing one.
+			{ "BannerController.carousel.BindPath", "BannerCount" },
+			{ "BannerController.carousel.grid", typeof(App.View.Common.Bind.BindSingleListView) },
+			{ "BannerController.carousel.grid.BindPath", "BannerList" },
+			{ "BannerController.carousel.grid.itemPrefab", typeof(App.View.My.BannerView) },
 		};
 	}
 }
