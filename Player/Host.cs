@@ -47,6 +47,9 @@ namespace Player
 			Application.platform = RuntimePlatform.OSXEditor;
 			UnityEngine.Debug.isDebugBuild = true;
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
+			EngineLoop.IsAsset = t => SceneTable.Prefabs.Any(p => p.IsAssignableFrom(t));
+			EngineLoop.Edited = (c, f) => SceneTable.Values.Where(e => Edited(f, e.Value) && e.Key.EndsWith("." + f.Name)
+				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
 			Resources.Placeholder = Placeholder;
@@ -67,16 +70,15 @@ namespace Player
 		}
 
 		// Laid out as the code looks the scene up: the object carrying the scene's controller (named as
-		// DebugPanelController.cs:82 shows), under it the UI Root with its camera (SceneManager.cs:573), and past the
-		// title the common header and footer under the camera (CommonFooterController.cs:123).
+		// DebugPanelController.cs:82 shows) is the UI Root, found under the scene (SceneManager.cs:573) and above its
+		// views (InputFieldView.cs:41), with its camera; past the title the common header and footer under the camera
+		// (CommonFooterController.cs:123).
 		static void MakeScene(string name)
 		{
 			var scene = new GameObject("Scene" + name);
-			var root = new GameObject("UI Root");
-			root.transform.parent = scene.transform;
-			root.AddComponent<UIRoot>();
+			scene.AddComponent<UIRoot>();
 			var camera = new GameObject("Camera");
-			camera.transform.parent = root.transform;
+			camera.transform.parent = scene.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
 			Type type = ControllerType(name);
@@ -88,6 +90,12 @@ namespace Player
 			making = name;
 			header = null;
 			try {
+				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
+				foreach (Type part in Parts(type)) {
+					var go = new GameObject(part.Name);
+					go.transform.parent = scene.transform;
+					go.AddComponent(part);
+				}
 				Component controller = scene.AddComponent(type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
@@ -149,9 +157,15 @@ namespace Player
 					go.tag = entry.Value;
 				}
 			}
+			foreach (string entry in SceneTable.Inactive) {
+				if (Holds(c, (entry + ".").Split('.'))) {
+					c.gameObject.SetActive(false);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
-				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
+				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
+				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
 			}
@@ -183,6 +197,13 @@ namespace Player
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
+		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
+		// the class of a component field.
+		static bool Edited(FieldInfo field, object value)
+		{
+			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+		}
+
 		static bool Named(Type type, string name)
 		{
 			for (Type t = type; t != null; t = t.BaseType) {
@@ -206,12 +227,23 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view.
+		// A GameObject field gets the component class, a prefab's controller or a row's view, and so does the object of
+		// a component field; an empty field typed with a dialog's controller gets the prefab of that class, one of
+		// another component class a child carrying the class; a list or an array gets that count of wired objects.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			if (field.FieldType == typeof(GameObject)) {
-				var go = field.GetValue(c) as GameObject;
+			Transform part = value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && making != null
+				? GameObject.Find("Scene" + making + "/" + ((Type)value).Name)?.transform : null;
+			if (part != null) {
+				// A field of a part's class refers to the scene's part, instead of the one the engine made for it.
+				var made = field.GetValue(c) as Component;
+				if (made != null) {
+					UnityEngine.Object.Destroy(made.gameObject);
+				}
+				field.SetValue(c, part.GetComponents((Type)value)[0]);
+			} else if (value is Type && (field.FieldType == typeof(GameObject) || field.GetValue(c) is Component)) {
+				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					// A dialog's object is a prefab, inactive until the code instantiates it.
 					if (EngineLoop.IsPrefab((Type)value)) {
@@ -219,11 +251,13 @@ namespace Player
 					}
 					go.AddComponent((Type)value);
 				}
-			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAssignableFrom((Type)value)) {
-				// A view that the editor put beside a wired component.
-				var go = ((Component)field.GetValue(c)).gameObject;
-				if (go.GetComponents((Type)value).Length == 0) {
-					go.AddComponent((Type)value);
+			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
+				if (EngineLoop.IsPrefab((Type)value)) {
+					field.SetValue(c, Resources.Load<GameObject>(((Type)value).Name).GetComponent((Type)value));
+				} else {
+					var go = new GameObject(name);
+					go.transform.parent = c.transform;
+					field.SetValue(c, go.AddComponent((Type)value));
 				}
 			} else if (value is Array && field.FieldType.IsGenericType) {
 				// A list of plain values: an element for each that the table gives, holding its strings and numbers,
@@ -240,6 +274,20 @@ namespace Player
 					list.Add(e);
 				}
 				field.SetValue(c, list);
+			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType)) {
+				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+				IList list = field.FieldType.IsArray ? Array.CreateInstance(element, (int)value) : (IList)Activator.CreateInstance(field.FieldType);
+				for (int i = 0; i < (int)value; i++) {
+					var go = new GameObject(name + "[" + i + "]");
+					go.transform.parent = c.transform;
+					Component e = go.AddComponent(element);
+					if (field.FieldType.IsArray) {
+						list[i] = e;
+					} else {
+						list.Add(e);
+					}
+				}
+				field.SetValue(c, list);
 			} else {
 				field.SetValue(c, value);
 			}
@@ -250,12 +298,12 @@ namespace Player
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
-		// <Scene>Controller, else the name without underscores, else the one the code shows.
+		// The one the code shows, else <Scene>Controller, else the name without underscores.
 		static Type ControllerType(string scene)
 		{
 			string shown;
 			SceneTable.Controllers.TryGetValue(scene, out shown);
-			foreach (string name in new[] { scene + "Controller", scene.Replace("_", "") + "Controller", shown }) {
+			foreach (string name in new[] { shown, scene + "Controller", scene.Replace("_", "") + "Controller" }) {
 				var named = gameTypes.Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 				Type type = named.OrderBy(t => typeof(SceneController).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
 				if (type != null) {
@@ -273,7 +321,8 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message], scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
+			+ "tap <button text>, set <field or path/to/widget> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -283,7 +332,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message]" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]] | tap <path/to/object>/<Method> [text]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -297,6 +346,9 @@ namespace Player
 						// What the menu's LoadSceneButton does.
 						App.Global.SceneManager.LoadScene(words[1], request);
 					}
+					break;
+				case "set":
+					error = words.Length < 3 ? "usage: set <field or path/to/widget> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -336,14 +388,20 @@ namespace Player
 		}
 
 		// Stands in for the touch that the editor's button wiring, SendMessage or an NGUI event delegate would
-		// deliver; those reach handlers of any access.
+		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
-			MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
-			if (!target.Contains("/") && receiver != null) {
+			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it); the
+			// scene's buttons reach its parts too (SceneTable.Parts).
+			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
+			IEnumerable<MonoBehaviour> receivers = top == null ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>());
+			if (top is SceneController) {
+				receivers = receivers.Concat(Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
+			}
+			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType)).ToArray();
+					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -351,13 +409,83 @@ namespace Player
 					return null;
 				}
 			}
-			GameObject go = FindObject(target);
-			if (go == null) {
-				return "nothing to tap: " + target;
+			// tap <path>/<Method> [text]: what an NGUI event delegate, or a plug-in's message, delivers to that object.
+			int slash = target.LastIndexOf('/');
+			string message = target.Substring(slash + 1);
+			GameObject holder = slash < 0 ? null : FindObject(target.Substring(0, slash));
+			if (holder != null && holder.GetComponents<MonoBehaviour>().Any(m => Handler(m.GetType(), message, 0) != null || Handler(m.GetType(), message, 1) != null)) {
+				holder.SendMessage(message, args.Length > 0 ? string.Join(" ", args) : null, SendMessageOptions.DontRequireReceiver);
+				return null;
 			}
-			// A button's message other than the click (a UIButtonMessage's function) is named after the path.
-			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", SendMessageOptions.DontRequireReceiver);
+			GameObject go = FindObject(target);
+			if (go != null) {
+				// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
+				// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
+				bool flag;
+				object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
+				go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+				return null;
+			}
+			// Else a button that a behaviour draws in OnGUI, touched by its text.
+			GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
+			EngineLoop.Step();
+			bool pressed = GUI.Touched == null;
+			GUI.Touched = null;
+			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
+		}
+
+		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row
+		// view), or the word as a value.
+		static object Arg(string word, Type type)
+		{
+			if (type == typeof(UnityEngine.UI.InputField)) {
+				var input = new GameObject("InputField").AddComponent<UnityEngine.UI.InputField>();
+				input.text = word;
+				return input;
+			}
+			if (type == typeof(GameObject)) {
+				return FindObject(word);
+			}
+			if (typeof(Component).IsAssignableFrom(type)) {
+				GameObject go = FindObject(word);
+				return go == null ? null : go.GetComponents(type).FirstOrDefault();
+			}
+			return Convert.ChangeType(word, type);
+		}
+
+		// Stands in for the keyboard or the finger on a widget: at a path, or in a field of the top dialog, else of the
+		// scene's controller: an input's text (NGUI's or uGUI's), a slider's value, a label's text.
+		static string Set(string name, string value)
+		{
+			GameObject go;
+			if (name.Contains("/")) {
+				go = FindObject(name);
+			} else {
+				MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
+				FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
+				go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			}
+			if (go == null) {
+				return "nothing to set: " + name;
+			}
+			if (go.GetComponents<UIInput>().Length > 0) {
+				go.GetComponents<UIInput>()[0].value = value;
+			} else if (go.GetComponents<UnityEngine.UI.InputField>().Length > 0) {
+				go.GetComponents<UnityEngine.UI.InputField>()[0].text = value;
+			} else if (go.GetComponents<UISlider>().Length > 0) {
+				go.GetComponents<UISlider>()[0].value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+			} else if (go.GetComponents<UILabel>().Length > 0) {
+				go.GetComponents<UILabel>()[0].text = value;
+			} else {
+				return "nothing to set on " + name;
+			}
 			return null;
+		}
+
+		static Type[] Parts(Type controller)
+		{
+			Type[] parts;
+			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -390,8 +518,9 @@ namespace Player
 			if (dialog == null) {
 				return "no dialog to close";
 			}
-			Transform placed = dialog.transform.Find("CloseButton");
-			var button = placed == null ? null : placed.GetComponent<CloseDialogButton>();
+			// Looked up without the engine stand-in's wiring, which would make the button on a wired dialog.
+			Transform placed = Match(dialog.transform, new[] { "CloseButton" }, 0);
+			var button = placed == null ? null : placed.GetComponents<CloseDialogButton>().FirstOrDefault();
 			if (button == null) {
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
@@ -412,13 +541,28 @@ namespace Player
 					return root;
 				}
 				if (path.StartsWith(root.name + "/")) {
-					Transform found = root.transform.Find(path.Substring(root.name.Length + 1));
+					Transform found = Match(root.transform, path.Substring(root.name.Length + 1).Split('/'), 0);
 					if (found != null) {
 						return found.gameObject;
 					}
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The first object down the path, where rows made from one prefab share a name.
+		static Transform Match(Transform parent, string[] names, int i)
+		{
+			if (i == names.Length) {
+				return parent;
+			}
+			foreach (Transform child in parent) {
+				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				if (found != null) {
+					return found;
+				}
+			}
+			return null;
 		}
 
 		static IEnumerable<GameObject> Roots()
@@ -448,10 +592,13 @@ namespace Player
 		{
 			var text = new StringBuilder();
 			SceneController scene = SceneController();
-			string loading = App.Global.SceneManager.nowSceneName;
+			// The scene being loaded, while the scene manager loads one (a maintenance load names none).
+			bool busy = (bool)FindField(typeof(App.Util.SceneManager), "loading").GetValue(App.Global.SceneManager);
+			string loading = busy ? App.Global.SceneManager.nowSceneName : null;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
-			if (emptyScene != null && (loading == null || loading == emptyScene)) {
+			// Application.LoadLevel loads a scene past the game's scene manager (DevToolManager.cs:19).
+			if (emptyScene != null && (loading == null || loading == emptyScene || scene == null && Application.loadedLevelName == emptyScene)) {
 				text.AppendLine("== scene: " + emptyScene + " (empty)");
 			} else if (loading != null && loading != name) {
 				text.AppendLine("== scene: " + loading + " (loading)");
@@ -464,8 +611,20 @@ namespace Player
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
 				Values(dialog.Dispatcher, text);
+				// A controller inside the dialog, such as its loading bar, with its own values.
+				foreach (ControllerBase inner in dialog.GetComponentsInChildren<ControllerBase>()) {
+					if (!(inner is DialogController)) {
+						Values(inner.Dispatcher, text);
+					}
+				}
 			}
 			foreach (UILabel label in Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())) {
+				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
+					text.AppendLine(label.name + ": " + label.text);
+				}
+			}
+			// The debug screens' uGUI texts (DebugTableView.cs:21, DebugAspectController.cs:17).
+			foreach (UnityEngine.UI.Text label in Roots().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>())) {
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
 					text.AppendLine(label.name + ": " + label.text);
 				}
@@ -473,7 +632,7 @@ namespace Player
 			return text.ToString();
 		}
 
-		// The values a controller hands its views: texts as they are, a list or a paginator as its count.
+		// The values a controller hands its views: texts, numbers and flags as they are, a list or a paginator as its count.
 		static void Values(App.Dispatcher dispatcher, StringBuilder text)
 		{
 			foreach (string key in dispatcher.Keys) {
@@ -481,8 +640,12 @@ namespace Player
 				if (value is App.Util.IPaginator) {
 					value = ((App.Util.IPaginator)value).GetList();
 				}
-				if (value is string && ((string)value).Length > 0) {
+				FieldInfo id = value == null ? null : value.GetType().GetField("uid") ?? value.GetType().GetField("id");
+				if (value is string && ((string)value).Length > 0 || value is ValueType) {
 					text.AppendLine("  " + key + ": " + value);
+				} else if (value is App.Model.ModelBase && id != null) {
+					// A model by its id.
+					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
 				}

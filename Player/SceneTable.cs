@@ -3,10 +3,16 @@
 using System;
 using System.Collections.Generic;
 using App.Controller;
+using App.Controller.Closet;
 using App.Controller.Common;
 using App.Controller.My;
+using App.Controller.DebugTool;
+using App.Controller.DecoRoomEdit;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Common.Bind;
+using App.View.Common.Button;
+using App.View.DebugTool;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -14,7 +20,7 @@ namespace Player
 {
 	public static class SceneTable
 	{
-		// Scene → root controller, where neither <Scene>Controller nor the name without underscores is one.
+		// Scene → root controller, where the code shows another than <Scene>Controller or the name without underscores.
 		public static readonly Dictionary<string, string> Controllers = new Dictionary<string, string> {
 			// SocialFeedTopController.cs:44,47 embeds the own and the friends' feed.
 			{ "SocialFeed", "SocialFeedTopController" },
@@ -84,15 +90,47 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
+		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
+		// the editor put it there; the scene's buttons call their handlers.
+		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
+			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
+			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
+			{ typeof(DebugToolController), new[] { typeof(DevToolManager) } },
+			// CharaEditPanelController.cs:37 hands the chosen character to its parent, CharaEditDebugController.cs:34.
+			{ typeof(CharaEditDebugController), new[] { typeof(CharaEditPanelController) } },
+			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
+			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
+			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
 			// puts the dressed avatar's texture on it: an avatar animation is drawn with that material.
 			{ "SsAnimation.Materials", new[] { new UnityEngine.Material((UnityEngine.Shader)null) { name = "Avatar_texture_Mat_NonColorMixAlpha" } } },
+			// MyAvatarContainerView.cs:80 takes the avatar's food part, :84 carries the served dishes on it.
+			{ "SsAnimation.PartList", new[] { new SsPartRes { Name = "food" } } },
+		};
+
+		// Component classes whose wired objects are prefab assets outside the hierarchy, instantiated on use.
+		public static readonly Type[] Prefabs = {
+			// ContainerViewBase.cs:35 instantiates the status view it shows, :36 activates the copy; :33 clears the
+			// row's children (the stoves' and the tables' rows).
+			typeof(App.View.Common.StatusBase),
+			// HelpManager.cs:199 instantiates the gauge, :201 activates the copy, :203 waits until it destroys itself.
+			typeof(App.Controller.Kitchen.HelpGauge),
+		};
+
+		// Wired objects that the editor saved inactive, "<Component>.<field>[.<field>…]": the code opens them itself.
+		public static readonly string[] Inactive = {
+			// KitchenIceBoxController.cs:68 draws the ice box list on enable, which KitchenController.cs:313 loads first;
+			// KitchenController.cs:1015 opens it, :1067 closes it.
+			"KitchenController.kitchenIceBoxController",
 		};
 
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
-		// of the last field (a component class for a GameObject field: the prefab's controller or row view).
+		// of the last field (a component class for a GameObject field: the prefab's controller or row view; a count for
+		// a list; a class for a field typed with an abstract class).
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
 			// AvatarViewBase.cs:229 reads it; MyController.cs:349 hands the own avatar, :374 waits on this view.
 			{ "MyController.myAvatarView.avatarView.BindPath", "MyAvatar" },
@@ -109,10 +147,106 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
+			// Settings and support.
+			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
+			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
+			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
+			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
+			// BindPoolListView.cs:108,109 read them; :111 names these counts.
+			{ "SettingNoticeController.listView.CellCount", 10 },
+			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
+			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
+			{ "SettingNoticeController.tabList", 2 },
+			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
+			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
+			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
+			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
+			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
+			// Kitchen
+			// BindHelper.cs:166 reads it; KitchenController.cs:269 hands the own stoves.
+			{ "KitchenController.containerList.BindPath", "Stoves" },
+			// BindHelper.cs:196 instantiates the row, :199 asks it for its view; StoveContainerView.cs:70 picks the stove's status.
+			{ "KitchenController.containerList.listPrefab", typeof(App.View.Kitchen.StoveContainerView) },
+			// PagedRecipeDialogController.cs:331 fills nine recipe views a page, :283 counts nine recipes a page.
+			{ "PagedRecipeDialogController.recipeViews", 9 },
+			// RecipeDetailDialogController.cs:113 reads the first rank star; no line names how many the row holds.
+			{ "RecipeDetailDialogController.rank", 1 },
+			// StarsView.cs:83 draws MAX_RATING (:17) stars.
+			{ "StarsView.stars", 4 },
+			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
+			// level-up hint.
+			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
+			{ "KitchenController.recipeLevelupDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.RecipeLevelupDirectiveTutorialController) },
 			// Home (issue 8).
 			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
 			// no other code opens that dialog.
 			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
+			// Floor (issue 10). BindHelper.cs:166 reads it; FloorController.cs:1011 hands the tables to the list that
+			// TableListManager.cs:45 keeps beside it.
+			{ "FloorController.tableListManager.BindPath", "Tables" },
+			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
+			// takes the table.
+			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
+			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
+			// Shops and gacha.
+			// BindListViewBase reads BindPath (BindHelper.cs:519) and listPrefab (:533); ShopInteriorController.cs:294 sets
+			// "ShopItems", :121 takes the row's ShopInteriorItemView.
+			{ "ShopInteriorController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopInteriorController.paginatorView.listPrefab", typeof(App.View.Shop.ShopInteriorItemView) },
+			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
+			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
+			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// Friends and social.
+			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
+			{ "FriendListController.tabButtonOnList", 3 },
+			// HistoryController.cs:169 clicks a tab by its index, :193-222 name three: help, present, thanks.
+			{ "HistoryController.tabButtonOnList", 3 },
+			// SocialFeedTopController.cs:85 clicks a tab by its index, :109-124 name three: help, friend's, own activity.
+			{ "SocialFeedTopController.tabButtonOnList", 3 },
+			// FriendListController.cs:594 fills a view for each friend of a page, :29 shows nine a page.
+			{ "FriendListController.friendViews", 9 },
+			// DirectiveTutorialManager.cs:86 opens the prefab and keys its state by type; FriendListController.cs:224 shows
+			// the friend list's, the one FriendDirectiveTutorialController.cs:92,36 drives with that controller and type.
+			{ "FriendListController.friendDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.FriendDirectiveTutorialController) },
+			{ "FriendListController.friendDTManager.type", DirectiveTutorialManager.Type.Friend },
+			// DirectiveTutorialController.cs:163 shows the steps in turn; FriendDirectiveTutorialController.cs:54,67,83,150
+			// focus four: the friend tab, the request tab, the request button, the search tab.
+			{ "FriendDirectiveTutorialController.steps", 4 },
+			// FriendListSelectDialogController.cs:94,102 read the id of the filter or sort button pressed;
+			// FriendListController.cs:123-137 name each choice and :164-177 give its id.
+			{ "FriendListSelectDialogController.filterTab.All.buttonId", 0 },
+			{ "FriendListSelectDialogController.filterTab.CanHelp.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Name.buttonId", 0 },
+			{ "FriendListSelectDialogController.sortTab.New.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Old.buttonId", 2 },
+			{ "FriendListSelectDialogController.sortTab.HighLevel.buttonId", 3 },
+			{ "FriendListSelectDialogController.sortTab.LowLevel.buttonId", 4 },
+			{ "FriendListSelectDialogController.sortTab.Login.buttonId", 5 },
+			// BindPoolPaginatorView.cs:23 pages by the cells a list holds; FriendListService.cs:49,84 page a friend list ten
+			// at a time. Each row is a FriendItemView: FriendItemView.cs:187-205 send the row's uid to
+			// FriendListController.cs:244,366,405,441 and FriendListBaseDialogController.cs:60,75-87.
+			{ "FriendListController.searchPoolPaginator.CellCount", 10 },
+			{ "FriendListController.searchPoolPaginator.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellCount", 10 },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			// The history lists page the same way: HistoryController.cs:203,211,219 and SocialFeedTopController.cs:115
+			// load a first page of the cells a list holds.
+			{ "HistoryController.helpPaginator.CellCount", 10 },
+			{ "HistoryController.presentPaginator.CellCount", 10 },
+			{ "HistoryController.thanksPaginator.CellCount", 10 },
+			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
+			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
+			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
+			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each: CharaNameView.cs:31 hands
+			// its character to the panel's OnCharaSelect.
+			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
+			{ "CharaEditPanelController.grid.BindPath", "Characters" },
+			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
+			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
+			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
+			// Home (issue 8): presents and banners.
 			// MyPresentController.cs:166 finds a tab by its type; :20 names the item tab, :122 "item or food" (料理), the
 			// food presents that :305 serves.
 			{ "MyPresentController.presentTabList", new[] { new MyPresentController.PresentTab { type = "item" }, new MyPresentController.PresentTab { type = "food" } } },
