@@ -201,7 +201,8 @@ namespace Player
 		// the class of a component field.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
+				&& field.FieldType.IsAssignableFrom((Type)value);
 		}
 
 		static bool Named(Type type, string name)

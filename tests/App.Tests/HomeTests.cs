@@ -37,7 +37,7 @@ namespace App.Tests
 				"title: Spring fair", "GET /promotion/noremind?id=11&is_checked=0", "title: Thank you", "GET /promotion/noremind?id=12");
 			Assert.DoesNotContain("== dialog:", run.Screen);
 			Assert.Contains("OtherUserProfile: よろしくね", run.Screen);
-			foreach (string value in new[] { "level: 1", "exp: 0/100", "stamina: 10/10", "peco: 1000", "diamond: 0", "badgeNumText: !", "badgeNumText: 3", "badgeNumText: 2" }) {
+			foreach (string value in new[] { "level: 1", "exp: 0/100", "stamina: 10/10", "peco: 1000", "diamond: 30", "badgeNumText: !", "badgeNumText: 3", "badgeNumText: 2" }) {
 				Assert.Contains(value, run.Screen);
 			}
 		}
@@ -97,6 +97,25 @@ namespace App.Tests
 			var run = RunHome(new PlayerRun(), "tap SceneMy/myIconViewManager/loginDailyBonusView");
 			Assert.Contains("== dialog: loginDailyBonusDialog(Clone)", run.Screen);
 			Assert.Contains("messageText: ログインボーナス 2日目", run.Screen);
+		}
+	
+
+		[Fact]
+		public void APromotionsDetailTellsTheServerAndGoesToItsScene()
+		{
+			var run = new PlayerRun().Run("Top", "tap Go", "tap AgreeTerm", "close", "close", "close", "close", "tap OnLoadDetail");
+			InOrder(run.Output, "title: Spring fair", "GET /promotion/noremind?id=11&is_checked=0", "GET /shop/home");
+			Assert.StartsWith("== scene: Shop", run.Screen);
+		}
+
+		[Fact]
+		public void TheBannerLeadsToItsSceneClosesAndReopensFromItsIcon()
+		{
+			var run = RunHome(new PlayerRun(), "tap SceneMy/banner/carousel OnClose", "tap SceneMy/myIconViewManager/bannerView",
+				"tap SceneMy/banner/carousel/grid/itemPrefab(Clone)");
+			InOrder(run.Output, "GET /banner/close", "GET /banner/reopen", "GET /shop/home");
+			Assert.Equal(1, run.Output.Split("GET /banner/list").Length - 1);
+			Assert.StartsWith("== scene: Shop", run.Screen);
 		}
 	}
 }
