@@ -273,6 +273,12 @@ namespace Player
 			{ "BannerController.carousel.grid", typeof(App.View.Common.Bind.BindSingleListView) },
 			{ "BannerController.carousel.grid.BindPath", "BannerList" },
 			{ "BannerController.carousel.grid.itemPrefab", typeof(App.View.My.BannerView) },
+			// ThanksLetterIconView.cs:17-24 is the thanks-letter icon's button: it holds the icon's view, whose class
+			// (MyIconThanksLetterView.cs:10) has no OnClick of its own; MyIconViewManager.cs:20 holds the icon.
+			{ "MyIconViewManager.thanksLetterView", typeof(App.View.ThanksLetter.ThanksLetterIconView) },
+			// BindPoolGridPaginatorView.cs:28 pages by the cells of its grid; ThanksLetterService.cs:145 pages the senders
+			// as friends (History.cs:36), which FriendListService.cs:45 pages ten at a time: one column of ten.
+			{ "ThanksLetterHistoryDialogController.paginatorView.CellCount", new UnityEngine.Vector2(1, 10) },
 		};
 	}
 }

@@ -117,5 +117,20 @@ namespace App.Tests
 			Assert.Equal(1, run.Output.Split("GET /banner/list").Length - 1);
 			Assert.StartsWith("== scene: Shop", run.Screen);
 		}
+	
+
+		[Fact]
+		public void AThanksLetterRaisesTheTitleRewardsItAndLeadsToASendersStatus()
+		{
+			var run = RunHome(new PlayerRun(), "tap SceneMy/myIconViewManager/thanksLetterView", "close", "tap OnClickDetailButton",
+				"tap OnLoadFriendDialog 2002");
+			InOrder(run.Output, "GET /thanksLetter/check", "== dialog: rewardDialogPrefab(Clone)", "Rewards: 2 items", "GET /thanksLetter/history",
+				"GET /user/get?uid=2002", "== dialog: statusDialog(Clone)");
+			string closed = run.Output.Substring(run.Output.IndexOf("GET /thanksLetter/history", StringComparison.Ordinal));
+			Assert.Contains("GET /thanksLetter/status", closed);
+			Assert.Contains("GET /myrstn/getpresentnum", closed);
+			Assert.Contains("Nickname: Hanako", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
 	}
 }
