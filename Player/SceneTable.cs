@@ -279,6 +279,14 @@ namespace Player
 			// BindPoolGridPaginatorView.cs:28 pages by the cells of its grid; ThanksLetterService.cs:145 pages the senders
 			// as friends (History.cs:36), which FriendListService.cs:45 pages ten at a time: one column of ten.
 			{ "ThanksLetterHistoryDialogController.paginatorView.CellCount", new UnityEngine.Vector2(1, 10) },
+			// NoticeDialogController.cs:38 and InfoDialogController.cs:32 bind the notices as "NoticeList" in the dialog's
+			// body; NoticeListView (NoticeView.cs:11) makes a row of each, NoticeView.cs:51 shows one.
+			{ "NoticeDialogController.noticeDialogBody", typeof(NoticeListView) },
+			{ "NoticeDialogController.noticeDialogBody.BindPath", "NoticeList" },
+			{ "NoticeDialogController.noticeDialogBody.listPrefab", typeof(NoticeView) },
+			// InfoDetailDialogController.cs:58,61 size the scroll bar of the detail's panel, with or without its link button.
+			{ "InfoDetailDialogController.draggablePanel.verticalScrollBar", typeof(UIScrollBar) },
+			{ "InfoDetailDialogController.draggablePanel.verticalScrollBar.background", typeof(UISprite) },
 		};
 	}
 }

@@ -2,6 +2,7 @@
 // shifting its clip range back. No touch input reaches it, so it moves only when the code asks.
 using UnityEngine;
 
+[RequireComponent(typeof(UIPanel))]
 public class UIDraggablePanel : MonoBehaviour
 {
 	public enum PulldownType

@@ -22,9 +22,16 @@ namespace UnityEngine
 		internal static void Fill(Component c)
 		{
 			Type type = c.GetType();
-			// The other stand-ins' own fields are theirs to set: only the game's classes are wired.
-			if (type.Assembly == stubs)
+			// The other stand-ins' own fields are theirs to set: only the game's classes are wired, and in the other
+			// stand-ins the objects that the host's table gives (a panel's scroll bar).
+			if (type.Assembly == stubs) {
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+					Type given = f.GetValue(c) == null && EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+					if (given != null)
+						f.SetValue(c, MakeChild(c.gameObject, f.Name, given).Find(given));
+				}
 				return;
+			}
 			bool prefab = c.gameObject.isPrefab;
 			if (prefab)
 				prefabStarts.Add(filling.Count);

@@ -132,5 +132,37 @@ namespace App.Tests
 			Assert.Contains("Nickname: Hanako", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
+	
+
+		[Fact]
+		public void ANewsNoticeIsReadThenOpensItsDetailWhoseLinkLeadsOn()
+		{
+			var run = RunHome(new PlayerRun(), "dialog NoticeDialogController", "tap NoticeDialogController(Clone)/noticeDialogBody/listPrefab(Clone)",
+				"tap OnLoadDetail");
+			InOrder(run.Output, "GET /notice/list", "titleText: メンテナンスのお知らせ", "GET /notice/read?id=301&is_info=1",
+				"== dialog: infoDetailDialogPrefab(Clone)", "label: メンテナンスを行います。", "GET /shop/home");
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Theory]
+		[InlineData("help", "GET /history/help")]
+		[InlineData("request_friend", "GET /friend/list")]
+		[InlineData("present", "GET /present/list")]
+		public void ANoticeLeadsWhereItsTypeSays(string type, string call)
+		{
+			var run = new PlayerRun();
+			run.Answer("notice/list", "{\"list\": [{\"id\": 7, \"type\": \"" + type + "\", \"message\": \"m\", \"ins_date\": \"2024-01-01 00:00:00\"}]}");
+			RunHome(run, "dialog NoticeDialogController", "tap NoticeDialogController(Clone)/noticeDialogBody/listPrefab(Clone)");
+			InOrder(run.Output, "GET /notice/read?id=7&format", call);
+		}
+
+		[Fact]
+		public void TheInfoWebViewShowsItsAddressAndOnCloseCountsTheInfoAgain()
+		{
+			var run = RunHome(new PlayerRun(), "tap SceneMy/footerInfoButton", "tap CloseDialog", "dialog InfoDialogController",
+				"tap InfoDialogController(Clone)/noticeDialogBody/listPrefab(Clone)");
+			InOrder(run.Output, "web view: ", "GET /info/num", "GET /info/list", "titleText: イベント開催", "GET /notice/read?id=401&is_info=1",
+				"label: 春のメニューが登場しました。");
+		}
 	}
 }

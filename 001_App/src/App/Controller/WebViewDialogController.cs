@@ -45,6 +45,8 @@ namespace App.Controller
 			}
 
 			SetMargins();
+			// No device web view on this host: the address it would show goes to the log.
+			Debug.Log("web view: " + url);
 			yield return 0;
 		}
 
