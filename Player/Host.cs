@@ -246,9 +246,13 @@ namespace Player
 			} else if (value is Type && (field.FieldType == typeof(GameObject) || field.GetValue(c) is Component)) {
 				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
-					// A dialog's object is a prefab, inactive until the code instantiates it.
+					// A dialog's object is a prefab, inactive until the code instantiates it; the class given takes the
+					// place of the one the engine stand-in guessed from the field's name.
 					if (EngineLoop.IsPrefab((Type)value)) {
 						go.SetActive(false);
+					}
+					foreach (Component guessed in go.GetComponents<MonoBehaviour>().Where(k => k.GetType().IsAssignableFrom((Type)value))) {
+						UnityEngine.Object.Destroy(guessed);
 					}
 					go.AddComponent((Type)value);
 				}

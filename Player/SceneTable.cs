@@ -287,6 +287,9 @@ namespace Player
 			// InfoDetailDialogController.cs:58,61 size the scroll bar of the detail's panel, with or without its link button.
 			{ "InfoDetailDialogController.draggablePanel.verticalScrollBar", typeof(UIScrollBar) },
 			{ "InfoDetailDialogController.draggablePanel.verticalScrollBar.background", typeof(UISprite) },
+			// StatusDialogController.cs:210 opens it to edit the own profile; SettingProfileController.cs:20 edits it, and
+			// holds the way back to the status dialog (:68).
+			{ "StatusDialogController.dialog", typeof(App.Controller.Setting.SettingProfileController) },
 		};
 	}
 }

@@ -45,9 +45,29 @@ namespace App.Tests
 		[Fact]
 		public void TheStatusDialogOpensUnderTheScene()
 		{
-			var run = RunHome(new PlayerRun(), "tap LoadMyStatusDialog");
-			Assert.Contains("== dialog: statusDialogPrefab(Clone)", run.Screen);
-			Assert.Contains("MaxFriendsNumber: 30", run.Screen);
+			var run = RunHome(new PlayerRun(), "tap LoadMyStatusDialog", "tap OnClickMyProfileEditButton");
+			InOrder(run.Output, "== dialog: statusDialogPrefab(Clone)", "MaxFriendsNumber: 30", "GET /setting/checkexamination");
+			Assert.Contains("FriendCode: ABC123", run.Screen);
+			Assert.DoesNotContain("statusDialogPrefab", run.Screen);
+		}
+
+		[Theory]
+		[InlineData("tap OnClickMyOtherButton", "MyOther")]
+		[InlineData("tap OnClickBbsButton", "SocialFeedOther")]
+		[InlineData("tap LoadFriendKitchen", "KitchenOther")]
+		public void TheVisitorsStatusLeadsToTheirPlaces(string button, string scene)
+		{
+			var run = RunHome(new PlayerRun(), "tap LoadFriendStatusDialog", button);
+			InOrder(run.Output, "GET /user/get?uid=2002", "Nickname: Hanako", "Profile: よろしくね");
+			Assert.StartsWith("== scene: " + scene, run.Screen);
+		}
+
+		[Fact]
+		public void RemovingTheVisitorAsAFriendAsksFirst()
+		{
+			var run = RunHome(new PlayerRun(), "tap LoadFriendStatusDialog", "tap OnRemoveFriend", "tap Ok");
+			InOrder(run.Output, "confirmText: Status_Dialog_Label_Text", "GET /friend/remove?friend_uid=2002");
+			Assert.DoesNotContain("== dialog:", run.Screen);
 		}
 
 		[Fact]
