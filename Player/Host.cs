@@ -429,6 +429,13 @@ namespace Player
 				bool flag;
 				object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
 				go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+				if (args.Length == 0 && !go.GetComponents<MonoBehaviour>().Any(m => Handler(m.GetType(), "OnClick", 0) != null)) {
+					// An object with no click handler is one the code finds under the finger (MyOtherController.cs:445):
+					// the finger is on it for a frame.
+					Input.Touched = go;
+					EngineLoop.Step();
+					Input.Touched = null;
+				}
 				return null;
 			}
 			// Else a button that a behaviour draws in OnGUI, touched by its text.

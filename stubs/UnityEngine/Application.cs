@@ -245,9 +245,13 @@ namespace UnityEngine
 			return false;
 		}
 
+		// The object under the finger while the host presses it for a frame (there is no screen to touch): the first
+		// button is down, and rays hit that object (Physics.RaycastAll).
+		public static GameObject Touched;
+
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && Touched != null;
 		}
 
 		public static bool GetMouseButtonUp(int button)

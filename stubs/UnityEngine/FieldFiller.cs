@@ -127,7 +127,7 @@ namespace UnityEngine
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
 			} else if (Wirable(ft)) {
 				Component above = Above(c, ft);
-				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
+				Type concrete = above != null ? null : (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null) ?? Concrete(c, f);
 				if (above != null)
 					f.SetValue(c, above);
 				else if (concrete != null && !Filling(concrete))

@@ -1,5 +1,5 @@
-// Stand-in for Unity's physics types: colliders hold their shape, and no ray ever hits anything (nothing is laid
-// out in space for real).
+// Stand-in for Unity's physics types: colliders hold their shape, and no ray hits anything but the object that the
+// host touches (nothing is laid out in space for real).
 namespace UnityEngine
 {
 	public struct Ray
@@ -46,9 +46,14 @@ namespace UnityEngine
 			return false;
 		}
 
+		// Only the object that the host touches is hit, by its collider (the one a touchable object has).
 		public static RaycastHit[] RaycastAll(Ray ray)
 		{
-			return new RaycastHit[0];
+			GameObject touched = Input.Touched;
+			if (touched == null)
+				return new RaycastHit[0];
+			Collider collider = (Collider)touched.Find(typeof(Collider)) ?? touched.AddComponent<BoxCollider>();
+			return new[] { new RaycastHit { collider = collider } };
 		}
 	}
 

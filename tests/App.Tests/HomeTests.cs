@@ -184,5 +184,55 @@ namespace App.Tests
 			InOrder(run.Output, "web view: ", "GET /info/num", "GET /info/list", "titleText: イベント開催", "GET /notice/read?id=401&is_info=1",
 				"label: 春のメニューが登場しました。");
 		}
+	
+
+		[Theory]
+		[InlineData("tap LoadKitchen", "== scene: KitchenOther", "GET /image/getavatar?id=2003")]
+		[InlineData("tap LoadFloor", "== scene: FloorOther", "GET /floor/load?uid=2003")]
+		[InlineData("tap LoadRandomVisitor", "== scene: MyOther", "GET /user/randomvisitor?current_uid=2003")]
+		[InlineData("tap showBbs", "== scene: SocialFeedOther", "GET /bbs/list?limit=20&owner_uid=2003")]
+		[InlineData("tap LoadStatusDialog", "Nickname: Taro", "== dialog: statusDialogPrefab(Clone)")]
+		public void ARandomVisitLeadsOnAndBackHome(string command, string shown, string call)
+		{
+			var run = RunHome(new PlayerRun(), "scene MyOther", command, "scene My");
+			string visit = run.Output.Substring(run.Output.IndexOf("GET /user/randomvisitor?current_uid=0&from=room", StringComparison.Ordinal));
+			InOrder(visit, "GET /user/get?uid=2003", "== scene: MyOther", "OtherUserProfile: また来てね", "isLuckyBoxExist: True", call);
+			Assert.Contains(shown, visit);
+			Assert.StartsWith("== scene: My", run.Screen);
+		}
+
+		[Fact]
+		public void TheLuckyBoxOpensThroughItsAnimationAndDropsItsPeco()
+		{
+			var run = RunHome(new PlayerRun(), "scene MyOther", "tap LuckyBox", "tap OnAnimationEnd", "close");
+			InOrder(run.Output, "GET /luckybox/open?box_type=normal&item_type=peco&item_id=0&item_num=100&uid=2003",
+				"== dialog: luckyBoxAnimeDialogPrefab(Clone)", "== dialog: luckyBoxResultDialogPrefab(Clone)");
+			Assert.Contains("peco: 1100", run.Screen);
+			Assert.DoesNotContain("== dialog:", run.Screen);
+		}
+
+		[Theory]
+		[InlineData(false, "== scene: Closet")]
+		[InlineData(true, "== dialog: itemMaxQuantityDialogPrefab(Clone)")]
+		public void AnItemInTheLuckyBoxLeadsToTheClosetOrPastTheLimitToThePresents(bool toPresents, string shown)
+		{
+			var run = new PlayerRun();
+			run.Answer("user/get.uid=2003", System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "user", "get.uid=2003.json"))
+				.Replace("\"item_type\": \"peco\", \"id\": \"0\"", "\"item_type\": \"avatar\", \"id\": \"630\""));
+			run.Answer("luckybox/open", "{\"currentPeco\": 1000, \"currentDiamond\": 30, \"isPresent\": " + (toPresents ? "true" : "false") + "}");
+			RunHome(run, "scene MyOther", "tap LuckyBox", "tap OnAnimationEnd", "tap OnClickLocationButton");
+			Assert.Contains("GET /luckybox/open?box_type=normal&item_type=avatar&item_id=630", run.Output);
+			Assert.Contains(shown, run.Output);
+		}
+
+		[Fact]
+		public void APromotionThatClosesInItsOwnLoadLetsTheStartupSequenceGoOn()
+		{
+			var run = new PlayerRun();
+			run.Answer("promotion/list", "{\"list\": [null, {\"id\": 12, \"title\": \"Thank you\", \"view\": \"\"}]}");
+			run.Run("Top", "tap Go", "tap AgreeTerm", "close", "close", "close", "close", "close");
+			Assert.Contains("title: Thank you", run.Output);
+			Assert.DoesNotContain("== dialog:", run.Screen);
+		}
 	}
 }
