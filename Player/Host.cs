@@ -423,6 +423,11 @@ namespace Player
 				return null;
 			}
 			GameObject go = FindObject(target);
+			// A disabled button takes no touch (its collider is off): the object's own, or the one its view holds.
+			if (go != null && args.Length == 0 && go.GetComponents<MonoBehaviour>().SelectMany(m => m is UIButton ? new[] { (UIButton)m } : m.GetType()
+					.GetFields(AnyField).Where(f => f.FieldType == typeof(UIButton)).Select(f => f.GetValue(m) as UIButton)).Any(b => b != null && !b.isEnabled)) {
+				return "nothing to tap: " + target + " is disabled";
+			}
 			if (go != null) {
 				// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
 				// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.

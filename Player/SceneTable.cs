@@ -57,6 +57,9 @@ namespace Player
 			{ "History", "History" },
 			{ "SocialFeed", "SocialFeed" },
 			{ "SocialFeedOther", "SocialFeedOther" },
+			// Home (issue 8): MainHeaderNavi.cs:388,389 take a Myroom header to stand over a home's controller, which
+			// FloorOther has not (FloorOtherController.cs:8 is another's floor): the floor's type.
+			{ "FloorOther", "Floor" },
 		};
 
 		// The header class that the scene's code asks for, where it is not the main one.
@@ -294,6 +297,10 @@ namespace Player
 			// when the animation ends; :593 shows the box's content, the LuckyBox that LuckyBoxDialogController.cs:10 reads.
 			{ "MyOtherController.luckyBoxAnimeDialogPrefab", typeof(LuckyBoxAnimeController) },
 			{ "MyOtherController.luckyBoxResultDialogPrefab", typeof(LuckyBoxDialogController) },
+			// PresentHistoryController.cs:87 clicks a tab by its index, :114 names the one this screen has: present; :116 loads
+			// a first page of the cells its list holds, as the history scene's lists do.
+			{ "PresentHistoryController.tabButtonOnList", 1 },
+			{ "PresentHistoryController.presentPaginator.CellCount", 10 },
 		};
 	}
 }

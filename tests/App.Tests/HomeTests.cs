@@ -234,5 +234,56 @@ namespace App.Tests
 			Assert.Contains("title: Thank you", run.Output);
 			Assert.DoesNotContain("== dialog:", run.Screen);
 		}
+	
+
+		[Fact]
+		public void TheSalesTheItemBoxAndThePresentHistoryShowTheirLists()
+		{
+			var run = RunHome(new PlayerRun(), "dialog MySalesController", "close", "dialog ItemboxDialogController", "close", "scene PresentHistory");
+			InOrder(run.Output, "GET /myrstn/sales", "TotalPeco: 1200", "Foods: 2 items", "Visitors: 2 items", "Items: 2 items",
+				"GET /history/present?page=1&count=10&order=desc");
+			Assert.StartsWith("== scene: PresentHistory", run.Screen);
+			Assert.Contains(": 2 items", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void SalesWithNothingSoldCloseInTheirOwnLoad()
+		{
+			var run = new PlayerRun();
+			run.Answer("myrstn/sales", "{\"result\": {\"totalPeco\": 0, \"foods\": [], \"visitors\": []}}");
+			RunHome(run, "dialog MySalesController");
+			Assert.Contains("GET /myrstn/sales", run.Output);
+			Assert.DoesNotContain("== dialog:", run.Screen);
+		}
+
+		[Fact]
+		public void TheCampaignsShowTheInviteAndTheShareWhichNeedsASignedInAccount()
+		{
+			var run = RunHome(new PlayerRun(), "dialog CampaignInviteDialogController", "close", "dialog CampaignShareDialog", "tap OnShareTwitter",
+				"tap OnPost");
+			InOrder(run.Output, "GET /campaign/invite", "InvitedNum: 1", "InviteCode: ABC123", "GET /campaign/share", "CanReceiveTwitter: True",
+				"Message: みんなでお店を開こう！");
+			Assert.Contains("AlertText: SnsPostAlertDialog_Alert_Format_ConnectFailed", run.Screen);
+			Assert.DoesNotContain("/campaign/share/receive", run.Output);
+		}
+
+		[Fact]
+		public void WithNoDailyBonusItsIconTakesNoTouch()
+		{
+			var run = new PlayerRun();
+			run.Answer("myrstn/loginbonus", "{\"checkSpan\": 300, \"isChangeDay\": false, \"dailyBonus\": null, \"fixedBonus\": null}");
+			run.Run("Top", "tap Go", "tap AgreeTerm", "close", "close", "close", "close", "tap SceneMy/myIconViewManager/loginDailyBonusView");
+			Assert.Contains("loginDailyBonusView is disabled", run.Output);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void AnotherPlayersFloorHasTheFloorsHeader()
+		{
+			var run = RunHome(new PlayerRun(), "scene FloorOther Uid 2002", "tap SceneFloorOther/Camera/Header OnToScreenShot");
+			Assert.Contains("title: Header_Navi_Title_Floor", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
 	}
 }
