@@ -114,6 +114,12 @@ namespace Player
 				}
 				// CommonFooterController.cs:121 reads its anchor with no check.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+				// After the header, as the rows' own fields may hold a header.
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					var go = new GameObject(child.Key.Split('.')[1]);
+					go.transform.parent = scene.transform;
+					go.AddComponent(child.Value);
+				}
 			} finally {
 				making = null;
 			}
@@ -168,6 +174,23 @@ namespace Player
 				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
+				// A prefab field's object is an asset outside the hierarchy: its values are reached through the holder.
+				string[] holder = path.Take(path.Length - 1).ToArray();
+				FieldInfo held = path.Length > 3 && Holds(c, holder) ? FindField(c.GetType(), holder[holder.Length - 1]) : null;
+				var asset = held == null ? null : held.GetValue(c) as Component;
+				if (asset != null && asset.transform.parent == null && FindField(asset.GetType(), path[path.Length - 1]) != null) {
+					SetValue(asset, path[path.Length - 1], entry.Value);
+				}
+			}
+			foreach (var entry in SceneTable.Finished.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var tween = (UITweener)FindField(type, entry.Key.Split('.')[1]).GetValue(c);
+				MethodInfo handler = Handler(type, entry.Value, 0);
+				EventDelegate.Set(tween.onFinished, () => handler.Invoke(c, null));
+			}
+			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
+				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
+				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				child.transform.parent = parent.transform;
 			}
 		}
 
@@ -380,7 +403,7 @@ namespace Player
 			return Screen();
 		}
 
-		// The key and value pairs after the name; a value that reads as a number is one.
+		// The key and value pairs after the name; a value that reads as a number is one, unless it stands in quotes.
 		static ControllerRequest Request(string[] words)
 		{
 			if (words.Length <= 2) {
@@ -388,7 +411,7 @@ namespace Player
 			}
 			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
 				int n;
-				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Trim('"');
 			}).ToArray());
 		}
 
@@ -405,8 +428,14 @@ namespace Player
 			}
 			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
+				MethodInfo touched = method == null && args.Length % 2 == 0 ? Handler(receiver.GetType(), target, 1) : null;
+				Type button = touched == null ? null : touched.GetParameters()[0].ParameterType;
+				if (button != null && typeof(Component).IsAssignableFrom(button)) {
+					method = touched;
+				}
 				if (method != null) {
-					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
+					object[] values = method == touched ? new object[] { Button(receiver, button, args) }
+						: method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
 					object result = method.Invoke(receiver, values);
 					if (result is IEnumerator) {
 						receiver.StartCoroutine((IEnumerator)result);
@@ -451,6 +480,20 @@ namespace Player
 			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
 		}
 
+		// The button that a handler taking it was touched through (a tab that sends itself), carrying the values that
+		// the editor set on it: tap OnTabClick type 0.
+		static Component Button(MonoBehaviour receiver, Type type, string[] pairs)
+		{
+			var go = new GameObject(type.Name);
+			go.transform.parent = receiver.transform;
+			Component button = go.AddComponent(type);
+			for (int i = 0; i < pairs.Length; i += 2) {
+				FieldInfo field = FindField(type, pairs[i]);
+				field.SetValue(button, Convert.ChangeType(pairs[i + 1], field.FieldType));
+			}
+			return button;
+		}
+
 		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row
 		// view), or the word as a value.
 		static object Arg(string word, Type type)
@@ -461,10 +504,14 @@ namespace Player
 				return input;
 			}
 			if (type == typeof(GameObject)) {
-				return FindObject(word);
+				return Sender(word);
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
+				// A dialog class names the prefab that the button hands on (a select dialog), as the dialog command loads it.
+				if (go == null && typeof(DialogController).IsAssignableFrom(type)) {
+					go = Resources.Load<GameObject>(word);
+				}
 				return go == null ? null : go.GetComponents(type).FirstOrDefault();
 			}
 			return Convert.ChangeType(word, type);
@@ -565,6 +612,15 @@ namespace Player
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The button that sends itself: on a wired object, the one the editor placed there under that name.
+		static GameObject Sender(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			GameObject holder = slash < 0 ? null : FindObject(path.Substring(0, slash));
+			Transform placed = holder == null ? null : holder.transform.Find(path.Substring(slash + 1));
+			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
 		}
 
 		// The first object down the path, where rows made from one prefab share a name.

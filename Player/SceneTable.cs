@@ -8,11 +8,14 @@ using App.Controller.Common;
 using App.Controller.My;
 using App.Controller.DebugTool;
 using App.Controller.DecoRoomEdit;
+using App.Controller.DirectiveTutorial;
 using App.Controller.StoryCinema;
 using App.Util;
+using App.View.Closet;
 using App.View.Common.Bind;
 using App.View.Common.Button;
 using App.View.DebugTool;
+using App.View.DecoRoomEdit;
 using App.View.Navi;
 using App.View.StarCoin;
 
@@ -106,6 +109,14 @@ namespace Player
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
 		};
 
+		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// component (its values below, by that name).
+		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
+			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
+			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
+			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+		};
+
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
 		public static readonly Dictionary<string, object> Assets = new Dictionary<string, object> {
 			// AvatarViewBase.cs:398 looks the avatar's material up among the sprite's by the name at :30, and :466
@@ -176,6 +187,9 @@ namespace Player
 			{ "RecipeDetailDialogController.rank", 1 },
 			// StarsView.cs:83 draws MAX_RATING (:17) stars.
 			{ "StarsView.stars", 4 },
+			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.
+			{ "KitchenOtherController.Stoves.BindPath", "Stoves" },
+			{ "KitchenOtherController.Stoves.listPrefab", typeof(App.View.Kitchen.StoveOtherContainerView) },
 			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
@@ -239,6 +253,18 @@ namespace Player
 			{ "HistoryController.presentPaginator.CellCount", 10 },
 			{ "HistoryController.thanksPaginator.CellCount", 10 },
 			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// RankingDialogController.cs:167 clicks a tab by its index, :173-182 name three: total, my total, friend total.
+			{ "RankingDialogController.tabButtons", 3 },
+			// RankingDialogController.cs:135,147,159 hand each tab's ranking to its list, which holds a page; each row is a
+			// RankingItemView: RankingItemView.cs:130,135 send the row's uid to RankingDialogController.cs:207,220.
+			{ "RankingDialogController.totalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.totalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.myTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellCount", 10 },
+			{ "RankingDialogController.friendTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
+			// RankingItemView.cs:95 alternates two background colours below the top three; which ones, no line shows.
+			{ "RankingItemView.colorCycle", new List<UnityEngine.Color> { new UnityEngine.Color(), new UnityEngine.Color() } },
 			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
 			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
 			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
@@ -249,6 +275,53 @@ namespace Player
 			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
 			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
 			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
+			// Closet and room editing.
+			// ClosetController.cs:175 dresses only a shown avatar, :311 dresses it; ClosetAvatarView.cs:17 plays the
+			// closet's animations.
+			{ "ClosetController.myAvatarView", typeof(ClosetAvatarView) },
+			// AvatarViewBase.cs:229 reads it; ClosetController.cs:91 hands the avatar being fitted.
+			{ "ClosetController.myAvatarView.BindPath", "MyAvatar" },
+			// BindPaginatorView.cs:129,289 lay out a page of the maxListNum (BindHelper.cs:464) items that
+			// ClosetController.cs:158 loads; :93 hands the items.
+			{ "ClosetController.paginatorView.BindPath", "ClosetItems" },
+			{ "ClosetController.paginatorView._itemCountPerPage", 10 },
+			{ "ClosetController.paginatorView.listPrefab", typeof(ClosetItemView) },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type, :86 shows its prefab; the managers are named for
+			// the hints (DirectiveTutorialManager.cs:32-36), ClosetSave and Interior have their own controllers, the
+			// others the common one that takes the hint's type (CommonDirectiveTutorialController.cs:8).
+			{ "ClosetController.closetDTManager.type", DirectiveTutorialManager.Type.Closet },
+			{ "ClosetController.closetDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "ClosetController.closetDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.Closet },
+			{ "ClosetController.closetSaveDTManager.type", DirectiveTutorialManager.Type.ClosetSave },
+			{ "ClosetController.closetSaveDTManager.directiveTutorialPrefab", typeof(ClosetSaveDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorDTManager.type", DirectiveTutorialManager.Type.Interior },
+			{ "DecoRoomEditController.interiorDTManager.directiveTutorialPrefab", typeof(InteriorDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorSaveDTManager.type", DirectiveTutorialManager.Type.InteriorSave },
+			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorSave },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.type", DirectiveTutorialManager.Type.InteriorNoSave },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorNoSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorNoSave },
+			// DirectiveTutorialController.cs:57,163 show steps[0] as a hint loads: a hint has a step at least; these
+			// controllers name none of theirs.
+			{ "CommonDirectiveTutorialController.steps", 1 },
+			{ "ClosetSaveDirectiveTutorialController.steps", 1 },
+			{ "InteriorDirectiveTutorialController.steps", 1 },
+			// DecoRoomEditController.cs:568-572 hands it the OK button's action, which ConfirmDialogController.cs:36 takes.
+			{ "DecoRoomEditController.confirmAllClearDialogPrefab", typeof(ConfirmDialogController) },
+			// DecoRoomEditController.cs:1208,1220 show the panel of a tab's number, :43-51 names the six tabs.
+			{ "DecoRoomEditController.PanelFilterbuttons", 6 },
+			// DecoRoomEditController.cs:252 pages the furniture by ten, :1134 hands them, :1135 their total.
+			{ "DecoRoomEditController.paginatorView.BindPath", "InteriorItems" },
+			{ "DecoRoomEditController.paginatorView._itemCountPerPage", 10 },
+			{ "DecoRoomEditController.paginatorView.listPrefab", typeof(DecoRoomEditInteriorItemView) },
+			// DecoRoomEditController.cs:256 pages the rooms by the server's count, :414 hands a page, :418 its count
+			// under the path that this paginator names: any but the furniture's "Total"; a page's cells are
+			// maxListNum's (BindHelper.cs:464).
+			{ "DecoRoomEditController.roomSelectPaginatorView.BindPath", "SelectRooms" },
+			{ "DecoRoomEditController.roomSelectPaginatorView.pathOfTotalCount", "SelectRoomsTotal" },
+			{ "DecoRoomEditController.roomSelectPaginatorView._itemCountPerPage", 10 },
+			{ "DecoRoomEditController.roomSelectPaginatorView.listPrefab", typeof(DecoRoomEditRoomSelectView) },
 			// Home (issue 8): presents and banners.
 			// MyPresentController.cs:166 finds a tab by its type; :20 names the item tab, :122 "item or food" (料理), the
 			// food presents that :305 serves.
@@ -301,6 +374,18 @@ namespace Player
 			// a first page of the cells its list holds, as the history scene's lists do.
 			{ "PresentHistoryController.tabButtonOnList", 1 },
 			{ "PresentHistoryController.presentPaginator.CellCount", 10 },
+		};
+
+		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).
+		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
+			// MenuButton.cs:144-147 takes taps again only once its slide has ended, :336 names the end's handler.
+			{ "MenuButton.menuSlide", "OnTweenFinish" },
+		};
+
+		// A field's object placed under another field's object of the same component, as the code reaches it.
+		public static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
+			// ClosetController.cs:429,438 show and hide the balloon's text through its parent, the balloon (:36).
+			{ "ClosetController.avatarFukidashi", "avatarFukidashiBox" },
 		};
 	}
 }

@@ -263,7 +263,7 @@ namespace App.Tests
 			var run = RunHome(new PlayerRun(), "dialog CampaignInviteDialogController", "close", "dialog CampaignShareDialog", "tap OnShareTwitter",
 				"tap OnPost");
 			InOrder(run.Output, "GET /campaign/invite", "InvitedNum: 1", "InviteCode: ABC123", "GET /campaign/share", "CanReceiveTwitter: True",
-				"Message: みんなでお店を開こう！");
+				"Message: レストランをはじめました！");
 			Assert.Contains("AlertText: SnsPostAlertDialog_Alert_Format_ConnectFailed", run.Screen);
 			Assert.DoesNotContain("/campaign/share/receive", run.Output);
 		}
