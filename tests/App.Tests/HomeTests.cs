@@ -146,7 +146,7 @@ namespace App.Tests
 				"tap OnLoadFriendDialog 2002");
 			InOrder(run.Output, "GET /thanksLetter/check", "== dialog: rewardDialogPrefab(Clone)", "Rewards: 2 items", "GET /thanksLetter/history",
 				"GET /user/get?uid=2002", "== dialog: statusDialog(Clone)");
-			string closed = run.Output.Substring(run.Output.IndexOf("GET /thanksLetter/history", StringComparison.Ordinal));
+			string closed = run.Output.Substring(run.Output.IndexOf("Rewards: 2 items", StringComparison.Ordinal));
 			Assert.Contains("GET /thanksLetter/status", closed);
 			Assert.Contains("GET /myrstn/getpresentnum", closed);
 			Assert.Contains("Nickname: Hanako", run.Screen);
@@ -199,6 +199,16 @@ namespace App.Tests
 			InOrder(visit, "GET /user/get?uid=2003", "== scene: MyOther", "OtherUserProfile: また来てね", "isLuckyBoxExist: True", call);
 			Assert.Contains(shown, visit);
 			Assert.StartsWith("== scene: My", run.Screen);
+		}
+
+		[Fact]
+		public void AnotherPlayersRestaurantLoadsThroughTheSceneManagerAndHomeComesBack()
+		{
+			var run = RunHome(new PlayerRun(), "scene MyOther Uid 2002", "scene My");
+			InOrder(run.Output, "GET /user/get?uid=2002", "== scene: MyOther", "OtherUserProfile: よろしくね", "title: Header_Navi_Title_Myroom",
+				"== scene: My");
+			Assert.StartsWith("== scene: My", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
 		}
 
 		[Fact]
