@@ -52,6 +52,7 @@ namespace Player
 				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			EngineLoop.ClipEvent = clip => SceneTable.ClipEvents.TryGetValue(clip, out string call) ? call : null;
 			Resources.Placeholder = Placeholder;
 		}
 
@@ -92,7 +93,7 @@ namespace Player
 			try {
 				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
 				foreach (Type part in Parts(type)) {
-					var go = new GameObject(part.Name);
+					var go = EngineLoop.Placed(part.Name);
 					go.transform.parent = scene.transform;
 					go.AddComponent(part);
 				}
@@ -142,6 +143,13 @@ namespace Player
 		static void Filled(Component c)
 		{
 			Type type = c.GetType();
+			if (c is DialogController) {
+				foreach (Type part in Parts(type)) {
+					var go = EngineLoop.Placed(part.Name);
+					go.transform.parent = c.transform;
+					go.AddComponent(part);
+				}
+			}
 			// The scene's first header is its common one, with the scene's type.
 			if (making != null && c is HeaderNavi && header == null) {
 				header = (HeaderNavi)c;
@@ -161,6 +169,13 @@ namespace Player
 				var go = field == null ? null : field.GetValue(c) as GameObject;
 				if (go != null) {
 					go.tag = entry.Value;
+				}
+			}
+			foreach (var entry in SceneTable.Views.Where(v => v.Key.IsInstanceOfType(c))) {
+				var go = new GameObject(entry.Value.Last().Name);
+				go.transform.parent = c.transform;
+				foreach (Type component in entry.Value) {
+					go.AddComponent(component);
 				}
 			}
 			foreach (string entry in SceneTable.Inactive) {
@@ -216,7 +231,9 @@ namespace Player
 				}
 				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
 			}
-			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+			// The scene's parts are made before its controller.
+			return go != null && (go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+					|| making != null && go.name == "Scene" + making && Named(ControllerType(making), path[0]))
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
@@ -598,6 +615,8 @@ namespace Player
 			return null;
 		}
 
+		// The path starts at a root, else at any active object; "Name#2" is the second child of that name (the rows
+		// that a list view makes share one).
 		static GameObject FindObject(string path)
 		{
 			foreach (GameObject root in Roots()) {
@@ -611,7 +630,10 @@ namespace Player
 					}
 				}
 			}
-			return GameObject.Find(path);
+			string[] names = path.Split('/');
+			GameObject first = GameObject.Find(names[0]);
+			Transform below = first == null ? null : Match(first.transform, names, 1);
+			return below != null ? below.gameObject : GameObject.Find(path);
 		}
 
 		// The button that sends itself: on a wired object, the one the editor placed there under that name.
@@ -629,8 +651,16 @@ namespace Player
 			if (i == names.Length) {
 				return parent;
 			}
+			string name = names[i];
+			int n;
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) {
+				name = name.Substring(0, hash);
+			} else {
+				n = 1;
+			}
 			foreach (Transform child in parent) {
-				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				Transform found = child.name == name && --n <= 0 ? Match(child, names, i + 1) : null;
 				if (found != null) {
 					return found;
 				}
@@ -721,6 +751,11 @@ namespace Player
 					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
+				} else if (value != null && value.GetType().Assembly == typeof(ControllerBase).Assembly && !(value is App.Model.ModelBase)
+						&& !(value is UnityEngine.Object) && !(value is Delegate)) {
+					// Another of the game's values by its fields (a gacha's shortage).
+					text.AppendLine("  " + key + ": " + string.Join(", ", value.GetType().GetFields()
+						.Where(f => !f.IsStatic && (f.FieldType == typeof(string) || f.FieldType.IsValueType)).Select(f => f.Name + " " + f.GetValue(value))));
 				}
 			}
 		}

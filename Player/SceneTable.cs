@@ -96,8 +96,8 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
-		// the editor put it there; the scene's buttons call their handlers.
+		// Parts of a scene or a dialog that no field holds: a child of its object named after the class and carrying it,
+		// as the editor put it there; the scene's buttons call their handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
 			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
@@ -107,6 +107,19 @@ namespace Player
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
 			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+			// GachaListsView.cs:20 lays out the GachaList that GachaController.cs:82 hands; a machine's tap
+			// (GachaListView.cs:68) opens it through GachaController.cs:136.
+			{ typeof(App.Controller.Gacha.GachaController), new[] { typeof(App.View.Gacha.GachaListsView) } },
+			// A dialog's parts: GachaCollectionListsView.cs:22 lays out what GachaCollectionController.cs:36 hands; a
+			// cell's tap (GachaCollectionListView.cs:86) opens its detail through GachaController.cs:118.
+			{ typeof(App.Controller.Gacha.GachaCollectionController), new[] { typeof(App.View.Gacha.GachaCollectionListsView) } },
+			// StarCoinController.cs:46 hands the exchanges as "List" to a bound list; a row's tap (ExchangeItemView.cs:40)
+			// sends OnExchange (StarCoinController.cs:92).
+			{ typeof(App.Controller.StarCoin.StarCoinController), new[] { typeof(App.View.Common.Bind.BindListView) } },
+			// StarShopBaseController.cs:39,40 hand the contents and their "Total", the count a paginator reads
+			// (BindPaginatorView.cs:59); a cell's tap sends OnSelect (StarShopItemView.cs:71). A tab sends the method it
+			// names with itself (MenuTabButtonView.cs:70).
+			{ typeof(App.Controller.StarShop.StarShopAvatarController), new[] { typeof(App.View.Common.Bind.BindPaginatorView), typeof(App.View.StarShop.AvatarMenuTabButtonView) } },
 		};
 
 		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
@@ -115,6 +128,13 @@ namespace Player
 			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
 			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
 			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+		};
+
+		// The views that the editor put under a controller and the code binds by their own key, with no field that
+		// names them: a child named after the last class, carrying the classes.
+		public static readonly Dictionary<Type, Type[]> Views = new Dictionary<Type, Type[]> {
+			// FaqListView.cs:21 draws the FaqList that FaqController.cs:89,96 hand, :48 lays its rows out with the grid.
+			{ typeof(FaqController), new[] { typeof(UIGrid), typeof(App.View.FaqListView) } },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -142,6 +162,13 @@ namespace Player
 			"KitchenController.kitchenIceBoxController",
 		};
 
+		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name.
+		public static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
+			// GachaAnimationController.cs:126 plays Gacha_1 and waits for OnReadyCake, which :124 says the clip's event
+			// calls; GachaSEController.cs:22 sends it to the animated object's parent, where :138 plays on.
+			{ "Gacha_1", "GachaSEController.ReadyCake" },
+		};
+
 		// Values that the editor sets and the code reads with no default: "<Component>.<field>[.<field>…]" → the value
 		// of the last field (a component class for a GameObject field: the prefab's controller or row view; a count for
 		// a list; a class for a field typed with an abstract class).
@@ -161,21 +188,6 @@ namespace Player
 			// AvatarViewBase.cs:229 reads it; FloorController.cs:1012 hands the visitor's avatar, :974 and :1021 wait
 			// for this view to dress it.
 			{ "FloorController.floorVisitorView.avatarView.BindPath", "VisitorAvatar" },
-			// Settings and support.
-			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
-			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
-			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
-			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
-			// BindPoolListView.cs:108,109 read them; :111 names these counts.
-			{ "SettingNoticeController.listView.CellCount", 10 },
-			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
-			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
-			{ "SettingNoticeController.tabList", 2 },
-			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
-			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
-			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
-			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
-			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
 			// Kitchen
 			// BindHelper.cs:166 reads it; KitchenController.cs:269 hands the own stoves.
 			{ "KitchenController.containerList.BindPath", "Stoves" },
@@ -214,6 +226,34 @@ namespace Player
 			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
 			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
 			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// ShopInteriorController.cs:160 shows the tab of a number, :34-41 name six.
+			{ "ShopInteriorController.genreTabs", 6 },
+			// The same for the avatar shop: ShopAvatarController.cs:80 loads, :383 hands the items, ShopAvatarItemView.cs:186
+			// hands the row's item; AvatarViewBase.cs:229 reads the avatar that ShopAvatarController.cs:89 hands.
+			{ "ShopAvatarController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopAvatarController.paginatorView.listPrefab", typeof(App.View.Shop.ShopAvatarItemView) },
+			{ "ShopAvatarController.paginatorView._itemCountPerPage", 10 },
+			{ "ShopAvatarController.myAvatarView.BindPath", "FittingAvatar" },
+			// And the peco packs: ShopPecoController.cs:33 loads, :102 hands the packs, ShopPecoItemView.cs:66 the row.
+			{ "ShopPecoController.paginatorView.BindPath", "ShopItems" },
+			{ "ShopPecoController.paginatorView.listPrefab", typeof(App.View.Shop.ShopPecoItemView) },
+			{ "ShopPecoController.paginatorView._itemCountPerPage", 10 },
+			// GachaTopController.cs:383,387 open a draw's result with a GachaResult and an OnClose, which
+			// GachaResultController.cs:93,95 read; it shows a multiple draw at :150.
+			{ "GachaTopController.gachaResultDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			{ "GachaTopController.gachaResultMultipleDialogPrefab", typeof(App.Controller.Gacha.GachaResultController) },
+			// BindHelper.cs:519 reads the list that StarCoinController.cs:46 hands; :533 makes an ExchangeItemView a row.
+			{ "StarCoinController.BindListView.BindPath", "List" },
+			{ "StarCoinController.BindListView.listPrefab", typeof(App.View.StarCoin.ExchangeItemView) },
+			{ "StarShopAvatarController.BindPaginatorView.BindPath", "Contents" },
+			{ "StarShopAvatarController.BindPaginatorView.listPrefab", typeof(App.View.StarShop.StarShopItemView) },
+			{ "StarShopAvatarController.BindPaginatorView._itemCountPerPage", 10 },
+			// StarShopItemController.cs:99 filters by the tab's argument; StarShopAvatarController.cs:39 names "0",
+			// every item.
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.methodName", "OnFilterByCategory" },
+			{ "StarShopAvatarController.AvatarMenuTabButtonView.argument", "0" },
+			// StarShopRecipeController.cs:129 fills nine recipe views a page, :76 counts nine recipes a page.
+			{ "StarShopRecipeController.recipeViews", 9 },
 			// Friends and social.
 			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
 			{ "FriendListController.tabButtonOnList", 3 },
@@ -374,6 +414,28 @@ namespace Player
 			// a first page of the cells its list holds, as the history scene's lists do.
 			{ "PresentHistoryController.tabButtonOnList", 1 },
 			{ "PresentHistoryController.presentPaginator.CellCount", 10 },
+			// Settings and support.
+			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
+			{ "SettingNoticeController.listView.BindPath", "NoticeList" },
+			// BindPoolListView.cs:386 makes its rows; SettingNoticeController.cs:200 finds them as SettingNoticeItemView.
+			{ "SettingNoticeController.listView.CellPrefab", typeof(App.View.SettingNoticeItemView) },
+			// BindPoolListView.cs:108,109 read them; :111 names these counts.
+			{ "SettingNoticeController.listView.CellCount", 10 },
+			{ "SettingNoticeController.listView.CellCountPerPage", 4 },
+			// SettingNoticeController.cs:91 presses the first; :168 flips between the two Category values.
+			{ "SettingNoticeController.tabList", 2 },
+			// SettingNoticeItemView.cs:99 picks the on (0) or off (1) sprite; the names are the editor's.
+			{ "SettingNoticeItemView.toggleObjects", new[] { "", "" } },
+			// LoadingBarController.cs:8 is typed with the abstract base; :79 scales it, :132 hands the width in percent.
+			{ "LoadingBarController._bar", typeof(App.View.Common.Bind.BindScaleView) },
+			{ "LoadingBarController._bar.BindPath", "LoadingBarWidth" },
+			// FaqController.cs:57,78 open it with an id that FaqDetailController.cs:14 reads.
+			{ "FaqController.detail", typeof(FaqDetailController) },
+			// FaqController.cs:71,118 open it for the terms entry (85000), :74,123 for the privacy policy (86000);
+			// FaqTermController.cs:22 reads which of the two it shows.
+			{ "FaqController.term", typeof(FaqTermController) },
+			{ "FaqController.privacypolicy", typeof(FaqTermController) },
+			{ "FaqController.privacypolicy.isPrivacyPolicy", true },
 		};
 
 		// The method of a component that its tween's end calls (the tween's onFinished as the editor set it).

@@ -88,6 +88,13 @@ namespace UnityEngine
 			s.enabled = true;
 			s.time = 0f;
 			playingUntil = Time.timeD + Duration(s);
+			string clipEvent = EngineLoop.ClipEvent == null ? null : EngineLoop.ClipEvent(animation);
+			if (clipEvent != null) {
+				// The event calls its function on the animated object's component, at the clip's end.
+				Type receiver = FieldFiller.FindType(clipEvent.Split('.')[0], typeof(MonoBehaviour));
+				var on = (MonoBehaviour)(gameObject.GetComponent(receiver) ?? gameObject.AddComponent(receiver));
+				Invokes.Add(on, clipEvent.Split('.')[1], (float)Duration(s), 0f);
+			}
 			return true;
 		}
 
@@ -216,22 +223,25 @@ namespace UnityEngine
 	{
 	}
 
+	// Plays from its creation for its duration, as Unity's defaults do (play on awake, five seconds, no loop).
 	public sealed class ParticleSystem : Component
 	{
-		bool playing;
+		bool playing = true;
+		float started = Time.time;
 
-		public float duration { get; set; }
+		public float duration { get; set; } = 5f;
 		public float startDelay { get; set; }
 		public int maxParticles { get; set; } = 1000;
 
 		public bool isPlaying
 		{
-			get { return playing; }
+			get { return playing && Time.time - started < startDelay + duration; }
 		}
 
 		public void Play()
 		{
 			playing = true;
+			started = Time.time;
 		}
 
 		public void Stop()

@@ -99,40 +99,52 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 
-		static void FillField(Component c, FieldInfo f)
+		// A field of a [Serializable] class of the game's, held by the component (or by such a class: into), gets an
+		// instance whose own fields are filled the same way, as Unity serializes it inline.
+		static void FillField(Component c, FieldInfo f, object into = null)
 		{
+			into = into ?? c;
 			Type ft = f.FieldType;
 			if (ft == typeof(string)) {
-				f.SetValue(c, "");
+				f.SetValue(into, "");
 			} else if (ft == typeof(AnimationCurve)) {
-				f.SetValue(c, new AnimationCurve());
+				f.SetValue(into, new AnimationCurve());
 			} else if (ft.IsArray && ft.GetArrayRank() == 1) {
 				Array array = Array.CreateInstance(ft.GetElementType(), Count(c, f, ft.GetElementType()));
 				for (int i = 0; i < array.Length; i++)
 					array.SetValue(Element(c, f.Name + "[" + i + "]", ft.GetElementType()), i);
-				f.SetValue(c, array);
+				f.SetValue(into, array);
 			} else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(ft);
 				int count = Count(c, f, ft.GetGenericArguments()[0]);
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
-				f.SetValue(c, list);
+				f.SetValue(into, list);
 			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
 				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
-					f.SetValue(c, above.gameObject);
+					f.SetValue(into, above.gameObject);
 				else if (mb == null || !Filling(mb))
-					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
+					f.SetValue(into, MakeChild(c.gameObject, f.Name, mb));
+			} else if (ft.IsClass && ft.IsSerializable && ft.Assembly == c.GetType().Assembly
+					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) {
+				object inner = Activator.CreateInstance(ft);
+				foreach (FieldInfo g in ft.GetFields(Declared)) {
+					if (Serialized(g) && g.GetValue(inner) == null && g.FieldType != ft)
+						FillField(c, g, inner);
+				}
+				f.SetValue(into, inner);
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
-				Component above = Above(c, ft);
+				bool sought = SoughtAbove(c, ft);
+				Component above = Above(c, ft, sought);
 				Type edited = Edited(c, f) as Type;
 				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
-					f.SetValue(c, above);
+					f.SetValue(into, above);
 				else if (concrete != null && !Filling(concrete))
-					f.SetValue(c, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
+					f.SetValue(into, MakeChild(sought && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
 		}
 
@@ -164,8 +176,9 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
-		// stands beside the holder, where the holder's own resets of its children leave it be.
+		// Whether the holder's code also looks for the class in its parents (a close button's dialog, a list's scroll
+		// panel): the field refers to one of that class above, else its object stands beside the holder, where the
+		// holder's own resets of its children leave it be.
 		static bool SoughtAbove(Component c, Type type)
 		{
 			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
@@ -239,17 +252,18 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to; within a prefab, one of the prefab's own.
-		static Component Above(Component c, Type type)
+		// class, or of an abstract class it derives from (of any class, where the holder's code looks for it in its
+		// parents), refers to; within a prefab, one of the prefab's own, but for the dialog that holds it.
+		static Component Above(Component c, Type type, bool any = false)
 		{
-			if (type == null || type.Assembly == stubs)
+			if (type == null || type.Assembly == stubs && !any)
 				return null;
 			for (Transform t = c.transform; t != null; t = t.parent) {
 				foreach (Component o in t.gameObject.components) {
-					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
+					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || (type.IsAbstract || any) && type.IsInstanceOfType(o)))
 						return o;
 				}
-				if (t.gameObject.isPrefab)
+				if (t.gameObject.isPrefab && !IsPrefab(type))
 					break;
 			}
 			return null;
