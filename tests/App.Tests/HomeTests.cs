@@ -181,7 +181,7 @@ namespace App.Tests
 		{
 			var run = RunHome(new PlayerRun(), "tap SceneMy/footerInfoButton", "tap CloseDialog", "dialog InfoDialogController",
 				"tap InfoDialogController(Clone)/noticeDialogBody/listPrefab(Clone)");
-			InOrder(run.Output, "web view: ", "GET /info/num", "GET /info/list", "titleText: イベント開催", "GET /notice/read?id=401&is_info=1",
+			InOrder(run.Output, "WebView cannot show ", "GET /info/num", "GET /info/list", "titleText: イベント開催", "GET /notice/read?id=401&is_info=1",
 				"label: 春のメニューが登場しました。");
 		}
 	
