@@ -81,6 +81,20 @@ namespace App.Tests
 				"name: Top", "button: MyScene_PresentReceivedDialog_Button_Next", "GET /myrstn/getpresentnum", "== dialog: presentDialog(Clone)");
 		}
 
+		[Theory]
+		[InlineData("avatar", "== scene: Closet")]
+		[InlineData("interior", "== scene: DecoRoomEdit")]
+		[InlineData("recipe", "== dialog: recipeDetailDialog(Clone)\n  Name: Omelette")]
+		public void AReceivedPresentLeadsWhereItsTypeIsUsed(string type, string shown)
+		{
+			var run = new PlayerRun();
+			run.Answer("present/takeAll", "{\"peco\": 1000, \"exp\": 0, \"diamond\": 30, \"received_count\": 1, \"list\": [{\"type\": \"" + type
+				+ "\", \"target_id\": 101, \"name\": \"n\", \"num\": 1, \"unit\": \"\"}]}");
+			RunHome(run, "tap SceneMy/myIconViewManager/presentView", "tap OnReceiveAll",
+				"tap presentReceivedDialog(Clone)/listParent/itemPrefab(Clone)/OnButtonClick");
+			Assert.Contains(shown, run.Output);
+		}
+
 		[Fact]
 		public void APresentAlreadyTakenShowsTheServersMessage()
 		{
