@@ -183,6 +183,12 @@ namespace Player
 					c.gameObject.SetActive(false);
 				}
 			}
+			// A dialog's prefab holds its parts too (SceneTable.Children), as a scene's do (MakeScene).
+			if (c is DialogController) {
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					EngineLoop.MakeChild(c.gameObject, child.Key.Split('.')[1], child.Value);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
 				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);

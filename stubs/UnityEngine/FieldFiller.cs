@@ -138,8 +138,9 @@ namespace UnityEngine
 				f.SetValue(into, inner);
 			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				bool sought = SoughtAbove(c, ft);
-				Component above = Above(c, ft, sought);
+				// The class that the host names for the field: one of it above is the one it refers to.
 				Type edited = Edited(c, f) as Type;
+				Component above = Above(c, edited ?? ft, sought);
 				Type concrete = above != null ? null : edited != null && ft.IsAssignableFrom(edited) ? edited : Concrete(c, f);
 				if (above != null)
 					f.SetValue(into, above);
