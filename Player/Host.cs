@@ -47,6 +47,9 @@ namespace Player
 			Application.platform = RuntimePlatform.OSXEditor;
 			UnityEngine.Debug.isDebugBuild = true;
 			EngineLoop.IsPrefab = t => typeof(DialogController).IsAssignableFrom(t);
+			EngineLoop.IsAsset = t => SceneTable.Prefabs.Any(p => p.IsAssignableFrom(t));
+			EngineLoop.Edited = (c, f) => SceneTable.Values.Where(e => Edited(f, e.Value) && e.Key.EndsWith("." + f.Name)
+				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
 			Resources.Placeholder = Placeholder;
@@ -110,8 +113,10 @@ namespace Player
 				if (controller is StarCoinController || controller is StarShopBaseController) {
 					UnderCamera(camera, "StarCoinHeader", typeof(StarCoinHeaderView));
 				}
-				// CommonFooterController.cs:121 reads its anchor with no check.
+				// CommonFooterController.cs:121 reads its anchor with no check; MenuButton.cs:318 finds the menu button under
+				// it, whose debug entry (MenuButton.cs:385) opens DebugTool.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
+				UnderCamera(camera.transform.Find("Footer").gameObject, "MenuButton", typeof(MenuButton));
 			} finally {
 				making = null;
 			}
@@ -155,9 +160,15 @@ namespace Player
 					go.tag = entry.Value;
 				}
 			}
+			foreach (string entry in SceneTable.Inactive) {
+				if (Holds(c, (entry + ".").Split('.'))) {
+					c.gameObject.SetActive(false);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
-				if (Holds(c, path) && FindField(c.GetType(), path[path.Length - 1]) != null) {
+				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
+				if (Holds(c, path) && field != null && (!Edited(field, entry.Value) || Part(field, entry.Value) != null)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
 			}
@@ -189,6 +200,27 @@ namespace Player
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
+		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
+		// the class of a component field.
+		static bool Edited(FieldInfo field, object value)
+		{
+			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+		}
+
+		// The part of the scene being made that a field of its class refers to (SceneTable.Parts).
+		static Component Part(FieldInfo field, object value)
+		{
+			GameObject go = making == null || !(value is Type) || !field.FieldType.IsAssignableFrom((Type)value) ? null
+				: GameObject.Find("Scene" + making + "/" + ((Type)value).Name);
+			return go == null ? null : go.GetComponents((Type)value).FirstOrDefault();
+		}
+
+		static Type[] Parts(Type controller)
+		{
+			Type[] parts;
+			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
+		}
+
 		static bool Named(Type type, string name)
 		{
 			for (Type t = type; t != null; t = t.BaseType) {
@@ -212,24 +244,39 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; so does the object of a
-		// component field.
+		// A GameObject field gets the component class, a prefab's controller or a row's view; a field of an abstract
+		// component class gets a child carrying the class; a list of components gets that count of them, each on its
+		// own child.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			Transform part = value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && making != null
-				? GameObject.Find("Scene" + making + "/" + ((Type)value).Name)?.transform : null;
+			Component part = Part(field, value);
 			if (part != null) {
 				// A field of a part's class refers to the scene's part, instead of the one the engine made for it.
 				var made = field.GetValue(c) as Component;
 				if (made != null) {
 					UnityEngine.Object.Destroy(made.gameObject);
 				}
-				field.SetValue(c, part.GetComponents((Type)value)[0]);
-			} else if (value is Type) {
-				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
+				field.SetValue(c, part);
+			} else if (field.FieldType == typeof(GameObject)) {
+				var go = field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
+					// A dialog's object is a prefab, inactive until the code instantiates it.
+					if (EngineLoop.IsPrefab((Type)value)) {
+						go.SetActive(false);
+					}
 					go.AddComponent((Type)value);
+				}
+			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
+				var go = new GameObject(name);
+				go.transform.parent = c.transform;
+				field.SetValue(c, go.AddComponent((Type)value));
+			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType) && field.FieldType.IsGenericType) {
+				var list = (IList)field.GetValue(c);
+				for (int i = list.Count; i < (int)value; i++) {
+					var go = new GameObject(name + "[" + i + "]");
+					go.transform.parent = c.transform;
+					list.Add(go.AddComponent(field.FieldType.GetGenericArguments()[0]));
 				}
 			} else {
 				field.SetValue(c, value);
@@ -264,7 +311,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object>, tap <button text>, type <path/to/input> <text>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <button text>, set <field> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -274,7 +321,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object>" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -289,8 +336,8 @@ namespace Player
 						App.Global.SceneManager.LoadScene(words[1], request);
 					}
 					break;
-				case "type":
-					error = words.Length < 2 ? "usage: type <path/to/input> <text>" : Type(words[1], string.Join(" ", words.Skip(2)));
+				case "set":
+					error = words.Length < 3 ? "usage: set <field> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -330,16 +377,10 @@ namespace Player
 		}
 
 		// Stands in for the touch that the editor's button wiring, SendMessage or an NGUI event delegate would
-		// deliver; those reach handlers of any access.
+		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
-			// The scene's buttons reach its parts too (SceneTable.Parts).
-			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
-			IEnumerable<MonoBehaviour> receivers = new[] { top };
-			if (top is SceneController) {
-				receivers = receivers.Concat(Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
-			}
-			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
+			foreach (MonoBehaviour receiver in target.Contains("/") ? new MonoBehaviour[0] : Receivers()) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
@@ -351,20 +392,37 @@ namespace Player
 				}
 			}
 			GameObject go = FindObject(target);
-			if (go != null) {
-				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				return null;
+			if (go == null) {
+				// A button that a behaviour draws in OnGUI, touched by its text.
+				GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
+				EngineLoop.Step();
+				bool pressed = GUI.Touched == null;
+				GUI.Touched = null;
+				return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
 			}
-			// Else a button that a behaviour draws in OnGUI, touched by its text.
-			GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
-			EngineLoop.Step();
-			bool pressed = GUI.Touched == null;
-			GUI.Touched = null;
-			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
+			// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
+			// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
+			bool flag;
+			object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+			return null;
 		}
 
-		// What a button hands its handler: the input field the user typed the word into, the object at the path (a row
-		// view), or the word as a value.
+		// The top dialog, else the scene's controller, and what a button's SendMessage reaches beside them (the coin
+		// shop's age check) and the scene's parts (SceneTable.Parts).
+		static IEnumerable<MonoBehaviour> Receivers()
+		{
+			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
+			if (top == null) {
+				return new MonoBehaviour[0];
+			}
+			IEnumerable<MonoBehaviour> parts = top is DialogController ? new MonoBehaviour[0]
+				: Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour);
+			return new[] { top }.Concat(top.GetComponents<MonoBehaviour>()).Concat(parts);
+		}
+
+		// What a button hands its handler: the input field that the user typed the word into, the object at the path (a
+		// row view), or the word as a value.
 		static object Arg(string word, Type type)
 		{
 			if (type == typeof(UnityEngine.UI.InputField)) {
@@ -379,26 +437,26 @@ namespace Player
 			return Convert.ChangeType(word, type);
 		}
 
-		// What the user's typing leaves in an input (NGUI's, uGUI's, or the label that an input writes to).
-		static string Type(string path, string text)
+		// Stands in for the keyboard or the finger on the widget in a field of the top dialog, else of the scene's
+		// controller or its parts: an input's text, a slider's value, a label's text.
+		static string Set(string name, string value)
 		{
-			GameObject go = FindObject(path);
-			if (go != null && go.GetComponents<UIInput>().Length > 0) {
-				go.GetComponents<UIInput>()[0].value = text;
-			} else if (go != null && go.GetComponents<UnityEngine.UI.InputField>().Length > 0) {
-				go.GetComponents<UnityEngine.UI.InputField>()[0].text = text;
-			} else if (go != null && go.GetComponents<UILabel>().Length > 0) {
-				go.GetComponents<UILabel>()[0].text = text;
+			MonoBehaviour receiver = Receivers().FirstOrDefault(r => FindField(r.GetType(), name) != null);
+			FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
+			var go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			if (go == null) {
+				return "nothing to set: " + name;
+			}
+			if (go.GetComponent<UIInput>() != null) {
+				go.GetComponent<UIInput>().value = value;
+			} else if (go.GetComponent<UISlider>() != null) {
+				go.GetComponent<UISlider>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+			} else if (go.GetComponent<UILabel>() != null) {
+				go.GetComponent<UILabel>().text = value;
 			} else {
-				return "nothing to type into: " + path;
+				return "nothing to set on " + name;
 			}
 			return null;
-		}
-
-		static Type[] Parts(Type controller)
-		{
-			Type[] parts;
-			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -431,16 +489,18 @@ namespace Player
 			if (dialog == null) {
 				return "no dialog to close";
 			}
-			// Looked up without Transform.Find, which makes the child that the game's code finds on a wired dialog.
-			var button = dialog.GetComponentsInChildren<CloseDialogButton>(true).FirstOrDefault(b => b.name == "CloseButton");
+			// Looked up without the engine stand-in's wiring, which would make the button on a wired dialog.
+			Transform placed = Match(dialog.transform, new[] { "CloseButton" }, 0);
+			var button = placed == null ? null : placed.GetComponents<CloseDialogButton>().FirstOrDefault();
 			if (button == null) {
 				var go = new GameObject("CloseButton");
 				go.transform.parent = dialog.transform;
 				button = go.AddComponent<CloseDialogButton>();
-				button.dialog = dialog;
-				// The button takes presses from its Start on (ButtonBase.cs:13).
-				EngineLoop.Step();
 			}
+			// The button closes the dialog it stands on, and takes presses from its Start on (ButtonBase.cs:13): the one
+			// made where the editor put it (Find and GetComponent on a wired dialog) starts in the next frame.
+			button.dialog = dialog;
+			EngineLoop.Step();
 			button.SendMessage("OnPress", true);
 			return null;
 		}
@@ -452,17 +512,28 @@ namespace Player
 					return root;
 				}
 				if (path.StartsWith(root.name + "/")) {
-					// Walked by name: Transform.Find makes the child that the game's code finds on a wired object.
-					Transform found = root.transform;
-					foreach (string part in path.Substring(root.name.Length + 1).Split('/')) {
-						found = found == null ? null : found.Cast<Transform>().FirstOrDefault(t => t.name == part);
-					}
+					Transform found = Match(root.transform, path.Substring(root.name.Length + 1).Split('/'), 0);
 					if (found != null) {
 						return found.gameObject;
 					}
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The first object down the path, where rows made from one prefab share a name.
+		static Transform Match(Transform parent, string[] names, int i)
+		{
+			if (i == names.Length) {
+				return parent;
+			}
+			foreach (Transform child in parent) {
+				Transform found = child.name == names[i] ? Match(child, names, i + 1) : null;
+				if (found != null) {
+					return found;
+				}
+			}
+			return null;
 		}
 
 		static IEnumerable<GameObject> Roots()
@@ -490,11 +561,12 @@ namespace Player
 		{
 			var text = new StringBuilder();
 			SceneController scene = SceneController();
-			string loading = App.Global.SceneManager.nowSceneName;
+			// The scene being loaded, while the scene manager loads one (a maintenance load names none).
+			bool busy = (bool)FindField(typeof(App.Util.SceneManager), "loading").GetValue(App.Global.SceneManager);
+			string loading = busy ? App.Global.SceneManager.nowSceneName : null;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
-			// Application.LoadLevel loads a scene past the game's scene manager (DevToolManager.cs:19).
-			if (emptyScene != null && (loading == null || loading == emptyScene || scene == null && Application.loadedLevelName == emptyScene)) {
+			if (emptyScene != null && (loading == null || loading == emptyScene)) {
 				text.AppendLine("== scene: " + emptyScene + " (empty)");
 			} else if (loading != null && loading != name) {
 				text.AppendLine("== scene: " + loading + " (loading)");
@@ -507,6 +579,12 @@ namespace Player
 			foreach (DialogController dialog in OpenDialogs()) {
 				text.AppendLine("== dialog: " + dialog.name);
 				Values(dialog.Dispatcher, text);
+				// A controller inside the dialog, such as its loading bar, with its own values.
+				foreach (ControllerBase inner in dialog.GetComponentsInChildren<ControllerBase>()) {
+					if (!(inner is DialogController)) {
+						Values(inner.Dispatcher, text);
+					}
+				}
 			}
 			foreach (UILabel label in Roots().SelectMany(r => r.GetComponentsInChildren<UILabel>())) {
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
@@ -522,7 +600,7 @@ namespace Player
 			return text.ToString();
 		}
 
-		// The values a controller hands its views: texts as they are, a list or a paginator as its count.
+		// The values a controller hands its views: texts, numbers and flags as they are, a list or a paginator as its count.
 		static void Values(App.Dispatcher dispatcher, StringBuilder text)
 		{
 			foreach (string key in dispatcher.Keys) {
