@@ -91,13 +91,13 @@ namespace Player
 			making = name;
 			header = null;
 			try {
-				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
+				Component controller = scene.AddComponent(type);
 				foreach (Type part in Parts(type)) {
 					var go = new GameObject(part.Name);
 					go.transform.parent = scene.transform;
 					go.AddComponent(part);
 				}
-				Component controller = scene.AddComponent(type);
+				Refer(scene, type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
 				}
@@ -168,7 +168,7 @@ namespace Player
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
 				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
-				if (Holds(c, path) && field != null && (!Edited(field, entry.Value) || Part(field, entry.Value) != null)) {
+				if (Holds(c, path) && field != null && !Edited(field, entry.Value)) {
 					SetValue(c, path[path.Length - 1], entry.Value);
 				}
 			}
@@ -204,15 +204,31 @@ namespace Player
 		// the class of a component field.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type;
+			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
+				&& field.FieldType.IsAssignableFrom((Type)value);
 		}
 
-		// The part of the scene being made that a field of its class refers to (SceneTable.Parts).
-		static Component Part(FieldInfo field, object value)
+		// A field of the table's class refers to the one on its holder's own object, else to the scene's controller or
+		// part of that class, once all are made, instead of one that the engine stand-in made for it; the holder's own
+		// object carries the engine's or NGUI's class when nothing does.
+		static void Refer(GameObject scene, Type type)
 		{
-			GameObject go = making == null || !(value is Type) || !field.FieldType.IsAssignableFrom((Type)value) ? null
-				: GameObject.Find("Scene" + making + "/" + ((Type)value).Name);
-			return go == null ? null : go.GetComponents((Type)value).FirstOrDefault();
+			IEnumerable<GameObject> parts = scene.transform.Cast<Transform>().Where(t => Parts(type).Any(p => p.Name == t.name)).Select(t => t.gameObject);
+			foreach (var entry in SceneTable.Values.Where(e => e.Value is Type)) {
+				string[] path = entry.Key.Split('.');
+				foreach (Component holder in scene.GetComponentsInChildren<Component>(true).Where(h => Holds(h, path))) {
+					FieldInfo field = FindField(holder.GetType(), path[path.Length - 1]);
+					Component target = new[] { holder.gameObject, scene }.Concat(parts).SelectMany(go => go.GetComponents((Type)entry.Value)).FirstOrDefault()
+						?? (((Type)entry.Value).Assembly == typeof(GameObject).Assembly ? holder.gameObject.AddComponent((Type)entry.Value) : null);
+					var made = field == null ? null : field.GetValue(holder) as Component;
+					if (target != null && field != null && field.FieldType.IsInstanceOfType(target) && made != target) {
+						if (made != null && made.transform.parent == holder.transform) {
+							UnityEngine.Object.Destroy(made.gameObject);
+						}
+						field.SetValue(holder, target);
+					}
+				}
+			}
 		}
 
 		static Type[] Parts(Type controller)
@@ -250,21 +266,19 @@ namespace Player
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			Component part = Part(field, value);
-			if (part != null) {
-				// A field of a part's class refers to the scene's part, instead of the one the engine made for it.
-				var made = field.GetValue(c) as Component;
-				if (made != null) {
-					UnityEngine.Object.Destroy(made.gameObject);
-				}
-				field.SetValue(c, part);
-			} else if (field.FieldType == typeof(GameObject)) {
+			if (field.FieldType == typeof(GameObject)) {
 				var go = field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					// A dialog's object is a prefab, inactive until the code instantiates it.
 					if (EngineLoop.IsPrefab((Type)value)) {
 						go.SetActive(false);
 					}
+					go.AddComponent((Type)value);
+				}
+			} else if (value is Type && field.GetValue(c) is Component && !field.FieldType.IsAssignableFrom((Type)value)) {
+				// The object of a component field carries another class beside it (a row's drag contents).
+				var go = ((Component)field.GetValue(c)).gameObject;
+				if (go.GetComponents((Type)value).Length == 0) {
 					go.AddComponent((Type)value);
 				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
@@ -408,17 +422,15 @@ namespace Player
 			return null;
 		}
 
-		// The top dialog, else the scene's controller, and what a button's SendMessage reaches beside them (the coin
-		// shop's age check) and the scene's parts (SceneTable.Parts).
+		// The top dialog, then the scene's controller (a dialog's button may call the scene's handler: the NPC room
+		// list's load, MioDecoRoomEditController.cs:187), each with what a button's SendMessage reaches beside it (the
+		// coin shop's age check), and the scene's parts (SceneTable.Parts).
 		static IEnumerable<MonoBehaviour> Receivers()
 		{
-			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
-			if (top == null) {
-				return new MonoBehaviour[0];
-			}
-			IEnumerable<MonoBehaviour> parts = top is DialogController ? new MonoBehaviour[0]
-				: Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour);
-			return new[] { top }.Concat(top.GetComponents<MonoBehaviour>()).Concat(parts);
+			MonoBehaviour scene = SceneController();
+			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }.Concat(r.GetComponents<MonoBehaviour>()));
+			return scene == null ? receivers : receivers.Concat(Parts(scene.GetType())
+				.Select(p => scene.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
 		}
 
 		// What a button hands its handler: the input field that the user typed the word into, the object at the path (a

@@ -204,6 +204,24 @@ namespace Player
 			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
 			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
 			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
+			// MioRoomListDialogController.cs:54 asks each row of the NPC rooms for it, :57 links it to the list's drag panel.
+			{ "MioRoomListDialogController.InfoPrefab", typeof(UIDragPanelContents) },
+			// DebugPanelController.cs:82 asks its scene's controller for the scene's name; :112 hands it the items found.
+			{ "DebugPanelController.controller", typeof(SceneController) },
+			// TestQuestListController.cs:47,54 hand the quests and stories; :70,125 read the rows' checks as the lists' own
+			// children, where the lists make them (BindPoolListView.cs:386) and scroll (:98); :108,109 read the counts.
+			{ "TestQuestListController.list.BindPath", "QuestList" },
+			{ "TestQuestListController.list.CellPrefab", typeof(TestStepView) },
+			{ "TestQuestListController.list.CellContainer", typeof(UnityEngine.Transform) },
+			{ "TestQuestListController.list.DragContainer", typeof(UIDraggablePanel) },
+			{ "TestQuestListController.list.CellCount", 10 },
+			{ "TestQuestListController.list.CellCountPerPage", 4 },
+			{ "TestQuestListController.createList.BindPath", "StoryList" },
+			{ "TestQuestListController.createList.CellPrefab", typeof(TestStoryView) },
+			{ "TestQuestListController.createList.CellContainer", typeof(UnityEngine.Transform) },
+			{ "TestQuestListController.createList.DragContainer", typeof(UIDraggablePanel) },
+			{ "TestQuestListController.createList.CellCount", 10 },
+			{ "TestQuestListController.createList.CellCountPerPage", 4 },
 		};
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIToggle: holds its state and calls onChange when it starts and whenever it changes.
+// Stand-in for NGUI's UIToggle: holds its state, flips it when clicked and calls onChange when it starts and whenever
+// it changes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,11 @@ public class UIToggle : MonoBehaviour
 	void Start()
 	{
 		EventDelegate.Execute(onChange);
+	}
+
+	void OnClick()
+	{
+		value = !value;
 	}
 
 	public bool value
