@@ -92,10 +92,11 @@ namespace Player
 			header = null;
 			try {
 				Component controller = scene.AddComponent(type);
+				// A part is a prefab the editor placed: wired, as the engine stand-in makes one that was never written.
 				foreach (Type part in Parts(type)) {
-					var go = new GameObject(part.Name);
+					var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(part.Name));
+					go.name = part.Name;
 					go.transform.parent = scene.transform;
-					go.AddComponent(part);
 				}
 				Refer(scene, type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
@@ -201,11 +202,11 @@ namespace Player
 		}
 
 		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
-		// the class of a component field.
+		// the class of a component field, the class that a GameObject field's object carries.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
-				&& field.FieldType.IsAssignableFrom((Type)value);
+			return typeof(IList).IsAssignableFrom(field.FieldType) || value is Type && (field.FieldType == typeof(GameObject)
+				|| typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.IsAssignableFrom((Type)value));
 		}
 
 		// A field of the table's class refers to the one on its holder's own object, else to the scene's controller or
@@ -325,7 +326,7 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <button text>, set <field> <value>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <button text> | \"<button text>\", set <field> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -394,7 +395,9 @@ namespace Player
 		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
-			foreach (MonoBehaviour receiver in target.Contains("/") ? new MonoBehaviour[0] : Receivers()) {
+			// A quoted text is a button's only (TestRouletteController.cs:21 draws "Start", which is also a handler's name).
+			bool quoted = target.StartsWith("\"");
+			foreach (MonoBehaviour receiver in target.Contains("/") || quoted ? new MonoBehaviour[0] : Receivers()) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				if (method != null) {
 					object[] values = method.GetParameters().Select((p, i) => Arg(args[i], p.ParameterType)).ToArray();
@@ -405,10 +408,10 @@ namespace Player
 					return null;
 				}
 			}
-			GameObject go = FindObject(target);
+			GameObject go = quoted ? null : FindObject(target);
 			if (go == null) {
 				// A button that a behaviour draws in OnGUI, touched by its text.
-				GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
+				GUI.Touched = string.Join(" ", new[] { target }.Concat(args)).Trim('"');
 				EngineLoop.Step();
 				bool pressed = GUI.Touched == null;
 				GUI.Touched = null;
@@ -602,6 +605,10 @@ namespace Player
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
 					text.AppendLine(label.name + ": " + label.text);
 				}
+			}
+			// A popup list's choices (APIChangeController.cs:34).
+			foreach (UIPopupList popup in Roots().SelectMany(r => r.GetComponentsInChildren<UIPopupList>()).Where(p => p.items.Count > 0)) {
+				text.AppendLine(popup.name + ": " + string.Join(", ", popup.items));
 			}
 			// The debug screens' uGUI texts (DebugTableView.cs:21, DebugAspectController.cs:17).
 			foreach (UnityEngine.UI.Text label in Roots().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>())) {

@@ -8,6 +8,7 @@ using App.Controller.Common;
 using App.Controller.My;
 using App.Controller.DebugTool;
 using App.Controller.DecoRoomEdit;
+using App.Controller.Floor;
 using App.Controller.StoryCinema;
 using App.Util;
 using App.View.Common.Bind;
@@ -100,6 +101,10 @@ namespace Player
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
 			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
 			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+			// APIChangerView.cs:12 asks its scene's controller for the domains that APIChangeController.cs:28 loaded.
+			{ typeof(APIChangeController), new[] { typeof(APIChangerView) } },
+			// DebugToolAvatarDxController.cs:29 finds its avatar view among its children, as the editor put it there.
+			{ typeof(DebugToolAvatarDxController), new[] { typeof(MyAvatarView) } },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -222,6 +227,23 @@ namespace Player
 			{ "TestQuestListController.createList.DragContainer", typeof(UIDraggablePanel) },
 			{ "TestQuestListController.createList.CellCount", 10 },
 			{ "TestQuestListController.createList.CellCountPerPage", 4 },
+			// TestRouletteController.cs:39 hands the roulette as "Roulette", which FloorRouletteController.cs:86 takes, as
+			// FloorSaleController.cs:195 hands it.
+			{ "TestRouletteController.rouletteDialog", typeof(FloorRouletteController) },
+			// RaidPartsDebugController.cs:61,95,105,121,162,168 open each dialog with the keys that its class reads:
+			// GourmetwriterConfirmDialogController.cs:31, RaidResultDialogController.cs:111, the raid's
+			// GourmetwriterMsgDialogController.cs:36, GWRewardDialogController.cs:20,21, ResultDialogController.cs:96-103
+			// (as FloorSaleController.cs:65 holds it) and the common VisitorMsgDialogController.cs:23.
+			{ "RaidPartsDebugController.obj", typeof(GourmetwriterConfirmDialogController) },
+			{ "RaidPartsDebugController.resultDialog", typeof(RaidResultDialogController) },
+			{ "RaidPartsDebugController.msgDialog", typeof(GourmetwriterMsgDialogController) },
+			{ "RaidPartsDebugController.firstRewardDialog", typeof(GWRewardDialogController) },
+			{ "RaidPartsDebugController.commonResultDialog", typeof(ResultDialogController) },
+			{ "RaidPartsDebugController.commonMsgDialog", typeof(VisitorMsgDialogController) },
+			// TestLoadAnimationController.cs:80,87 lay the loaded animations out in the table under each, not a scene's
+			// controller named like the field.
+			{ "TestLoadAnimationController.kitchen", typeof(UITable) },
+			{ "TestLoadAnimationController.floor", typeof(UITable) },
 		};
 	}
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static Func<Type, bool> IsAsset;
 
 		// What the editor set in a component's field where no rule reads it (a list's count, the class of a field typed
-		// with an abstract class), or null; set by the host.
+		// with an abstract class, the controller of a GameObject field's prefab), or null; set by the host.
 		public static Func<Component, FieldInfo, object> Edited;
 
 		// Called when a game component's serialized fields have been filled; the host sets what the editor's scenes

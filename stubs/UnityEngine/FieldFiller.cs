@@ -81,7 +81,7 @@ namespace UnityEngine
 				f.SetValue(c, list);
 			} else if (ft == typeof(GameObject)) {
 				string baseName = BaseName(f.Name);
-				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
+				Type mb = (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null) ?? FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(c, above.gameObject);

@@ -205,7 +205,7 @@ namespace UnityEngine
 		}
 
 		// A prefab that was never written: an inactive GameObject carrying the MonoBehaviour of that name, else the
-		// component that the caller asks for.
+		// component that the caller asks for, else, as a wired object with none known, those that the code asks it for.
 		static Object Prefab(string name, Type type)
 		{
 			GameObject go = new GameObject(name, false);
@@ -216,6 +216,7 @@ namespace UnityEngine
 			Type behaviour = FieldFiller.FindBehaviour(name);
 			if (behaviour == null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				behaviour = type;
+			go.bare = behaviour == null;
 			if (behaviour != null)
 				go.AddComponent(behaviour);
 			if (typeof(Component).IsAssignableFrom(type))
