@@ -92,11 +92,11 @@ namespace Player
 			header = null;
 			try {
 				Component controller = scene.AddComponent(type);
-				// A part is a prefab the editor placed: wired, as the engine stand-in makes one that was never written.
-				foreach (Type part in Parts(type)) {
-					var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(part.Name));
-					go.name = part.Name;
-					go.transform.parent = scene.transform;
+				if (Parts(type).Length > 0) {
+					GameObject part = EngineLoop.Place(scene, Parts(type)[0].Name, Parts(type)[0]);
+					foreach (Type component in Parts(type).Skip(1)) {
+						part.AddComponent(component);
+					}
 				}
 				Refer(scene, type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
@@ -214,7 +214,7 @@ namespace Player
 		// object carries the engine's or NGUI's class when nothing does.
 		static void Refer(GameObject scene, Type type)
 		{
-			IEnumerable<GameObject> parts = scene.transform.Cast<Transform>().Where(t => Parts(type).Any(p => p.Name == t.name)).Select(t => t.gameObject);
+			IEnumerable<GameObject> parts = scene.transform.Cast<Transform>().Where(t => Parts(type).Any(p => p.Name == t.name)).Select(t => t.gameObject).Take(1);
 			foreach (var entry in SceneTable.Values.Where(e => e.Value is Type)) {
 				string[] path = entry.Key.Split('.');
 				foreach (Component holder in scene.GetComponentsInChildren<Component>(true).Where(h => Holds(h, path))) {
@@ -224,7 +224,7 @@ namespace Player
 					var made = field == null ? null : field.GetValue(holder) as Component;
 					if (target != null && field != null && field.FieldType.IsInstanceOfType(target) && made != target) {
 						if (made != null && made.transform.parent == holder.transform) {
-							UnityEngine.Object.Destroy(made.gameObject);
+							UnityEngine.Object.DestroyImmediate(made.gameObject);
 						}
 						field.SetValue(holder, target);
 					}
@@ -432,8 +432,9 @@ namespace Player
 		{
 			MonoBehaviour scene = SceneController();
 			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }.Concat(r.GetComponents<MonoBehaviour>()));
-			return scene == null ? receivers : receivers.Concat(Parts(scene.GetType())
-				.Select(p => scene.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
+			Transform part = scene == null || Parts(scene.GetType()).Length == 0 ? null
+				: scene.transform.Cast<Transform>().First(t => t.name == Parts(scene.GetType())[0].Name);
+			return part == null ? receivers : receivers.Concat(part.GetComponents<MonoBehaviour>());
 		}
 
 		// What a button hands its handler: the input field that the user typed the word into, the object at the path (a

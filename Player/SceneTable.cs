@@ -90,8 +90,8 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// Parts of a scene that no field holds: a child of the scene's object named after the class and carrying it, as
-		// the editor put it there; the scene's buttons call their handlers.
+		// The part of a scene that no field holds: a child of the scene's object named after the first class and carrying
+		// these, wired as the editor placed it; the scene's buttons call its handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
 			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.

@@ -67,6 +67,12 @@ namespace UnityEngine
 			}
 		}
 
+		// An object that the editor placed in a scene: wired as the engine stand-in wires a field's object; for the host.
+		public static GameObject Place(GameObject parent, string name, Type component)
+		{
+			return FieldFiller.MakeChild(parent, name, component);
+		}
+
 		public static int RunUntilIdle(int maxFrames)
 		{
 			int frames = 0;
