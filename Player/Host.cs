@@ -70,16 +70,15 @@ namespace Player
 		}
 
 		// Laid out as the code looks the scene up: the object carrying the scene's controller (named as
-		// DebugPanelController.cs:82 shows), under it the UI Root with its camera (SceneManager.cs:573), and past the
-		// title the common header and footer under the camera (CommonFooterController.cs:123).
+		// DebugPanelController.cs:82 shows) is the UI Root, found under the scene (SceneManager.cs:573) and above its
+		// views (InputFieldView.cs:41), with its camera; past the title the common header and footer under the camera
+		// (CommonFooterController.cs:123).
 		static void MakeScene(string name)
 		{
 			var scene = new GameObject("Scene" + name);
-			var root = new GameObject("UI Root");
-			root.transform.parent = scene.transform;
-			root.AddComponent<UIRoot>();
+			scene.AddComponent<UIRoot>();
 			var camera = new GameObject("Camera");
-			camera.transform.parent = root.transform;
+			camera.transform.parent = scene.transform;
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
 			Type type = ControllerType(name);
@@ -92,13 +91,6 @@ namespace Player
 			header = null;
 			try {
 				Component controller = scene.AddComponent(type);
-				if (Parts(type).Length > 0) {
-					GameObject part = EngineLoop.Place(scene, Parts(type)[0].Name, Parts(type)[0]);
-					foreach (Type component in Parts(type).Skip(1)) {
-						part.AddComponent(component);
-					}
-				}
-				Refer(scene, type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
 				}
@@ -118,6 +110,11 @@ namespace Player
 				// it, whose debug entry (MenuButton.cs:385) opens DebugTool.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
 				UnderCamera(camera.transform.Find("Footer").gameObject, "MenuButton", typeof(MenuButton));
+				// After the header, as the rows' own fields may hold a header; wired, as the editor placed them.
+				foreach (var child in Children(type)) {
+					EngineLoop.Place(scene, child.Key.Split('.')[1], child.Value);
+				}
+				Refer(scene, type);
 			} finally {
 				making = null;
 			}
@@ -210,11 +207,11 @@ namespace Player
 		}
 
 		// A field of the table's class refers to the one on its holder's own object, else to the scene's controller or
-		// part of that class, once all are made, instead of one that the engine stand-in made for it; the holder's own
-		// object carries the engine's or NGUI's class when nothing does.
+		// the object under it of that class (SceneTable.Children), once all are made, instead of one that the engine
+		// stand-in made for it; the holder's own object carries the engine's or NGUI's class when nothing does.
 		static void Refer(GameObject scene, Type type)
 		{
-			IEnumerable<GameObject> parts = scene.transform.Cast<Transform>().Where(t => Parts(type).Any(p => p.Name == t.name)).Select(t => t.gameObject).Take(1);
+			IEnumerable<GameObject> parts = Children(type).Select(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).gameObject);
 			foreach (var entry in SceneTable.Values.Where(e => e.Value is Type)) {
 				string[] path = entry.Key.Split('.');
 				foreach (Component holder in scene.GetComponentsInChildren<Component>(true).Where(h => Holds(h, path))) {
@@ -232,10 +229,10 @@ namespace Player
 			}
 		}
 
-		static Type[] Parts(Type controller)
+		// The objects under the scene's controller that no field holds (SceneTable.Children).
+		static IEnumerable<KeyValuePair<string, Type>> Children(Type controller)
 		{
-			Type[] parts;
-			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
+			return SceneTable.Children.Where(k => Named(controller, k.Key.Split('.')[0]));
 		}
 
 		static bool Named(Type type, string name)
@@ -261,14 +258,14 @@ namespace Player
 			return null;
 		}
 
-		// A GameObject field gets the component class, a prefab's controller or a row's view; a field of an abstract
-		// component class gets a child carrying the class; a list of components gets that count of them, each on its
-		// own child.
+		// A GameObject field gets the component class, a prefab's controller or a row's view, and so does the object of
+		// a component field; an empty field typed with a dialog's controller gets the prefab of that class, one of
+		// another component class a child carrying the class; a list or an array gets that count of wired objects.
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			if (field.FieldType == typeof(GameObject)) {
-				var go = field.GetValue(c) as GameObject;
+			if (value is Type && (field.FieldType == typeof(GameObject) || field.GetValue(c) is Component)) {
+				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
 					// A dialog's object is a prefab, inactive until the code instantiates it.
 					if (EngineLoop.IsPrefab((Type)value)) {
@@ -276,23 +273,28 @@ namespace Player
 					}
 					go.AddComponent((Type)value);
 				}
-			} else if (value is Type && field.GetValue(c) is Component && !field.FieldType.IsAssignableFrom((Type)value)) {
-				// The object of a component field carries another class beside it (a row's drag contents).
-				var go = ((Component)field.GetValue(c)).gameObject;
-				if (go.GetComponents((Type)value).Length == 0) {
-					go.AddComponent((Type)value);
-				}
 			} else if (value is Type && typeof(Component).IsAssignableFrom(field.FieldType)) {
-				var go = new GameObject(name);
-				go.transform.parent = c.transform;
-				field.SetValue(c, go.AddComponent((Type)value));
-			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType) && field.FieldType.IsGenericType) {
-				var list = (IList)field.GetValue(c);
-				for (int i = list.Count; i < (int)value; i++) {
+				if (EngineLoop.IsPrefab((Type)value)) {
+					field.SetValue(c, Resources.Load<GameObject>(((Type)value).Name).GetComponent((Type)value));
+				} else {
+					var go = new GameObject(name);
+					go.transform.parent = c.transform;
+					field.SetValue(c, go.AddComponent((Type)value));
+				}
+			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType)) {
+				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
+				IList list = field.FieldType.IsArray ? Array.CreateInstance(element, (int)value) : (IList)Activator.CreateInstance(field.FieldType);
+				for (int i = 0; i < (int)value; i++) {
 					var go = new GameObject(name + "[" + i + "]");
 					go.transform.parent = c.transform;
-					list.Add(go.AddComponent(field.FieldType.GetGenericArguments()[0]));
+					Component e = go.AddComponent(element);
+					if (field.FieldType.IsArray) {
+						list[i] = e;
+					} else {
+						list.Add(e);
+					}
 				}
+				field.SetValue(c, list);
 			} else {
 				field.SetValue(c, value);
 			}
@@ -303,12 +305,12 @@ namespace Player
 
 		static readonly string[] TitleScenes = { "App", "Top", "FirstOpening", "Transition", "Empty" };
 
-		// <Scene>Controller, else the name without underscores, else the one the code shows.
+		// The one the code shows, else <Scene>Controller, else the name without underscores.
 		static Type ControllerType(string scene)
 		{
 			string shown;
 			SceneTable.Controllers.TryGetValue(scene, out shown);
-			foreach (string name in new[] { scene + "Controller", scene.Replace("_", "") + "Controller", shown }) {
+			foreach (string name in new[] { shown, scene + "Controller", scene.Replace("_", "") + "Controller" }) {
 				var named = gameTypes.Where(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
 				Type type = named.OrderBy(t => typeof(SceneController).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
 				if (type != null) {
@@ -326,7 +328,8 @@ namespace Player
 			return Screen();
 		}
 
-		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <button text> | \"<button text>\", set <field> <value>, scene <Name> [key value ...], "
+		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
+			+ "tap <button text> | \"<button text>\", set <field or path/to/widget> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, frames <N>, quit";
 
 		public string Command(string line)
@@ -336,7 +339,7 @@ namespace Player
 			try {
 				switch (words[0]) {
 				case "tap":
-					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]]" : Tap(words[1], words.Skip(2).ToArray());
+					error = words.Length < 2 ? "usage: tap <Method> [args] | tap <path/to/object> [Message [arg]] | tap <path/to/object>/<Method> [text]" : Tap(words[1], words.Skip(2).ToArray());
 					break;
 				case "scene":
 				case "dialog":
@@ -352,7 +355,7 @@ namespace Player
 					}
 					break;
 				case "set":
-					error = words.Length < 3 ? "usage: set <field> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
+					error = words.Length < 3 ? "usage: set <field or path/to/widget> <value>" : Set(words[1], string.Join(" ", words.Skip(2)));
 					break;
 				case "close":
 					error = Close();
@@ -379,7 +382,7 @@ namespace Player
 			return Screen();
 		}
 
-		// The key and value pairs after the name; a value that reads as a number is one.
+		// The key and value pairs after the name; a value that reads as a number is one, unless it stands in quotes.
 		static ControllerRequest Request(string[] words)
 		{
 			if (words.Length <= 2) {
@@ -387,7 +390,7 @@ namespace Player
 			}
 			return ControllerRequest.Create(words.Skip(2).Select((w, i) => {
 				int n;
-				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w;
+				return i % 2 == 1 && int.TryParse(w, out n) ? (object)n : w.Trim('"');
 			}).ToArray());
 		}
 
@@ -408,6 +411,14 @@ namespace Player
 					return null;
 				}
 			}
+			// tap <path>/<Method> [text]: what an NGUI event delegate, or a plug-in's message, delivers to that object.
+			int slash = target.LastIndexOf('/');
+			string message = target.Substring(slash + 1);
+			GameObject holder = slash < 0 ? null : FindObject(target.Substring(0, slash));
+			if (holder != null && holder.GetComponents<MonoBehaviour>().Any(m => Handler(m.GetType(), message, 0) != null || Handler(m.GetType(), message, 1) != null)) {
+				holder.SendMessage(message, args.Length > 0 ? string.Join(" ", args) : null, SendMessageOptions.DontRequireReceiver);
+				return null;
+			}
 			GameObject go = quoted ? null : FindObject(target);
 			if (go == null) {
 				// A button that a behaviour draws in OnGUI, touched by its text.
@@ -427,14 +438,13 @@ namespace Player
 
 		// The top dialog, then the scene's controller (a dialog's button may call the scene's handler: the NPC room
 		// list's load, MioDecoRoomEditController.cs:187), each with what a button's SendMessage reaches beside it (the
-		// coin shop's age check), and the scene's parts (SceneTable.Parts).
+		// coin shop's age check), and the objects under the scene that no field holds (SceneTable.Children).
 		static IEnumerable<MonoBehaviour> Receivers()
 		{
 			MonoBehaviour scene = SceneController();
 			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }.Concat(r.GetComponents<MonoBehaviour>()));
-			Transform part = scene == null || Parts(scene.GetType()).Length == 0 ? null
-				: scene.transform.Cast<Transform>().First(t => t.name == Parts(scene.GetType())[0].Name);
-			return part == null ? receivers : receivers.Concat(part.GetComponents<MonoBehaviour>());
+			return scene == null ? receivers : receivers.Concat(Children(scene.GetType())
+				.SelectMany(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).GetComponents<MonoBehaviour>()));
 		}
 
 		// What a button hands its handler: the input field that the user typed the word into, the object at the path (a
@@ -446,29 +456,46 @@ namespace Player
 				input.text = word;
 				return input;
 			}
+			if (type == typeof(GameObject)) {
+				return FindObject(word);
+			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
+				// A dialog class names the prefab that the button hands on (a select dialog), as the dialog command loads it.
+				if (go == null && typeof(DialogController).IsAssignableFrom(type)) {
+					go = Resources.Load<GameObject>(word);
+				}
 				return go == null ? null : go.GetComponents(type).FirstOrDefault();
 			}
 			return Convert.ChangeType(word, type);
 		}
 
-		// Stands in for the keyboard or the finger on the widget in a field of the top dialog, else of the scene's
-		// controller or its parts: an input's text, a slider's value, a label's text.
+		// Stands in for the keyboard or the finger on a widget: at a path, or in a field of the top dialog, else of the
+		// scene's controller or its part: an input's text (NGUI's or uGUI's), a slider's value, a label's text.
 		static string Set(string name, string value)
 		{
-			MonoBehaviour receiver = Receivers().FirstOrDefault(r => FindField(r.GetType(), name) != null);
-			FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
-			var go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			GameObject go;
+			if (name.Contains("/")) {
+				go = FindObject(name);
+			} else {
+				MonoBehaviour receiver = Receivers().FirstOrDefault(r => FindField(r.GetType(), name) != null);
+				FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
+				go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
+			}
 			if (go == null) {
 				return "nothing to set: " + name;
 			}
-			if (go.GetComponent<UIInput>() != null) {
+			if (go.GetComponents<UIInput>().Length > 0) {
+				go.GetComponents<UIInput>()[0].value = value;
+			} else if (go.GetComponents<UnityEngine.UI.InputField>().Length > 0) {
+				go.GetComponents<UnityEngine.UI.InputField>()[0].text = value;
+			} else if (go.GetComponents<UISlider>().Length > 0) {
+				go.GetComponents<UISlider>()[0].value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+			} else if (go.GetComponents<UILabel>().Length > 0) {
+				go.GetComponents<UILabel>()[0].text = value;
+			} else if (go.GetComponent<UIInput>() != null) {
+				// An object with no widget known is the input the user types into, as the editor would have made it.
 				go.GetComponent<UIInput>().value = value;
-			} else if (go.GetComponent<UISlider>() != null) {
-				go.GetComponent<UISlider>().value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
-			} else if (go.GetComponent<UILabel>() != null) {
-				go.GetComponent<UILabel>().text = value;
 			} else {
 				return "nothing to set on " + name;
 			}

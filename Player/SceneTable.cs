@@ -20,7 +20,7 @@ namespace Player
 {
 	public static class SceneTable
 	{
-		// Scene → root controller, where neither <Scene>Controller nor the name without underscores is one.
+		// Scene → root controller, where the code shows another than <Scene>Controller or the name without underscores.
 		public static readonly Dictionary<string, string> Controllers = new Dictionary<string, string> {
 			// SocialFeedTopController.cs:44,47 embeds the own and the friends' feed.
 			{ "SocialFeed", "SocialFeedTopController" },
@@ -90,21 +90,24 @@ namespace Player
 			{ typeof(MyController), "3D_MyRstrn" },
 		};
 
-		// The part of a scene that no field holds: a child of the scene's object named after the first class and carrying
-		// these, wired as the editor placed it; the scene's buttons call its handlers.
-		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
-			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
+		// Objects that the editor put under the scene's controller and no field holds: "<Controller>.<name>" → the
+		// component (its values below, by that name).
+		public static readonly Dictionary<string, Type> Children = new Dictionary<string, Type> {
+			// KitchenOtherController.cs:161 hands the friend's stoves to a bound list; BindHelper.cs:199 is the only list
+			// that makes container rows; StoveStatusHelp.cs:112 sends its tap to the controller (:179).
+			{ "KitchenOtherController.Stoves", typeof(App.View.Common.Bind.BindContainerListView) },
+			// Debug tools. DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
 			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
-			{ typeof(DebugToolController), new[] { typeof(DevToolManager) } },
-			// CharaEditPanelController.cs:37 hands the chosen character to its parent, CharaEditDebugController.cs:34.
-			{ typeof(CharaEditDebugController), new[] { typeof(CharaEditPanelController) } },
+			{ "DebugToolController.DevToolManager", typeof(DevToolManager) },
+			// CharaEditPanelController.cs:41 hands the chosen character to its parent, CharaEditDebugController.cs:34.
+			{ "CharaEditDebugController.CharaEditPanelController", typeof(CharaEditPanelController) },
 			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
-			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
-			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
+			{ "ClosetController.DebugPanelController", typeof(DebugPanelController) },
+			{ "DecoRoomEditController.DebugPanelController", typeof(DebugPanelController) },
 			// APIChangerView.cs:12 asks its scene's controller for the domains that APIChangeController.cs:28 loaded.
-			{ typeof(APIChangeController), new[] { typeof(APIChangerView) } },
+			{ "APIChangeController.APIChangerView", typeof(APIChangerView) },
 			// DebugToolAvatarDxController.cs:29 finds its avatar view among its children, as the editor put it there.
-			{ typeof(DebugToolAvatarDxController), new[] { typeof(MyAvatarView) } },
+			{ "DebugToolAvatarDxController.MyAvatarView", typeof(MyAvatarView) },
 		};
 
 		// What the editor's import gives an asset that is not here (a blank placeholder): "<Class>.<field>" → the value.
@@ -177,6 +180,9 @@ namespace Player
 			{ "RecipeDetailDialogController.rank", 1 },
 			// StarsView.cs:83 draws MAX_RATING (:17) stars.
 			{ "StarsView.stars", 4 },
+			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.
+			{ "KitchenOtherController.Stoves.BindPath", "Stoves" },
+			{ "KitchenOtherController.Stoves.listPrefab", typeof(App.View.Kitchen.StoveOtherContainerView) },
 			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
@@ -201,9 +207,48 @@ namespace Player
 			// BindPaginatorView.cs:287 reads the cells a page holds; ShopInteriorController.cs:66 and
 			// BindPaginatorView.cs:494 load a page of maxListNum (BindHelper.cs:464) items, :484 counts pages loaded by it.
 			{ "ShopInteriorController.paginatorView._itemCountPerPage", 10 },
+			// Friends and social.
+			// FriendListController.cs:906 clicks a tab by its index, :873-884 name three: friend, request, search.
+			{ "FriendListController.tabButtonOnList", 3 },
+			// HistoryController.cs:169 clicks a tab by its index, :193-222 name three: help, present, thanks.
+			{ "HistoryController.tabButtonOnList", 3 },
+			// SocialFeedTopController.cs:85 clicks a tab by its index, :109-124 name three: help, friend's, own activity.
+			{ "SocialFeedTopController.tabButtonOnList", 3 },
+			// FriendListController.cs:594 fills a view for each friend of a page, :29 shows nine a page.
+			{ "FriendListController.friendViews", 9 },
+			// DirectiveTutorialManager.cs:86 opens the prefab and keys its state by type; FriendListController.cs:224 shows
+			// the friend list's, the one FriendDirectiveTutorialController.cs:92,36 drives with that controller and type.
+			{ "FriendListController.friendDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.FriendDirectiveTutorialController) },
+			{ "FriendListController.friendDTManager.type", DirectiveTutorialManager.Type.Friend },
+			// DirectiveTutorialController.cs:163 shows the steps in turn; FriendDirectiveTutorialController.cs:54,67,83,150
+			// focus four: the friend tab, the request tab, the request button, the search tab.
+			{ "FriendDirectiveTutorialController.steps", 4 },
+			// FriendListSelectDialogController.cs:94,102 read the id of the filter or sort button pressed;
+			// FriendListController.cs:123-137 name each choice and :164-177 give its id.
+			{ "FriendListSelectDialogController.filterTab.All.buttonId", 0 },
+			{ "FriendListSelectDialogController.filterTab.CanHelp.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Name.buttonId", 0 },
+			{ "FriendListSelectDialogController.sortTab.New.buttonId", 1 },
+			{ "FriendListSelectDialogController.sortTab.Old.buttonId", 2 },
+			{ "FriendListSelectDialogController.sortTab.HighLevel.buttonId", 3 },
+			{ "FriendListSelectDialogController.sortTab.LowLevel.buttonId", 4 },
+			{ "FriendListSelectDialogController.sortTab.Login.buttonId", 5 },
+			// BindPoolPaginatorView.cs:23 pages by the cells a list holds; FriendListService.cs:49,84 page a friend list ten
+			// at a time. Each row is a FriendItemView: FriendItemView.cs:187-205 send the row's uid to
+			// FriendListController.cs:244,366,405,441 and FriendListBaseDialogController.cs:60,75-87.
+			{ "FriendListController.searchPoolPaginator.CellCount", 10 },
+			{ "FriendListController.searchPoolPaginator.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellCount", 10 },
+			{ "FriendListBaseDialogController.poolPaginatorView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			// The history lists page the same way: HistoryController.cs:203,211,219 and SocialFeedTopController.cs:115
+			// load a first page of the cells a list holds.
+			{ "HistoryController.helpPaginator.CellCount", 10 },
+			{ "HistoryController.presentPaginator.CellCount", 10 },
+			{ "HistoryController.thanksPaginator.CellCount", 10 },
+			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
 			// Debug tools (issue 17).
-			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each: CharaNameView.cs:31 hands
-			// its character to the panel's OnCharaSelect.
+			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each:
+			// CharaNameView.cs:31 hands its character to the panel's OnCharaSelect.
 			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
 			{ "CharaEditPanelController.grid.BindPath", "Characters" },
 			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },

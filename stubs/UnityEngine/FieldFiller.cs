@@ -13,8 +13,9 @@ namespace UnityEngine
 	{
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		// The component types being filled further up the chain.
+		// The component types being filled further up the chain, and where each prefab being filled starts in it.
 		static readonly List<Type> filling = new List<Type>();
+		static readonly List<int> prefabStarts = new List<int>();
 
 		static readonly Assembly stubs = typeof(FieldFiller).Assembly;
 
@@ -24,6 +25,9 @@ namespace UnityEngine
 			// The other stand-ins' own fields are theirs to set: only the game's classes are wired.
 			if (type.Assembly == stubs)
 				return;
+			bool prefab = c.gameObject.isPrefab;
+			if (prefab)
+				prefabStarts.Add(filling.Count);
 			filling.Add(type);
 			try {
 				for (Type t = type; t != null && t.Assembly != stubs; t = t.BaseType) {
@@ -34,6 +38,8 @@ namespace UnityEngine
 				}
 			} finally {
 				filling.RemoveAt(filling.Count - 1);
+				if (prefab)
+					prefabStarts.RemoveAt(prefabStarts.Count - 1);
 			}
 			if (EngineLoop.Filled != null)
 				EngineLoop.Filled(c);
@@ -79,22 +85,50 @@ namespace UnityEngine
 				for (int i = 0; i < count; i++)
 					list.Add(Element(c, f.Name + "[" + i + "]", ft.GetGenericArguments()[0]));
 				f.SetValue(c, list);
-			} else if (ft == typeof(GameObject)) {
+			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
 				Type mb = (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null) ?? FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(c, above.gameObject);
-				else if (mb == null || !filling.Contains(mb))
+				else if (mb == null || !Filling(mb))
 					f.SetValue(c, MakeChild(c.gameObject, f.Name, mb));
-			} else if (Wirable(ft)) {
+			} else if (Wirable(ft) && !FilledByCode(c, f)) {
 				Component above = Above(c, ft);
 				Type concrete = above != null ? null : Concrete(c, f) ?? (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null);
 				if (above != null)
 					f.SetValue(c, above);
-				else if (concrete != null && !filling.Contains(concrete))
+				else if (concrete != null && !Filling(concrete))
 					f.SetValue(c, MakeChild(SoughtAbove(c, ft) && c.transform.parent != null ? c.transform.parent.gameObject : c.gameObject, f.Name, concrete).Find(concrete));
 			}
+		}
+
+		// A field that the holder's code fills itself with what it looks up, the editor left empty: where it stores the
+		// lookup's result before any read of the field (`kitchenController = GetController<KitchenController>();`), or,
+		// for a GameObject, after finding it empty (`if (target == null) target = gameObject;`).
+		static bool FilledByCode(Component c, FieldInfo f)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != stubs; t = t.BaseType) {
+				foreach (CodeReader.Part part in CodeReader.Parts(t).Values) {
+					foreach (CodeReader.Body body in part.Bodies) {
+						bool read = false, tested = false;
+						for (int i = 1; i + 2 < body.Ops.Count; i++) {
+							FieldInfo op = body.Ops[i].Operand as FieldInfo;
+							if (op == null || !CodeReader.Same(op, f))
+								continue;
+							MethodInfo before = body.Ops[i - 1].Operand as MethodInfo, after = body.Ops[i + 2].Operand as MethodInfo;
+							if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Ldfld) {
+								read = true;
+								tested |= body.Ops[i + 1].Code == System.Reflection.Emit.OpCodes.Ldnull && after != null && after.Name == "op_Equality";
+							} else if (body.Ops[i].Code == System.Reflection.Emit.OpCodes.Stfld && before != null
+									&& f.FieldType.IsAssignableFrom(before.ReturnType) && (!read || tested && f.FieldType == typeof(GameObject))) {
+								return true;
+							}
+						}
+					}
+				}
+			}
+			return false;
 		}
 
 		// Whether the holder's code also looks for the class in its parents (a list's scroll panel): its object then
@@ -112,6 +146,16 @@ namespace UnityEngine
 				}
 			}
 			return false;
+		}
+
+		// Whether the type is being filled further up: a prefab anywhere in the chain, another component within the
+		// prefab being filled (a prefab is an asset of its own: it may hold a controller of a class that holds it), or
+		// a prefab's own class.
+		static bool Filling(Type t)
+		{
+			int start = IsPrefab(t) || prefabStarts.Count == 0 ? 0 : prefabStarts[prefabStarts.Count - 1];
+			// A prefab of a class already being made as a prefab further up is that same asset, not a new one.
+			return filling.IndexOf(t, start) >= 0 || prefabStarts.Exists(i => filling[i] == t);
 		}
 
 		static bool Wirable(Type t)
@@ -163,7 +207,7 @@ namespace UnityEngine
 		}
 
 		// A controller that already stands above the holder (on its object or a parent) is the one that a field of its
-		// class, or of an abstract class it derives from, refers to.
+		// class, or of an abstract class it derives from, refers to; within a prefab, one of the prefab's own.
 		static Component Above(Component c, Type type)
 		{
 			if (type == null || type.Assembly == stubs)
@@ -173,6 +217,8 @@ namespace UnityEngine
 					if (!ReferenceEquals(o, c) && o.IsAlive && (o.GetType() == type || type.IsAbstract && type.IsInstanceOfType(o)))
 						return o;
 				}
+				if (t.gameObject.isPrefab)
+					break;
 			}
 			return null;
 		}
