@@ -87,10 +87,11 @@ namespace App.Tests
 		[Fact]
 		public void ACharacterIsChosenEditedAndSavedThenPreviewed()
 		{
-			var run = Home("scene CharaEditDebug", "tap OnActiveGrid", "tap " + Row, "tap OnUpScale", "tap OnSaveConfirm",
-				"set inputName Mio2", "tap OnEdit", "close", "scene CharaPreviewDebug", "tap OnNext", "tap OnFlip");
-			Assert.Contains("GET /debug/avatarmaster?page=1&count=10", run.Output);
+			var run = Home("scene CharaEditDebug", "tap OnTabClick type 203", "tap OnActiveGrid", "tap " + Row, "tap OnUpScale",
+				"tap OnSaveConfirm", "set inputName Mio2", "tap OnEdit", "close", "scene CharaPreviewDebug", "tap OnNext", "tap OnFlip");
 			Assert.Contains("AvatarItems: 2 items", run.Output);
+			Assert.Contains("GET /debug/avatarmaster?page=1&count=10&category=203", run.Output);
+			Assert.Contains("AvatarItems: 1 items", run.Output);
 			Assert.Contains("form: name=Mio2 scale=1.1 avatar={\"hair\":\"20\"", run.Output);
 			Assert.Contains("\"shoes\":\"550\"} id=1", run.Output);
 			Assert.Contains("CharacterName: Johnny", run.Screen);
@@ -98,19 +99,23 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void AnNpcRoomIsLoadedFromTheListAndSavedWithItsStartDate()
+		public void AnNpcRoomIsLoadedFromTheListSavedWithItsStartDateMadeFromTheDefaultAndRemoved()
 		{
-			var run = Home("scene DebugMioRoom", "tap OnClickUpdateButton", "tap " + Room + "/checkBox", "tap " + Room + " OnCheck",
-				"tap OnLoadMioRoom", "tap OnClickSaveSettingButton", "tap OnClickSaveButton", "tap Ok");
+			// The room editor's interior hint comes first (DecoRoomEditController's own load).
+			var run = Home("scene DebugMioRoom", "tap OnNextStep", "tap OnClickUpdateButton", "tap " + Room + "/checkBox",
+				"tap " + Room + " OnCheck", "tap OnLoadMioRoom", "tap OnClickSaveSettingButton", "tap OnClickSaveButton", "tap Ok", "close",
+				"tap OnClickCreateButton", "tap OnClickUpdateButton", "tap OnDeleteMioRoom");
 			Assert.Contains("ID: ID 11", run.Output);
 			Assert.Contains("GET /debug/loadNpcRoom?uid=1&id=12", run.Output);
-			Assert.Contains("ID: ID 12", run.Screen);
-			Assert.Contains("roomUpdate: 更新 2024/02/01 09:30:00", run.Screen);
+			Assert.Contains("roomUpdate: 更新 2024/02/01 09:30:00", run.Output);
 			Assert.Contains("&from_date=2024/12/01 00:00:00&id=12", run.Output);
+			Assert.Contains("GET /debug/loadNpcDefaultRoom?uid=1", run.Output);
+			Assert.Contains("GET /debug/removeNpcRoom?ids=12", run.Output);
+			Assert.Contains("ID: ID NEW #", run.Screen);
 			Assert.Contains("AlertText: Common_Dialog_Alert_SaveDone", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
 		}
 
-		// The room editor's own load throws before the panel is reached (DecoRoomEditController.cs:1220, issue 11).
 		[Fact]
 		public void TheItemSearchPanelSearchesTheRoomEditorsItemsByDateAndById()
 		{
@@ -118,6 +123,7 @@ namespace App.Tests
 			Assert.Matches("GET /debug/interiorlist\\?start=\\d{4}-\\d\\d-\\d\\d&end=\\d{4}-\\d\\d-\\d\\d", run.Output);
 			Assert.Contains("GET /debug/interiorlist?item_id=3001", run.Output);
 			Assert.Contains("InteriorItems: 1 items", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
 		}
 
 		[Theory]
