@@ -219,7 +219,7 @@ namespace Player
 		// the class of a component field, the class that a GameObject field's object carries.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) || value is Type && (field.FieldType == typeof(GameObject)
+			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || value is Type && (field.FieldType == typeof(GameObject)
 				|| typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.IsAssignableFrom((Type)value));
 		}
 
@@ -494,7 +494,7 @@ namespace Player
 				return input;
 			}
 			if (type == typeof(GameObject)) {
-				return FindObject(word);
+				return Sender(word);
 			}
 			if (typeof(Component).IsAssignableFrom(type)) {
 				GameObject go = FindObject(word);
@@ -599,6 +599,15 @@ namespace Player
 				}
 			}
 			return GameObject.Find(path);
+		}
+
+		// The button that sends itself: on a wired object, the one the editor placed there under that name.
+		static GameObject Sender(string path)
+		{
+			int slash = path.LastIndexOf('/');
+			GameObject holder = slash < 0 ? null : FindObject(path.Substring(0, slash));
+			Transform placed = holder == null ? null : holder.transform.Find(path.Substring(slash + 1));
+			return FindObject(path) ?? (placed == null ? null : placed.gameObject);
 		}
 
 		// The first object down the path, where rows made from one prefab share a name.
