@@ -52,6 +52,7 @@ namespace Player
 				&& Holds(c, e.Key.Split('.'))).Select(e => e.Value).FirstOrDefault();
 			EngineLoop.SceneMaker = MakeScene;
 			EngineLoop.Filled = Filled;
+			EngineLoop.ClipEvent = clip => SceneTable.ClipEvents.TryGetValue(clip, out string call) ? call : null;
 			Resources.Placeholder = Placeholder;
 		}
 
@@ -90,6 +91,12 @@ namespace Player
 			making = name;
 			header = null;
 			try {
+				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
+				foreach (Type part in Parts(type)) {
+					var go = EngineLoop.Placed(part.Name);
+					go.transform.parent = scene.transform;
+					go.AddComponent(part);
+				}
 				Component controller = scene.AddComponent(type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
 					new GameObject(child.Value) { tag = child.Value }.transform.parent = scene.transform;
@@ -112,7 +119,9 @@ namespace Player
 				UnderCamera(camera.transform.Find("Footer").gameObject, "MenuButton", typeof(MenuButton));
 				// After the header, as the rows' own fields may hold a header; wired, as the editor placed them.
 				foreach (var child in Children(type)) {
-					EngineLoop.Place(scene, child.Key.Split('.')[1], child.Value);
+					GameObject go = EngineLoop.Placed(child.Key.Split('.')[1]);
+					go.transform.parent = scene.transform;
+					go.AddComponent(child.Value);
 				}
 				Refer(scene, type);
 			} finally {
@@ -137,6 +146,13 @@ namespace Player
 		static void Filled(Component c)
 		{
 			Type type = c.GetType();
+			if (c is DialogController) {
+				foreach (Type part in Parts(type)) {
+					var go = EngineLoop.Placed(part.Name);
+					go.transform.parent = c.transform;
+					go.AddComponent(part);
+				}
+			}
 			// The scene's first header is its common one, with the scene's type.
 			if (making != null && c is HeaderNavi && header == null) {
 				header = (HeaderNavi)c;
@@ -211,7 +227,9 @@ namespace Player
 				}
 				go = go.transform.parent == null ? null : go.transform.parent.gameObject;
 			}
-			return go != null && go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+			// The scene's parts are made before its controller.
+			return go != null && (go.GetComponents<Component>().Any(k => Named(k.GetType(), path[0]))
+					|| making != null && go.name == "Scene" + making && Named(ControllerType(making), path[0]))
 				&& (path.Length > 2 || Named(c.GetType(), path[0]));
 		}
 
@@ -244,6 +262,12 @@ namespace Player
 					}
 				}
 			}
+		}
+
+		static Type[] Parts(Type controller)
+		{
+			Type[] parts;
+			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
 		}
 
 		// The objects under the scene's controller that no field holds (SceneTable.Children).
@@ -461,11 +485,14 @@ namespace Player
 
 		// The top dialog, then the scene's controller (a dialog's button may call the scene's handler: the NPC room
 		// list's load, MioDecoRoomEditController.cs:187), each with what a button's SendMessage reaches beside it (the
-		// coin shop's age check), and the objects under the scene that no field holds (SceneTable.Children).
+		// coin shop's age check) and its parts (SceneTable.Parts), and the objects under the scene that no field holds
+		// (SceneTable.Children).
 		static IEnumerable<MonoBehaviour> Receivers()
 		{
 			MonoBehaviour scene = SceneController();
-			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }.Concat(r.GetComponents<MonoBehaviour>()));
+			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }
+				.Concat(r.GetComponents<MonoBehaviour>())
+				.Concat(Parts(r.GetType()).Select(p => r.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour)));
 			return scene == null ? receivers : receivers.Concat(Children(scene.GetType())
 				.SelectMany(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).GetComponents<MonoBehaviour>()));
 		}
@@ -709,6 +736,11 @@ namespace Player
 					text.AppendLine("  " + key + ": " + id.Name + " " + id.GetValue(value));
 				} else if (value is ICollection) {
 					text.AppendLine("  " + key + ": " + ((ICollection)value).Count + " items");
+				} else if (value != null && value.GetType().Assembly == typeof(ControllerBase).Assembly && !(value is App.Model.ModelBase)
+						&& !(value is UnityEngine.Object) && !(value is Delegate)) {
+					// Another of the game's values by its fields (a gacha's shortage).
+					text.AppendLine("  " + key + ": " + string.Join(", ", value.GetType().GetFields()
+						.Where(f => !f.IsStatic && (f.FieldType == typeof(string) || f.FieldType.IsValueType)).Select(f => f.Name + " " + f.GetValue(value))));
 				}
 			}
 		}

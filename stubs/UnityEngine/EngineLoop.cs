@@ -29,6 +29,16 @@ namespace UnityEngine
 		// hold beyond the rules.
 		public static Action<Component> Filled;
 
+		// An object that the editor put in a scene or a prefab: the game's code finds on it the components it asks for.
+		public static GameObject Placed(string name)
+		{
+			return new GameObject(name) { wired = true, bare = true };
+		}
+
+		// The function that a clip's event calls on the animated object, "<Class>.<Method>", by the clip's name, or
+		// null; set by the host (the clips are missing art).
+		public static Func<string, string> ClipEvent;
+
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> lateUpdaters = new List<MonoBehaviour>();
@@ -65,12 +75,6 @@ namespace UnityEngine
 			} finally {
 				inFrame = false;
 			}
-		}
-
-		// An object that the editor placed in a scene: wired as the engine stand-in wires a field's object; for the host.
-		public static GameObject Place(GameObject parent, string name, Type component)
-		{
-			return FieldFiller.MakeChild(parent, name, component);
 		}
 
 		public static int RunUntilIdle(int maxFrames)
