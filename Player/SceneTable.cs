@@ -396,6 +396,12 @@ namespace Player
 			// controller named like the field.
 			{ "TestLoadAnimationController.kitchen", typeof(UITable) },
 			{ "TestLoadAnimationController.floor", typeof(UITable) },
+			// FeatureRecipeTestController.cs:31 hands the floor's feature quests, which RecipeQuestBoard.cs:36 reads by its
+			// key and :47 makes a row each for, as FloorController.cs:1013 hands them.
+			{ "FeatureRecipeTestController.questBoard.BindPath", "FeatureQuests" },
+			{ "FeatureRecipeTestController.questBoard.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestFloorView) },
+			// RecipeQuestFloorView.cs:21 is typed with the abstract base; :88,94 scale it by the quest's progress.
+			{ "RecipeQuestFloorView.gauge", typeof(App.View.Common.Bind.BindScaleView) },
 			// Settings and support.
 			// BindPoolListView.cs:190 reads it; SettingNoticeController.cs:104 hands the notice settings of the tab.
 			{ "SettingNoticeController.listView.BindPath", "NoticeList" },

@@ -139,6 +139,7 @@ namespace App.Tests
 		[InlineData("scene DebugAspect", "UIRoot ManualHeight:320")]
 		[InlineData("scene FontTest|tap Back MyRestaurant", "== scene: My")]
 		[InlineData("scene TestLoadAnimation|scene RMSDebug", "== scene: RMSDebug")]
+		[InlineData("scene FeatureRecipeTest|tap Add EP", "ep: 90\nep: 20")]
 		public void TheOtherDebugScenesLoadAndRunTheirActions(string commands, string shown)
 		{
 			var run = Home(commands.Split('|'));
