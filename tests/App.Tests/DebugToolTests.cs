@@ -66,10 +66,11 @@ namespace App.Tests
 		[Fact]
 		public void TheGachaToolAsksForItsIdsThenDrawsAtTheDebugEndpoint()
 		{
-			var run = Home("scene GachaDebug", "tap OnGacha", "close", "set gachaId 1", "set gender female", "set contentIndex 2", "tap OnGacha");
+			var run = Home("scene GachaDebug", "tap OnGacha", "close", "set gachaId 1", "set gender female", "set contentIndex 2", "tap OnGacha", "close");
 			Assert.Contains("AlertText: gacha id is required.", run.Output);
 			Assert.Contains("GET /debug/gacha?gacha_id=1&gender=female&content_index=2", run.Output);
-			Assert.Contains("== dialog: animationDialog", run.Screen);
+			Assert.Contains("== dialog: animationDialog", run.Output);
+			Assert.Contains("== dialog: resultDialog(Clone)", run.Screen);
 		}
 
 		[Fact]
