@@ -186,6 +186,12 @@ namespace Player
 					c.gameObject.SetActive(false);
 				}
 			}
+			// A dialog's prefab holds its parts too (SceneTable.Children), as a scene's do (MakeScene).
+			if (c is DialogController) {
+				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+					EngineLoop.MakeChild(c.gameObject, child.Key.Split('.')[1], child.Value);
+				}
+			}
 			foreach (var entry in SceneTable.Values) {
 				string[] path = entry.Key.Split('.');
 				FieldInfo field = FindField(c.GetType(), path[path.Length - 1]);
@@ -207,9 +213,22 @@ namespace Player
 			}
 			foreach (var entry in SceneTable.Parents.Where(e => Named(type, e.Key.Split('.')[0]))) {
 				var child = FindField(type, entry.Key.Split('.')[1]).GetValue(c) as Component;
-				var parent = FindField(type, entry.Value).GetValue(c) as GameObject;
+				object held = FindField(type, entry.Value)?.GetValue(c);
+				var parent = (held as Component)?.gameObject ?? held as GameObject ?? Placed(c, entry.Value);
 				child.transform.parent = parent.transform;
 			}
+		}
+
+		// An object that no field holds, placed under the component's object: it carries the class of its name.
+		static GameObject Placed(Component c, string name)
+		{
+			var go = EngineLoop.Placed(name);
+			go.transform.parent = c.transform;
+			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+			if (type != null) {
+				go.AddComponent(type);
+			}
+			return go;
 		}
 
 		static void Placeholder(UnityEngine.Object asset)
@@ -244,7 +263,7 @@ namespace Player
 		// the class of a component field, the class that a GameObject field's object carries.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) && value is int || value is Type && (field.FieldType == typeof(GameObject)
+			return typeof(IList).IsAssignableFrom(field.FieldType) && (value is int || value is Type[]) || value is Type && (field.FieldType == typeof(GameObject)
 				|| typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.IsAssignableFrom((Type)value));
 		}
 
