@@ -113,17 +113,20 @@ namespace Player
 				if (controller is StarCoinController || controller is StarShopBaseController) {
 					UnderCamera(camera, "StarCoinHeader", typeof(StarCoinHeaderView));
 				}
-				// CommonFooterController.cs:121 reads its anchor with no check.
+				// CommonFooterController.cs:121 reads its anchor with no check; MenuButton.cs:318 finds the menu button under
+				// it, whose debug entry (MenuButton.cs:385) opens DebugTool.
 				UnderCamera(camera, "Footer", typeof(UIAnchor), typeof(CommonFooterController));
-				// After the header, as the rows' own fields may hold a header.
-				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
-					var go = new GameObject(child.Key.Split('.')[1]);
+				UnderCamera(camera.transform.Find("Footer").gameObject, "MenuButton", typeof(MenuButton));
+				// After the header, as the rows' own fields may hold a header; wired, as the editor placed them.
+				foreach (var child in Children(type)) {
+					GameObject go = EngineLoop.Placed(child.Key.Split('.')[1]);
 					go.transform.parent = scene.transform;
 					go.AddComponent(child.Value);
 				}
 				// The fever's controller loads with each scene past the title as the header and footer do: it skips its first
 				// load (FeverController.cs:38), spares the Gacha scene (:83) and moves its timer on My (FeverRemainTimer.cs:62).
 				UnderCamera(camera, "Fever", typeof(App.Controller.Fever.FeverController));
+				Refer(scene, type);
 			} finally {
 				making = null;
 			}
@@ -260,11 +263,46 @@ namespace Player
 		}
 
 		// The table's entries that the engine stand-in reads while it fills the field (EngineLoop.Edited): a list's count,
-		// the class of a component field (one that is not of the field's class goes on the field's object).
+		// the class of a component field, the class that a GameObject field's object carries.
 		static bool Edited(FieldInfo field, object value)
 		{
-			return typeof(IList).IsAssignableFrom(field.FieldType) && (value is int || value is Type[]) || typeof(Component).IsAssignableFrom(field.FieldType) && value is Type
-				&& field.FieldType.IsAssignableFrom((Type)value);
+			return typeof(IList).IsAssignableFrom(field.FieldType) && (value is int || value is Type[]) || value is Type && (field.FieldType == typeof(GameObject)
+				|| typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.IsAssignableFrom((Type)value));
+		}
+
+		// A field of the table's class refers to the one on its holder's own object, else to the scene's controller or
+		// the object under it of that class (SceneTable.Children), once all are made, instead of one that the engine
+		// stand-in made for it; the holder's own object carries the engine's or NGUI's class when nothing does.
+		static void Refer(GameObject scene, Type type)
+		{
+			IEnumerable<GameObject> parts = Children(type).Select(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).gameObject);
+			foreach (var entry in SceneTable.Values.Where(e => e.Value is Type)) {
+				string[] path = entry.Key.Split('.');
+				foreach (Component holder in scene.GetComponentsInChildren<Component>(true).Where(h => Holds(h, path))) {
+					FieldInfo field = FindField(holder.GetType(), path[path.Length - 1]);
+					Component target = new[] { holder.gameObject, scene }.Concat(parts).SelectMany(go => go.GetComponents((Type)entry.Value)).FirstOrDefault()
+						?? (((Type)entry.Value).Assembly == typeof(GameObject).Assembly ? holder.gameObject.AddComponent((Type)entry.Value) : null);
+					var made = field == null ? null : field.GetValue(holder) as Component;
+					if (target != null && field != null && field.FieldType.IsInstanceOfType(target) && made != target) {
+						if (made != null && made.transform.parent == holder.transform) {
+							UnityEngine.Object.DestroyImmediate(made.gameObject);
+						}
+						field.SetValue(holder, target);
+					}
+				}
+			}
+		}
+
+		static Type[] Parts(Type controller)
+		{
+			Type[] parts;
+			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
+		}
+
+		// The objects under the scene's controller that no field holds (SceneTable.Children).
+		static IEnumerable<KeyValuePair<string, Type>> Children(Type controller)
+		{
+			return SceneTable.Children.Where(k => Named(controller, k.Key.Split('.')[0]));
 		}
 
 		static bool Named(Type type, string name)
@@ -296,21 +334,16 @@ namespace Player
 		static void SetValue(Component c, string name, object value)
 		{
 			FieldInfo field = FindField(c.GetType(), name);
-			Transform part = value is Type && typeof(Component).IsAssignableFrom(field.FieldType) && making != null
-				? GameObject.Find("Scene" + making + "/" + ((Type)value).Name)?.transform : null;
-			if (part != null) {
-				// A field of a part's class refers to the scene's part, instead of the one the engine made for it.
-				var made = field.GetValue(c) as Component;
-				if (made != null) {
-					UnityEngine.Object.Destroy(made.gameObject);
-				}
-				field.SetValue(c, part.GetComponents((Type)value)[0]);
-			} else if (value is Type && (field.FieldType == typeof(GameObject) || field.GetValue(c) is Component)) {
+			if (value is Type && (field.FieldType == typeof(GameObject) || field.GetValue(c) is Component)) {
 				var go = field.GetValue(c) is Component ? ((Component)field.GetValue(c)).gameObject : field.GetValue(c) as GameObject;
 				if (go != null && go.GetComponents((Type)value).Length == 0) {
-					// A dialog's object is a prefab, inactive until the code instantiates it.
+					// A dialog's object is a prefab, inactive until the code instantiates it; the class given takes the
+					// place of the one the engine stand-in guessed from the field's name.
 					if (EngineLoop.IsPrefab((Type)value)) {
 						go.SetActive(false);
+					}
+					foreach (Component guessed in go.GetComponents<MonoBehaviour>().Where(k => k.GetType().IsAssignableFrom((Type)value))) {
+						UnityEngine.Object.Destroy(guessed);
 					}
 					go.AddComponent((Type)value);
 				}
@@ -322,6 +355,21 @@ namespace Player
 					go.transform.parent = c.transform;
 					field.SetValue(c, go.AddComponent((Type)value));
 				}
+			} else if (value is Array && field.FieldType.IsGenericType) {
+				// A list of plain values: an element for each that the table gives, holding its strings and numbers,
+				// its objects wired under one named after it.
+				var list = (IList)Activator.CreateInstance(field.FieldType);
+				foreach (object given in (Array)value) {
+					object e = Activator.CreateInstance(given.GetType(), true);
+					foreach (FieldInfo f in given.GetType().GetFields().Where(f => f.FieldType == typeof(string) || f.FieldType.IsValueType)) {
+						f.SetValue(e, f.GetValue(given));
+					}
+					var go = new GameObject(name + "[" + list.Count + "]");
+					go.transform.parent = c.transform;
+					EngineLoop.Fill(e, go);
+					list.Add(e);
+				}
+				field.SetValue(c, list);
 			} else if (value is int && typeof(IList).IsAssignableFrom(field.FieldType)) {
 				Type element = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.GetGenericArguments()[0];
 				IList list = field.FieldType.IsArray ? Array.CreateInstance(element, (int)value) : (IList)Activator.CreateInstance(field.FieldType);
@@ -370,7 +418,7 @@ namespace Player
 		}
 
 		const string Usage = "commands: tap <Method> [args], tap <path/to/object> [Message [arg]], tap <path/to/object>/<Method> [text], "
-			+ "tap <button text>, set <field or path/to/widget> <value>, scene <Name> [key value ...], "
+			+ "tap <button text> | \"<button text>\", set <field or path/to/widget> <value>, scene <Name> [key value ...], "
 			+ "dialog <Type> [key value ...], close, flick right|left|up|down, frames <N>, quit";
 
 		public string Command(string line)
@@ -442,14 +490,9 @@ namespace Player
 		// deliver; those reach handlers of any access. On an object, the touch is its OnClick or the message named.
 		string Tap(string target, string[] args)
 		{
-			// A button's SendMessage reaches every component on the object (the coin shop's age check beside it); the
-			// scene's buttons reach its parts too (SceneTable.Parts).
-			MonoBehaviour top = TopDialog() ?? (MonoBehaviour)SceneController();
-			IEnumerable<MonoBehaviour> receivers = top == null ? new MonoBehaviour[0] : new[] { top }.Concat(top.GetComponents<MonoBehaviour>());
-			if (top is SceneController) {
-				receivers = receivers.Concat(Parts(top.GetType()).Select(p => top.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour));
-			}
-			foreach (MonoBehaviour receiver in receivers.Where(r => r != null && !target.Contains("/"))) {
+			// A quoted text is a button's only (TestRouletteController.cs:21 draws "Start", which is also a handler's name).
+			bool quoted = target.StartsWith("\"");
+			foreach (MonoBehaviour receiver in target.Contains("/") || quoted ? new MonoBehaviour[0] : Receivers()) {
 				MethodInfo method = Handler(receiver.GetType(), target, args.Length);
 				MethodInfo touched = method == null && args.Length % 2 == 0 ? Handler(receiver.GetType(), target, 1) : null;
 				Type button = touched == null ? null : touched.GetParameters()[0].ParameterType;
@@ -474,21 +517,47 @@ namespace Player
 				holder.SendMessage(message, args.Length > 0 ? string.Join(" ", args) : null, SendMessageOptions.DontRequireReceiver);
 				return null;
 			}
-			GameObject go = FindObject(target);
-			if (go != null) {
-				// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
-				// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
-				bool flag;
-				object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
-				go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
-				return null;
+			GameObject go = quoted ? null : FindObject(target);
+			if (go == null) {
+				// A button that a behaviour draws in OnGUI, touched by its text.
+				GUI.Touched = string.Join(" ", new[] { target }.Concat(args)).Trim('"');
+				EngineLoop.Step();
+				bool pressed = GUI.Touched == null;
+				GUI.Touched = null;
+				return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
 			}
-			// Else a button that a behaviour draws in OnGUI, touched by its text.
-			GUI.Touched = string.Join(" ", new[] { target }.Concat(args));
-			EngineLoop.Step();
-			bool pressed = GUI.Touched == null;
-			GUI.Touched = null;
-			return pressed ? null : "nothing to tap: " + string.Join(" ", new[] { target }.Concat(args));
+			// A disabled button takes no touch (its collider is off): the object's own, or the one its view holds.
+			if (args.Length == 0 && go.GetComponents<MonoBehaviour>().SelectMany(m => m is UIButton ? new[] { (UIButton)m } : m.GetType()
+					.GetFields(AnyField).Where(f => f.FieldType == typeof(UIButton)).Select(f => f.GetValue(m) as UIButton)).Any(b => b != null && !b.isEnabled)) {
+				return "nothing to tap: " + target + " is disabled";
+			}
+			// A message other than the click is what the object's own button sends it (a stove's DelayEventButton:
+			// OnClickEvent on a tap, OnDelayEvent on a long press; a switch's press), with its one argument.
+			bool flag;
+			object arg = args.Length < 2 ? null : bool.TryParse(args[1], out flag) ? (object)flag : args[1];
+			go.SendMessage(args.Length > 0 ? args[0] : "OnClick", arg, SendMessageOptions.DontRequireReceiver);
+			if (args.Length == 0 && !go.GetComponents<MonoBehaviour>().Any(m => Handler(m.GetType(), "OnClick", 0) != null)) {
+				// An object with no click handler is one the code finds under the finger (MyOtherController.cs:445):
+				// the finger is on it for a frame.
+				Input.Touched = go;
+				EngineLoop.Step();
+				Input.Touched = null;
+			}
+			return null;
+		}
+
+		// The top dialog, then the scene's controller (a dialog's button may call the scene's handler: the NPC room
+		// list's load, MioDecoRoomEditController.cs:187), each with what a button's SendMessage reaches beside it (the
+		// coin shop's age check) and its parts (SceneTable.Parts), and the objects under the scene that no field holds
+		// (SceneTable.Children).
+		static IEnumerable<MonoBehaviour> Receivers()
+		{
+			MonoBehaviour scene = SceneController();
+			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }
+				.Concat(r.GetComponents<MonoBehaviour>())
+				.Concat(Parts(r.GetType()).Select(p => r.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour)));
+			return scene == null ? receivers : receivers.Concat(Children(scene.GetType())
+				.SelectMany(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).GetComponents<MonoBehaviour>()));
 		}
 
 		// The button that a handler taking it was touched through (a tab that sends itself), carrying the values that
@@ -548,14 +617,14 @@ namespace Player
 		}
 
 		// Stands in for the keyboard or the finger on a widget: at a path, or in a field of the top dialog, else of the
-		// scene's controller: an input's text (NGUI's or uGUI's), a slider's value, a label's text.
+		// scene's controller or its part: an input's text (NGUI's or uGUI's), a slider's value, a label's text.
 		static string Set(string name, string value)
 		{
 			GameObject go;
 			if (name.Contains("/")) {
 				go = FindObject(name);
 			} else {
-				MonoBehaviour receiver = TopDialog() ?? (MonoBehaviour)SceneController();
+				MonoBehaviour receiver = Receivers().FirstOrDefault(r => FindField(r.GetType(), name) != null);
 				FieldInfo field = receiver == null ? null : FindField(receiver.GetType(), name);
 				go = field == null ? null : (field.GetValue(receiver) as Component)?.gameObject ?? field.GetValue(receiver) as GameObject;
 			}
@@ -570,16 +639,13 @@ namespace Player
 				go.GetComponents<UISlider>()[0].value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 			} else if (go.GetComponents<UILabel>().Length > 0) {
 				go.GetComponents<UILabel>()[0].text = value;
+			} else if (go.GetComponent<UIInput>() != null) {
+				// An object with no widget known is the input the user types into, as the editor would have made it.
+				go.GetComponent<UIInput>().value = value;
 			} else {
 				return "nothing to set on " + name;
 			}
 			return null;
-		}
-
-		static Type[] Parts(Type controller)
-		{
-			Type[] parts;
-			return SceneTable.Parts.TryGetValue(controller, out parts) ? parts : new Type[0];
 		}
 
 		static MethodInfo Handler(Type type, string name, int argCount)
@@ -697,9 +763,11 @@ namespace Player
 			return Roots().SelectMany(r => r.GetComponentsInChildren<DialogController>()).ToArray();
 		}
 
+		// The dialog opened last, as the game's dialog history holds it.
 		public static DialogController TopDialog()
 		{
-			return OpenDialogs().LastOrDefault();
+			DialogController top = App.Global.History.PeekDialog();
+			return top != null && top.gameObject.activeInHierarchy ? top : OpenDialogs().LastOrDefault();
 		}
 
 		public string Screen()
@@ -711,8 +779,7 @@ namespace Player
 			string loading = busy ? App.Global.SceneManager.nowSceneName : null;
 			string name = scene != null ? scene.transform.root.name : Application.loadedLevelName;
 			name = name.StartsWith("Scene") ? name.Substring("Scene".Length) : name;
-			// Application.LoadLevel loads a scene past the game's scene manager (DevToolManager.cs:19).
-			if (emptyScene != null && (loading == null || loading == emptyScene || scene == null && Application.loadedLevelName == emptyScene)) {
+			if (emptyScene != null && (loading == null || loading == emptyScene)) {
 				text.AppendLine("== scene: " + emptyScene + " (empty)");
 			} else if (loading != null && loading != name) {
 				text.AppendLine("== scene: " + loading + " (loading)");
@@ -736,6 +803,10 @@ namespace Player
 				if (label.enabled && !string.IsNullOrEmpty(label.text)) {
 					text.AppendLine(label.name + ": " + label.text);
 				}
+			}
+			// A popup list's choices (APIChangeController.cs:34).
+			foreach (UIPopupList popup in Roots().SelectMany(r => r.GetComponentsInChildren<UIPopupList>()).Where(p => p.items.Count > 0)) {
+				text.AppendLine(popup.name + ": " + string.Join(", ", popup.items));
 			}
 			// The debug screens' uGUI texts (DebugTableView.cs:21, DebugAspectController.cs:17).
 			foreach (UnityEngine.UI.Text label in Roots().SelectMany(r => r.GetComponentsInChildren<UnityEngine.UI.Text>())) {

@@ -9,12 +9,12 @@ using App.Controller.My;
 using App.Controller.DebugTool;
 using App.Controller.DecoRoomEdit;
 using App.Controller.DirectiveTutorial;
+using App.Controller.Floor;
 using App.Controller.StoryCinema;
 using App.Controller.Tutorial;
 using App.Util;
 using App.View.Closet;
 using App.View.Common.Bind;
-using App.View.Common.Button;
 using App.View.DebugTool;
 using App.View.DecoRoomEdit;
 using App.View.Navi;
@@ -62,6 +62,9 @@ namespace Player
 			{ "History", "History" },
 			{ "SocialFeed", "SocialFeed" },
 			{ "SocialFeedOther", "SocialFeedOther" },
+			// Home (issue 8): MainHeaderNavi.cs:388,389 take a Myroom header to stand over a home's controller, which
+			// FloorOther has not (FloorOtherController.cs:8 is another's floor): the floor's type.
+			{ "FloorOther", "Floor" },
 		};
 
 		// The header class that the scene's code asks for, where it is not the main one.
@@ -98,14 +101,6 @@ namespace Player
 		// Parts of a scene or a dialog that no field holds: a child of its object named after the class and carrying it,
 		// as the editor put it there; the scene's buttons call their handlers.
 		public static readonly Dictionary<Type, Type[]> Parts = new Dictionary<Type, Type[]> {
-			// Debug tools: DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
-			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
-			{ typeof(DebugToolController), new[] { typeof(DevToolManager) } },
-			// CharaEditPanelController.cs:37 hands the chosen character to its parent, CharaEditDebugController.cs:34.
-			{ typeof(CharaEditDebugController), new[] { typeof(CharaEditPanelController) } },
-			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
-			{ typeof(ClosetController), new[] { typeof(DebugPanelController) } },
-			{ typeof(DecoRoomEditController), new[] { typeof(DebugPanelController) } },
 			// GachaListsView.cs:20 lays out the GachaList that GachaController.cs:82 hands; a machine's tap
 			// (GachaListView.cs:68) opens it through GachaController.cs:136.
 			{ typeof(App.Controller.Gacha.GachaController), new[] { typeof(App.View.Gacha.GachaListsView) } },
@@ -130,6 +125,18 @@ namespace Player
 			// FloorOtherController.cs:175 hands the friend's tables to a bound list, as the own floor's; its rows' dishes
 			// send their tap to the controller (TableStatusServeView.cs:97).
 			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
+			// Debug tools. DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
+			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
+			{ "DebugToolController.DevToolManager", typeof(DevToolManager) },
+			// CharaEditPanelController.cs:41 hands the chosen character to its parent, CharaEditDebugController.cs:34.
+			{ "CharaEditDebugController.CharaEditPanelController", typeof(CharaEditPanelController) },
+			// DebugPanelController.cs:82 searches interiors on SceneDecoRoomEdit, else avatars, for ClosetController.cs:93.
+			{ "ClosetController.DebugPanelController", typeof(DebugPanelController) },
+			{ "DecoRoomEditController.DebugPanelController", typeof(DebugPanelController) },
+			// APIChangerView.cs:12 asks its scene's controller for the domains that APIChangeController.cs:28 loaded.
+			{ "APIChangeController.APIChangerView", typeof(APIChangerView) },
+			// DebugToolAvatarDxController.cs:29 finds its avatar view among its children, as the editor put it there.
+			{ "DebugToolAvatarDxController.MyAvatarView", typeof(MyAvatarView) },
 			// The quest dialog's steps and rewards: StepListView.cs:80 and RewardListView.cs:28 read the lists that
 			// QuestDetailController.cs:102,103 hand them; StepView.cs:97 sends a step's tap to that dialog.
 			{ "QuestDetailController.Steps", typeof(StepListView) },
@@ -316,16 +323,6 @@ namespace Player
 			{ "RankingDialogController.friendTotalPoolPaginatorView.CellPrefab", typeof(App.View.Ranking.RankingItemView) },
 			// RankingItemView.cs:95 alternates two background colours below the top three; which ones, no line shows.
 			{ "RankingItemView.colorCycle", new List<UnityEngine.Color> { new UnityEngine.Color(), new UnityEngine.Color() } },
-			// Debug tools. MenuButton.cs:318 finds the footer's menu button, whose hit area CommonFooterController.cs:198
-			// turns on and off; its debug entry (MenuButton.cs:385) opens DebugTool.
-			{ "CommonFooterController.menuButtonCollider", typeof(MenuButton) },
-			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each: CharaNameView.cs:31 hands
-			// its character to the panel's OnCharaSelect.
-			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
-			{ "CharaEditPanelController.grid.BindPath", "Characters" },
-			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
-			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
-			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
 			// Closet and room editing.
 			// ClosetController.cs:175 dresses only a shown avatar, :311 dresses it; ClosetAvatarView.cs:17 plays the
 			// closet's animations.
@@ -406,6 +403,107 @@ namespace Player
 			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
 			// IceBoxServeDialogController.cs:76 reads the first rank star, as the recipe detail does.
 			{ "IceBoxServeDialogController.rank", 1 },
+			// Home (issue 8): presents and banners.
+			// MyPresentController.cs:166 finds a tab by its type; :20 names the item tab, :122 "item or food" (料理), the
+			// food presents that :305 serves.
+			{ "MyPresentController.presentTabList", new[] { new MyPresentController.PresentTab { type = "item" }, new MyPresentController.PresentTab { type = "food" } } },
+			// MyPresentController.cs:93 binds a tab's presents under its list's key, as :99 binds its count under the tab's
+			// type: each list's key is its tab's type.
+			{ "MyPresentController.presentTabList[0].paginatorView.BindPath", "item" },
+			{ "MyPresentController.presentTabList[1].paginatorView.BindPath", "food" },
+			// BindPoolListView.cs:386 makes the rows of a tab's list; MyPresentController.cs:93 binds the presents, whose
+			// row PresentItemView.cs:58 shows.
+			{ "MyPresentController.presentTabList[0].paginatorView.CellPrefab", typeof(App.View.My.PresentItemView) },
+			{ "MyPresentController.presentTabList[1].paginatorView.CellPrefab", typeof(App.View.My.PresentItemView) },
+			// BindPoolListView.cs:284 shows as many rows as the cell count, MyPresentController.cs:82 asks for a page of
+			// that many; MyPresentService.cs:24 names a page of presents twenty.
+			{ "MyPresentController.presentTabList[0].paginatorView.CellCount", 20 },
+			{ "MyPresentController.presentTabList[1].paginatorView.CellCount", 20 },
+			// MyPresentReceivedController.cs:56 binds the received presents as "List", :71 plays the drop of each row under
+			// listParent, PresentReceivedItemView.cs:40 shows one: a list of a row a present.
+			{ "MyPresentReceivedController.listParent", typeof(App.View.Common.Bind.BindSingleListView) },
+			{ "MyPresentReceivedController.listParent.BindPath", "List" },
+			{ "MyPresentReceivedController.listParent.itemPrefab", typeof(App.View.My.PresentReceivedItemView) },
+			// Carousel.cs:67 pages through as many banners as BannerController.cs:40 counts; BannerController.cs:39 binds the
+			// banners, each a page of the carousel's grid (Carousel.cs:51), BannerView.cs:16 showing one.
+			{ "BannerController.carousel.BindPath", "BannerCount" },
+			{ "BannerController.carousel.grid", typeof(App.View.Common.Bind.BindSingleListView) },
+			{ "BannerController.carousel.grid.BindPath", "BannerList" },
+			{ "BannerController.carousel.grid.itemPrefab", typeof(App.View.My.BannerView) },
+			// ThanksLetterIconView.cs:17-24 is the thanks-letter icon's button: it holds the icon's view, whose class
+			// (MyIconThanksLetterView.cs:10) has no OnClick of its own; MyIconViewManager.cs:20 holds the icon.
+			{ "MyIconViewManager.thanksLetterView", typeof(App.View.ThanksLetter.ThanksLetterIconView) },
+			// BindPoolGridPaginatorView.cs:28 pages by the cells of its grid; ThanksLetterService.cs:145 pages the senders
+			// as friends (History.cs:36), which FriendListService.cs:45 pages ten at a time: one column of ten.
+			{ "ThanksLetterHistoryDialogController.paginatorView.CellCount", new UnityEngine.Vector2(1, 10) },
+			// NoticeDialogController.cs:38 and InfoDialogController.cs:32 bind the notices as "NoticeList" in the dialog's
+			// body; NoticeListView (NoticeView.cs:11) makes a row of each, NoticeView.cs:51 shows one.
+			{ "NoticeDialogController.noticeDialogBody", typeof(NoticeListView) },
+			{ "NoticeDialogController.noticeDialogBody.BindPath", "NoticeList" },
+			{ "NoticeDialogController.noticeDialogBody.listPrefab", typeof(NoticeView) },
+			// InfoDetailDialogController.cs:58,61 size the scroll bar of the detail's panel, with or without its link button.
+			{ "InfoDetailDialogController.draggablePanel.verticalScrollBar", typeof(UIScrollBar) },
+			{ "InfoDetailDialogController.draggablePanel.verticalScrollBar.background", typeof(UISprite) },
+			// StatusDialogController.cs:210 opens it to edit the own profile; SettingProfileController.cs:20 edits it, and
+			// holds the way back to the status dialog (:68).
+			{ "StatusDialogController.dialog", typeof(App.Controller.Setting.SettingProfileController) },
+			// MyOtherController.cs:565 waits for the box's opening animation to close, as LuckyBoxAnimeController.cs:13 does
+			// when the animation ends; :593 shows the box's content, the LuckyBox that LuckyBoxDialogController.cs:10 reads.
+			{ "MyOtherController.luckyBoxAnimeDialogPrefab", typeof(LuckyBoxAnimeController) },
+			{ "MyOtherController.luckyBoxResultDialogPrefab", typeof(LuckyBoxDialogController) },
+			// PresentHistoryController.cs:87 clicks a tab by its index, :114 names the one this screen has: present; :116 loads
+			// a first page of the cells its list holds, as the history scene's lists do.
+			{ "PresentHistoryController.tabButtonOnList", 1 },
+			{ "PresentHistoryController.presentPaginator.CellCount", 10 },
+			// Debug tools (issue 17).
+			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each:
+			// CharaNameView.cs:31 hands its character to the panel's OnCharaSelect.
+			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
+			{ "CharaEditPanelController.grid.BindPath", "Characters" },
+			{ "CharaEditPanelController.grid.itemPrefab", typeof(CharaNameView) },
+			// CharaSaveDebugController.cs:76,89 have the scene's panel reload the characters after a save.
+			{ "CharaSaveDebugController.editPanelController", typeof(CharaEditPanelController) },
+			// MioRoomListDialogController.cs:54 asks each row of the NPC rooms for it, :57 links it to the list's drag panel.
+			{ "MioRoomListDialogController.InfoPrefab", typeof(UIDragPanelContents) },
+			// DebugPanelController.cs:82 asks its scene's controller for the scene's name; :112 hands it the items found.
+			{ "DebugPanelController.controller", typeof(SceneController) },
+			// TestQuestListController.cs:47,54 hand the quests and stories; :70,125 read the rows' checks as the lists' own
+			// children, where the lists make them (BindPoolListView.cs:386) and scroll (:98); :108,109 read the counts.
+			{ "TestQuestListController.list.BindPath", "QuestList" },
+			{ "TestQuestListController.list.CellPrefab", typeof(TestStepView) },
+			{ "TestQuestListController.list.CellContainer", typeof(UnityEngine.Transform) },
+			{ "TestQuestListController.list.DragContainer", typeof(UIDraggablePanel) },
+			{ "TestQuestListController.list.CellCount", 10 },
+			{ "TestQuestListController.list.CellCountPerPage", 4 },
+			{ "TestQuestListController.createList.BindPath", "StoryList" },
+			{ "TestQuestListController.createList.CellPrefab", typeof(TestStoryView) },
+			{ "TestQuestListController.createList.CellContainer", typeof(UnityEngine.Transform) },
+			{ "TestQuestListController.createList.DragContainer", typeof(UIDraggablePanel) },
+			{ "TestQuestListController.createList.CellCount", 10 },
+			{ "TestQuestListController.createList.CellCountPerPage", 4 },
+			// TestRouletteController.cs:39 hands the roulette as "Roulette", which FloorRouletteController.cs:86 takes, as
+			// FloorSaleController.cs:195 hands it.
+			{ "TestRouletteController.rouletteDialog", typeof(FloorRouletteController) },
+			// RaidPartsDebugController.cs:61,95,105,121,162,168 open each dialog with the keys that its class reads:
+			// GourmetwriterConfirmDialogController.cs:31, RaidResultDialogController.cs:111, the raid's
+			// GourmetwriterMsgDialogController.cs:36, GWRewardDialogController.cs:20,21, ResultDialogController.cs:96-103
+			// (as FloorSaleController.cs:65 holds it) and the common VisitorMsgDialogController.cs:23.
+			{ "RaidPartsDebugController.obj", typeof(GourmetwriterConfirmDialogController) },
+			{ "RaidPartsDebugController.resultDialog", typeof(RaidResultDialogController) },
+			{ "RaidPartsDebugController.msgDialog", typeof(GourmetwriterMsgDialogController) },
+			{ "RaidPartsDebugController.firstRewardDialog", typeof(GWRewardDialogController) },
+			{ "RaidPartsDebugController.commonResultDialog", typeof(ResultDialogController) },
+			{ "RaidPartsDebugController.commonMsgDialog", typeof(VisitorMsgDialogController) },
+			// TestLoadAnimationController.cs:80,87 lay the loaded animations out in the table under each, not a scene's
+			// controller named like the field.
+			{ "TestLoadAnimationController.kitchen", typeof(UITable) },
+			{ "TestLoadAnimationController.floor", typeof(UITable) },
+			// FeatureRecipeTestController.cs:31 hands the floor's feature quests, which RecipeQuestBoard.cs:36 reads by its
+			// key and :47 makes a row each for, as FloorController.cs:1013 hands them.
+			{ "FeatureRecipeTestController.questBoard.BindPath", "FeatureQuests" },
+			{ "FeatureRecipeTestController.questBoard.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestFloorView) },
+			// RecipeQuestFloorView.cs:21 is typed with the abstract base; :88,94 scale it by the quest's progress.
+			{ "RecipeQuestFloorView.gauge", typeof(App.View.Common.Bind.BindScaleView) },
 			// Quests and events (issue 15). MyController.cs:816 opens the quest dialog; RecipeDetailDialogController.cs:421
 			// takes the dialog that opened it from the quest for a QuestDetailController.
 			{ "MyController.questDialogPrefab", typeof(QuestDetailController) },

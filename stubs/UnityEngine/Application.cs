@@ -259,9 +259,13 @@ namespace UnityEngine
 			return button == 0 && pressed;
 		}
 
+		// The object under the finger while the host presses it for a frame (there is no screen to touch): the first
+		// button is down, and rays hit that object (Physics.RaycastAll).
+		public static GameObject Touched;
+
 		public static bool GetMouseButtonDown(int button)
 		{
-			return button == 0 && pressed && changedAt == Time.frameCount;
+			return button == 0 && (Touched != null || pressed && changedAt == Time.frameCount);
 		}
 
 		public static bool GetMouseButtonUp(int button)

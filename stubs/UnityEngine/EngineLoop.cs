@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static Func<Type, bool> IsAsset;
 
 		// What the editor set in a component's field where no rule reads it (a list's count, the class of a field typed
-		// with an abstract class), or null; set by the host.
+		// with an abstract class, the controller of a GameObject field's prefab), or null; set by the host.
 		public static Func<Component, FieldInfo, object> Edited;
 
 		// Called when a game component's serialized fields have been filled; the host sets what the editor's scenes
@@ -60,6 +60,13 @@ namespace UnityEngine
 		internal static bool InFrame
 		{
 			get { return inFrame; }
+		}
+
+		// Fills a value of a [Serializable] class of the game's as the editor would have, its objects under the holder; the
+		// host calls it for the elements of a list that its table gives.
+		public static void Fill(object value, GameObject holder)
+		{
+			FieldFiller.FillPlain(value, holder);
 		}
 
 		public static void Step()

@@ -22,9 +22,16 @@ namespace UnityEngine
 		internal static void Fill(Component c)
 		{
 			Type type = c.GetType();
-			// The other stand-ins' own fields are theirs to set: only the game's classes are wired.
-			if (type.Assembly == stubs)
+			// The other stand-ins' own fields are theirs to set: only the game's classes are wired, and in the other
+			// stand-ins the objects that the host's table gives (a panel's scroll bar).
+			if (type.Assembly == stubs) {
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+					Type given = f.GetValue(c) == null && EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+					if (given != null)
+						f.SetValue(c, MakeChild(c.gameObject, f.Name, given).Find(given));
+				}
 				return;
+			}
 			bool prefab = c.gameObject.isPrefab;
 			if (prefab)
 				prefabStarts.Add(filling.Count);
@@ -45,6 +52,31 @@ namespace UnityEngine
 				EngineLoop.Filled(c);
 		}
 
+		// A value of a [Serializable] class of the game's (an element of a list in the inspector): its serialized fields
+		// are filled as a component's are, their objects made under the holder.
+		internal static void FillPlain(object o, GameObject holder)
+		{
+			for (Type t = o.GetType(); t != null && t.Assembly != stubs && t != typeof(object); t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(Declared)) {
+					Type ft = f.FieldType;
+					if (!Serialized(f) || f.GetValue(o) != null)
+						continue;
+					if (ft == typeof(string))
+						f.SetValue(o, "");
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						f.SetValue(o, Activator.CreateInstance(ft));
+					else if (Wirable(ft) && !ft.IsAbstract)
+						f.SetValue(o, MakeChild(holder, f.Name, ft).Find(ft));
+				}
+			}
+		}
+
+		internal static bool Plain(Type t)
+		{
+			return t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+				&& t.Assembly != stubs && t.Assembly != typeof(object).Assembly;
+		}
+
 		// A field that the component's own Awake or Start sets before it looks at it is the code's to fill, as it finds
 		// it in place (TableAnimation.cs:98).
 		static bool SetsItself(Type type, FieldInfo f)
@@ -60,7 +92,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		static bool Serialized(FieldInfo f)
+		internal static bool Serialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
 				return false;
@@ -93,7 +125,7 @@ namespace UnityEngine
 				f.SetValue(into, list);
 			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
-				Type mb = FindBehaviour(baseName) ?? Shown(c, f);
+				Type mb = (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null) ?? FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(into, above.gameObject);
