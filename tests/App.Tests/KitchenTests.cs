@@ -22,7 +22,7 @@ namespace App.Tests
 		[Fact]
 		public void TheKitchenShowsItsHelpersThanksThemAndSlidesToTheFloorAndBack()
 		{
-			var run = new PlayerRun().Run("Top", "tap Go", "tap AgreeTerm", "scene Kitchen", "tap OnClickThanksButton", "scene Floor", "scene Kitchen");
+			var run = new PlayerRun().Run("Top", "tap Go", "tap AgreeTerm", "scene Kitchen", "tap OnClickThanksButton", "flick left", "flick right");
 			Assert.Contains("GET /kitchen/helpHistory", run.Output);
 			Assert.Contains("Helpers: 2 items", run.Output);
 			Assert.Contains("GET /thanksLetter/send?uids=2002,2003", run.Output);
