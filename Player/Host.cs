@@ -93,9 +93,7 @@ namespace Player
 			try {
 				// The parts first, so that the controller's dialogs can refer to them (SceneTable.Values).
 				foreach (Type part in Parts(type)) {
-					var go = EngineLoop.Placed(part.Name);
-					go.transform.parent = scene.transform;
-					go.AddComponent(part);
+					Placed(scene.transform, part.Name, part);
 				}
 				Component controller = scene.AddComponent(type);
 				foreach (var child in SceneTable.ChildTags.Where(t => t.Key.IsInstanceOfType(controller))) {
@@ -119,9 +117,7 @@ namespace Player
 				UnderCamera(camera.transform.Find("Footer").gameObject, "MenuButton", typeof(MenuButton));
 				// After the header, as the rows' own fields may hold a header; wired, as the editor placed them.
 				foreach (var child in Children(type)) {
-					GameObject go = EngineLoop.Placed(child.Key.Split('.')[1]);
-					go.transform.parent = scene.transform;
-					go.AddComponent(child.Value);
+					Placed(scene.transform, child.Key.Split('.')[1], child.Value);
 				}
 				// The fever's controller loads with each scene past the title as the header and footer do: it skips its first
 				// load (FeverController.cs:38), spares the Gacha scene (:83) and moves its timer on My (FeverRemainTimer.cs:62).
@@ -191,7 +187,7 @@ namespace Player
 			}
 			// A dialog's prefab holds its parts too (SceneTable.Children), as a scene's do (MakeScene).
 			if (c is DialogController) {
-				foreach (var child in SceneTable.Children.Where(k => Named(type, k.Key.Split('.')[0]))) {
+				foreach (var child in Children(type)) {
 					EngineLoop.MakeChild(c.gameObject, child.Key.Split('.')[1], child.Value);
 				}
 			}
@@ -225,9 +221,14 @@ namespace Player
 		// An object that no field holds, placed under the component's object: it carries the class of its name.
 		static GameObject Placed(Component c, string name)
 		{
+			return Placed(c.transform, name, gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t)));
+		}
+
+		// An object the editor placed under the parent, carrying the class given, if any.
+		static GameObject Placed(Transform parent, string name, Type type)
+		{
 			var go = EngineLoop.Placed(name);
-			go.transform.parent = c.transform;
-			Type type = gameTypes.FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+			go.transform.parent = parent;
 			if (type != null) {
 				go.AddComponent(type);
 			}
@@ -275,7 +276,7 @@ namespace Player
 		// stand-in made for it; the holder's own object carries the engine's or NGUI's class when nothing does.
 		static void Refer(GameObject scene, Type type)
 		{
-			IEnumerable<GameObject> parts = Children(type).Select(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).gameObject);
+			IEnumerable<GameObject> parts = Children(type).Select(k => Child(scene.transform, k.Key.Split('.')[1]).gameObject);
 			foreach (var entry in SceneTable.Values.Where(e => e.Value is Type)) {
 				string[] path = entry.Key.Split('.');
 				foreach (Component holder in scene.GetComponentsInChildren<Component>(true).Where(h => Holds(h, path))) {
@@ -303,6 +304,12 @@ namespace Player
 		static IEnumerable<KeyValuePair<string, Type>> Children(Type controller)
 		{
 			return SceneTable.Children.Where(k => Named(controller, k.Key.Split('.')[0]));
+		}
+
+		// A part or child that the scene's objects hold directly, by its name.
+		static Transform Child(Transform holder, string name)
+		{
+			return holder.Cast<Transform>().First(t => t.name == name);
 		}
 
 		static bool Named(Type type, string name)
@@ -555,9 +562,9 @@ namespace Player
 			MonoBehaviour scene = SceneController();
 			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }
 				.Concat(r.GetComponents<MonoBehaviour>())
-				.Concat(Parts(r.GetType()).Select(p => r.transform.Cast<Transform>().First(t => t.name == p.Name).GetComponents(p)[0] as MonoBehaviour)));
+				.Concat(Parts(r.GetType()).Select(p => Child(r.transform, p.Name).GetComponents(p)[0] as MonoBehaviour)));
 			return scene == null ? receivers : receivers.Concat(Children(scene.GetType())
-				.SelectMany(k => scene.transform.Cast<Transform>().First(t => t.name == k.Key.Split('.')[1]).GetComponents<MonoBehaviour>()));
+				.SelectMany(k => Child(scene.transform, k.Key.Split('.')[1]).GetComponents<MonoBehaviour>()));
 		}
 
 		// The button that a handler taking it was touched through (a tab that sends itself), carrying the values that
