@@ -262,31 +262,11 @@ namespace UnityEngine
 					object v = f.GetValue(c);
 					if (v == null)
 						continue;
-					object nv = Inline(f, v) ? CopyInline(v, map) : RemapValue(v, map, FieldFiller.Serialized(f));
+					object nv = RemapValue(v, map, FieldFiller.Serialized(f));
 					if (!ReferenceEquals(nv, v))
 						f.SetValue(c, nv);
 				}
 			}
-		}
-
-		// A serialized field holding a [Serializable] class of the game's: Unity copies such a value with the object,
-		// its references into the copied tree pointing at the copies.
-		static bool Inline(FieldInfo f, object v)
-		{
-			Type vt = v.GetType();
-			return vt.IsClass && !vt.IsArray && vt.IsSerializable && vt.Assembly != typeof(object).Assembly && vt.Assembly != typeof(Object).Assembly
-				&& !(v is Object) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized;
-		}
-
-		static object CopyInline(object v, Dictionary<Object, Object> map)
-		{
-			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
-			foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-				object e = f.GetValue(copy);
-				if (e != null && !f.IsInitOnly)
-					f.SetValue(copy, Inline(f, e) ? CopyInline(e, map) : RemapValue(e, map));
-			}
-			return copy;
 		}
 
 		// A serialized value of a plain [Serializable] class is copied as Unity's serialization copies it: a new instance
