@@ -26,7 +26,7 @@ namespace UnityEngine
 			// stand-ins the objects that the host's table gives (a panel's scroll bar).
 			if (type.Assembly == stubs) {
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) {
-					Type given = f.GetValue(c) == null && EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null;
+					Type given = f.GetValue(c) == null ? Edited(c, f) as Type : null;
 					if (given != null)
 						f.SetValue(c, MakeChild(c.gameObject, f.Name, given).Find(given));
 				}
@@ -125,7 +125,7 @@ namespace UnityEngine
 				f.SetValue(into, list);
 			} else if (ft == typeof(GameObject) && !FilledByCode(c, f)) {
 				string baseName = BaseName(f.Name);
-				Type mb = (EngineLoop.Edited != null ? EngineLoop.Edited(c, f) as Type : null) ?? FindBehaviour(baseName) ?? Shown(c, f);
+				Type mb = Edited(c, f) as Type ?? FindBehaviour(baseName) ?? Shown(c, f);
 				Component above = Above(c, mb);
 				if (above != null)
 					f.SetValue(into, above.gameObject);
@@ -213,7 +213,7 @@ namespace UnityEngine
 		}
 
 		// An element of the list at its index: a child object carrying the element's class, or the class that the host
-		// gives for that index; an element of a plain serializable class is an instance, its strings empty.
+		// gives for that index; an element of a plain serializable class is an instance filled as FillPlain fills one.
 		static object Element(Component c, FieldInfo f, int i, Type element)
 		{
 			string name = f.Name + "[" + i + "]";
@@ -221,10 +221,7 @@ namespace UnityEngine
 			Type kind = kinds != null ? kinds[i] : element == typeof(GameObject) ? null : element;
 			if (!typeof(Component).IsAssignableFrom(element) && element != typeof(GameObject)) {
 				object plain = Activator.CreateInstance(element, true);
-				foreach (FieldInfo s in element.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-					if (s.FieldType == typeof(string) && s.GetValue(plain) == null)
-						s.SetValue(plain, "");
-				}
+				FillPlain(plain, c.gameObject);
 				return plain;
 			}
 			if (element == typeof(GameObject))
