@@ -101,8 +101,12 @@ namespace Sy
 		{
 			int count = 0;
 
-			if(downloadCountList.ContainsKey (downloadId))
-				count = downloadCountList [downloadId];
+			// Worker threads remove the entry in MarkAsDownloaded, under the same lock.
+			lock(this)
+			{
+				if(downloadCountList.ContainsKey (downloadId))
+					count = downloadCountList [downloadId];
+			}
 
 			return count;
 		}

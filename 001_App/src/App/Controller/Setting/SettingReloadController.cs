@@ -82,10 +82,13 @@ namespace App.Controller.Setting
 			int startedCount = started.Count;
 			int downloadId = adc.Download(started);
 
-            while (adc.GetRemainingDownloadCount(downloadId) != 0)
+			// The count is read once a frame: worker threads lower it, so the bar shows what the loop ends on.
+			int remainingCount = adc.GetRemainingDownloadCount(downloadId);
+            while (remainingCount != 0)
 			{
 				yield return null;
-				currentCount = startedCount - adc.GetRemainingDownloadCount(downloadId);
+				remainingCount = adc.GetRemainingDownloadCount(downloadId);
+				currentCount = startedCount - remainingCount;
 				loadingBar.ProgressBarByPercent(100f * currentCount / startedCount);
 			}
 		}
