@@ -69,9 +69,13 @@ namespace App.Tests
 		[Fact]
 		public void AFinishedDishIsServedAndTheChefLevelsUp()
 		{
-			var run = new PlayerRun().Run("Top", Kitchen("tap finishStove(Clone) OnClickEvent"));
+			var run = new PlayerRun().Run("Top", Kitchen("tap finishStove(Clone) OnClickEvent", "close"));
 			Assert.Contains("GET /kitchen/serve?stove_id=2", run.Output);
-			Assert.Contains("== dialog: levelupDialog(Clone)", run.Screen);
+			Assert.Contains("== dialog: levelupDialog(Clone)", run.Output);
+			Assert.Contains("== dialog: levelupResultDialog(Clone)", run.Screen);
+			Assert.Contains("Recipes: 2 items", run.Screen);
+			Assert.Contains("Statuses: 2 items", run.Screen);
+			Assert.DoesNotContain("ErrorDialog", run.Screen);
 			Assert.Contains("level: 2", run.Screen);
 			Assert.DoesNotContain("GET /castle/recipepanel", run.Output);
 			Assert.DoesNotContain("Exception", run.Output);
