@@ -553,14 +553,14 @@ namespace Player
 			return null;
 		}
 
-		// The top dialog, then the scene's controller (a dialog's button may call the scene's handler: the NPC room
-		// list's load, MioDecoRoomEditController.cs:187), each with what a button's SendMessage reaches beside it (the
-		// coin shop's age check) and its parts (SceneTable.Parts), and the objects under the scene that no field holds
-		// (SceneTable.Children).
+		// The top dialog that takes touches, then the scene's controller (a dialog's button may call the scene's
+		// handler: the NPC room list's load, MioDecoRoomEditController.cs:187), each with what a button's SendMessage
+		// reaches beside it (the coin shop's age check) and its parts (SceneTable.Parts), and the objects under the scene
+		// that no field holds (SceneTable.Children).
 		static IEnumerable<MonoBehaviour> Receivers()
 		{
 			MonoBehaviour scene = SceneController();
-			IEnumerable<MonoBehaviour> receivers = new[] { TopDialog(), scene }.Where(r => r != null).SelectMany(r => new[] { r }
+			IEnumerable<MonoBehaviour> receivers = new[] { Touched(), scene }.Where(r => r != null).SelectMany(r => new[] { r }
 				.Concat(r.GetComponents<MonoBehaviour>())
 				.Concat(Parts(r.GetType()).Select(p => Child(r.transform, p.Name).GetComponents(p)[0] as MonoBehaviour)));
 			return scene == null ? receivers : receivers.Concat(Children(scene.GetType())
@@ -768,6 +768,15 @@ namespace Player
 		public static DialogController[] OpenDialogs()
 		{
 			return Roots().SelectMany(r => r.GetComponentsInChildren<DialogController>()).ToArray();
+		}
+
+		// The top dialog that takes touches: one whose own camera the code switched off (the recipe level-up guide's
+		// dialogs, RecipeLevelupDirectiveTutorialController.cs:140,156) leaves them to the last open one that does.
+		static DialogController Touched()
+		{
+			Func<DialogController, bool> touched = d => d.GetComponents<UICamera>().All(k => k.enabled);
+			DialogController top = TopDialog();
+			return top == null || touched(top) ? top : OpenDialogs().LastOrDefault(touched);
 		}
 
 		// The dialog opened last, as the game's dialog history holds it.

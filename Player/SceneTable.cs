@@ -232,6 +232,17 @@ namespace Player
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
 			{ "KitchenController.recipeLevelupDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.RecipeLevelupDirectiveTutorialController) },
+			// StepViewBase.cs:35,53 send a step's showMessage and autoStepMessage (with the move to the next step);
+			// RecipeLevelupDirectiveTutorialController.cs:11 opens the footer menu (:53,70,81), the paged recipe dialog
+			// (:104, moving on once it is loaded to point at its first recipe, :119), a recipe's detail (:143,150, moving
+			// on once it is loaded), and Finish (:43) closes the detail.
+			{ "RecipeLevelupDirectiveTutorialController.steps", 6 },
+			{ "RecipeLevelupDirectiveTutorialController.steps[0].showMessage", "OnFocusMenuButton" },
+			{ "RecipeLevelupDirectiveTutorialController.steps[1].showMessage", "OnShowFooterMenu" },
+			{ "RecipeLevelupDirectiveTutorialController.steps[1].autoStepMessage", "OnFocusRecipeButton" },
+			{ "RecipeLevelupDirectiveTutorialController.steps[2].autoStepMessage", "OnShowPagedRecipeDialog" },
+			{ "RecipeLevelupDirectiveTutorialController.steps[4].showMessage", "OnClosePagedRecipeDialog" },
+			{ "RecipeLevelupDirectiveTutorialController.steps[4].autoStepMessage", "OnShowRecipeDetailDialog" },
 			// Home (issue 8).
 			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
 			// no other code opens that dialog.

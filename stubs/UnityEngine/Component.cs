@@ -55,7 +55,7 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public Collider collider { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Collider)Sibling(typeof(Collider), System.Reflection.Assembly.GetCallingAssembly()); } }
+		public Collider collider { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Collider)Sibling(CodeReader.CallerCast(typeof(Component), "get_collider") ?? typeof(Collider), System.Reflection.Assembly.GetCallingAssembly()); } }
 		public Renderer renderer { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Renderer)Sibling(typeof(Renderer), System.Reflection.Assembly.GetCallingAssembly()); } }
 		public Camera camera { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Camera)Sibling(typeof(Camera), System.Reflection.Assembly.GetCallingAssembly()); } }
 		public Animation animation { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return (Animation)Sibling(typeof(Animation), System.Reflection.Assembly.GetCallingAssembly()); } }
