@@ -228,6 +228,13 @@ namespace Player
 			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.
 			{ "KitchenOtherController.Stoves.BindPath", "Stoves" },
 			{ "KitchenOtherController.Stoves.listPrefab", typeof(App.View.Kitchen.StoveOtherContainerView) },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type, :86 shows its prefab; KitchenOtherController.cs:92,297
+			// show the help and the random visit hints, the ones HelpDirectiveTutorialController.cs:27 and
+			// RandomVisitDirectiveTutorialController.cs:31 save.
+			{ "KitchenOtherController.helpDTManager.type", DirectiveTutorialManager.Type.Help },
+			{ "KitchenOtherController.helpDTManager.directiveTutorialPrefab", typeof(HelpDirectiveTutorialController) },
+			{ "KitchenOtherController.randomVisitDTManager.type", DirectiveTutorialManager.Type.RandomVisit },
+			{ "KitchenOtherController.randomVisitDTManager.directiveTutorialPrefab", typeof(RandomVisitDirectiveTutorialController) },
 			// DirectiveTutorialManager.cs:76 reads its type, :91 opens its prefab; KitchenController.cs:770 shows the recipe
 			// level-up hint.
 			{ "KitchenController.recipeLevelupDTManager.type", DirectiveTutorialManager.Type.RecipeLevelup },
@@ -336,7 +343,8 @@ namespace Player
 			{ "ClosetController.paginatorView.listPrefab", typeof(ClosetItemView) },
 			// DirectiveTutorialManager.cs:76 keys the hint by its type, :86 shows its prefab; the managers are named for
 			// the hints (DirectiveTutorialManager.cs:32-36), ClosetSave and Interior have their own controllers, the
-			// others the common one that takes the hint's type (CommonDirectiveTutorialController.cs:8).
+			// others the common one that takes the hint's type (CommonDirectiveTutorialController.cs:8), as Interior's
+			// does (InteriorDirectiveTutorialController.cs:10).
 			{ "ClosetController.closetDTManager.type", DirectiveTutorialManager.Type.Closet },
 			{ "ClosetController.closetDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
 			{ "ClosetController.closetDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.Closet },
@@ -344,6 +352,7 @@ namespace Player
 			{ "ClosetController.closetSaveDTManager.directiveTutorialPrefab", typeof(ClosetSaveDirectiveTutorialController) },
 			{ "DecoRoomEditController.interiorDTManager.type", DirectiveTutorialManager.Type.Interior },
 			{ "DecoRoomEditController.interiorDTManager.directiveTutorialPrefab", typeof(InteriorDirectiveTutorialController) },
+			{ "DecoRoomEditController.interiorDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.Interior },
 			{ "DecoRoomEditController.interiorSaveDTManager.type", DirectiveTutorialManager.Type.InteriorSave },
 			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab", typeof(CommonDirectiveTutorialController) },
 			{ "DecoRoomEditController.interiorSaveDTManager.directiveTutorialPrefab.type", DirectiveTutorialManager.Type.InteriorSave },
@@ -355,6 +364,9 @@ namespace Player
 			{ "CommonDirectiveTutorialController.steps", 1 },
 			{ "ClosetSaveDirectiveTutorialController.steps", 1 },
 			{ "InteriorDirectiveTutorialController.steps", 1 },
+			{ "HelpDirectiveTutorialController.steps", 1 },
+			{ "RandomVisitDirectiveTutorialController.steps", 1 },
+			{ "MyOtherDirectiveTutorialController.steps", 1 },
 			// DecoRoomEditController.cs:568-572 hands it the OK button's action, which ConfirmDialogController.cs:36 takes.
 			{ "DecoRoomEditController.confirmAllClearDialogPrefab", typeof(ConfirmDialogController) },
 			// DecoRoomEditController.cs:1208,1220 show the panel of a tab's number, :43-51 names the six tabs.
@@ -451,6 +463,9 @@ namespace Player
 			// when the animation ends; :593 shows the box's content, the LuckyBox that LuckyBoxDialogController.cs:10 reads.
 			{ "MyOtherController.luckyBoxAnimeDialogPrefab", typeof(LuckyBoxAnimeController) },
 			{ "MyOtherController.luckyBoxResultDialogPrefab", typeof(LuckyBoxDialogController) },
+			// DirectiveTutorialManager.cs:76 keys the hint by its type (MyOther, the default), :86 shows its prefab;
+			// MyOtherController.cs:180 shows the home visit's hint, the one MyOtherDirectiveTutorialController.cs:33 saves.
+			{ "MyOtherController.directiveTutorialManager.directiveTutorialPrefab", typeof(MyOtherDirectiveTutorialController) },
 			// PresentHistoryController.cs:87 clicks a tab by its index, :114 names the one this screen has: present; :116 loads
 			// a first page of the cells its list holds, as the history scene's lists do.
 			{ "PresentHistoryController.tabButtonOnList", 1 },

@@ -127,6 +127,24 @@ namespace App.Tests
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 
+		[Fact]
+		public void TheHintListShowsEachHintDismissedUnderItsOwnName()
+		{
+			// The home visit's and the friend kitchen's hints show at uid 1 (MyOtherController.cs:176, KitchenOtherController.cs:92,297).
+			var run = new PlayerRun();
+			string other = System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "user", "get.uid=2002.json"));
+			run.Answer("user/get.uid=1", other.Replace("\"uid\": 2002", "\"uid\": 1"));
+			run.Run("Top", "tap Go", "tap AgreeTerm", "scene DecoRoomEdit", "tap OnNextStep", "scene KitchenOther Uid 1", "tap OnNextStep",
+				"tap helpStove(Clone) OnClickEvent", "tap helpStove(Clone) OnClickEvent", "tap OnNextStep", "scene DebugTool",
+				"tap ShowDirectiveTutorialStat", "close", "scene MyOther Uid 1");
+			string list = run.Output.Replace("\r", "");
+			Assert.Contains("AlertText: MyOther : not show\nHelp : [E13D21]shown[-]\nRandomVisit : [E13D21]shown[-]\n", list);
+			Assert.Contains("\nInterior : [E13D21]shown[-]\n", list);
+			Assert.StartsWith("== scene: MyOther", run.Screen);
+			Assert.Contains("== dialog: directiveTutorialPrefab(Clone)", run.Screen);
+			Assert.DoesNotContain("Exception", run.Output);
+		}
+
 		[Theory]
 		[InlineData("scene TestRoulette|tap \"Start\"", "== dialog: rouletteDialog")]
 		[InlineData("scene SDKDev|tap PHP-FRIEND-SDK", "GET /test/sdkfriend")]
