@@ -140,6 +140,7 @@ namespace App.Tests
 			Assert.Contains("AlertText: Room_Unlock_Complete_Message", run.Screen);
 			Assert.Contains("SelectRooms: 1 items", run.Screen);
 			Assert.Contains("inputRoomTitle: Room 3", run.Screen);
+			Assert.Contains("peco: 500", run.Screen);
 		}
 
 		[Fact]

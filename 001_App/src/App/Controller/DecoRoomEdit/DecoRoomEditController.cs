@@ -830,6 +830,7 @@ namespace App.Controller.DecoRoomEdit
 			RoomsSynchronism();
 			if (onSuccess)
 			{
+				HeaderNavi.GetInstance().UpdatePeco(Global.UserService.OwnUser.peco);
 				// ルーム切り替え
 				yield return StartCoroutine(RoomChange(roomService.lastUnlockRoomId));
 				// サムネ書き換え
