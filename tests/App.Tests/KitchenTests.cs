@@ -55,6 +55,15 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheRecentOrderListsTheLastCookedRecipeFirst()
+		{
+			// Gratin (002) is cooking, Omelette (001) was cooked before it and more often.
+			var run = new PlayerRun().Run("Top", Kitchen("tap freeStove(Clone) OnClickEvent", "tap OnChangeOrder SelectDialogController", "tap OnSelect 6"));
+			Assert.Contains("FoodNumber1: 002\n  FoodNumber2: 001", run.Screen.Replace("\r", ""));
+			Assert.Contains("orderText: RecipeSelectDialog_Order_Recent", run.Screen);
+		}
+
+		[Fact]
 		public void CookingThatTheServerRefusesShowsTheErrorAndTheStoveStaysFree()
 		{
 			var run = new PlayerRun();

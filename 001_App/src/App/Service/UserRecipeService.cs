@@ -234,6 +234,7 @@ namespace App.Service
 			ret.max_level = master.getMaxLevel();
 			ret.num = master.num;
 			ret.cook_num = recipe.cook_num;
+			ret.last_cook_date = recipe.last_cook_date;
 			ret.cook_time		= master.getCookTime(ret.level);
 			ret.food_number		= master.food_disp_id;
 			// At max level the bar is shown full: exp equals next_exp, both the start count of

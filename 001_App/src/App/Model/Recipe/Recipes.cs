@@ -13,6 +13,7 @@ namespace App.Model.Recipe
 		public int max_level;
 		public int num;
 		public int cook_num;
+		public string last_cook_date;
 		public int cook_time;			// 秒
 		public int food_number;
 		public bool is_master;
@@ -94,7 +95,7 @@ namespace App.Model.Recipe
 					sorted = list.OrderBy(r => r.level);
 					break;
 				case Sort.Recent:
-					sorted = list.OrderByDescending(r => r.cook_num);
+					sorted = list.OrderByDescending(r => r.last_cook_date);
 					break;
 				case Sort.LongTime:
 					sorted = list.OrderByDescending(r => r.cook_time);
