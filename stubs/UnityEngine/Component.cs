@@ -28,12 +28,12 @@ namespace UnityEngine
 
 		internal override string GetName()
 		{
-			return go == null ? base.GetName() : go.name;
+			return (object)go == null ? base.GetName() : go.name;
 		}
 
 		internal override void SetName(string value)
 		{
-			if (go == null)
+			if ((object)go == null)
 				base.SetName(value);
 			else
 				go.name = value;
