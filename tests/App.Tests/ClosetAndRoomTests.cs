@@ -114,7 +114,7 @@ namespace App.Tests
 		{
 			var run = Run("DecoRoomEdit", "tap OnClickRoomSelectMenuButton", "tap OnClickRoomChange 2", "tap OnClickMySetRoom 2", "tap Ok");
 			Assert.Contains("GET /room/getMaster", run.Output);
-			Assert.Contains("confirmText: Room_MySet_Message", run.Output);
+			Assert.Contains("confirmText: Room 2 \U0001F338", run.Output);
 			Assert.Contains("GET /room/select?id=2&", run.Output);
 			Assert.Contains("inputRoomTitle: Room 2 \U0001F338", run.Screen);
 			// The menu's first opening finds no thumbnail to read and writes each room's.
@@ -148,7 +148,7 @@ namespace App.Tests
 			var run = new PlayerRun();
 			run.Answer("room/getMaster", "{\"rooms\": {\"unlocks\": [{\"number\": 3, \"needPeco\": 500, \"unlockUserLevel\": 5}, {\"number\": 4}]}}");
 			run.Run("Top", "tap Go", "tap AgreeTerm", "scene DecoRoomEdit", "tap OnNextStep", "tap OnClickRoomExpansionButton");
-			Assert.Contains("AlertText: Room_Unlock_Shortage_Level", run.Screen);
+			Assert.Contains("AlertText: 5", run.Screen);
 			Assert.DoesNotContain("/room/unlock", run.Output);
 		}
 
@@ -159,7 +159,7 @@ namespace App.Tests
 		{
 			var run = changed ? Run("DecoRoomEdit", "tap OnClickListButton", FurnitureRow + "3", "tap OnClickFixButton", "tap OnClickRestaurantButton", "tap OnNextStep")
 				: Run("DecoRoomEdit", "tap OnClickRestaurantButton");
-			Assert.Equal(changed, run.Screen.Contains("confirmText: DecoRoomEditScene_Dialog_Confirm_UnsavedLoad"));
+			Assert.Equal(changed, run.Screen.Contains("confirmText: Common_Scene_My"));
 			Assert.StartsWith(changed ? "== scene: DecoRoomEdit" : "== scene: My", run.Screen);
 		}
 

@@ -163,6 +163,7 @@ namespace App.Tests
 			string closed = run.Output.Substring(run.Output.IndexOf("Rewards: 2 items", StringComparison.Ordinal));
 			Assert.Contains("GET /thanksLetter/status", closed);
 			Assert.Contains("GET /myrstn/getpresentnum", closed);
+			Assert.Contains("headerTitleText: 見習い 2", closed);
 			Assert.Contains("Nickname: Hanako", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
@@ -219,7 +220,7 @@ namespace App.Tests
 		public void AnotherPlayersRestaurantLoadsThroughTheSceneManagerAndHomeComesBack()
 		{
 			var run = RunHome(new PlayerRun(), "scene MyOther Uid 2002", "scene My");
-			InOrder(run.Output, "GET /user/get?uid=2002", "== scene: MyOther", "OtherUserProfile: よろしくね", "title: Header_Navi_Title_Myroom",
+			InOrder(run.Output, "GET /user/get?uid=2002", "== scene: MyOther", "OtherUserProfile: よろしくね", "title: Hanako",
 				"== scene: My");
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
@@ -288,7 +289,7 @@ namespace App.Tests
 				"tap OnPost");
 			InOrder(run.Output, "GET /campaign/invite", "InvitedNum: 1", "InviteCode: ABC123", "GET /campaign/share", "CanReceiveTwitter: True",
 				"Message: レストランをはじめました！");
-			Assert.Contains("AlertText: SnsPostAlertDialog_Alert_Format_ConnectFailed", run.Screen);
+			Assert.Contains("AlertText: Twitter", run.Screen);
 			Assert.DoesNotContain("/campaign/share/receive", run.Output);
 		}
 

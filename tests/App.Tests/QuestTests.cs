@@ -24,7 +24,7 @@ namespace App.Tests
 
 		[Theory]
 		[InlineData(true, "GET /quest?", "titleLabel: オムレツを作ろう")]
-		[InlineData(false, "GET /quest/stay", "title: QuestStayDialog_Title_Format")]
+		[InlineData(false, "GET /quest/stay", "title: 1 3")]
 		public void TheQuestIconOpensTheQuestWhileItCanBeChallengedElseTheWait(bool canChallenge, string request, string text)
 		{
 			var run = new PlayerRun();

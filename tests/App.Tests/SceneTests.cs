@@ -22,7 +22,7 @@ namespace App.Tests
 			Assert.Contains("Stoves: 6 items", kitchen);
 			Assert.Contains("title: Header_Navi_Title_Kitchen", kitchen);
 			Assert.StartsWith("== scene: My", run.Screen);
-			Assert.Contains("title: Header_Navi_Title_Myroom", run.Screen);
+			Assert.Contains("title: Player", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 	}

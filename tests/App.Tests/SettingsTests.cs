@@ -56,9 +56,9 @@ namespace App.Tests
 		}
 
 		[Theory]
-		[InlineData("abc", "赤色", "SettingMenuScene_SettingProfileController_AlertLength")]
+		[InlineData("abc", "赤色", "4 60")]
 		[InlineData("   ", "赤色", "SettingMenuScene_SettingProfileController_AlertEmpty")]
-		[InlineData("よろしくお願いします", "赤", "SettingMenuScene_SettingProfileController_AlertLength")]
+		[InlineData("よろしくお願いします", "赤", "2 20")]
 		public void AProfileThatBreaksALengthRuleIsRefusedBeforeAnythingIsSent(string profile, string color, string alert)
 		{
 			var run = Menu("dialog SettingProfileController", "set inputProfile " + profile, "set inputLikeColor " + color,
@@ -163,7 +163,7 @@ namespace App.Tests
 		{
 			var run = Menu("dialog SettingAppConnectController", "tap OnToggleTwitter");
 			Assert.Contains("twitterStatus: Common_Label_NotConnected", run.Output);
-			Assert.Contains("AlertText: Common_Dialog_Alert_Format_SnsConnectFail", run.Screen);
+			Assert.Contains("AlertText: twitter", run.Screen);
 		}
 
 		[Fact]

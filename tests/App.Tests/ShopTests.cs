@@ -104,7 +104,7 @@ namespace App.Tests
 		{
 			var run = new PlayerRun().Run("Top", Home("scene Gacha", "tap SceneGacha/GachaListsView/gachaListItemPrefab(Clone)",
 				"tap OnClickBuyButtonByDia", "tap " + LotAnimation, "tap OnClickRetryButton"));
-			Assert.Contains("resultMessage: GachaTop_Result_Message", run.Output);
+			Assert.Contains("resultMessage: 赤い椅子", run.Output);
 			Assert.Equal(2, run.Output.Split("GET /gacha/buy?gacha_id=1&buy_type=diamond").Length - 1);
 			Assert.Contains("== dialog: gachaLotAnimationController", run.Screen);
 			Assert.Contains("diamond: 5", run.Screen);

@@ -263,8 +263,8 @@ namespace App.Tests
 				"dialog CampaignInviteDialogController", "tap OnShareLINE", "tap OnShareMail"));
 			string twitter = From(run, "GET /campaign/share");
 			Assert.Contains("Provider: twitter", twitter);
-			Assert.Contains("AlertText: SnsPostAlertDialog_Alert_Format_ConnectFailed", From(twitter, "Sollevik SnsMockService.NotLoggedIn"));
-			Assert.Contains("AlertText: SnsPostAlertDialog_Alert_Format_ConnectFailed", From(run, "FB.Login cancelled"));
+			Assert.Contains("AlertText: Twitter", From(twitter, "Sollevik SnsMockService.NotLoggedIn"));
+			Assert.Contains("AlertText: Facebook", From(run, "FB.Login cancelled"));
 			Assert.Contains("Application.OpenURL: http://line.naver.jp/R/msg/text/%E6%8B%9B%E5%BE%85", run.Output);
 			Assert.Contains("Application.OpenURL: mailto:?subject=%E6%8B%9B%E5%BE%85&body=", run.Output);
 		}
@@ -276,8 +276,8 @@ namespace App.Tests
 				"scene SocialFeedOther Uid 2002", "scene My");
 			Assert.Contains("title: Header_Navi_Title_Friend", From(run, "== scene: FriendList"));
 			Assert.Contains("title: Header_Navi_Title_History", From(run, "== scene: History"));
-			Assert.Contains("title: Header_Navi_Title_SocialFeed", From(run, "== scene: SocialFeed"));
-			Assert.Contains("title: Header_Navi_Title_SocialFeedOther", From(run, "== scene: SocialFeedOther"));
+			Assert.Contains("title: Player", From(run, "== scene: SocialFeed"));
+			Assert.Contains("title: Hanako", From(run, "== scene: SocialFeedOther"));
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}

@@ -62,7 +62,7 @@ namespace App.Tests
 			Assert.Equal(new[] { "paowi5", "5upphv", "5upphv", "pnc8jw", "y3zvlw", "c7pd7c", "fzgyeq", "1091ej", "ebgh78", "fbyi3r", "1s38xm", "dwnnto" }, left);
 			Assert.Contains("GET /tutorial/checkinput?nickname=Chef", run.Output);
 			Assert.Contains("GET /tutorial/saveinput?nickname=Chef", run.Output);
-			Assert.Contains("letterText: Tutorial_Initialize_Story", run.Output);
+			Assert.Contains("letterText: Chef", run.Output);
 			Assert.Contains("GET /tutorial/saveinterior?room_id=2", run.Output);
 			Assert.Contains("GET /tutorial/saveavatar?face_id=2&hair_id=2&dress_id=2&gender=female", run.Output);
 			Assert.Contains("GET /user/get", After(run, "GET /tutorial/saveavatar"));
@@ -72,7 +72,7 @@ namespace App.Tests
 		}
 
 		[Theory]
-		[InlineData("input", "letterText: Tutorial_Initialize_Story")]
+		[InlineData("input", "letterText: Player")]
 		[InlineData("interior", "Analytics event: fzgyeq")]
 		[InlineData("avatar", "== dialog: effectController")]
 		public void ARestartResumesAtThePanelOfTheSavedStep(string step, string shown)
