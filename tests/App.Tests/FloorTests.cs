@@ -13,15 +13,6 @@ namespace App.Tests
 			return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Home, commands));
 		}
 
-		// The run's answer at the path, with a part of the shipped one replaced.
-		static PlayerRun Changed(PlayerRun run, string path, string part, string by)
-		{
-			string file = System.IO.Path.Combine(run.DataDir, "data", path + ".json");
-			Assert.Contains(part, System.IO.File.ReadAllText(file));
-			run.Answer(path, System.IO.File.ReadAllText(file).Replace(part, by));
-			return run;
-		}
-
 		static string After(string output, string text)
 		{
 			Assert.Contains(text, output);
@@ -46,7 +37,7 @@ namespace App.Tests
 		{
 			var run = new PlayerRun();
 			foreach (string e in events) {
-				Changed(run, "floor/sale", "\"" + e + "\":", "\"no_" + e + "\":");
+				run.Changed("floor/sale", "\"" + e + "\":", "\"no_" + e + "\":");
 			}
 			return run;
 		}
@@ -95,7 +86,7 @@ namespace App.Tests
 		{
 			var run = new PlayerRun();
 			run.Answer("floor/sale", System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "floor/saleSettlement.json")));
-			return Changed(run, "user/get", "\"stamina\": 10,", "\"stamina\": 0,");
+			return run.Changed("user/get", "\"stamina\": 10,", "\"stamina\": 0,");
 		}
 
 		[Fact]
@@ -201,7 +192,7 @@ namespace App.Tests
 		[Fact]
 		public void AGachaFeverStartsOnTheNextSceneShowsItsTimeAndEndsWithTheServer()
 		{
-			var run = Changed(new PlayerRun(), "gacha/getCurrentFeverInfo", "\"feverTime\": 1800", "\"feverTime\": 90");
+			var run = new PlayerRun().Changed("gacha/getCurrentFeverInfo", "\"feverTime\": 1800", "\"feverTime\": 90");
 			run.Run("Top", From("scene Floor", "frames 1800"));
 			string floor = After(run.Output, "GET /gacha/tryFeverStart");
 			Assert.Contains("label: 料理ガチャのフィーバー中   0分", floor);

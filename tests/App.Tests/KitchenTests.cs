@@ -93,10 +93,8 @@ namespace App.Tests
 		[Fact]
 		public void ARecipeLevelupShowsItsGuideOnceAndTheServeEnds()
 		{
-			var run = new PlayerRun();
-			string serve = System.IO.File.ReadAllText(System.IO.Path.Combine(run.DataDir, "data", "kitchen", "serve.json"));
-			run.Answer("kitchen/serve", serve.Replace("\"is_recipe_levelup\": false", "\"is_recipe_levelup\": true")
-				.Replace("chef_exp\": 100", "chef_exp\": 4"));
+			var run = new PlayerRun().Changed("kitchen/serve", "\"is_recipe_levelup\": false", "\"is_recipe_levelup\": true")
+				.Changed("kitchen/serve", "chef_exp\": 100", "chef_exp\": 4");
 			run.Run("Top", Kitchen("tap finishStove(Clone) OnClickEvent", "tap OnNextStep", "tap OnNextStep", "tap OnNextStep", "tap OnNextStep",
 				"scene My", "scene Kitchen", "close", "tap finishStove(Clone) OnClickEvent", "flick left"));
 			Assert.Contains("== dialog: recipeDetailPrefab(Clone)", run.Output);

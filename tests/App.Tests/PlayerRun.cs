@@ -25,6 +25,15 @@ namespace App.Tests
 			File.WriteAllText(Path.Combine(DataDir, "data", path + ".json"), json);
 		}
 
+		// The run's answer at the path, with a part of the shipped one replaced.
+		public PlayerRun Changed(string path, string part, string by)
+		{
+			string file = Path.Combine(DataDir, "data", path + ".json");
+			Xunit.Assert.Contains(part, File.ReadAllText(file));
+			Answer(path, File.ReadAllText(file).Replace(part, by));
+			return this;
+		}
+
 		// The last screen the Player printed.
 		public string Screen
 		{
