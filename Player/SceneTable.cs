@@ -223,6 +223,17 @@ namespace Player
 			{ "PagedRecipeDialogController.recipeViews", 9 },
 			// RecipeDetailDialogController.cs:113 reads the first rank star; no line names how many the row holds.
 			{ "RecipeDetailDialogController.rank", 1 },
+			// BindPaginatorView.cs:123,129 read the total and the list that ChefLevelupResultDialogController.cs:89-94 set,
+			// :287 the cells a page holds, the maxListNum (BindHelper.cs:464) that :494 loads as a page; the recipes' rows
+			// are LevelupResultItemRecipeView.cs:46's Recipes, the unlocks' LevelupResultItemView.cs:54's UnlockedInfo.
+			{ "ChefLevelupResultDialogController.recipePaginatorView.BindPath", "Recipes" },
+			{ "ChefLevelupResultDialogController.recipePaginatorView.pathOfTotalCount", "RecipeTotal" },
+			{ "ChefLevelupResultDialogController.recipePaginatorView.listPrefab", typeof(App.View.Recipe.LevelupResultItemRecipeView) },
+			{ "ChefLevelupResultDialogController.recipePaginatorView._itemCountPerPage", 10 },
+			{ "ChefLevelupResultDialogController.statusPaginatorView.BindPath", "Statuses" },
+			{ "ChefLevelupResultDialogController.statusPaginatorView.pathOfTotalCount", "StatusTotal" },
+			{ "ChefLevelupResultDialogController.statusPaginatorView.listPrefab", typeof(App.View.Common.LevelupResultItemView) },
+			{ "ChefLevelupResultDialogController.statusPaginatorView._itemCountPerPage", 10 },
 			// StarsView.cs:83 draws MAX_RATING (:17) stars.
 			{ "StarsView.stars", 4 },
 			// BindHelper.cs:166 reads it, :196 makes the rows; KitchenOtherController.cs:161 hands the friend's stoves.

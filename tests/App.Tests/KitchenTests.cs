@@ -84,6 +84,7 @@ namespace App.Tests
 			Assert.Contains("== dialog: levelupResultDialog(Clone)", run.Screen);
 			Assert.Contains("Recipes: 2 items", run.Screen);
 			Assert.Contains("Statuses: 2 items", run.Screen);
+			Assert.Contains("levelLabel: 1\nlevelLabel: 1\ninfo: Stoves +1\ninfo: Tables +1", run.Screen.Replace("\r", ""));
 			Assert.DoesNotContain("ErrorDialog", run.Screen);
 			Assert.Contains("level: 2", run.Screen);
 			Assert.DoesNotContain("GET /castle/recipepanel", run.Output);
