@@ -281,6 +281,10 @@ namespace Player
 			{ "ShopAvatarController.paginatorView.listPrefab", typeof(App.View.Shop.ShopAvatarItemView) },
 			{ "ShopAvatarController.paginatorView._itemCountPerPage", 10 },
 			{ "ShopAvatarController.myAvatarView.BindPath", "FittingAvatar" },
+			// ShopAvatarController.cs:287 loads the cart in place, in the scene, whose controller its field is: a copy under
+			// the cart registers itself as the scene (SceneController.cs:44), under whose UI Root (SceneManager.cs:573) the
+			// cart's short peco dialog (ShopDialogCartController.cs:216) opens hidden.
+			{ "ShopDialogCartController.shopAvatarController", typeof(App.Controller.Shop.ShopAvatarController) },
 			// And the peco packs: ShopPecoController.cs:33 loads, :102 hands the packs, ShopPecoItemView.cs:66 the row.
 			{ "ShopPecoController.paginatorView.BindPath", "ShopItems" },
 			{ "ShopPecoController.paginatorView.listPrefab", typeof(App.View.Shop.ShopPecoItemView) },

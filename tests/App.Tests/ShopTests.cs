@@ -89,6 +89,17 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheCartsPecoShortIsCoveredWithDiamondsAndTheCartBuys()
+		{
+			var run = new PlayerRun().Changed("user/get", "\"peco\": 1000,", "\"peco\": 100,");
+			run.Run("ShopAvatar", "tap SceneShopAvatar/draggablePanel/page_0000/offset/1", "tap SceneShopAvatar/draggablePanel/page_0000/offset/0",
+				"tap OnClickBuy", "tap OnClickBuy", "tap OnClickApplyCoin");
+			Assert.Contains("== dialog: shortPecoDialogPrefab(Clone)\n  ShortPeco: 500", run.Output.Replace("\r", ""));
+			Assert.Contains("GET /shortpeco/apply_diamond?peco=500&type=shop", run.Output);
+			Assert.Contains("form: type=avatar category=103 ids=631,21", run.Output);
+		}
+
+		[Fact]
 		public void APecoPackIsPaidInDiamondsAndItsPecoDropsIntoTheHeader()
 		{
 			var run = new PlayerRun().Run("ShopPeco", "tap SceneShopPeco/draggablePanel/page_0000/offset/0", "tap OnClickBuy", "tap OnClickBuy");
