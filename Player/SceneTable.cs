@@ -411,6 +411,10 @@ namespace Player
 			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
 			// takes the table.
 			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// RecipeQuestBoard.cs:36 reads it, :47 makes a row each for the feature quests that FloorController.cs:1013
+			// hands, and :94 adds the EP that FloorController.cs:1894 drops to them.
+			{ "FloorController.recipeQuestBoard.BindPath", "FeatureQuests" },
+			{ "FloorController.recipeQuestBoard.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestFloorView) },
 			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
 			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
 			// BindHelper.cs:166 reads it; FloorOtherController.cs:175 hands the friend's tables.

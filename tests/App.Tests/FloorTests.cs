@@ -27,6 +27,7 @@ namespace App.Tests
 			string floor = After(After(run.Output, "GET /floor/sale"), "== scene: Floor");
 			Assert.Contains("title: Header_Navi_Title_Floor", floor);
 			Assert.Contains("LvLabel: LV 1", floor);
+			Assert.Contains("ep: 90", floor);
 			Assert.Contains("== scene: Kitchen", After(floor, "GET /kitchen/load"));
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
