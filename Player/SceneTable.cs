@@ -20,6 +20,7 @@ using App.View.DecoRoomEdit;
 using App.View.Navi;
 using App.View.StarCoin;
 using TutorialStep = App.View.DirectiveTutorial.StepView;
+using IceBoxItemView = App.View.IceBox.IceBoxItemView;
 
 namespace Player
 {
@@ -219,6 +220,11 @@ namespace Player
 			{ "KitchenController.containerList.BindPath", "Stoves" },
 			// BindHelper.cs:196 instantiates the row, :199 asks it for its view; StoveContainerView.cs:70 picks the stove's status.
 			{ "KitchenController.containerList.listPrefab", typeof(App.View.Kitchen.StoveContainerView) },
+			// The ice box's nine views a page are its cards, as PagedIceBoxDialogController.cs:133 asks its panel's for
+			// an IceBoxItemView; IceBoxItemView.cs:46 shows the stock of each.
+			{ "PagedIceBoxDialogController.recipeViews", new[] { typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView),
+				typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView),
+				typeof(IceBoxItemView) } },
 			// PagedRecipeDialogController.cs:331 fills nine recipe views a page, :283 counts nine recipes a page.
 			{ "PagedRecipeDialogController.recipeViews", 9 },
 			// RecipeDetailDialogController.cs:113 reads the first rank star; no line names how many the row holds.

@@ -139,6 +139,7 @@ namespace App.Tests
 		{
 			var run = new PlayerRun().Run("Floor", "tap OnIceBoxShow", "tap SceneFloor/iceBoxDialogPrefab(Clone)/recipeViews[0] OnClickEvent",
 				"tap SceneFloor/serveDialog(Clone)/_panel/rateViewPrefab(Clone)", "tap OnClickSeletNum 1", "tap OnClickFix");
+			Assert.Contains("foodNum: 3個", run.Output);
 			string chosen = After(run.Output, "GET /icebox/serveSimulate?food_id=101&rate=1&feature_rate=0&num=3");
 			chosen = After(chosen, "GET /icebox/serveSimulate?food_id=101&rate=1&feature_rate=0&num=1");
 			Assert.Contains("GET /floor/sale", After(chosen, "GET /icebox/serve?food_id=101&rate=1&feature_rate=0&num=1"));
