@@ -149,6 +149,9 @@ namespace Player
 			// hand the lists; RecipeQuestView.cs:89,94 and RecipeRewardView.cs:131 send a row's taps to those dialogs.
 			{ "FeatureRecipeDialog.QuestList", typeof(App.View.Common.Bind.BindSingleListView) },
 			{ "FeatureRecipeRewardDialog.RewardList", typeof(App.View.Common.Bind.BindSingleListView) },
+			// The kitchen's help history: KitchenHelpHistoryDialogController.cs:27 hands the helpers to a bound list;
+			// HelperItemView.cs:52 sends a row's tap to that dialog (:46).
+			{ "KitchenHelpHistoryDialogController.Helpers", typeof(App.View.Common.Bind.BindSingleListView) },
 		};
 
 		// The views that the editor put under a controller and the code binds by their own key, with no field that
@@ -587,6 +590,10 @@ namespace Player
 			{ "FeatureRecipeDialog.rankingRewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRankingRewardView) },
 			{ "FeatureRecipeRewardDialog.RewardList.BindPath", "RewardList" },
 			{ "FeatureRecipeRewardDialog.RewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRewardView) },
+			// BindSingleListView.cs:28 reads it, :45 asks each row for its ListViewBase: KitchenHelpHistoryDialogController.cs:27
+			// hands the helpers, HelperItemView.cs:36 takes a row's helper.
+			{ "KitchenHelpHistoryDialogController.Helpers.BindPath", "Helpers" },
+			{ "KitchenHelpHistoryDialogController.Helpers.itemPrefab", typeof(App.View.Kitchen.HelperItemView) },
 			// FeatureRecipeRewardDialog.cs:249 presses a line's tab, one for each of the event's lines (:190 names them
 			// TabName1, TabName2 …; the data holds two); :254 presses the unreceived (0) or received (1) tab; :280 shows
 			// THUMB_MAX (:18) thumbnails.

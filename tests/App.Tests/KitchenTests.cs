@@ -25,6 +25,7 @@ namespace App.Tests
 			var run = new PlayerRun().Run("Top", "tap Go", "tap AgreeTerm", "scene Kitchen", "tap OnClickThanksButton", "flick left", "flick right");
 			Assert.Contains("GET /kitchen/helpHistory", run.Output);
 			Assert.Contains("Helpers: 2 items", run.Output);
+			Assert.Contains("nickname: Hanako", run.Output);
 			Assert.Contains("GET /thanksLetter/send?uids=2002,2003", run.Output);
 			Assert.Contains("GET /floor/sale", run.Output);
 			Assert.StartsWith("== scene: Kitchen", run.Screen);
