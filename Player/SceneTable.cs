@@ -20,6 +20,7 @@ using App.View.DecoRoomEdit;
 using App.View.Navi;
 using App.View.StarCoin;
 using TutorialStep = App.View.DirectiveTutorial.StepView;
+using IceBoxItemView = App.View.IceBox.IceBoxItemView;
 
 namespace Player
 {
@@ -148,6 +149,9 @@ namespace Player
 			// hand the lists; RecipeQuestView.cs:89,94 and RecipeRewardView.cs:131 send a row's taps to those dialogs.
 			{ "FeatureRecipeDialog.QuestList", typeof(App.View.Common.Bind.BindSingleListView) },
 			{ "FeatureRecipeRewardDialog.RewardList", typeof(App.View.Common.Bind.BindSingleListView) },
+			// The kitchen's help history: KitchenHelpHistoryDialogController.cs:27 hands the helpers to a bound list;
+			// HelperItemView.cs:52 sends a row's tap to that dialog (:46).
+			{ "KitchenHelpHistoryDialogController.Helpers", typeof(App.View.Common.Bind.BindSingleListView) },
 		};
 
 		// The views that the editor put under a controller and the code binds by their own key, with no field that
@@ -219,6 +223,11 @@ namespace Player
 			{ "KitchenController.containerList.BindPath", "Stoves" },
 			// BindHelper.cs:196 instantiates the row, :199 asks it for its view; StoveContainerView.cs:70 picks the stove's status.
 			{ "KitchenController.containerList.listPrefab", typeof(App.View.Kitchen.StoveContainerView) },
+			// The ice box's nine views a page are its cards, as PagedIceBoxDialogController.cs:133 asks its panel's for
+			// an IceBoxItemView; IceBoxItemView.cs:46 shows the stock of each.
+			{ "PagedIceBoxDialogController.recipeViews", new[] { typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView),
+				typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView), typeof(IceBoxItemView),
+				typeof(IceBoxItemView) } },
 			// PagedRecipeDialogController.cs:331 fills nine recipe views a page, :283 counts nine recipes a page.
 			{ "PagedRecipeDialogController.recipeViews", 9 },
 			// RecipeDetailDialogController.cs:113 reads the first rank star; no line names how many the row holds.
@@ -415,6 +424,10 @@ namespace Player
 			// BindHelper.cs:196 makes a row of it; :199 asks the row for its ContainerViewBase, TableContainerView.cs:120
 			// takes the table.
 			{ "FloorController.tableListManager.listPrefab", typeof(App.View.Floor.TableContainerView) },
+			// RecipeQuestBoard.cs:36 reads it, :47 makes a row each for the feature quests that FloorController.cs:1013
+			// hands, and :94 adds the EP that FloorController.cs:1894 drops to them.
+			{ "FloorController.recipeQuestBoard.BindPath", "FeatureQuests" },
+			{ "FloorController.recipeQuestBoard.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestFloorView) },
 			// FloorController.cs:2141 opens it with a Msg and an AutoCloseTime, which VisitorMsgDialogController.cs:23,24 reads.
 			{ "FloorController.visitorMsgPrefab", typeof(App.Controller.Floor.VisitorMsgDialogController) },
 			// BindHelper.cs:166 reads it; FloorOtherController.cs:175 hands the friend's tables.
@@ -581,6 +594,10 @@ namespace Player
 			{ "FeatureRecipeDialog.rankingRewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRankingRewardView) },
 			{ "FeatureRecipeRewardDialog.RewardList.BindPath", "RewardList" },
 			{ "FeatureRecipeRewardDialog.RewardList.itemPrefab", typeof(App.View.Feature.Recipe.RecipeRewardView) },
+			// BindSingleListView.cs:28 reads it, :45 asks each row for its ListViewBase: KitchenHelpHistoryDialogController.cs:27
+			// hands the helpers, HelperItemView.cs:36 takes a row's helper.
+			{ "KitchenHelpHistoryDialogController.Helpers.BindPath", "Helpers" },
+			{ "KitchenHelpHistoryDialogController.Helpers.itemPrefab", typeof(App.View.Kitchen.HelperItemView) },
 			// FeatureRecipeRewardDialog.cs:249 presses a line's tab, one for each of the event's lines (:190 names them
 			// TabName1, TabName2 …; the data holds two); :254 presses the unreceived (0) or received (1) tab; :280 shows
 			// THUMB_MAX (:18) thumbnails.

@@ -27,6 +27,7 @@ namespace App.Tests
 			string floor = After(After(run.Output, "GET /floor/sale"), "== scene: Floor");
 			Assert.Contains("title: Header_Navi_Title_Floor", floor);
 			Assert.Contains("LvLabel: LV 1", floor);
+			Assert.Contains("ep: 90", floor);
 			Assert.Contains("== scene: Kitchen", After(floor, "GET /kitchen/load"));
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
@@ -138,6 +139,7 @@ namespace App.Tests
 		{
 			var run = new PlayerRun().Run("Floor", "tap OnIceBoxShow", "tap SceneFloor/iceBoxDialogPrefab(Clone)/recipeViews[0] OnClickEvent",
 				"tap SceneFloor/serveDialog(Clone)/_panel/rateViewPrefab(Clone)", "tap OnClickSeletNum 1", "tap OnClickFix");
+			Assert.Contains("foodNum: 3個", run.Output);
 			string chosen = After(run.Output, "GET /icebox/serveSimulate?food_id=101&rate=1&feature_rate=0&num=3");
 			chosen = After(chosen, "GET /icebox/serveSimulate?food_id=101&rate=1&feature_rate=0&num=1");
 			Assert.Contains("GET /floor/sale", After(chosen, "GET /icebox/serve?food_id=101&rate=1&feature_rate=0&num=1"));
