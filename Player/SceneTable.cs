@@ -347,6 +347,11 @@ namespace Player
 			{ "FriendListController.searchPoolPaginator.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
 			{ "FriendListBaseDialogController.poolPaginatorView.CellCount", 10 },
 			{ "FriendListBaseDialogController.poolPaginatorView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
+			// FriendRecommendListDialogController.cs:23 binds the recommendations as "List", a friend list of ten cells a
+			// page; each row is a FriendItemView: FriendItemView.cs:187,204 send the row's uid to :31,40.
+			{ "FriendRecommendListDialogController.bindPoolListView.BindPath", "List" },
+			{ "FriendRecommendListDialogController.bindPoolListView.CellCount", 10 },
+			{ "FriendRecommendListDialogController.bindPoolListView.CellPrefab", typeof(App.View.FriendList.FriendItemView) },
 			// The history lists page the same way: HistoryController.cs:203,211,219 and SocialFeedTopController.cs:115
 			// load a first page of the cells a list holds.
 			{ "HistoryController.helpPaginator.CellCount", 10 },

@@ -86,6 +86,15 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheRecommendationsShowTheirRowsAndARowSendsARequest()
+		{
+			var run = new PlayerRun().Run("FriendList", Friends("tap OnTabSelect request", "tap OnLoadRecommendListDialog",
+				"tap SceneFriendList/recommendListDialog/bindPoolListView/CellContainer/CellPrefab(Clone)/OnRequest", "tap Ok"));
+			Assert.Contains("nickname: Riku", From(run, "== dialog: recommendListDialog"));
+			Assert.Contains("GET /friend/request?friend_uid=2008", run.Output);
+		}
+
+		[Fact]
 		public void ASearchByNicknameShowsItsResultsAndTheirCount()
 		{
 			var run = new PlayerRun().Run("FriendList", Friends("tap OnTabSelect search", "tap OnSearch Hana"));
