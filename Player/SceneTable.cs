@@ -358,6 +358,12 @@ namespace Player
 			{ "HistoryController.presentPaginator.CellCount", 10 },
 			{ "HistoryController.thanksPaginator.CellCount", 10 },
 			{ "SocialFeedTopController.helpPaginator.CellCount", 10 },
+			// Each help or thanks row is a HistoryView (HistoryView.cs:28 shows a History, HistoryService.cs:17,20 page
+			// them), which sends the row's player to HistoryController.cs:178 and SocialFeedTopController.cs:95; its
+			// subclass HistoryPresentAcceptView reads the reward that only a present carries (History.cs:26).
+			{ "HistoryController.helpPaginator.CellPrefab", typeof(App.View.History.HistoryView) },
+			{ "HistoryController.thanksPaginator.CellPrefab", typeof(App.View.History.HistoryView) },
+			{ "SocialFeedTopController.helpPaginator.CellPrefab", typeof(App.View.History.HistoryView) },
 			// RankingDialogController.cs:167 clicks a tab by its index, :173-182 name three: total, my total, friend total.
 			{ "RankingDialogController.tabButtons", 3 },
 			// RankingDialogController.cs:135,147,159 hand each tab's ranking to its list, which holds a page; each row is a

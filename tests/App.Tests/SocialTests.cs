@@ -156,6 +156,7 @@ namespace App.Tests
 			Assert.Contains("MsgLabel: お店をはじめました", feed);
 			Assert.Contains("MsgLabel: 新しいレシピを覚えました", feed);
 			Assert.Contains("  : 2 items", From(feed, "GET /history/help?page=1&count=10"));
+			Assert.Contains("description: Hanakoさんが料理を手伝ってくれました", From(feed, "GET /history/help?page=1&count=10"));
 			Assert.Contains("GET /bbs/getunreadnum", run.Output);
 			Assert.StartsWith("== scene: My", run.Screen);
 		}
@@ -247,6 +248,7 @@ namespace App.Tests
 			Assert.Contains("  : 4 items", From(run, "GET /history/help?page=2&count=10"));
 			Assert.Contains("GET /history/present?page=1&count=10&order=desc", run.Output);
 			Assert.Contains("GET /history/thanks?page=1&count=10", run.Output);
+			Assert.Contains("nickname: Jiro", From(run, "GET /history/thanks?page=1&count=10"));
 			Assert.Contains("Nickname: Hanako", run.Screen);
 		}
 
