@@ -481,6 +481,9 @@ namespace Player
 			// StatusDialogController.cs:210 opens it to edit the own profile; SettingProfileController.cs:20 edits it, and
 			// holds the way back to the status dialog (:68).
 			{ "StatusDialogController.dialog", typeof(App.Controller.Setting.SettingProfileController) },
+			// SettingProfileController.cs:256 opens it again under home once the profile is saved: the status dialog,
+			// whose OnLoad (StatusDialogController.cs:84,112) shows the own user.
+			{ "SettingProfileController.MyStatusDialog", typeof(StatusDialogController) },
 			// MyOtherController.cs:565 waits for the box's opening animation to close, as LuckyBoxAnimeController.cs:13 does
 			// when the animation ends; :593 shows the box's content, the LuckyBox that LuckyBoxDialogController.cs:10 reads.
 			{ "MyOtherController.luckyBoxAnimeDialogPrefab", typeof(LuckyBoxAnimeController) },

@@ -51,6 +51,16 @@ namespace App.Tests
 			Assert.DoesNotContain("statusDialogPrefab", run.Screen);
 		}
 
+		[Fact]
+		public void AProfileSavedFromTheStatusDialogGoesBackToItWithTheNewProfile()
+		{
+			var run = RunHome(new PlayerRun(), "tap LoadMyStatusDialog", "tap OnClickMyProfileEditButton", "set inputProfile よろしくお願いします",
+				"set inputLikeColor 赤色", "set inputLikeRecipe カレー", "tap OnUpdateProfile", "close");
+			Assert.Contains("POST /setting/save", run.Output);
+			Assert.Contains("MaxFriendsNumber: 30", run.Screen);
+			Assert.Contains("Profile: よろしくお願いします", run.Screen);
+		}
+
 		[Theory]
 		[InlineData("tap OnClickMyOtherButton", "MyOther")]
 		[InlineData("tap OnClickBbsButton", "SocialFeedOther")]
