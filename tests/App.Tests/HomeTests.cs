@@ -314,6 +314,14 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void HomesDebugButtonsStartAndResetTheGachaFever()
+		{
+			var run = RunHome(new PlayerRun(), "tap \"Gacha Fever Start\"", "tap \"Gacha Fever Init\"");
+			InOrder(run.Output, "GET /debug/forceFever", "GET /debug/initFever");
+			Assert.DoesNotContain("ErrorDialog", run.Output);
+		}
+
+		[Fact]
 		public void AnotherPlayersFloorHasTheFloorsHeader()
 		{
 			var run = RunHome(new PlayerRun(), "scene FloorOther Uid 2002", "tap SceneFloorOther/Camera/Header OnToScreenShot");
