@@ -509,6 +509,9 @@ namespace Player
 			// StatusDialogController.cs:210 opens it to edit the own profile; SettingProfileController.cs:20 edits it, and
 			// holds the way back to the status dialog (:68).
 			{ "StatusDialogController.dialog", typeof(App.Controller.Setting.SettingProfileController) },
+			// SettingProfileController.cs:256 opens it again under home once the profile is saved: the status dialog,
+			// whose OnLoad (StatusDialogController.cs:84,112) shows the own user.
+			{ "SettingProfileController.MyStatusDialog", typeof(StatusDialogController) },
 			// MyOtherController.cs:565 waits for the box's opening animation to close, as LuckyBoxAnimeController.cs:13 does
 			// when the animation ends; :593 shows the box's content, the LuckyBox that LuckyBoxDialogController.cs:10 reads.
 			{ "MyOtherController.luckyBoxAnimeDialogPrefab", typeof(LuckyBoxAnimeController) },
@@ -669,6 +672,8 @@ namespace Player
 		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
 			// MenuButton.cs:144-147 takes taps again only once its slide has ended, :336 names the end's handler.
 			{ "MenuButton.menuSlide", "OnTweenFinish" },
+			// Home (issue 8): IconMenuButton.cs:56 takes no taps while the icon menu slides, :35 takes them again at its end.
+			{ "IconMenuButton.menuSlide", "OnTweenFinish" },
 			// TutorialGuideController.cs:59 starts the walk, :72 names its end's handler.
 			{ "TutorialGuideController.tweenAvatar", "OnFinishWalk" },
 			{ "TutorialDxGuideController.tweenAvatar", "OnFinishWalk" },

@@ -51,6 +51,16 @@ namespace App.Tests
 			Assert.DoesNotContain("statusDialogPrefab", run.Screen);
 		}
 
+		[Fact]
+		public void AProfileSavedFromTheStatusDialogGoesBackToItWithTheNewProfile()
+		{
+			var run = RunHome(new PlayerRun(), "tap LoadMyStatusDialog", "tap OnClickMyProfileEditButton", "set inputProfile よろしくお願いします",
+				"set inputLikeColor 赤色", "set inputLikeRecipe カレー", "tap OnUpdateProfile", "close");
+			Assert.Contains("POST /setting/save", run.Output);
+			Assert.Contains("MaxFriendsNumber: 30", run.Screen);
+			Assert.Contains("Profile: よろしくお願いします", run.Screen);
+		}
+
 		[Theory]
 		[InlineData("tap OnClickMyOtherButton", "MyOther")]
 		[InlineData("tap OnClickBbsButton", "SocialFeedOther")]
@@ -301,6 +311,14 @@ namespace App.Tests
 			run.Run("Top", "tap Go", "tap AgreeTerm", "close", "close", "close", "close", "tap SceneMy/myIconViewManager/loginDailyBonusView");
 			Assert.Contains("loginDailyBonusView is disabled", run.Output);
 			Assert.DoesNotContain("Exception", run.Output);
+		}
+
+		[Fact]
+		public void HomesDebugButtonsStartAndResetTheGachaFever()
+		{
+			var run = RunHome(new PlayerRun(), "tap \"Gacha Fever Start\"", "tap \"Gacha Fever Init\"");
+			InOrder(run.Output, "GET /debug/forceFever", "GET /debug/initFever");
+			Assert.DoesNotContain("ErrorDialog", run.Output);
 		}
 
 		[Fact]
