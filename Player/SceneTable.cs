@@ -672,7 +672,7 @@ namespace Player
 		public static readonly Dictionary<string, string> Finished = new Dictionary<string, string> {
 			// MenuButton.cs:144-147 takes taps again only once its slide has ended, :336 names the end's handler.
 			{ "MenuButton.menuSlide", "OnTweenFinish" },
-			// Home (issue 8): IconMenuButton.cs:56 takes no taps while the icon menu slides, :35 takes them again at its end.
+			// IconMenuButton.cs:56 takes no taps while the icon menu slides, :35 takes them again at its end.
 			{ "IconMenuButton.menuSlide", "OnTweenFinish" },
 			// TutorialGuideController.cs:59 starts the walk, :72 names its end's handler.
 			{ "TutorialGuideController.tweenAvatar", "OnFinishWalk" },
