@@ -203,6 +203,12 @@ namespace Player
 		// of the last field (a component class for a GameObject field: the prefab's controller or row view; a count for
 		// a list; a class for a field typed with an abstract class).
 		public static readonly Dictionary<string, object> Values = new Dictionary<string, object> {
+			// Dialogs that go on after closing themselves, while their close plays (ControllerBase.cs:201 waits on the
+			// animation): StatusDialogController.cs:135 closes, :137 opens the relation dialog on itself, its load ends
+			// with an animation (:57); ShopDialogBuyDoneController.cs:93 closes, :97 waits a frame to open the coin
+			// shop, and :75 clears the dialog animation's content (:27).
+			{ "StatusDialogController.controllerAnimation", typeof(App.View.Animation.DialogAnimation) },
+			{ "ShopDialogBuyDoneController.controllerAnimation", typeof(App.View.Animation.DialogAnimation) },
 			// AvatarViewBase.cs:229 reads it; MyController.cs:349 hands the own avatar, :374 waits on this view.
 			{ "MyController.myAvatarView.avatarView.BindPath", "MyAvatar" },
 			// AvatarViewBase.cs:229 reads it; MyController.cs:356 hands the visitor's avatar, :381 waits on this view.

@@ -153,8 +153,10 @@ namespace UnityEngine
 					return;
 				if (!more) {
 					c.stack.Pop();
-					if (c.stack.Count == 0)
+					if (c.stack.Count == 0) {
 						c.done = true;
+						ResumeWaiters(c);
+					}
 					continue;
 				}
 				object y = top.Current;
@@ -162,6 +164,8 @@ namespace UnityEngine
 					c.stack.Push((IEnumerator)y);
 					continue;
 				}
+				if (y is Coroutine && ((Coroutine)y).done)
+					continue;
 				c.waitingOn = y;
 				c.frameWaited = Time.frameCount;
 				c.phase = y is WaitForEndOfFrame ? Phase.EndOfFrame : y is WaitForFixedUpdate ? Phase.Fixed : Phase.Normal;
@@ -170,6 +174,15 @@ namespace UnityEngine
 				if (y is WaitForEndOfFrame && EngineLoop.InFrame)
 					c.frameWaited = Time.frameCount - 1;
 				return;
+			}
+		}
+
+		// As in Unity, a coroutine that waits on another goes on in the same step as that one ends.
+		static void ResumeWaiters(Coroutine finished)
+		{
+			foreach (Coroutine c in running.ToArray()) {
+				if (!c.done && c.waitingOn == (object)finished && c.owner.IsAlive && c.owner.gameObject.activeInHierarchy)
+					Advance(c);
 			}
 		}
 	}

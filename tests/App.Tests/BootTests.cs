@@ -31,14 +31,19 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void AnErrorFromTheUserCallShowsTheErrorDialogInstead()
+		public void AnErrorFromTheUserCallShowsTheErrorDialogAtEachRetryAndTheFatalOneAtTheThird()
 		{
 			var run = new PlayerRun();
 			run.Answer("user/get", "{\"error\": 100001, \"message\": \"The user could not be read.\"}");
-			run.Run("Top", "tap Go", "tap AgreeTerm");
+			run.Run("Top", "tap Go", "tap AgreeTerm", "tap OnButtonClick", "tap OnButtonClick");
+			string[] tries = run.Output.Split("GET /user/get");
+			Assert.Equal(4, tries.Length);
+			Assert.Contains("== dialog: ErrorDialog(Clone)", tries[1]);
+			Assert.Contains("ErrorCode: 100001", tries[1]);
+			Assert.Contains("== dialog: ErrorDialog(Clone)", tries[2]);
 			Assert.StartsWith("== scene: Top", run.Screen);
-			Assert.Contains("== dialog: ErrorDialog(Clone)", run.Screen);
-			Assert.Contains("ErrorCode: 100001", run.Screen);
+			Assert.Contains("== dialog: FatalErrorDialog(Clone)", run.Screen);
+			Assert.DoesNotContain("couldn't be started", run.Output);
 		}
 
 		[Fact]

@@ -34,7 +34,7 @@ namespace App.Tests
 			var run = New().Run("Top", Home);
 			Assert.Contains("GET /tutorial/progress", run.Output);
 			Assert.Contains("GET /tutorial/stepdone?tutorial=load", run.Output);
-			Assert.Contains("DownloadBackgroundAssetFileList Remain", run.Output);
+			Assert.Contains("DownloadBackgroundAssetFileList Remain 0 ", run.Output);
 			Assert.StartsWith("== scene: Tutorial_Prologue", run.Screen);
 			Assert.Contains("00: Tutorial_Prologue_Story", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
