@@ -75,7 +75,7 @@ namespace UnityEngine
 		{
 			if (routine == null)
 				return null;
-			if (!owner.IsAlive || !owner.gameObject.activeInHierarchy) {
+			if (!Runs(owner)) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
@@ -111,7 +111,7 @@ namespace UnityEngine
 			foreach (Coroutine c in snapshot) {
 				if (c.done)
 					continue;
-				if (!c.owner.IsAlive || !c.owner.gameObject.activeInHierarchy) {
+				if (!Runs(c.owner)) {
 					c.done = true;
 					continue;
 				}
@@ -177,11 +177,17 @@ namespace UnityEngine
 			}
 		}
 
+		// A coroutine runs only while its owner is alive and active.
+		static bool Runs(MonoBehaviour owner)
+		{
+			return owner.IsAlive && owner.gameObject.activeInHierarchy;
+		}
+
 		// As in Unity, a coroutine that waits on another goes on in the same step as that one ends.
 		static void ResumeWaiters(Coroutine finished)
 		{
 			foreach (Coroutine c in running.ToArray()) {
-				if (!c.done && c.waitingOn == (object)finished && c.owner.IsAlive && c.owner.gameObject.activeInHierarchy)
+				if (!c.done && c.waitingOn == (object)finished && Runs(c.owner))
 					Advance(c);
 			}
 		}

@@ -102,12 +102,13 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go == null)
+				return;
 			// Unity keeps root objects alone, so one that the editor wired under a holder and that keeps itself stood at
 			// the scene's root.
-			if (go != null && go.wired && !go.isAsset && go.transform.parent != null)
+			if (go.wired && !go.isAsset && go.transform.parent != null)
 				go.transform.SetParentRaw(null);
-			if (go != null)
-				go.transform.root.gameObject.keepOnLoad = true;
+			go.transform.root.gameObject.keepOnLoad = true;
 		}
 
 		internal virtual void OnDestroyed()
