@@ -24,7 +24,7 @@ namespace App
 		public static string GetResolutionType()
 		{
 			float ratio = (float)UnityEngine.Screen.height / UnityEngine.Screen.width;
-			return ratio.ToString("0.00") == "1.78" ? "iPhone5" : "iPhone4S";
+			return ratio.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) == "1.78" ? "iPhone5" : "iPhone4S";
 		}
 
 		public static bool IsLowMemoryDevice()

@@ -10,7 +10,7 @@ namespace App.Util
 		public static float GetAspect()
 		{
 			float aspect = (float)Screen.height / Screen.width;
-			return float.Parse(aspect.ToString("0.00"), System.Globalization.CultureInfo.InvariantCulture);
+			return float.Parse(aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace App.Component.Common.UI
@@ -24,10 +25,12 @@ namespace App.Component.Common.UI
         {
             aspect_ = getAspectRatio();
             
-            // With RunOnOnce the component is destroyed before its first Update, so the stored
-            // position is never applied.
-            if (RunOnOnce)
+            // With RunOnOnce the stored position is applied once here, then the component
+            // is destroyed.
+            if (RunOnOnce) {
+                Update();
                 Destroy(this);
+            }
         }
         
         private void Update()
@@ -50,7 +53,7 @@ namespace App.Component.Common.UI
         private Aspect getAspectRatio()
         {
             // x = 横、y = 縦
-            var ratio = ((float)Screen.height / Screen.width).ToString("0.00");
+            var ratio = ((float)Screen.height / Screen.width).ToString("0.00", CultureInfo.InvariantCulture);
                 
             // Ratio is compared as a two-decimal string: 1136/640 = 1.775 rounds to "1.78";
             // 960/640 = 1.5 gives "1.50".

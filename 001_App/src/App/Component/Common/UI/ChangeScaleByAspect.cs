@@ -44,7 +44,7 @@ namespace App.Component.Common.UI
         private Aspect getAspectRatio()
         {
             // x = 横、y = 縦
-            var ratio = ((float)Screen.height / Screen.width).ToString("0.00");
+            var ratio = ((float)Screen.height / Screen.width).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 
             // A 16:9 screen such as 1136x640 gives 1.775, formatted as "1.78".
             if (ratio == "1.78") {

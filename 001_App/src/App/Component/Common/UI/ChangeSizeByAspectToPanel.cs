@@ -80,7 +80,7 @@ namespace App.Component.Common.UI
         private Aspect getAspectRatio()
         {
             // x = 横、y = 縦
-            var ratio = ((float)Screen.height / Screen.width).ToString("0.00");
+            var ratio = ((float)Screen.height / Screen.width).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
                 
             if (ratio == "1.78") {
                 return Aspect.iPhone5;
