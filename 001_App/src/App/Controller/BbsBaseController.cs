@@ -238,7 +238,7 @@ namespace App.Controller
             // いいね UI 管理
             StampPickerRemoveDelegates();
 
-            ImageCache.Clear();
+            ImageCache.Clear(this.gameObject);
             ImageCache.TryUnsetGameObject(this.gameObject);
 
             Debug.Log("call OnUnload");
@@ -442,7 +442,8 @@ namespace App.Controller
         /// </summary>
         public virtual IEnumerator CoPostComment(string message, int group_id, int stamp_id = 0)
         {
-            if (!string.IsNullOrEmpty(message))
+            bool hasText = !string.IsNullOrEmpty(message);
+            if (hasText)
             {
                 for (int i = message.Length - 1; i >= 0; i--)
                 {
@@ -458,7 +459,7 @@ namespace App.Controller
             // plus spaces, shows the NG-word alert instead of posting. A null or empty message (a
             // stamp post) skips this check.
             bool isAllEmpty = true;
-            if (!string.IsNullOrEmpty(message))
+            if (hasText)
             {
                 foreach (var character in message)
                 {
