@@ -61,11 +61,11 @@ namespace App.Controller
 
             if (BbsService.OldCommentList == null)
             {
+                _isBusy = false;
                 yield break;
             }
             _bbsCommentListView.AddOldComments(BbsService.OldCommentList);
-            // _isBusy is reset only on success. A failed request leaves it set, which blocks
-            // further paging until reload.
+            // _isBusy is reset on both success and failure, so paging can continue.
             _isBusy = false;
             yield return null;
         }
@@ -76,6 +76,7 @@ namespace App.Controller
 
             if (BbsService.CommentList == null)
             {
+                _isBusy = false;
                 yield break;
             }
             dispatcher.Set("CommentList", BbsService.CommentList);
