@@ -123,6 +123,9 @@ namespace App.Controller.Common
                 // closing, so the dialog stays on screen.
                 case ErrorActionState.AppVersionUp:
                     UnityEngine.Application.OpenURL(Sy.SyServerConfig.DownLoadUrl);
+                    loadindSSView.Hide();
+                    loadindSSView.locked = true;
+                    SySingleton<ErrorManager>.Instance.IsShowingErrorDialog = true;
                     btnManager.Enable();
                     return;
             }
