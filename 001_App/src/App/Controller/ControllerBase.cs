@@ -141,8 +141,8 @@ namespace App.Controller
 				bool completed = false;
 				controllerAnimation.Show(() => {
 					completed = true;
-					// isShowAnimating is only cleared by the animation callback, so without an
-					// animation it stays true.
+					// isShowAnimating is cleared by the animation callback, or below when there
+					// is no animation.
 					isShowAnimating = false;
 				}, isBack);
 				
@@ -151,6 +151,7 @@ namespace App.Controller
 				}
 			}
 			
+			isShowAnimating = false;
 			LoadAnimationCompleted();
 		}
 		
