@@ -235,9 +235,11 @@ namespace App.Controller
 			
 			if(stack.Count > index + 1) {
 				IHistory[] stackArray = stack.ToArray();
-				SceneHistory target = (SceneHistory)(stackArray[index]);
+				SceneHistory target = stackArray[index] as SceneHistory;
 				
-				sceneName = target.GetSceneName();
+				if(target != null) {
+					sceneName = target.GetSceneName();
+				}
 			}
 			
 			return sceneName;
