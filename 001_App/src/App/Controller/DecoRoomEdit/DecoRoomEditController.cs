@@ -965,6 +965,8 @@ namespace App.Controller.DecoRoomEdit
 			{
 
 				Global.InteriorItemService.UpdateNumEquip(selectedItemIds, removedItemIds);
+				selectedItemIds = new List<int>();
+				removedItemIds = new List<int>();
 				yield return StartCoroutine(LoadPaginator(1, paginatorView.maxListNum, null, true));
 				dispatcher.Notify();
 			}
@@ -1402,10 +1404,10 @@ namespace App.Controller.DecoRoomEdit
 		private void RemoveAllInterior()
 		{
 			// GetComponentsInChildren also returns nested items, which are removed through their
-			// parent too. The null check skips entries whose objects were already handled.
+			// parent, so items resting on another item are skipped here.
 			foreach (var interior in roomInitializer.InteriorParent.GetComponentsInChildren<InteriorItem>())
 			{
-				if (interior != null) {
+				if (interior != null && !interior.HasParent()) {
 					RemoveInteriorRoutine(interior);
 				}
 			}
