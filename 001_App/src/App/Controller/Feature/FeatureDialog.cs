@@ -126,6 +126,7 @@ namespace App.Controller.Feature {
 			bool isValid = this.feature.master.IsTeaserOrSession();
 
 			if (featureBannerController != null) {
+				featureBannerController.gameObject.SetActive(false);
 				if (this.feature.master.HasBanner()) {
 					if (isValid) {
 						// The frame grows by 115 to make room for the banner, for example 400
