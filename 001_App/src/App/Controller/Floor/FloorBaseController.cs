@@ -116,9 +116,8 @@ namespace App.Controller.Floor
 
             if (callback != null)
             {
-                // Callbacks are added and never removed, so every earlier callback runs again on
-                // each later play.
-                this.maskTexture.onFinished.Add(new EventDelegate(callback));
+                // A one-shot handler: it runs on the next finish only, then is removed.
+                EventDelegate.Add(this.maskTexture.onFinished, callback, true);
             }
             
             this.maskTexture.from = from;
