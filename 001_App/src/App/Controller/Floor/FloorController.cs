@@ -691,9 +691,8 @@ global::App.Model.Floor.FloorRaidVisitor raid = this.events.raidAppear.visitor;
 if (confirmResult)
 {
 SyAudio.PlaySE("SE_054");
-// Open and cancel requests run unawaited; the error check right after can only see a failure that
-// is already known.
-base.StartCoroutine(this.raidService.RequestOpen(raid.raidId));
+// Open and cancel requests are awaited, so the error check right after sees their failure.
+yield return base.StartCoroutine(this.raidService.RequestOpen(raid.raidId));
 if (Global.SceneManager.IsErrorChangeScene)
 {
 yield break;
@@ -708,7 +707,7 @@ yield return base.StartCoroutine(this.ShowFirstRewardDialog(this.raidService.res
 }
 else
 {
-base.StartCoroutine(this.raidService.RequestCancel(raid.raidId));
+yield return base.StartCoroutine(this.raidService.RequestCancel(raid.raidId));
 if (Global.SceneManager.IsErrorChangeScene)
 {
 yield break;
@@ -1209,7 +1208,6 @@ yield return base.StartCoroutine(base.StartEvent());
 if (this.isRaidTimeover && this.events.raidResult == null)
 {
 global::App.Controller.Floor.FloorController.SetSaleCache(null);
-yield return base.StartCoroutine(this.raidService.RequestTimeover(this.raidData.raid_id));
 if (Global.SceneManager.IsErrorChangeScene)
 {
 yield break;
@@ -1517,7 +1515,7 @@ if (!base.gameObject.activeSelf || global::App.Controller.Floor.FloorController.
 {
 yield break;
 }
-// Sale starts once the manager reports a cloche still open, and waits until any roulette notice is
+// Sale starts once the manager reports every cloche closed, and waits until any roulette notice is
 // finished.
 if (this.tableListManager.ExistNotCloseClosh())
 {
