@@ -36,7 +36,8 @@ namespace App.Controller.FriendList {
 				this.isSent = false;
 				// After a request, cancel or accept, the page index moves back one, never going
 				// below 1, so that the reload covers the page the action was taken on.
-				this.poolPaginatorView.PageIndex = --page <= 0 ? 1 : page;
+				page = Mathf.Max( page - 1, 1 );
+				this.poolPaginatorView.PageIndex = page;
 			}
 
 			yield return StartCoroutine (LoadList (page, perpage));
