@@ -162,8 +162,10 @@ namespace App.Controller.Gacha
     {
       SyAudio.FadeBgmVolume(0.1f, 100f);
       gachaAnimation.Stop();
-      lotAnimationController.OnLotAnimationFinished();
+      canSkip = false;
+      enableInput = false;
       StopCoroutine("WaitForGachaAnimation");
+      lotAnimationController.OnLotAnimationFinished();
     }
 
     private IEnumerator OnClickSequence()
@@ -203,7 +205,7 @@ namespace App.Controller.Gacha
         gachaAnimation.Play(GachaTypeRarityAnimationName("Normal"));
       }
 
-      StartCoroutine(WaitForGachaAnimation());
+      StartCoroutine("WaitForGachaAnimation");
     }
 
     private IEnumerator WaitForGachaAnimation()
