@@ -42,12 +42,13 @@ namespace App.Controller.Gacha
         /// </summary>
         public IEnumerator ReloadList()
         {
-            this.gachaService = new GachaService();
-            yield return StartCoroutine(this.gachaService.RequestHome());
-            if (this.gachaService.GachaHome == null)
+            GachaService service = new GachaService();
+            yield return StartCoroutine(service.RequestHome());
+            if (service.GachaHome == null)
             {
                 yield break;
             }
+            this.gachaService = service;
             this.dispatcher.Set("GachaList", this.gachaService.GachaHome.list.ToArray());
             this.dispatcher.Notify();
         }
@@ -97,7 +98,7 @@ namespace App.Controller.Gacha
             }
             // The mixer button shows only while the fever timer is not running, and the timer
             // callback shows it again when fever ends.
-            buttonMixser.SetActive(!feverRemainTimer.gameObject.activeSelf);
+            buttonMixser.SetActive(feverRemainTimer == null || !feverRemainTimer.gameObject.activeSelf);
         }
 
         protected IEnumerator OnLoadAnimationCompleted()
