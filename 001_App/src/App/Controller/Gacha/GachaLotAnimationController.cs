@@ -108,8 +108,7 @@ namespace App.Controller.Gacha
         }
 
         /// <summary>
-        /// Only the rare and super effects are switched off here; the top-tier effect is left as it
-        /// is.
+        /// The rare, super and top-tier effects are all switched off here.
         /// </summary>
         private void Init()
         {
@@ -129,6 +128,11 @@ namespace App.Controller.Gacha
             if (extraEffectSRareObj.activeSelf)
             {
                 extraEffectSRareObj.SetActive(false);
+            }
+
+            if (extraEffectSSRareObj.activeSelf)
+            {
+                extraEffectSSRareObj.SetActive(false);
             }
         }
 
