@@ -117,6 +117,7 @@ namespace App.Controller.Gacha
 			gachaResult = null;
 			unloadAnimationCompleted = null;
 			isRequestCoinSupply = false;
+			isEventStart = false;
 			isLoaded = false;
 			isForceActive = false;
 			SetActiveButtons(true);
@@ -303,6 +304,7 @@ namespace App.Controller.Gacha
 		{
 			if (gacha.isInSession() == false)
 			{
+				isEventStart = false;
 				yield break;
 			}
 
@@ -407,6 +409,7 @@ namespace App.Controller.Gacha
 				isGachaRetry = false;
 			}
             
+			isEventStart = false;
 			// Checked after the loop, since the buy-done dialog sets this flag when closing.
 			if (gachaBuyDoneController.IsRequestCoinSupply)
 			{
@@ -416,9 +419,6 @@ namespace App.Controller.Gacha
 				
 				yield break;
 			}
-
-			// isEventStart stays set on the coin supply path and on early exits.
-			isEventStart = false;
 		}
 
 		private void HideTemporary()
@@ -456,6 +456,8 @@ namespace App.Controller.Gacha
 
 			if (gachaService.GachaCollectionList == null)
 			{
+				SetActiveButtons(true);
+				isEventStart = false;
 				yield break;
 			}
 
