@@ -723,9 +723,9 @@ namespace App.Controller.Kitchen
 
 		private IEnumerator ServeAnimationRoutine()
 		{
-			bool completedExpAnimation = false;
+			bool completedExpAnimation = this.gainExpList.Count == 0;
 			// All pending exp gains play together; any one finishing sets the flag, and with an
-			// empty list the flag never becomes true and the wait below does not end.
+			// empty list the flag starts true so the wait below does not block.
 			for (int i = 0; i < this.gainExpList.Count; i++)
 			{
 				this.gainExpList[i].Play(delegate()
