@@ -254,11 +254,14 @@ public class KitchenOtherController : SceneController
 		yield return StartCoroutine(helpService.RequestDo(otherUser.uid, stoveIds));
 		isRequesting = false;
 
-		foreach(var stove in otherUser.stoves)
+		if(otherUser.stoves != null)
 		{
-			if(stoveIds.Contains(stove.stove_id))
+			foreach(var stove in otherUser.stoves)
 			{
-				stove.HasHelped();
+				if(stoveIds.Contains(stove.stove_id))
+				{
+					stove.HasHelped();
+				}
 			}
 		}
 		// When the server returned nothing for these stoves, the scene is reloaded instead of
