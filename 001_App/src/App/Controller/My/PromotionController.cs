@@ -54,8 +54,8 @@ namespace App.Controller.My
 
     public override IEnumerator OnUnload()
     {
-      // The no-remind choice is sent on every unload, checked or not, so the server always
-      // receives the checkbox state.
+      // The no-remind choice is sent on every unload that has a promotion, checked or not, so the
+      // server always receives the checkbox state.
       yield return StartCoroutine(NoremindRequest());
     }
 
@@ -84,6 +84,9 @@ namespace App.Controller.My
 
     private IEnumerator NoremindRequest()
     {
+      if (promotion == null) {
+        yield break;
+      }
       // The server receives "1" when the checkbox is on and "0" when it is off.
       string check = checkbox.value ? "1" : "0";
       yield return StartCoroutine(service.RequestNoremind(promotion.id, check));
