@@ -372,6 +372,8 @@ namespace App.Controller.Recipe.IceBox {
 				}
 			}
 
+			OnTapGirdGlobal(false);
+
 			// 履歴消すのはこっちでやってた
 			Global.History.ClearDialogStack();
 			Global.SceneManager.CloseDialog(this);
