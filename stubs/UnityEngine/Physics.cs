@@ -46,6 +46,11 @@ namespace UnityEngine
 			return false;
 		}
 
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			return Raycast(ray, out hitInfo, maxDistance);
+		}
+
 		// Only the object that the host touches is hit, by its collider (the one a touchable object has).
 		public static RaycastHit[] RaycastAll(Ray ray)
 		{

@@ -105,7 +105,7 @@ namespace App.Controller.Recipe
 					Ray ray = touchCameraRef.ScreenPointToRay(Input.mousePosition);
 					moved = true;
 					RaycastHit hit;
-					if(Physics.Raycast(ray, out hit, gameObject.layer)) {
+					if(Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << gameObject.layer)) {
 						if(hit.collider != null &&
 							hit.collider.gameObject.name != "Collider" &&
 							hit.collider.gameObject.name != "ButtonClose"
@@ -519,13 +519,13 @@ namespace App.Controller.Recipe
 				// dictionaries above.
 				string key = categoryKeyPrefix + categoryKeyNames[category];
 				categoryText.text = Localization.Localize(key);
+				Dispatcher.Set("SelectCategoryName", categoryText.text);
 			}
 			
 			if(orderText != null) {
 				string key = orderKeyPrefix + orderKeyNames[order];
 				orderText.text = Localization.Localize(key);
 			}
-			Dispatcher.Set("SelectCategoryName", categoryText.text);
 			UpdateNumberText();
 		}
 		public void UpdateNumberText()
