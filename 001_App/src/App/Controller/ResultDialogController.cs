@@ -220,7 +220,7 @@ namespace App.Controller {
                 cachedResultDialogAnime.Show(() => {}, false);
 			} else if ( isFeatureRaid ) {
                 ShowFeatureRaidDialogs();
-            } else if ( this.achieveRewards != null && this.cachedAchieveDialogAnime != null ) {
+            } else if ( this.achieveRewards != null && this.achieveRewards.Length > 0 && this.cachedAchieveDialogAnime != null ) {
                 ShowAchieveRewardsView();
 			} else {
 				Close();
@@ -262,7 +262,7 @@ namespace App.Controller {
 
 			}
 			yield return new WaitForSeconds(0.2f);
-			if(achieveRewards != null && cachedAchieveDialogAnime != null) {
+			if(achieveRewards != null && idx < achieveRewards.Length && cachedAchieveDialogAnime != null) {
 				if(idx >= 1) {
 					cachedAchieveDialogAnime.Hide(() => {}, false);
 
