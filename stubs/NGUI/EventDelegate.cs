@@ -8,6 +8,9 @@ public class EventDelegate
 
 	Callback mCallback;
 
+	// A one-shot handler is taken out of its list after it has run once.
+	public bool oneShot;
+
 	public EventDelegate(Callback call)
 	{
 		mCallback = call;
@@ -35,6 +38,10 @@ public class EventDelegate
 			if (del != null)
 			{
 				del.Execute();
+				if (del.oneShot)
+				{
+					list.Remove(del);
+				}
 			}
 		}
 	}
@@ -47,6 +54,14 @@ public class EventDelegate
 		}
 		list.Clear();
 		list.Add(new EventDelegate(callback));
+	}
+
+	public static void Add(List<EventDelegate> list, Callback callback, bool oneShot)
+	{
+		if (list != null)
+		{
+			list.Add(new EventDelegate(callback) { oneShot = oneShot });
+		}
 	}
 
 	public static bool Remove(List<EventDelegate> list, Callback callback)

@@ -115,10 +115,10 @@ namespace  App.Controller
 		// from == 0は完全に隠しているとき
 		public void PlayMaskView(float from, float to, EventDelegate.Callback callback = null)
 		{
-			// Each call with a callback adds another handler to onFinished without removing
-			// earlier ones, so repeated calls stack callbacks.
+			// Each call with a callback adds a one-shot handler to onFinished, so it fires on the
+			// next finish only and is then removed.
 			if (callback != null)
-				maskTextureView.onFinished.Add(new EventDelegate(callback));
+				EventDelegate.Add(maskTextureView.onFinished, callback, true);
 			maskTextureView.from = from;
 			maskTextureView.to = to;
 			// Reset rewinds the tween so it starts again from the new from value rather than
@@ -129,7 +129,7 @@ namespace  App.Controller
 		public void PlayMaskUI(float from, float to, EventDelegate.Callback callback)
 		{
 			if (callback != null)
-				maskTextureUI.onFinished.Add(new EventDelegate(callback));
+				EventDelegate.Add(maskTextureUI.onFinished, callback, true);
 			maskTextureUI.from = from;
 			maskTextureUI.to = to;
 			maskTextureUI.Reset();

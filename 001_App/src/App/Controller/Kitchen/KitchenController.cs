@@ -545,7 +545,7 @@ namespace App.Controller.Kitchen
 		{
 			if(callback != null)
 			{
-				maskTexture.onFinished.Add(new EventDelegate(callback));
+				EventDelegate.Add(maskTexture.onFinished, callback, true);
 			}
 			maskTexture.from = from;
 			maskTexture.to = to;

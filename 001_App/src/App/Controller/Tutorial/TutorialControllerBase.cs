@@ -94,15 +94,15 @@ namespace App.Controller.Tutorial
 		}
 
 		/// <summary>
-		/// Waits the given duration, not for the tween to end. Each call adds another onFinished
-		/// callback to the tween.
+		/// Waits the given duration, not for the tween to end. A callback runs on the tween's next
+		/// finish only.
 		/// </summary>
 		protected IEnumerator PlayMask(float from, float to, float dulation, EventDelegate.Callback callback = null)
 		{
 			if(maskTexture == null) yield break;
 			
 			if(callback != null){
-				maskTexture.onFinished.Add(new EventDelegate(callback));
+				EventDelegate.Add(maskTexture.onFinished, callback, true);
 			}
 			
 			maskTexture.from = from;
