@@ -97,7 +97,7 @@ namespace App.Controller.Setting
 		void OnIssueCode ()
 		{
 			// Guards against a second issue request while one is in flight; the flag is cleared
-			// only on the next load.
+			// on the next load or when the request fails.
 			if (isProcessing)
 			{
 				return;
@@ -122,6 +122,8 @@ namespace App.Controller.Setting
 		
 		void OnError (Error error)
 		{
+			isProcessing = false;
+			ButtonControl ();
 		}
 	}
 }
