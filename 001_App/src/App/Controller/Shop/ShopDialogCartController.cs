@@ -69,6 +69,7 @@ namespace App.Controller.Shop
 			}
 			// Uses += and not assignment, so the top-up handler can later be swapped in with -=
 			// and +=.
+			this.unloadAnimationCompleted -= new AnimationComplete(OnUnloadAnimationCompleteDoDoneAction);
 			this.unloadAnimationCompleted += new AnimationComplete(OnUnloadAnimationCompleteDoDoneAction);
 			
 			dispatcher.Set("ShopItems", shopCart.cartItems);
@@ -199,6 +200,8 @@ namespace App.Controller.Shop
 						// selection.
 						if(isBought){
 							Global.SceneManager.CloseDialog(this);
+						} else {
+							SetButtonColliderEnabled(true);
 						}
 					}
 				}
