@@ -107,12 +107,12 @@ namespace App.Controller {
 
         protected override IEnumerator getBbsData() {
             // Replies already come with the parent comment, so no request is made here;
-            // _emptyContent is dereferenced without a null check in this branch.
+            // _emptyContent is shown in this branch when the parent has no replies.
             if (_parentComment != null) {
                 _parentId = _parentComment.post_id;
                 this._commentListView.ResetComment();
                 _commentListView.SetParent(_parentComment);
-                if (_parentComment.child.Count == 0) {
+                if (_parentComment.child.Count == 0 && _emptyContent != null) {
                     _emptyContent.SetActive(true);
                 }
             } else {
