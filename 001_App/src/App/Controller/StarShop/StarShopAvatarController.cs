@@ -67,9 +67,9 @@ namespace App.Controller.StarShop {
             var avatarContent = content as StarShopContentAvatar;
             priceTag.UpdateTag(avatarContent.item.comment, avatarContent);
 
-            // Takes off the earlier try-on for this item's type before putting anything on.
+            // Takes off the earlier try-on for its own type before putting anything on.
             if (selectedContent != null) {
-                closet.Reset(avatarContent.item.type);
+                closet.Reset((selectedContent as StarShopContentAvatar).item.type);
             }
 
             // Tapping the selected item again clears the selection instead of putting it back on.
