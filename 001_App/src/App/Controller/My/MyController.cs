@@ -598,7 +598,7 @@ namespace App.Controller.My
 				// プロモーション系をアクティブにして追加する.
 				foreach (Promotion promotion in promotionService.PromotionList) {
 					yield return StartCoroutine (Global.SceneManager.InstantiateDialogModal (
-						promotionController.gameObject,
+						PromotionController.gameObject,
 						ControllerRequest.Create(new object[]{"Promotion", promotion})));
 					yield return StartCoroutine (TryWaitCloseDialog ());
 				}
@@ -1160,7 +1160,7 @@ namespace App.Controller.My
 				if (svc.PromotionList.Count > 0) {
 					foreach (Promotion promotion in svc.PromotionList) {
 						yield return StartCoroutine (Global.SceneManager.InstantiateDialogModal (
-							promotionController.gameObject,
+							PromotionController.gameObject,
 							ControllerRequest.Create(new object[]{"Promotion", promotion})));
 						yield return StartCoroutine (TryWaitCloseDialog ());
 					}

@@ -390,11 +390,11 @@ namespace App.Controller.StoryCinema
             {
                 foreach (Promotion promotion in promotionService.PromotionList)
                 {
-                    // This uses the serialized field, not the PromotionController property, so the
-                    // child lookup fallback does not apply here.
+                    // This uses the PromotionController property, so the child lookup fallback
+                    // applies here.
                     yield return StartCoroutine(
                         Global.SceneManager.InstantiateDialogModal(
-                            promotionController.gameObject,
+                            PromotionController.gameObject,
                             ControllerRequest.Create(new object[]{
                             "Promotion", promotion
                         }),
