@@ -62,6 +62,8 @@ namespace App.Controller.StoryCinema
         }
 
 		public void watchMovie() {
+			story_id = StoryIdText.text;
+			_getMovieType(MovieTypeText.text);
 			if(checkNG()) {
 				// Validation errors are shown through alert_msg in OnGUI instead of starting the
 				// movie.
@@ -95,7 +97,7 @@ namespace App.Controller.StoryCinema
 		}
 		
 		/// <summary>
-		/// Text fields are read here rather than in watchMovie; Single.Parse throws on a
+		/// Text fields are read here for the request; Single.Parse throws on a
 		/// non-numeric time scale.
 		/// </summary>
 		private IEnumerator _WatchMovie() {
@@ -166,8 +168,8 @@ namespace App.Controller.StoryCinema
 		
 		
 		/// <summary>
-		/// Checks the values from the previous run, since watchMovie calls this before _WatchMovie
-		/// reads the text fields.
+		/// Checks the story id and movie type that watchMovie reads from the text fields just
+		/// before calling this.
 		/// </summary>
 		private bool checkNG() {
 			// Story id 0 pairs only with CHAPTER_OP and 6 only with CHAPTER_ED, in both
