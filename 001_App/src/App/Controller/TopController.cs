@@ -903,7 +903,7 @@ namespace App.Controller
 			yield return StartCoroutine(GetMigrationInfo());
 
 			// 引継ぎ前なら引継ぎ期限日時表示
-			if (migrationInfo.status == MigrationStatus.Migration) {
+			if (migrationInfo != null && migrationInfo.status == MigrationStatus.Migration) {
 				string desc = migrationInfo.close_date.ToString("yyyy/MM/dd") + "まで\n「ぼくのレストラン3」「ぼくのレストラン3DX」の\n引き継ぎコードを利用可能です。\n\n※ 「ぼくのレストラン3」で購入した有料ダイヤの払戻し\nを希望する場合は、「ぼくのレストラン3」アプリから\n手続きをお願いします。\nデータ引き継ぎ完了後は払戻しができません。";
 				ControllerRequest req_ = ControllerRequest.Create(
 					"Text",       desc,
@@ -940,6 +940,11 @@ namespace App.Controller
 			// Forces a reload because a successful inherit login can change the account and its
 			// migration state.
 			yield return StartCoroutine(GetMigrationInfo(true));
+
+			if (this.migrationInfo == null)
+			{
+				yield break;
+			}
 
 			// Accounts already on this edition skip migration and follow the normal start flow.
 			if (this.migrationInfo.app_type == AppType.bkrs3dx) {
