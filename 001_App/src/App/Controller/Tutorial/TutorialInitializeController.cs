@@ -518,8 +518,13 @@ namespace App.Controller.Tutorial
 			
 			input.nickname = nickname;
 			
-			// The invite code is always sent empty; the invite label is not read here.
-			string inviteCode = string.Empty;
+			// In examination mode the invite input is hidden, so the code is sent empty; the
+			// localized placeholder text also counts as empty input.
+			string inviteCode = Sy.SyServerConfig.IsExamination ? string.Empty : inviteCodeLabel.text.Trim ();
+			if ( inviteCode == defaultInvitecodeString )
+			{
+				inviteCode = string.Empty;
+			}
 			input.SetStatus ( nickname, inviteCode );
 			
 			yield return StartCoroutine ( service.RequestCheckInput ( input ) );
