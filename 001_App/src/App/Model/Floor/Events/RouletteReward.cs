@@ -27,7 +27,19 @@ namespace App.Model.Floor.Events
 		/// Recomputed from reward_type on every read, so changing reward_type changes the bonus
 		/// type at once.
 		/// </summary>
-		public RouletteBonusType bonusType { get{ return GetBonusType(); } protected set{ bonusType = value; } }
+		public RouletteBonusType bonusType { get{ return GetBonusType(); } protected set{ reward_type = ToRewardType(value); } }
+
+		private static string ToRewardType(RouletteBonusType type)
+		{
+			switch(type)
+			{
+				case RouletteBonusType.StaminaRecover: return ROULETTE_REWARD_STAMINA_RECOVER;
+				case RouletteBonusType.Exp: return ROULETTE_REWARD_EXP;
+				case RouletteBonusType.Peco: return ROULETTE_REWARD_PECO;
+				case RouletteBonusType.Diamond: return ROULETTE_REWARD_DIAMOND;
+			}
+			return null;
+		}
 
 		public RouletteBonusType GetBonusType()
 		{
