@@ -65,7 +65,7 @@ namespace App.Model.IceBox
 			if ( needTicketId <= 0 ) {
 				return 0;
 			}
-			int shortCount = 0;
+			int shortCount = needTicketNum;
 
 			UserConsume consume = Global.UserConsumeService.GetUserConsume( needTicketId );
 			if( consume != null )
