@@ -162,7 +162,7 @@ namespace App.Model.ItemBox
 					} else if (j == rightArray.Length) {
 						input[k] = leftArray[i];
 						++i;
-					} else if (comparison(leftArray[i], rightArray[j]) < 0) {
+					} else if (comparison(leftArray[i], rightArray[j]) <= 0) {
 						input[k] = leftArray[i];
 						++i;
 					} else {
