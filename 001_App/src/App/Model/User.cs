@@ -74,7 +74,7 @@ namespace App.Model
             // the stamina field directly, as Copy does, skips both.
             set
             {
-                if ( IsStaminaFull() && OnUpdateStaminaMax != null)
+                if ( value >= max_stamina && OnUpdateStaminaMax != null)
                 {
                     // 回復させて満タンになった時	
                     OnUpdateStaminaMax();
