@@ -78,8 +78,8 @@ namespace App.Service
 
         public IEnumerator RequestFriendSearch(string nickname, int page = 1, int count = 10)
         {
-            // The nickname is concatenated as is, with no URL escaping.
-            string url = ServerConfig.friendSearchUrl + "?nickname=" + nickname + "&page=" + page + "&count=" + count;
+            // The nickname is URL-escaped before it is added to the query string.
+            string url = ServerConfig.friendSearchUrl + "?nickname=" + Uri.EscapeDataString(nickname ?? string.Empty) + "&page=" + page + "&count=" + count;
             HttpClient client = new HttpClient();
             yield return client.Execute(url, null);
             ResponseList response = client.GetResult<ResponseList>();
@@ -328,8 +328,7 @@ namespace App.Service
         }
 
         /// <summary>
-        /// No null check here: a failed request makes response null and throws at the assignment
-        /// below.
+        /// A failed request makes response null, and MoreEatUid is then 0 (no friend to visit).
         /// </summary>
         public IEnumerator RequestFriendForEat(int current_uid)
         {
@@ -337,7 +336,7 @@ namespace App.Service
             HttpClient client = new HttpClient();
             yield return client.Execute(url, null);
             ResponseMoreEat response = client.GetResult<ResponseMoreEat>();
-            this.MoreEatUid = response.more_eat_uid;
+            this.MoreEatUid = (response != null) ? response.more_eat_uid : 0;
         }
 
         /// <summary>
