@@ -135,13 +135,12 @@ namespace App.Service
                 yield return client.Execute(url, null);
 
                 ResponseCheckFever response = client.GetResult<ResponseCheckFever>();
-                if (response == null)
+                if ((response == null) || (response.result == null))
                 {
                     yield break;
                 }
 
-                // Unlike RequestTryFeverStart, result is not null-checked here, so a response
-                // without result throws.
+                // As in RequestTryFeverStart, a response without result ends quietly.
                 string key = response.result.status;
                 if (key != null)
                 {
