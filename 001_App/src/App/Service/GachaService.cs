@@ -86,10 +86,13 @@ namespace App.Service
                         }
                     }
                 }
-                // Stored even when not successful. A response whose result is null throws on the
-                // sort call below.
+                // Stored even when not successful or null; the caller shows a null result as a
+                // failed draw.
                 this.gachaResult = response.result;
-                this.gachaResult.RaritySortHigh();
+                if (this.gachaResult != null)
+                {
+                    this.gachaResult.RaritySortHigh();
+                }
             }
         }
 
