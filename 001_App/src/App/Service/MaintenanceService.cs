@@ -23,10 +23,13 @@ namespace App.Service
             // Called before login, so no authentication is required.
             api.NeedAuth = false;
 
-            // Success is ignored; maintenance state only changes in the error callback, so a
-            // success leaves isMaintenance and error unchanged.
+            // A success clears the maintenance state; the error callback records the error and
+            // whether it indicates maintenance.
             return api.Execute("/maintenance/check", (result) =>
-            {}, (error) =>
+            {
+                this.error = null;
+                isMaintenance = false;
+            }, (error) =>
             {
                 this.error = error;
 
