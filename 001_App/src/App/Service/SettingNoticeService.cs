@@ -113,9 +113,10 @@ namespace App.Service
 				// the new values even if the save fails.
 				foreach (Setting.NoticeSetting curSet in noticeList) {
 				
-					if(set.columName == curSet.columName){
+					if(set.columName == curSet.columName && curSet.val != set.val){
 					
 						curSet.val = set.val;
+						OnChange(curSet);
 					
 					}
 				
