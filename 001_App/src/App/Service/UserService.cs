@@ -124,10 +124,9 @@ namespace App.Service
 				
 				OwnUser = response.user;
 			} 
-			else if (OwnUser == null) {
+			else {
 				
-				// With no response but an existing user, the code below still runs on the old
-				// data, restarting stamina recovery and reloading services.
+				// With no response the code below is skipped, whether or not a user was loaded before.
 				yield break;
 			}
 
