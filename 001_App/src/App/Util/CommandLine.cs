@@ -49,19 +49,23 @@ namespace App.Util {
 				process.Start();
 
 				//例外処理のために事前にエラーを格納しておく
+				System.Threading.Tasks.Task<string> errorTask = null;
 				if (standardError || throwOnError) {
-					// Stderr is read in full before stdout, so a child that fills its stdout pipe
-					// first can block here.
-					errorResult = process.StandardError.ReadToEnd();
+					// Stderr is read in the background while stdout is read, so neither pipe can
+					// fill up and block the child.
+					errorTask = process.StandardError.ReadToEndAsync();
+				}
+
+				if (standardOutput) {
+					result = process.StandardOutput.ReadToEnd();
+				}
+				if (errorTask != null) {
+					errorResult = errorTask.Result;
 				}
 
 				if (throwOnError && !string.IsNullOrEmpty(errorResult)) {
 					UnityEngine.Debug.LogError(string.Format("Error in ConsoleCommand while executing {0} with arguments {1}.",
 						executable, arguments, System.Environment.NewLine, errorResult));
-				}
-
-				if (standardOutput) {
-					result = process.StandardOutput.ReadToEnd();
 				}
 				if (standardError) {
 					// Stderr text is appended after the stdout text when both are requested.
