@@ -200,15 +200,15 @@ namespace App.Util
                         onFailed();
                     yield break;
                 }
-                // The texture is only built when onComplete is set, so without a callback
-                // GetTexture returns null even though the status is Complete.
+                // The texture is built before the status becomes Complete, with or without a
+                // callback.
+                // LoadImage replaces the size with the image's own, so rect only sets the
+                // initial allocation.
+                texture = new Texture2D((int)rect.width, (int)rect.height , format , false);
+                texture.LoadImage(thumbnailData);
                 Complete();
                 if (onComplete != null)
                 {
-                    // LoadImage replaces the size with the image's own, so rect only sets the
-                    // initial allocation.
-                    texture = new Texture2D((int)rect.width, (int)rect.height , format , false);
-                    texture.LoadImage(thumbnailData);
                     onComplete();
 
                 }
@@ -219,7 +219,7 @@ namespace App.Util
             public Texture2D GetTexture()
             {
 
-                // Null until a successful load with a callback.
+                // Null until a successful load.
                 return (IsComplete()) ? texture : null;
 
             }
@@ -393,9 +393,12 @@ namespace App.Util
                 // A 32-bit depth buffer sized to the screen.
                 var rt = new RenderTexture(Screen.width, Screen.height, 32);
 
-                // The camera renders to its own target; the texture below reads whatever rt holds
+                // The camera renders into rt; the texture below reads whatever rt holds
                 // while active.
+                var previousTarget = camera.targetTexture;
+                camera.targetTexture = rt;
                 camera.Render();
+                camera.targetTexture = previousTarget;
 
                 RenderTexture.active = rt;
 
