@@ -104,7 +104,7 @@ namespace App.Util
 		public static string CachedFilePathForURL(string url)
 		{
 			// ドメイン名を削除 - この辺はフォーマットがちゃんと決まっているらしい （"http://" + domainName + "/~"）
-			string filename = WWW.UnEscapeURL(System.Text.RegularExpressions.Regex.Replace(url, @"^[^:]+:///?(.+?)(\?[.+])?(#[.+])?$", "$1"));
+			string filename = WWW.UnEscapeURL(System.Text.RegularExpressions.Regex.Replace(url, @"^[^:]+:///?(.+?)(\?[^#]*)?(#.*)?$", "$1"));
 			
 			return cachesFolder + filename;
 		}
