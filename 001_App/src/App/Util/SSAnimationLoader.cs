@@ -185,8 +185,8 @@ namespace App.Util{
             MeshRenderer mesh_renderer = animationObject.GetComponent<MeshRenderer>();
             if (mesh_renderer != null)
             {
-                // sharedMaterials are shared assets, so changing the picture affects every object
-                // using that material, not just this instance.
+                // sharedMaterials are shared assets and are only used to find the material by name;
+                // the picture is set on this renderer's own material copy.
                 Material[] materials = mesh_renderer.sharedMaterials;
                 for (int i = 0; i < materials.Length; ++i)
                 {
@@ -200,9 +200,10 @@ namespace App.Util{
                     {
                         // Requests the image at 360 by 360 and waits for it before stopping; only
                         // the first matching material is changed.
+                        Material instanced = mesh_renderer.materials[i];
                         yield return SyGlobal.BeginCoroutine((Image.GetTexture(animationObject, imageUrl, 360, 360, delegate(Texture obj)
                         {
-                            materials[i].mainTexture = obj;
+                            instanced.mainTexture = obj;
                         })), false);
                         break;
                     }
