@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Holoville.HOTween;
 using UnityEngine;
 
@@ -29,6 +30,7 @@ namespace App.View.Animation {
 				"islocal", true,
 				"time", 1f
 			));
+			StartCoroutine(InvokeAfter(1f, complete));
 		}
 
 		public override void Hide (System.Action complete, bool isBack)
@@ -40,6 +42,13 @@ namespace App.View.Animation {
 				"islocal", true,
 				"time", 1f
 				));
+			StartCoroutine(InvokeAfter(1f, complete));
+		}
+
+		private IEnumerator InvokeAfter(float delay, System.Action complete)
+		{
+			yield return new WaitForSeconds(delay);
+			if (complete != null) complete();
 		}
 	}
 }
