@@ -184,7 +184,7 @@ namespace App.View.Common.Bind
 			for (int i = 0; i < num; i++)
 			{
 				// Children are cached by index and reused on later updates. When the list shrinks,
-				// entries past the new count are left as they were.
+				// entries past the new count are deactivated.
 				bool flag = cacheObjects.ContainsKey(i);
 				GameObject gameObject = null;
 				if (flag)
@@ -201,6 +201,13 @@ namespace App.View.Common.Bind
 				gameObject.transform.localScale = transformMap.LocalScale(i + 1);
 				gameObject.transform.localPosition = transformMap.LocalPosition(i + 1);
 				gameObject.SetActive(true);
+			}
+			foreach (KeyValuePair<int, GameObject> cacheObject in cacheObjects)
+			{
+				if (cacheObject.Key >= num)
+				{
+					cacheObject.Value.SetActive(false);
+				}
 			}
 		}
 
@@ -264,9 +271,8 @@ namespace App.View.Common.Bind
 
 		protected virtual void countDown()
 		{
-			// Only exactly zero stops the decrement. A span that is not a whole number of seconds
-			// passes zero and shows negative parts.
-			if (baseTimeSpan.TotalSeconds == 0.0)
+			// A span below one second stops the decrement and shows zeros.
+			if (baseTimeSpan.TotalSeconds < 1.0)
 			{
 				text_view.text = string.Format(format, 0, 0, 0, 0);
 			}
