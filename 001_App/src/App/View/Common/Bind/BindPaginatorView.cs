@@ -227,7 +227,11 @@ namespace App.View.Common.Bind
 						listView			= q._listViewBase;
 					}
 
-					if(listView == null)	yield break;
+					if(listView == null)
+					{
+						_isCheckingQueue	= false;
+						yield break;
+					}
 
 					if(q._index > cacheModels.Count - 1)
 					{}
@@ -712,8 +716,8 @@ namespace App.View.Common.Bind
 			int maxPerLine, column;
 			if(arrangement == UIGrid.Arrangement.Horizontal)
 			{
-				maxPerLine			= maxColumn;
-				column				= maxLine;
+				maxPerLine			= maxLine;
+				column				= maxColumn;
 			}
 			else
 			{
@@ -725,7 +729,7 @@ namespace App.View.Common.Bind
 			{
 				_queueList.Add(new ListQueue(true, trans, pageIndex, i, arrangement != UIGrid.Arrangement.Horizontal ? new Vector3(cellWidth*column, -cellHeight*maxPerLine, 0) : new Vector3(cellWidth*maxPerLine, -cellHeight*column, 0)));
 				
-				if(--maxPerLine < 0 && this.maxPerLine > 1)
+				if(--maxPerLine < 0 && this.maxPerLine > 0)
 				{
 					maxPerLine	= this._maxPerLine - 1;
 					column--;
