@@ -101,7 +101,9 @@ namespace App.View.Common.Bind
 
 		private void EnqueueGreater()
 		{
-			if(_transLastSearchMaxIndex <= _indexLast)
+			if(_indexLast < 0)	return;
+
+			if(_transLastSearchMaxIndex <= _indexLast || _transLastSearchMaxIndex >= _transArray.Length)
 				_transLastSearchMaxIndex    = _indexLast;
 			if(_transLastSearchIndex <= _indexLast)		
 				_transLastSearchIndex       = _transLastSearchMaxIndex;
