@@ -49,12 +49,12 @@ namespace App.View.Common.Bind
             if (HasAnimation)
             {
                 var parms = new TweenParms().Ease(EaseType.Linear);
-                // Only one property is tweened; when both x and y are set, only width animates.
+                // Each flagged axis is tweened; when both x and y are set, width and height animate.
                 if (x)
                 {
                     parms.Prop("width", w);
                 }
-                else if (y)
+                if (y)
                 {
                     parms.Prop("height", h);
                 }
