@@ -47,8 +47,9 @@ namespace App.View.Common.Bind
         public void InitScale(float scale)
         {
             // HasAnimation is saved and restored around the call, and the ScaleUpdate in between
-            // runs with whatever HasAnimation currently holds.
+            // runs with HasAnimation cleared so the scale is set immediately.
             var currentAnm = HasAnimation;
+            HasAnimation = false;
             ScaleUpdate(scale);
             HasAnimation = currentAnm;
         }
