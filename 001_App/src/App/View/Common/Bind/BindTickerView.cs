@@ -42,6 +42,7 @@ namespace App.View.Common.Bind
 				return;
 			
 			ClearChild ();
+			index = 0;
 			// Throws if the bound value is null or not an IList.
 			count = ( models ).Count;
 			tickerList = new List<GameObject>();
@@ -56,8 +57,8 @@ namespace App.View.Common.Bind
 				item.UpdateWidget (models[i] as ModelBase);
 				tickerList.Add(go);
 			}
-			// isPlay stays true once set, so a new list reuses the running coroutine, which keeps
-			// its old count and index.
+			// isPlay stays true while the routine runs, so a new list reuses the running coroutine,
+			// which starts again from the first item.
 			if(!isPlay)
 				StartCoroutine("TickerRoutine");
 		}
@@ -65,10 +66,12 @@ namespace App.View.Common.Bind
 		protected IEnumerator TickerRoutine()
 		{
 			isPlay = true;
-			// With no items the routine ends but isPlay stays true, so later lists never start
-			// ticking.
+			// With no items the routine ends and clears isPlay, so a later list starts ticking.
 			if(count <= 0)
+			{
+				isPlay = false;
 				yield break;
+			}
 			
 			bool current_complete = true;
 			bool next_complete = true;
@@ -85,6 +88,11 @@ namespace App.View.Common.Bind
 						next_complete = false;
 						
 						yield return new WaitForSeconds(wait);
+						if(count <= 0)
+						{
+							isPlay = false;
+							yield break;
+						}
 						
 						current = tickerList[index];
 						HOTween.To(current.transform, duration, new TweenParms()
