@@ -31,6 +31,9 @@ namespace App.View.Common.Bind
         #endregion
 
         private string cacheUrl;
+        private bool hasHeldTexture;
+        private string heldTextureUrl;
+        private string heldTextureFile;
         public BindZippedTextureView() { }
 
         public override void UpdateView()
@@ -59,12 +62,30 @@ namespace App.View.Common.Bind
             if (TextureUpdate(Sy.AssetLoader.Instance.LoadTexture(this.url, this.fileName + fileTail, null)))
             {
                 Sy.AssetLoader.Instance.IncreaseTextureRefCount(this.url, this.fileName + fileTail);
+                ReleaseHeldTexture();
+                hasHeldTexture = true;
+                heldTextureUrl = this.url;
+                heldTextureFile = this.fileName + fileTail;
                 RadyShowTexture();
             }
             else
             {
+                ReleaseHeldTexture();
                 RadyShowLoadingIcon();
             }
+        }
+
+        private void ReleaseHeldTexture()
+        {
+            if (!hasHeldTexture)
+            {
+                return;
+            }
+
+            Sy.AssetLoader.Instance.DecreaseTextureRefCount(heldTextureUrl, heldTextureFile);
+            hasHeldTexture = false;
+            heldTextureUrl = null;
+            heldTextureFile = null;
         }
 
         public void UpdateView(string url, string fileName, System.Action _ActionOnSuccess)
@@ -181,7 +202,7 @@ namespace App.View.Common.Bind
         void OnDisable()
         {
             // This pairs with the increase made in UpdateView(path, fileName).
-            Sy.AssetLoader.Instance.DecreaseTextureRefCount(this.url, this.fileName + fileTail);
+            ReleaseHeldTexture();
 
             _texture.mainTexture = null;
             _texture.enabled = false;
