@@ -292,9 +292,9 @@ public class ClosetAvatarView : AvatarViewBase {
                 var materials = avatarPartMaterial.Value;
                 foreach (var material in materials) {
                     var textureName = GetTextureName(avatarPartsValue, material);
-                    // Add throws if two chosen parts list the same material (20203 and 20302 both
-                    // list MAT_TOPS), so the avatar may hold at most one part per material.
-                    materialTextureMap.Add(material, textureName);
+                    // When two chosen parts list the same material (20203 and 20302 both list
+                    // MAT_TOPS), the part later in avatarPartMaterialMap supplies its texture.
+                    materialTextureMap[material] = textureName;
                 }
             }
         }
