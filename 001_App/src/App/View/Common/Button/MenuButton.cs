@@ -245,6 +245,11 @@ namespace App.View.Common.Button
             // no-ops.
             if (!this.IsActive())
             {
+                if (!this.collider.enabled)
+                {
+                    // A slide is still running, so prepare the path from the current state first.
+                    this.Toggle();
+                }
                 this.Execute();
             }
         }
@@ -256,6 +261,11 @@ namespace App.View.Common.Button
         {
             if (this.IsActive())
             {
+                if (!this.collider.enabled)
+                {
+                    // A slide is still running, so prepare the path from the current state first.
+                    this.Toggle();
+                }
                 this.Execute();
             }
         }
