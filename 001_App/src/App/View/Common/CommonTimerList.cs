@@ -39,8 +39,9 @@ namespace App.View.Common
                     Set(type, second, action, true);
                 };
             }
-            // Assigning by key overwrites an entry with the same type, but that earlier timer's
-            // object is not destroyed here.
+            // Any earlier timer of the same type is deleted, and its object destroyed, before the
+            // new one takes its entry.
+            Delete(type);
             timers[type] = timer;
         }
 
