@@ -270,9 +270,9 @@ namespace App.View.Common
 		private static Font GetFont(string fontName, string language)
 		{
 			Font font;
-			if (!fontList.TryGetValue(fontName, out font))
+			string path = string.Format(FONT_RESOURCES_PATH, fontName, language);
+			if (!fontList.TryGetValue(path, out font))
 			{
-				string path = string.Format(FONT_RESOURCES_PATH, fontName, language);
 				// Language fonts are loaded from Resources at Fonts/<fontName>/<language>.
 				font = Resources.Load(path) as Font;
 				
@@ -282,7 +282,7 @@ namespace App.View.Common
 					Debug.LogWarning(string.Format("undefined font. path:{0}", path));
 					return null;
 				}
-				fontList.Add(fontName, font);
+				fontList.Add(path, font);
 			}
 			return font;
 		}
