@@ -87,7 +87,7 @@ namespace App.View.Common
 		{
 			get 
 			{
-				if (material.name == SHADER_NAME_DEFAULT)
+				if (material != null && material.name == SHADER_NAME_DEFAULT)
 				{
                     return null;
 				}
