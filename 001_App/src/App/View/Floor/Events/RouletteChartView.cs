@@ -53,7 +53,7 @@ namespace App.View.Floor.Events
 
 		public void Play()
 		{
-			StartCoroutine("RouletteAnimation");
+			StartCoroutine("RouletteAnimation", 0f);
 		}
 
 		public void Initialize(RouletteColor[] colors, float[] eventLine, RouletteBonusLabel[] labels)
