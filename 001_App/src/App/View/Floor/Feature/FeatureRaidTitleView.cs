@@ -77,7 +77,7 @@ namespace App.View.Floor.Feature
 				// Reactivating the object resets the fade to fully hidden first, so the fade-in
 				// does not begin from an old alpha.
 				gameObject.SetActive(true);
-				fade.Hide (); //オブジェクトがアンアクティブになるため、フェードをリセットして非表示に
+				if( fade != null ) fade.Hide (); //オブジェクトがアンアクティブになるため、フェードをリセットして非表示に
 			}
 			
 			//フェードがNULLでないか＋状態が変わったら、フェードさせる
