@@ -171,9 +171,9 @@ namespace App.View.Floor
 			this.currentStatus = this.table.status;
 			TableStatusBaseView component = obj.GetComponent<TableStatusBaseView>();
 			this.onServeStart = new Action(component.OnServeStart);
-			this.onCloseClosh = (Action)Delegate.Combine(this.onCloseClosh, new Action(component.OnCloseClosh));
-			this.onEatStart = (Action)Delegate.Combine(this.onEatStart, new Action(component.OnEatStart));
-			this.onEatEnd = (Action)Delegate.Combine(this.onEatEnd, new Action(component.OnEatEnd));
+			this.onCloseClosh = new Action(component.OnCloseClosh);
+			this.onEatStart = new Action(component.OnEatStart);
+			this.onEatEnd = new Action(component.OnEatEnd);
 			// Steam and its sound play only on these transitions: serve or adding to free, free or
 			// serve to upgrading, and upgrading to free or serve.
 			if (this.oldStatus == "serve" && this.currentStatus == "free")
