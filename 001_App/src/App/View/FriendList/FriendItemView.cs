@@ -105,7 +105,7 @@ namespace App.View.FriendList {
 				helpIcon.SetActive(friend.can_help);	
 			}
 			//パーティクルを同期して再生する
-			if (friend.is_new && friend.can_help)
+			if (friend.is_new && friend.can_help && newIcon != null && helpIcon != null)
 			{
 				newIcon.GetComponent<TweenAlpha>().enabled = true;
 				helpIcon.GetComponent<TweenAlpha>().enabled = true;
@@ -120,9 +120,9 @@ namespace App.View.FriendList {
 			if (isDxFriend)
 			{
 				//DX引き継ぎ対象ならSAGAマークは非表示にする
-				fbIcon.SetActive(!isDxFriend);	
-				newIcon.SetActive(!isDxFriend);	
-				helpIcon.SetActive(!isDxFriend);	
+				if (fbIcon != null) fbIcon.SetActive(!isDxFriend);	
+				if (newIcon != null) newIcon.SetActive(!isDxFriend);	
+				if (helpIcon != null) helpIcon.SetActive(!isDxFriend);	
 			}
 			if (friend.thumb_url == null)
 			{
