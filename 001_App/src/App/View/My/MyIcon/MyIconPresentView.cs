@@ -41,7 +41,7 @@ namespace App.View.My.MyIcon
     /// </summary>
     public override void UpdateWidget(MyIconsStatus.Status status)
     {
-      bool prevButtonEnabled = this.button.enabled;
+      bool prevButtonEnabled = this.button.isEnabled;
       
       base.UpdateWidget(status);
 
