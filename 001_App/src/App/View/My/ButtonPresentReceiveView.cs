@@ -23,5 +23,9 @@ namespace App.View.My {
 		public void FadeOut() {
 			fadeAnime.Play(FadeAnimation.FadeType.OUT);
 		}
+
+		public void ResetFade() {
+			fadeAnime.Reset();
+		}
 	}
 }

@@ -61,6 +61,12 @@ namespace App.View.My
 			this.model = model;
 
 			// このViewに関わるModelを取り出す
+			if (present != model) {
+				// A pooled row bound to another present takes taps again.
+				receiving = false;
+				button.collider.enabled = true;
+				button.ResetFade();
+			}
 			present = model as PresentBox;
 
 			// タイプ
@@ -104,7 +110,7 @@ namespace App.View.My
 		public void Receive()
 		{
 			// Guards against double taps; the flag is never cleared here, so each row can receive
-			// only once.
+			// only once per bound present.
 			if(this.receiving) return;
 			this.receiving = true;
 
