@@ -298,6 +298,7 @@ namespace App.View
 			// capture instead of closing.
 			switch (this.state) {
 			case State.Capture:
+				this.state = State.Block;
 				this.HideUIDText ();
 				this.HideCloseButton ();
 				this.HideCaptureButton (() => {
@@ -308,6 +309,7 @@ namespace App.View
 				});
 				break;
 			case State.Download:
+				this.state = State.Block;
 				this.HideDonwloadButton (this.ShowCaptureButton);
 				break;
 			}
