@@ -63,8 +63,8 @@ namespace App.View
             this.lbl.key = this.model.columName;
             this.lbl.Localize();
 
-			// The handler is added again on every UpdateWidget call, so a reused row subscribes
-			// more than once and OnChange runs once per subscription.
+			// The handler is removed before it is added, so a reused row subscribes only once.
+			this.dragFlickView.OnFlicked -= OnChange;
 			this.dragFlickView.OnFlicked += OnChange;
 
             if(this.model.isLast)
