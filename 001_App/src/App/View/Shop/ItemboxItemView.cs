@@ -76,13 +76,13 @@ namespace App.View.Shop
 			}
 
 			if (sceneButtonTitle != string.Empty) {
+				this.loadSceneButton.gameObject.SetActive(true);
 				this.buttonTitle.text = sceneButtonTitle;
 				// A type with a button title but no scene falls back to the "My" scene.
 				this.loadSceneButton.sceneName = (sceneName != string.Empty) ? sceneName : "My";
 			}
 			else {
-				// The button is hidden but never shown again here, so a reused row stays hidden
-				// even after later data with a usable item.
+				// The button is hidden here and shown again when a reused row gets a usable item.
 				this.loadSceneButton.gameObject.SetActive(false);
 			}
 		}
