@@ -115,6 +115,14 @@ namespace App.View.Shop {
 			// the limited badge.
 			iconNew.SetActive(shopItem.isNew && !shopItem.isLimited);
 			iconLimited.SetActive(shopItem.isLimited);
+			locked.SetActive(false);
+			expired.SetActive(false);
+			foreach(UIWidget widget in viewPeco.GetComponentsInChildren<UIWidget>(true)){
+				widget.alpha = 1f;
+			}
+			foreach(UIWidget widget in viewCoin.GetComponentsInChildren<UIWidget>(true)){
+				widget.alpha = 1f;
+			}
 			// Expired is checked before locked, so an expired item never shows the lock.
 			if (!shopItem.IsInSession())
 			{
@@ -124,8 +132,8 @@ namespace App.View.Shop {
 			{
 				locked.SetActive(true);
 				unlockedLevelText.SetText(shopItem.unlockLevel.ToString());
-				// Locked items dim both price groups to 30% alpha. Nothing here sets the alpha
-				// back to 1, so a reused cell keeps the dimming.
+				// Locked items dim both price groups to 30% alpha, which is reset at the start of
+				// each rebind.
 				foreach(UIWidget widget in viewPeco.GetComponentsInChildren<UIWidget>()){
 					widget.alpha = 0.3f;
 				}
