@@ -110,6 +110,15 @@ namespace App.View.Shop {
 								item.itemId == shopItem.itemId;
 			switchChecked(isChecked);
 			
+			// Clear the state left by a previous binding of this recycled cell.
+			locked.SetActive(false);
+			expired.SetActive(false);
+			foreach(UIWidget widget in viewPeco.GetComponentsInChildren<UIWidget>(true)){
+				widget.alpha = 1f;
+			}
+			foreach(UIWidget widget in viewCoin.GetComponentsInChildren<UIWidget>(true)){
+				widget.alpha = 1f;
+			}
 			// Expired takes precedence over locked.
 			if (!shopItem.IsInSession())
 			{
@@ -117,8 +126,8 @@ namespace App.View.Shop {
 			}else if(!shopItem.isUnlocked){
 				locked.SetActive(true);
 				unlockedLevelText.SetText(shopItem.unlockLevel.ToString());
-				// Locked items have their prices dimmed to 30% alpha, which is not reset on
-				// rebind.
+				// Locked items have their prices dimmed to 30% alpha, which is reset at the
+				// start of each rebind.
 				foreach(UIWidget widget in viewPeco.GetComponentsInChildren<UIWidget>()){
 					widget.alpha = 0.3f;
 				}
