@@ -573,7 +573,7 @@ namespace App.View.StoryCinema
 		{
 			// それぞれの初期値を入れるための初期化
 			this._CallBackShowPreStartMessage();
-			this._CallBackShowPreStartMessage();
+			this._CallBackShowPrePicture();
 
 			// 次画面のタイトル演出の初期化（章を含め各初期化）
 			this._OnCompleteTitleAuto();
