@@ -78,11 +78,13 @@ namespace App.View.ThanksLetter
 			float addValue = value - pointSlider.value;
 
 			// A relative tween by the difference, so it ends on value after 1 s with ease-out.
-			HOTween.To(pointSlider, 1.0f, new TweenParms().Prop("value", addValue, true).Ease(EaseType.EaseOutCubic));
+			Tweener tweener = HOTween.To(pointSlider, 1.0f, new TweenParms().Prop("value", addValue, true).Ease(EaseType.EaseOutCubic));
 
-			while(pointSlider.value != value) {
+			while(!tweener.isComplete) {
 				yield return new WaitForFixedUpdate();
 			}
+
+			pointSlider.value = value;
 		}
 
 		public void SetActiveButtons(bool isActive)
