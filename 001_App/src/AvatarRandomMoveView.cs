@@ -261,6 +261,10 @@ public class AvatarRandomMoveView : BindSingleView{
   /// ジェスチャー行動開始.
   /// </summary>
   private void StartGestureSequence() {
+    if (!hasAvatarGestureAnimation()) {
+      StartCoroutine(WaitAndPlayAvatarAction());
+      return;
+    }
     AvatarAnimation animation = LotAvatarGestureAnimation();
     // A play count of 1 makes the gesture end on its own, so WaitGesture can poll IsPlaying. The
     // count is set back to 0 (looping) afterwards.
@@ -551,8 +555,7 @@ public class AvatarRandomMoveView : BindSingleView{
   /// アバタージェスチャーのリストを作成する.
   /// </summary>
   protected void CreateAvatarGestureAnimationList(string actionPattern) {
-    // An unknown pattern leaves the gesture list empty, and LotAvatarGestureAnimation would then
-    // index an empty list.
+    // An unknown pattern leaves the gesture list empty; StartGestureSequence then waits instead.
     if (actionPattern == AvatarRandomMoveView.ACTION_PATTERN_STAMINA_EMPTY) {
       avatarGestureAnimations.Add(AvatarAnimation.SLEEPY);
       avatarGestureAnimations.Add(AvatarAnimation.BORED);
