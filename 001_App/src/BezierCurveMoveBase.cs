@@ -94,7 +94,7 @@ public class BezierCurveMoveBase : MonoBehaviour {
   //アニメーションの再生状況を初期化
   public virtual void Reset()
   {
-    _delay = delay;
+    if (!isInitialize) _delay = delay;
     Init();
   }
 
@@ -217,7 +217,7 @@ public class BezierCurveMoveBase : MonoBehaviour {
           {
             if(script.AnimeId == 0)
             {
-              script.Play(OnComplete);
+              script.Play(script == this ? null : OnComplete);
               break;
             }
           }
