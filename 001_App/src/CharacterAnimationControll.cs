@@ -117,6 +117,7 @@ public class CharacterAnimationControll : CharaAvatarView
 		if(isLoop == true)
 		{
 			// Only looping presets get the finish callback that rewinds the sprite.
+			charaSprite.AnimationFinished -= AnimationFinished;
 			charaSprite.AnimationFinished += AnimationFinished;
 		}
 		PlayAnimation( aniamtion );
