@@ -117,9 +117,9 @@ public class FmtCsv {
             Dictionary<string, string> hash = dst[i++];
             for (int j = 0; j < clmns.Length; j++) {
                 int x = clmns[j];
-                // Keys are taken from row 0, brackets included, e.g. "[hp]"; a repeated header
+                // Keys are taken from the header row, brackets included, e.g. "[hp]"; a repeated header
                 // keeps only the last value.
-                hash[src[0, x]] = src[y, x];
+                hash[src[org.y, x]] = src[y, x];
             }
         }
         return true;
