@@ -530,7 +530,7 @@ public class InteriorItem : MonoBehaviour
 
         // An item that does not fit on the floor may have been saved on top of a table. In that
         // case it is reparented and raised onto the tabletop.
-        if (!roomInitializer.CheckInteriorPlaceable(this, position, scale))
+        if (!roomInitializer.CheckInteriorPlaceable(this, position, GetScale()))
         {
             var grid = roomInitializer.GriddedItem(position);
             if (grid != null && TableTypeInterior.Contains(grid.Type))
@@ -973,7 +973,7 @@ public class InteriorItem : MonoBehaviour
             if (PuttableTypeInterior.Contains(type))
             {
                 // Only level 0 of the grid is checked for a table.
-                putTarget = roomInitializer.InteriorGrid[(int)currentGridPosition.x, (int)currentGridPosition.y, 0];
+                putTarget = roomInitializer.GriddedItem(currentGridPosition);
                 if (putTarget != null && putTarget.CanPuton(this))
                 {
                     FittingPosition(currentGridPosition);
