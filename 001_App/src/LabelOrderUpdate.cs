@@ -51,8 +51,12 @@ public class LabelOrderUpdate : MonoBehaviour
 	/// </summary>
 	public void Play()
 	{
-		// Calling this while animating starts a second coroutine over the already partially shown
-		// label text.
+		// Calling this while animating stops the running reveal and restores the full label text
+		// before restarting, unless a new text was set meanwhile.
+		if (state == (int)STATE.ANIMATE) {
+			StopAllCoroutines();
+			if (label.text == text.Substring(0, cursol)) label.text = text;
+		}
 		state = (int)STATE.START;
 	}
 	
