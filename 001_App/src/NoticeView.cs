@@ -21,7 +21,7 @@ public class NoticeListView : App.View.Common.Bind.BindSingleView
     this.ClearChild();
     // Each model becomes one row built from the prefab, filled by the first list view found under
     // it.
-    for (int cnt = 0; cnt < models.Count; cnt++)
+    for (int cnt = 0; models != null && cnt < models.Count; cnt++)
     {
       // ListPrefab
       UnityEngine.GameObject listObject = NGUITools.AddChild(base.gameObject, listPrefab);

@@ -32,9 +32,8 @@ namespace App.Service
             }
 
             noticeList = response.list;
-            // count is the number of notices returned; it assumes list is non-null in a non-null
-            // response.
-            count = noticeList.Length;
+            // count is the number of notices returned; a response with no list counts 0.
+            count = noticeList != null ? noticeList.Length : 0;
         }
 
         public IEnumerator RequestReadAll()
