@@ -385,7 +385,7 @@ public class QuestDetailController : App.Controller.DialogController
 
     public IEnumerator OnClickAcceptButton()
     {
-        // Guards against double taps; the flag is cleared only when the dialog unloads.
+        // Guards against double taps; the flag is cleared when the dialog unloads or the request fails.
         if (isClickedAcceptButton) {
             yield break;
         }
@@ -408,14 +408,22 @@ public class QuestDetailController : App.Controller.DialogController
         int ch_id = questModel.chapter.story.chapter_id;
         int st_id = questModel.chapter.story.story_id;
 
-        // Tutorial quests skip the reward request; a failed request leaves the close buttons
-        // disabled and the flag set.
+        // Tutorial quests skip the reward request; a failed request re-enables the close buttons
+        // and clears the flag.
         if (questType != "Tutorial")
         {
             QuestService service = new QuestService();
             yield return StartCoroutine(service.rewardGetRequest(ch_id, st_id, questModel.isDaily));
             if (!service.rewardGetResult)
             {
+                foreach (BoxCollider col in closeButtonColliders)
+                {
+                    if (col != null)
+                    {
+                        col.enabled = true;
+                    }
+                }
+                isClickedAcceptButton = false;
                 yield break;
             }
         }
