@@ -30,7 +30,7 @@ public class RewardListView : App.View.ViewBase
 			// rows, and old rows are removed only by Clear.
 			if (rewardList != list) {
 				rewardList = list;
-				if(rewardList.Length > 0){
+				if(rewardList != null && rewardList.Length > 0){
 					CreateList();
 				}
 			}
