@@ -139,7 +139,7 @@ public class SocialFeedListView : App.View.ViewBase
         {
             int sup = _goList.Count + list.Count - MAX_ACTIVE;
             GameObject target = null;
-            for (int i = 0; i < sup; ++i)
+            for (int i = 0; i < sup && _goList.Count > 0; ++i)
             {
                 // Adding NEW drops the last entries, and adding OLD drops the first ones, so the
                 // trimmed side is the far end from the incoming batch.
@@ -311,7 +311,7 @@ public class SocialFeedListView : App.View.ViewBase
 		// Waits one frame so layout changes are applied first.
 		yield return 0;
 		
-		if (totalHeight > pageHeight)
+		if (-totalHeight > pageHeight)
 		{
 			_scroll.value = 1;
 		}
