@@ -131,9 +131,10 @@ namespace Sollevik
 			var querystring = _GetQuerystring (parameters);
 			var url = GetBaseUrl () + "/users/settings?" + querystring;
 			var webView = new WebView();
-			// No success callback is given, so a completed settings page ends without notifying
-			// the caller.
-			webView.Open<Session>(url, null, onCancel, onError);
+			// A completed settings page notifies the caller through onSuccess.
+			webView.Open<Session>(url, (Session session) => {
+				onSuccess();
+			}, onCancel, onError);
 		}
 
 		private Dictionary<string, object> CreateDeviceParameters () {
