@@ -84,7 +84,7 @@ namespace Sy
 
 			App.UnityWrap.Debug.Log ("Pending list " + downloadId + " with " + list.Count + " download(s)");
 			downloadList.Add(list);
-			downloadCountList.Add(downloadId, list.Count);
+			lock (this) downloadCountList.Add(downloadId, list.Count);
 			// Only one DownloadAsync loop runs at a time. A loop that is already running picks up
 			// lists added later.
 			if(downloading == false)
@@ -179,6 +179,7 @@ namespace Sy
 				// Ids with no definition count as finished without downloading and without taking
 				// a slot.
 				if (AssetDefinitions.ContainsKey (id) == false) {
+					lock (this)
 					if (downloadCountList.ContainsKey (downloadId)) {
 						downloadCountList [downloadId] -= 1;
 						if (downloadCountList [downloadId] < 1)
@@ -191,6 +192,7 @@ namespace Sy
 				// The slot is taken before the download starts. Every path through the download
 				// coroutines, WaitAnotherDownload and the worker threads calls MarkAsDownloaded
 				// once, and that gives the slot back.
+				lock (this) {
 				++SimultaneousDowloadCount;
 				// A download of the same Path is already running. This request waits for it and is
 				// then counted as done, whether or not that first download succeeded.
@@ -210,6 +212,7 @@ namespace Sy
 					case AssetType.Raw: SyGlobal.BeginCoroutine (DownloadAssetRaw(downloadId, definition), true); break;
 					case AssetType.Audio: SyGlobal.BeginCoroutine (DownloadAssetRaw(downloadId, definition), true); break;
 					}
+				}
 				}
 
 				// Throttle: stop handing out work until a running download frees a slot. Worker
