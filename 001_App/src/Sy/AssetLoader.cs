@@ -126,7 +126,7 @@ namespace Sy
             }
             else
             {
-                path = assetId + Path.DirectorySeparatorChar + assetName;
+                path = assetId + '/' + assetName;
             }
             return path;
         }
@@ -160,7 +160,7 @@ namespace Sy
             referenceList.Remove(assetReference);
             if (referenceList.Count == 0)
             {
-                object loadedAsset = loadedAssetList[path];
+                object loadedAsset = loadedAssetList.ContainsKey(path) ? loadedAssetList[path] : null;
                 loadedAssetList.Remove(path);
                 loadedReferenceList.Remove(path);
                 if (unload)
@@ -297,15 +297,15 @@ namespace Sy
                 }
                 else if (objectType == typeof(string))
                 {
-                    AddLoadedAsset(path, www.text);
+                    AddLoadedAsset(path.Substring(0, path.LastIndexOf('.')), www.text);
                 }
                 else if (objectType == typeof(AudioClip))
                 {
-                    AddLoadedAsset(path, www.audioClip);
+                    AddLoadedAsset(path.Substring(0, path.LastIndexOf('.')), www.audioClip);
                 }
                 else
                 {
-                    AddLoadedAsset(path, www.bytes);
+                    AddLoadedAsset(path.Substring(0, path.LastIndexOf('.')), www.bytes);
                 }
             }
         }
@@ -428,7 +428,10 @@ namespace Sy
             Texture2D tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
             tex.LoadImage(bytes);
 
-            textureDict.Add(path + filename, tex);
+            if (bytes != null)
+            {
+                textureDict.Add(path + filename, tex);
+            }
             return tex;
         }
 
