@@ -411,7 +411,7 @@ namespace Sy
 
         private IEnumerator resumeFailedRequest(string path, Dictionary<string, string> postData)
         {
-            var api = new SyApi();
+            var api = new SyApi(domain, protocol) { NeedAuth = needAuth, SendOAuthHeader = sendOAuthHeader, ShowAlert = showAlert, RetryCount = retryCount };
             yield return api.Execute(path, postData, onSuccess, onError);
             rawResult = api.rawResult;
             result = api.result;
