@@ -401,7 +401,7 @@ namespace Sy
 		//This private method returns true if the Asset defined by definition is already in the cache
 		private bool IsAssetBundleCached(AssetDefinition definition)
 		{
-			return Caching.IsVersionCached(definition.Url, definition.Version);
+			return Caching.IsVersionCached(definition.Url.Replace("@", "%40"), definition.Version);
 		}
 
 		//This private method returns true if the Asset defined by definition is already in the cache

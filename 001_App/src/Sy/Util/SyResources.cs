@@ -98,7 +98,7 @@ namespace Sy.Util
 			SimultaneousLoadCount++;
 
 			// ロード
-			AssetDefinition def = AssetDownloader.Instance.AssetDefinitions[path];
+			AssetDefinition def = AssetDownloader.Instance.AssetDefinitions[path[0] == '/' ? path.Substring(1) : path];
 			yield return SyGlobal.BeginCoroutine(LoadAssetBundle(
 				def,
 				assetName,
@@ -176,7 +176,7 @@ namespace Sy.Util
 
 		private IEnumerator LoadAssetBundle(AssetDefinition def, string assetName, Type type, Action<UnityEngine.Object> onComplete) {
 			Debug.LogError("アセットバンドルのロードを検出\n" + def.ToString() + "\nロード処理はスキップされます");
-
+			onComplete(null);
 			yield break;
 		}
 
@@ -190,7 +190,7 @@ namespace Sy.Util
 
 				AssetDefinition definition = kv.Value;
 				// Bundles already cached for this version are skipped.
-				if (!Caching.IsVersionCached(definition.Url, definition.Version)) {
+				if (!Caching.IsVersionCached(ReplaceAssetBundleUrl(definition.Url), definition.Version)) {
 					WWW www = WWW.LoadFromCacheOrDownload(ReplaceAssetBundleUrl(definition.Url), definition.Version);
 					yield return www;
 
@@ -218,7 +218,7 @@ namespace Sy.Util
 			foreach (string path in dl_list) {
 				// A path with no definition throws here; GetAssetDefinition returns null instead.
 				AssetDefinition definition = AssetDownloader.Instance.AssetDefinitions[path];
-				if (Caching.IsVersionCached(definition.Url, definition.Version)) {
+				if (Caching.IsVersionCached(ReplaceAssetBundleUrl(definition.Url), definition.Version)) {
 					L_cached.Add (path);
 				} else {
 					L_uncached.Add (path);
@@ -246,16 +246,17 @@ namespace Sy.Util
 				loadedObjects.Remove(key);
 				loadedReferences.Remove(key);
 				if (unload) {
-					Resources.UnloadAsset(uo);
+					if (uo is GameObject) { Resources.UnloadUnusedAssets(); } else { Resources.UnloadAsset(uo); }
 				}
 			}
 
 		}
 		
 		public void ReleaseAll() {
-			// Only the object cache is emptied; the owner lists stay, and Unity frees assets
+			// The object cache and the owner lists are emptied, and Unity frees assets
 			// nothing references any more.
 			loadedObjects.Clear ();
+			loadedReferences.Clear ();
 			Resources.UnloadUnusedAssets();
 		}
 
