@@ -20,10 +20,10 @@ namespace Util
 			DateTime time = Date2Str(str);
 			TimeSpan ts = time - DateTime.Now;
 			string closeString = "あと";
-			// Hours and Minutes are parts of the span, not totals, so 26 hours left shows あと2時間.
-			if(ts.Hours < 1)
+			// Hours are counted as a total of the span, so 26 hours left shows あと26時間.
+			if(ts.TotalHours < 1)
 				return closeString + ts.Minutes.ToString() + "分";
-			return closeString + ts.Hours.ToString() + "時間";
+			return closeString + ((int)ts.TotalHours).ToString() + "時間";
 		}
 
 		//以下書式
