@@ -58,13 +58,16 @@ namespace App.Tests
 		[Fact]
 		public void TheSalesEventsComeInTheirOrderBeforeTheVisitorLeaves()
 		{
-			var run = new PlayerRun().Run("Floor", Dish, "tap StartRoulette 100", "close", "close", "close", "close", "close", "close");
+			var run = new PlayerRun().Run("Floor", Dish, "tap StartRoulette 100", "close", "close", "close", "close", "close",
+				"tap OnClickCloseBtn", "tap OnClickCloseBtn", "tap OnClickCloseBtn");
 			string events = After(run.Output, "Comment: 50 peco");
 			events = After(events, "== dialog: featuerQuestClearController(Clone)");
 			events = After(events, "== dialog: raidResultDialog(Clone)");
 			Assert.Contains("Msg: The writer loved it!", events);
 			events = After(events, "== dialog: featureResultDialog(Clone)");
 			Assert.Contains("Msg: The fair is over.", events);
+			// Its base reward, then each achievement, then it closes.
+			Assert.Contains("numText: x1\n", events.Replace("\r", ""));
 			Assert.DoesNotContain("GET /image/getavatar?id=2", run.Output.Substring(0, run.Output.IndexOf("== dialog: featureResultDialog(Clone)")));
 			Assert.Contains("GET /image/getavatar?id=2", events);
 			Assert.DoesNotContain("== dialog", run.Screen);

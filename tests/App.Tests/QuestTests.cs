@@ -99,6 +99,15 @@ namespace App.Tests
 			Assert.DoesNotContain("QuestDetailDialog_Alert_PresentToBox", run.Output);
 		}
 
+		[Fact]
+		public void ARewardThatTheServerDoesNotGiveCanBeAskedForAgain()
+		{
+			var run = new PlayerRun();
+			run.Answer("quest/rewardget", "{\"result\": false}");
+			run.Run("Top", Home("tap OnClickQuestIcon", "tap OnClickAcceptButton", "tap OnClickAcceptButton"));
+			Assert.Equal(2, Regex.Matches(run.Output, "POST /quest/rewardget").Count);
+		}
+
 		[Theory]
 		[InlineData("{\"clear\": true}", "QuestClearAnimationPrefab(Clone)", "GET /cinema/load?cinema_type=story&chapter_id=1&story_id=2&movie_type=STORY_ED")]
 		[InlineData("{\"questboard_clear\": true}", "QuestboardClearAnimationPrefab(Clone)", "GET /questboard?")]

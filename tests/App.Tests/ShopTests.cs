@@ -137,11 +137,14 @@ namespace App.Tests
 		[Fact]
 		public void AGachaDrawnWithTooFewDiamondsShowsTheShortageAndDrawsNothing()
 		{
-			var run = new PlayerRun().Run("Top", Home("scene Gacha GachaId \"2\"", "tap OnClickBuyButtonByDia", "tap OnClickSupplyCoin"));
+			var run = new PlayerRun().Run("Top", Home("scene Gacha GachaId \"2\"", "tap OnClickSelect OnClickBuyButtonByDia", "tap OnClickSupplyCoin",
+				"close", "tap OnClickSelect OnClickBuyButtonByDia", "tap OnClickSupplyCoin"));
 			Assert.Contains("Shortage: type coin, num 220", run.Output);
 			Assert.DoesNotContain("gachaLotAnimationController", run.Output);
 			Assert.Contains("== dialog: ShopCoin(Clone)", run.Screen);
 			Assert.Contains("diamond: 30", run.Screen);
+			// Back from the coin shop, the machine takes the next draw.
+			Assert.Equal(2, run.Output.Split("Shortage: type coin, num 220").Length - 1);
 		}
 
 		[Fact]
@@ -191,6 +194,8 @@ namespace App.Tests
 			Assert.Contains("GET /starshop/purchase?star_shop_id=1&content_index=0&", run.Output);
 			Assert.DoesNotContain("content_index=1", run.Output);
 			Assert.Contains("POST /avatar/save", run.Output);
+			// The blouse tried on first and not bought is taken off again.
+			Assert.Contains("\"top\":\"630\"", run.Output);
 			Assert.Contains("AlertText: success purchase!!", run.Screen);
 			Assert.Contains("bronze: 1", run.Screen);
 		}
