@@ -63,7 +63,7 @@ namespace Player
 			{ "History", "History" },
 			{ "SocialFeed", "SocialFeed" },
 			{ "SocialFeedOther", "SocialFeedOther" },
-			// Home (issue 8): MainHeaderNavi.cs:388,389 take a Myroom header to stand over a home's controller, which
+			// Home: MainHeaderNavi.cs:388,389 take a Myroom header to stand over a home's controller, which
 			// FloorOther has not (FloorOtherController.cs:8 is another's floor): the floor's type.
 			{ "FloorOther", "Floor" },
 		};
@@ -127,7 +127,7 @@ namespace Player
 			// send their tap to the controller (TableStatusServeView.cs:97).
 			{ "FloorOtherController.Tables", typeof(App.View.Common.Bind.BindContainerListView) },
 			// Debug tools. DevToolManager.cs:158 and :49 lead to DebugMioRoom and DebugStoryCinema, which the debug menu
-			// lists (issue 17); its alert is the menu's, as DebugToolController.cs:11 holds one.
+			// lists; its alert is the menu's, as DebugToolController.cs:11 holds one.
 			{ "DebugToolController.DevToolManager", typeof(DevToolManager) },
 			// CharaEditPanelController.cs:41 hands the chosen character to its parent, CharaEditDebugController.cs:34.
 			{ "CharaEditDebugController.CharaEditPanelController", typeof(CharaEditPanelController) },
@@ -276,7 +276,7 @@ namespace Player
 			{ "RecipeLevelupDirectiveTutorialController.steps[2].autoStepMessage", "OnShowPagedRecipeDialog" },
 			{ "RecipeLevelupDirectiveTutorialController.steps[4].showMessage", "OnClosePagedRecipeDialog" },
 			{ "RecipeLevelupDirectiveTutorialController.steps[4].autoStepMessage", "OnShowRecipeDetailDialog" },
-			// Home (issue 8).
+			// Home.
 			// MyController.cs:1230 hands the fixed bonus's image URL alone, the one key ImageURLDialogController.cs:32 shows;
 			// no other code opens that dialog.
 			{ "MyController.loginFixedBonusDialog", typeof(ImageURLDialogController) },
@@ -471,7 +471,7 @@ namespace Player
 			{ "TableContainerView.serveupgradePrefab", typeof(TableStatusUpgradeserveView) },
 			// IceBoxServeDialogController.cs:76 reads the first rank star, as the recipe detail does.
 			{ "IceBoxServeDialogController.rank", 1 },
-			// Home (issue 8): presents and banners.
+			// Home: presents and banners.
 			// MyPresentController.cs:166 finds a tab by its type; :20 names the item tab, :122 "item or food" (料理), the
 			// food presents that :305 serves.
 			{ "MyPresentController.presentTabList", new[] { new MyPresentController.PresentTab { type = "item" }, new MyPresentController.PresentTab { type = "food" } } },
@@ -529,7 +529,7 @@ namespace Player
 			// a first page of the cells its list holds, as the history scene's lists do.
 			{ "PresentHistoryController.tabButtonOnList", 1 },
 			{ "PresentHistoryController.presentPaginator.CellCount", 10 },
-			// Debug tools (issue 17).
+			// Debug tools.
 			// CharaEditPanelController.cs:98 shows the characters in its grid (:16, opened at :34), a row each:
 			// CharaNameView.cs:31 hands its character to the panel's OnCharaSelect.
 			{ "CharaEditPanelController.grid", typeof(BindSingleListView) },
@@ -578,7 +578,7 @@ namespace Player
 			{ "FeatureRecipeTestController.questBoard.itemPrefab", typeof(App.View.Feature.Recipe.RecipeQuestFloorView) },
 			// RecipeQuestFloorView.cs:21 is typed with the abstract base; :88,94 scale it by the quest's progress.
 			{ "RecipeQuestFloorView.gauge", typeof(App.View.Common.Bind.BindScaleView) },
-			// Quests and events (issue 15). MyController.cs:816 opens the quest dialog; RecipeDetailDialogController.cs:421
+			// Quests and events. MyController.cs:816 opens the quest dialog; RecipeDetailDialogController.cs:421
 			// takes the dialog that opened it from the quest for a QuestDetailController.
 			{ "MyController.questDialogPrefab", typeof(QuestDetailController) },
 			// CinemaMyController.cs:530 opens the same quest dialog from the cinema's home.
@@ -630,7 +630,7 @@ namespace Player
 			{ "MyController.storyQuestDTManager.type", DirectiveTutorialManager.Type.StoryQuest },
 			{ "MyController.storyQuestDTManager.directiveTutorialPrefab", typeof(App.Controller.DirectiveTutorial.StoryQuestDirectiveTutorialController) },
 			{ "StoryQuestDirectiveTutorialController.steps", 2 },
-			// The tutorial (issue 14). TutorialInitializeController.cs:181,230 read a title for each of the eleven panels
+			// The tutorial. TutorialInitializeController.cs:181,230 read a title for each of the eleven panels
 			// that :72-91 list; the titles' keys are the editor's (empty: the header stays hidden).
 			{ "TutorialInitializeController.titles", 11 },
 			// TutorialControllerBase.cs:175 shows the panel of each of those steps: :420 takes the fifth as the room's;

@@ -4,7 +4,7 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// The debug build's tools (issue 17), each reached from home as a new user would.
+	/// The debug build's tools, each reached from home as a new user would.
 	/// </summary>
 	public class DebugToolTests
 	{
