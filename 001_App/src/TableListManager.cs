@@ -127,7 +127,7 @@ public class TableListManager : App.View.ViewBase {
 	/// True only when every table that holds food has its cloche in the CLOSE state; tables with no
 	/// TableAnimation child are ignored.
 	/// </summary>
-	public bool ExistNotCloseClosh()
+	public bool AllCloshClosed()
 	{
 		for(int i = 0; i < transform.childCount; i++) {
 			Transform child = transform.GetChild(i);

@@ -1517,7 +1517,7 @@ yield break;
 }
 // Sale starts once the manager reports every cloche closed, and waits until any roulette notice is
 // finished.
-if (this.tableListManager.ExistNotCloseClosh())
+if (this.tableListManager.AllCloshClosed())
 {
 while (this.isAppearRouletteNotice)
 {
