@@ -10,7 +10,7 @@ namespace Sollevik
 
 		public void DeleteUser (Action onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			// On success the stored session is cleared, so wallet calls report "Please login
 			// first" until a new login runs.
 			_Get<Delete> ("/v1/debugs/removeuser", null, (Delete d) => {

@@ -11,7 +11,7 @@ namespace Sollevik
 
 		public void Verify(Action<AgeVerification> onVerified, Action onNotVerified, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			if (registered == null) {
 				onNotVerified();
 			} else {
@@ -21,7 +21,7 @@ namespace Sollevik
 
 		public void Register(string birthmonth, Action<AgeVerification> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			registered = new AgeVerification();
 			registered.Platform = ConfigWeb.Platform;
 			registered.AppId = Sy.SyConfig.AppId;

@@ -20,13 +20,13 @@ namespace Sollevik
 
 		private void Get(string type, Action<Agreement> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			_Get<Agreement>("/v1/agreements/" + type, null, onSuccess, onError);
 		}
 
 		private void NotFound(string type, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			if (onError != null) {
 				onError(new Error(Error.NOT_FOUND, "no page can be shown: " + type));
 			}

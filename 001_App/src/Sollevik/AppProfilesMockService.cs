@@ -12,7 +12,7 @@ namespace Sollevik
 
 		public void Get(string guid, string appId, Action<AppProfile> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			AppProfile profile;
 			if (guid != null && profiles.TryGetValue(guid, out profile)) {
 				onSuccess(profile);
@@ -23,7 +23,7 @@ namespace Sollevik
 
 		public void GetList(string[] guids, string appId, Action<ModelList<AppProfile>> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			var found = new List<AppProfile>();
 			foreach (string guid in guids ?? new string[0]) {
 				AppProfile profile;
@@ -39,7 +39,7 @@ namespace Sollevik
 
 		public void Update(string level, string nickname, string url, string avatarUrl, string birthday, List<AppProfileModel.Param> paramList, Action<AppProfile> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			Session session = Service.GetService<IPlatform>().GetSession();
 			if (session == null) {
 				onError(new Error(Error.NOT_AUTHENTICATED, "Please login first"));

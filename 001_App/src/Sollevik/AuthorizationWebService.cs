@@ -11,7 +11,7 @@ namespace Sollevik
 
 		public void AuthorizeWithDevice (string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters = SetStore (parameters);
 			// Any error from the known-device login falls back to registering the device as new;
@@ -27,7 +27,7 @@ namespace Sollevik
 		}
 
 		private void AuthorizeWithNewDevice (string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError) {
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters = SetStore (parameters);
 			_Post<Session> ("/v1/authenticates/withNewDevice", parameters, (Session session) => {
@@ -38,7 +38,7 @@ namespace Sollevik
 
 		public void AuthorizeWithAccount (string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			// The login page sends the user back to this return_url, which is how the web view
 			// hands a Session back.
@@ -54,7 +54,7 @@ namespace Sollevik
 
 		public void LoginByFacebook (string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters = SetStore (parameters);
 			parameters.Add ("return_url", "unity://unity//externals/loginby/facebook");
@@ -69,7 +69,7 @@ namespace Sollevik
 
 		public void LoginByTwitter (string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters = SetStore (parameters);
 			parameters.Add ("return_url", "unity://unity//externals/loginby/twitter");
@@ -84,7 +84,7 @@ namespace Sollevik
 
 		public void LoginByMailAddress (string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters = SetStore (parameters);
 			parameters.Add ("return_url", "unity://unity//users/enishlogin");
@@ -99,7 +99,7 @@ namespace Sollevik
 
 		public void AuthorizeWithCode (string code, string password, string lang, Action<Session> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters.Add ("code", code);
 			parameters.Add ("password", password);
@@ -111,7 +111,7 @@ namespace Sollevik
 		}
 
 		public void Reset (string resetToken, Action<Session> onSuccess, Action onCancel, Action<Error> onError) {
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters.Add ("reset_token", resetToken);
 			_Post<Session> ("/v1/authenticates/resetGuid", parameters, (Session session) => {
@@ -122,7 +122,7 @@ namespace Sollevik
 
 		public void AccountSetting (Action onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 			var parameters = CreateDeviceParameters ();
 			parameters.Add("return_url", "unity://unity//users/settings");
 			// Needs a logged-in session; with none, GetSession returns null and this line throws

@@ -11,14 +11,14 @@ namespace Sollevik
 
 		public void Open(Action<Model> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			opened = true;
 			onSuccess(new Model());
 		}
 
 		public void Close()
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			opened = false;
 		}
 	}

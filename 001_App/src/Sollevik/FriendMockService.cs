@@ -13,7 +13,7 @@ namespace Sollevik
 
 		public void Add(string friendId, Action<Friend> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			Session session = Service.GetService<IPlatform>().GetSession();
 			if (session == null) {
 				onError(new Error(Error.NOT_AUTHENTICATED, "Please login first"));
@@ -34,7 +34,7 @@ namespace Sollevik
 
 		public void Get(string friendId, Action<Friend> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			Friend friend = Find(friendId);
 			if (friend == null) {
 				onError(new Error(Error.NOT_FOUND, "not a friend: " + friendId));
@@ -45,7 +45,7 @@ namespace Sollevik
 
 		public void Remove(string friendId, Action<Delete> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			Friend friend = Find(friendId);
 			if (friend == null) {
 				onError(new Error(Error.NOT_FOUND, "not a friend: " + friendId));
@@ -62,7 +62,7 @@ namespace Sollevik
 		/// </summary>
 		public void GetList(string guid, int limit, int offset, string filter, Action<ModelList<Friend>> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			var all = friends.Where(f => f.Guid == guid).ToList();
 			var list = new ModelList<Friend>();
 			list.List = all.Skip(Math.Max(offset, 0)).Take(limit > 0 ? limit : all.Count).ToArray();

@@ -11,13 +11,13 @@ namespace Sollevik
 	{
 		public void CreateWithPassword(string password, Action<InheritCode> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			Post("/v1/inheritcodes/create", null, password, onSuccess, onError);
 		}
 
 		public void UpdatePassword(string inhertCode, string password, Action<InheritCode> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			Post("/v1/inheritcodes/update", inhertCode, password, onSuccess, onError);
 		}
 

@@ -8,7 +8,7 @@ namespace Sollevik
 		/// <summary>
 		/// Traces an SDK call: logs the calling class and method.
 		/// </summary>
-		public static void Buzz([CallerMemberName] string member = "", [CallerFilePath] string file = "")
+		public static void Trace([CallerMemberName] string member = "", [CallerFilePath] string file = "")
 		{
 			UnityEngine.Debug.Log("Sollevik " + Path.GetFileNameWithoutExtension(file) + "." + member);
 		}

@@ -16,7 +16,7 @@ namespace Sollevik
 
 		public void Init()
 		{
-			Logger.Buzz ();
+			Logger.Trace ();
 		}
 
 		public Session GetSession()
@@ -54,7 +54,7 @@ namespace Sollevik
 		}
 
 		public string GetCountry () {
-			Logger.Buzz ();
+			Logger.Trace ();
 			return "jp";
 		}
 	}

@@ -9,13 +9,13 @@ namespace Sollevik
 	{
 		public void GetProductList(Action<ModelList<Product>> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			_Get<ModelList<Product>>("/v1/products", null, onSuccess, onError);
 		}
 
 		public void Create(string productId, Action<CurrencyInfo> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			onError(new Error(Error.INVALID_PRODUCT, "not paid: " + productId));
 		}
 	}

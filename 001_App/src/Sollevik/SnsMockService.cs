@@ -15,7 +15,7 @@ namespace Sollevik
 
 		private void NotLoggedIn(Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			if (onError != null) {
 				onError(new Error(Error.NOT_AUTHENTICATED, "not logged in to twitter"));
 			}

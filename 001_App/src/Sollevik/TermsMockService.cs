@@ -11,7 +11,7 @@ namespace Sollevik
 
 		public void GetStatus(Action<Terms> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			onSuccess(CurrentTerms());
 		}
 
@@ -20,7 +20,7 @@ namespace Sollevik
 		/// </summary>
 		public void Agree(Action<Terms> onSuccess, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			agreed = true;
 			onSuccess(CurrentTerms());
 		}

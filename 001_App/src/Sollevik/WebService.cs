@@ -121,7 +121,7 @@ namespace Sollevik
 	{
 		public void Open<T>(string url, Action<T> onSuccess, Action onCancel, Action<Error> onError)
 		{
-			Logger.Buzz();
+			Logger.Trace();
 			UnityEngine.Debug.Log("WebView cannot show " + url);
 			if (onCancel != null) {
 				onCancel();
