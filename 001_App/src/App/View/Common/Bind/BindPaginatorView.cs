@@ -713,17 +713,8 @@ namespace App.View.Common.Bind
 
 			int maxLine				= _maxPerLine - 1;
 			int maxColumn			= _itemCountPerPage/_maxPerLine - 1;
-			int maxPerLine, column;
-			if(arrangement == UIGrid.Arrangement.Horizontal)
-			{
-				maxPerLine			= maxLine;
-				column				= maxColumn;
-			}
-			else
-			{
-				maxPerLine			= maxLine;
-				column				= maxColumn;
-			}
+			int maxPerLine			= maxLine;
+			int column				= maxColumn;
 
 			for(int i = lastIndex; i >= startIndex; i--)
 			{
