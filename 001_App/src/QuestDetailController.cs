@@ -139,13 +139,7 @@ public class QuestDetailController : App.Controller.DialogController
         questModel = null;
 
         // Re-enables the close buttons that OnClickAcceptButton disabled on a previous open.
-        foreach (BoxCollider col in closeButtonColliders)
-        {
-            if (col != null)
-            {
-                col.enabled = true;
-            }
-        }
+        EnableCloseButtons();
 
         CharacterInitialize();
         // The character stays hidden until dress-up finishes; CharacterOnUnload clears this
@@ -383,6 +377,17 @@ public class QuestDetailController : App.Controller.DialogController
         Dispatcher.Set("StoveIds", stoveIds);
     }
 
+    private void EnableCloseButtons()
+    {
+        foreach (BoxCollider col in closeButtonColliders)
+        {
+            if (col != null)
+            {
+                col.enabled = true;
+            }
+        }
+    }
+
     public IEnumerator OnClickAcceptButton()
     {
         // Guards against double taps; the flag is cleared when the dialog unloads or the request fails.
@@ -416,13 +421,7 @@ public class QuestDetailController : App.Controller.DialogController
             yield return StartCoroutine(service.rewardGetRequest(ch_id, st_id, questModel.isDaily));
             if (!service.rewardGetResult)
             {
-                foreach (BoxCollider col in closeButtonColliders)
-                {
-                    if (col != null)
-                    {
-                        col.enabled = true;
-                    }
-                }
+                EnableCloseButtons();
                 isClickedAcceptButton = false;
                 yield break;
             }
