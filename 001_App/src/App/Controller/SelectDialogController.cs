@@ -80,9 +80,9 @@ public class SelectDialogController : DialogController {
 				}
 			} else {
 				// アイスボックスの場合はボタンを表示
-				// [E #21704] 新規生活習慣チャレンジ:料理種類選択部分での演出調整:ゲームSTART
+				// 新規生活習慣チャレンジ:料理種類選択部分での演出調整:ゲームSTART
 				SetActiveIceboxAvailableButton(true);
-				// [E #21704] 新規生活習慣チャレンジ:料理種類選択部分での演出調整:ゲームEND
+				// 新規生活習慣チャレンジ:料理種類選択部分での演出調整:ゲームEND
 			}
 		}
 

@@ -519,7 +519,7 @@ namespace App.Controller.My
 		{
 			if (storyQuestDTManager.IsShow (() => !App.Model.Quest.Quest.IsLocked ())) {
 			
-				// DTの条件を満たしているか検証 #10956
+				// DTの条件を満たしているか検証
 				yield return StartCoroutine(questService.RequestIsOpen());
 				
 				if( questService.isOpen ) {
@@ -631,7 +631,7 @@ namespace App.Controller.My
 
 		public IEnumerator TryShowPopupDialog(ControllerRequest request)
 		{
-			// クリアフラグが立っていたらダメ #31350
+			// クリアフラグが立っていたらダメ
 			if ( App.Prefs.Abstract<App.Prefs.Quest>.GetInstance().ExistClearQuest() ) {
 				yield break;
 			}
@@ -679,7 +679,7 @@ namespace App.Controller.My
 			// The clear flag is reset before the animation plays, so the animation does not play
 			// again if this is interrupted.
 			App.Prefs.Abstract<App.Prefs.Quest>.GetInstance().SetClearFlag(false, clearQuestType);
-			// Quest/Questboardのマークを再取得(#6897)
+			// Quest/Questboardのマークを再取得
 			CommonFooterController.GetCommonFooterController ().UpdateQuest ();
 
 			GameObject clearPrefab = null;
@@ -811,7 +811,7 @@ namespace App.Controller.My
 				yield break;
 			}
 
-			//Questのチャレンジ可能チェック(#6897)
+			//Questのチャレンジ可能チェック
 			if (questService.IsCanChallenge ()) {
 				yield return StartCoroutine (Global.SceneManager.InstantiateDialogModal (questDialogPrefab,null,dialogParent));
 				yield return StartCoroutine (UpdateIconList (IconListUpdateType.all));
@@ -958,7 +958,6 @@ namespace App.Controller.My
 		}
 
 		public void ShowPresentNavigation(){
-			//#36408
 			if (presetBoxNavigation != null && !presetBoxNavigation.activeSelf) {
 				presetBoxNavigation.SetActive (true);
 			}

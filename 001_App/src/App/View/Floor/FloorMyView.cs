@@ -88,8 +88,8 @@ namespace App.View.Floor
 		public IEnumerator Return(){
 			var complete = false;
 
-			// Turns the character round for the walk back; line 473 turns it face forward again on
-			// arrival.
+			// Turns the character round for the walk back; the last line turns it face forward
+			// again on arrival.
 			transform.localRotation = new Quaternion (0, 180.0f, 0, 0);
 			
 			avatarView.PlayAnimation (AvatarAnimation.WALK);
