@@ -31,7 +31,6 @@ namespace App.View.Common.Bind
         #endregion
 
         private string cacheUrl;
-        private bool hasHeldTexture;
         private string heldTextureUrl;
         private string heldTextureFile;
         public BindZippedTextureView() { }
@@ -63,7 +62,6 @@ namespace App.View.Common.Bind
             {
                 Sy.AssetLoader.Instance.IncreaseTextureRefCount(this.url, this.fileName + fileTail);
                 ReleaseHeldTexture();
-                hasHeldTexture = true;
                 heldTextureUrl = this.url;
                 heldTextureFile = this.fileName + fileTail;
                 RadyShowTexture();
@@ -77,13 +75,12 @@ namespace App.View.Common.Bind
 
         private void ReleaseHeldTexture()
         {
-            if (!hasHeldTexture)
+            if (heldTextureFile == null)
             {
                 return;
             }
 
             Sy.AssetLoader.Instance.DecreaseTextureRefCount(heldTextureUrl, heldTextureFile);
-            hasHeldTexture = false;
             heldTextureUrl = null;
             heldTextureFile = null;
         }
