@@ -295,10 +295,12 @@ namespace App.Tests
 		[Fact]
 		public void TheCampaignsShowTheInviteAndTheShareWhichNeedsASignedInAccount()
 		{
-			var run = RunHome(new PlayerRun(), "dialog CampaignInviteDialogController", "close", "dialog CampaignShareDialog", "tap OnShareTwitter",
-				"tap OnPost");
-			InOrder(run.Output, "GET /campaign/invite", "InvitedNum: 1", "InviteCode: ABC123", "GET /campaign/share", "CanReceiveTwitter: True",
-				"Message: レストランをはじめました！");
+			// The invite's banner is not found; its dialog loads and closes all the same.
+			var run = RunHome(new PlayerRun().Changed("campaign/invite", "image/getthumb?uid=1001", "image/none"),
+				"dialog CampaignInviteDialogController", "close", "dialog CampaignShareDialog", "tap OnShareTwitter", "tap OnPost");
+			InOrder(run.Output, "GET /campaign/invite", "GET /image/none", "InvitedNum: 1", "InviteCode: ABC123", "GET /campaign/share",
+				"CanReceiveTwitter: True", "Message: レストランをはじめました！");
+			Assert.DoesNotContain("CampaignInviteDialogController", run.Screen);
 			Assert.Contains("AlertText: Twitter", run.Screen);
 			Assert.DoesNotContain("/campaign/share/receive", run.Output);
 		}

@@ -269,15 +269,18 @@ namespace App.Tests
 		[Fact]
 		public void SharesToTwitterAndFacebookFindNobodySignedInAndLineAndMailOpenTheirLinks()
 		{
-			var run = new PlayerRun().Run("FriendList", Friends("dialog CampaignShareDialog", "tap OnShareTwitter", "tap OnPost", "close",
-				"close", "close", "dialog SnsPostConfirmDialogController Provider facebook Message hello", "tap OnPost", "close", "close",
-				"dialog CampaignInviteDialogController", "tap OnShareLINE", "tap OnShareMail"));
+			// The invite has no banner; its dialog loads and closes all the same.
+			var run = new PlayerRun().Changed("campaign/invite", "http://{host}/image/getthumb?uid=1001", "").Run("FriendList", Friends(
+				"dialog CampaignShareDialog", "tap OnShareTwitter", "tap OnPost", "close", "close", "close",
+				"dialog SnsPostConfirmDialogController Provider facebook Message hello", "tap OnPost", "close", "close",
+				"dialog CampaignInviteDialogController", "tap OnShareLINE", "tap OnShareMail", "close"));
 			string twitter = From(run, "GET /campaign/share");
 			Assert.Contains("Provider: twitter", twitter);
 			Assert.Contains("AlertText: Twitter", From(twitter, "Sollevik SnsMockService.NotLoggedIn"));
 			Assert.Contains("AlertText: Facebook", From(run, "FB.Login cancelled"));
 			Assert.Contains("Application.OpenURL: http://line.naver.jp/R/msg/text/%E6%8B%9B%E5%BE%85", run.Output);
 			Assert.Contains("Application.OpenURL: mailto:?subject=%E6%8B%9B%E5%BE%85&body=", run.Output);
+			Assert.DoesNotContain("CampaignInviteDialogController", run.Screen);
 		}
 
 		[Fact]

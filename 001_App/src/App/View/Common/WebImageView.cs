@@ -149,6 +149,12 @@ namespace App.View.Common
                 	this.StartCoroutine(this.RepainAsync());
 				}
 			}
+			else if (_onWebImageLoaded != null)
+			{
+				// Nothing is loaded for an empty address; the callback still fires, so a load that
+				// waits on it ends.
+				_onWebImageLoaded(this);
+			}
 		}
 
         public void Repaint()
@@ -251,6 +257,12 @@ namespace App.View.Common
             };
 
             yield return this.StartCoroutine( Image.GetTexture( this.gameObject, this.ImageUrl, this.Width, this.Height, func ) );
+			// A failed download gives no texture and leaves _isRunning set; the callback still
+			// fires, so a load that waits on it ends.
+			if (this._isRunning && _onWebImageLoaded != null)
+			{
+				_onWebImageLoaded(this);
+			}
 		}
 		
 
