@@ -190,9 +190,12 @@ namespace App.Tests
 		[Fact]
 		public void ARecipeEventPlaysItsCinemaThenShowsItsLinesRankingAndRewards()
 		{
-			var run = new PlayerRun().Run("Top", Home(Feature, "tap OnClickBack", "tap OnChangeTab ranking",
-				"tap SceneMy/featureDialog(Clone)/QuestList/itemPrefab(Clone)/OnRewardButtonClick", "close", "tap OnLoadRewardDialog",
-				"tap SceneMy/rewardDialog(Clone)/RewardList/itemPrefab(Clone)/OnReceive"));
+			// The line's next step holds one reward more, shown once its first step's rewards are all received.
+			string stepTwo = ",\n  {\"id\": \"0\", \"type\": \"diamond\", \"num\": 20, \"name\": \"ダイヤ\", \"ep\": 120, \"required_ep\": 200, "
+				+ "\"is_received\": false, \"is_show\": true, \"quest_id\": 31, \"step\": 2}";
+			var run = new PlayerRun().Changed("feature/recipereward", "\"step\": 1}\n]}", "\"step\": 1}" + stepTwo + "\n]}").Run("Top", Home(Feature,
+				"tap OnClickBack", "tap OnChangeTab ranking", "tap SceneMy/featureDialog(Clone)/QuestList/itemPrefab(Clone)/OnRewardButtonClick",
+				"close", "tap OnLoadRewardDialog", "tap SceneMy/rewardDialog(Clone)/RewardList/itemPrefab(Clone)/OnReceive"));
 			Assert.Contains("GET /cinema/load?cinema_type=recipe&chapter_id=100&story_id=1&movie_type=STORY_OP", run.Output);
 			Assert.Contains("QuestList: 2 items", run.Output);
 			Assert.Contains("levelup_ep: 180", run.Output);
@@ -202,6 +205,8 @@ namespace App.Tests
 			Assert.Contains("GET /feature/recipereward?quest_id=31", run.Output);
 			Assert.Contains("GET /feature/receivereward?quest_id=31&required_ep=100", run.Output);
 			Assert.Contains("AlertText: FeatureQuestClearDialog_Alert_PresentBox", run.Screen);
+			Assert.Contains("RewardList: 1 items", run.Screen);
+			Assert.Contains("name: ダイヤx20", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
 

@@ -292,12 +292,13 @@ namespace App.Controller.Feature
 
         private IEnumerator OnReceiveReward(FeatureRecipeReward reward)
         {
-            // The flag is set locally only after the request coroutine ends, then Filter rebuilds
-            // the list and the thumbnails.
+            // The flag is set locally only after the request coroutine ends, and the current step
+            // is worked out again before Filter rebuilds the list and the thumbnails.
             yield return StartCoroutine(service.RequestReceivereward(reward.quest_id, reward.required_ep));
 	
             Global.SceneManager.InstantiateDialog(alertDialog.gameObject, ControllerRequest.Create("Text", Localization.instance.Get("FeatureQuestClearDialog_Alert_PresentBox")));
             reward.is_received = true;
+            CreateDispData();
 
             Filter();
         }
