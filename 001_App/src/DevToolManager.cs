@@ -176,10 +176,10 @@ public class DevToolManager : MonoBehaviour {
 				service.DeleteUser(() => {
 					StartCoroutine(App.Global.UserService.ResetUser());
 					ShowAlertMessage("Sollevik ユーザ削除に成功しました\nアプリケーションを終了します");
+					Application.Quit();
 				},(Sollevik.Error err) => {
 					ShowAlertMessage("Sollevik ユーザ削除に失敗しました");
 				});
-				Application.Quit();
 			}
 		};
 		yield return StartCoroutine(App.Global.SceneManager.InstantiateDialogModal(sollevikUserRemoveConfirmDialogPrefab, null, null, callback));

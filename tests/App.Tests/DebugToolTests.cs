@@ -20,12 +20,14 @@ namespace App.Tests
 		public void TheMenusDebugEntryOpensTheDebugMenuWhoseActionsCallTheServer()
 		{
 			var run = Home("tap MenuButton", "tap Debug Tool", "tap RequestFriendAdd 2002", "close", "tap QuestAllDelete", "close",
-				"scene My");
+				"tap RemoveSollevikUser", "tap Ok", "close", "scene My");
 			Assert.Contains("== scene: DebugTool\n  SollevikUid: g-0001\n  User: uid 1001", run.Output.Replace("\r", ""));
 			Assert.Contains("GET /debug/controlfriend?type=add&friend_uid=2002", run.Output);
 			Assert.Contains("AlertText: 友だちになりました！", run.Output);
 			Assert.Contains("GET /debug/rmcachewild?category=misc&key=quest", run.Output);
 			Assert.Contains("AlertText: 完了", run.Output);
+			// The app quits only once the account is deleted.
+			Assert.True(run.Output.IndexOf("Application.Quit") > run.Output.IndexOf("GET /v1/debugs/removeuser"));
 			Assert.StartsWith("== scene: My", run.Screen);
 			Assert.DoesNotContain("Exception", run.Output);
 		}
