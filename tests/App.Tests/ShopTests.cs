@@ -124,14 +124,16 @@ namespace App.Tests
 		[Fact]
 		public void ATicketDrawTakesATicketAndTheCollectionOpensAPrizesDetail()
 		{
-			var run = new PlayerRun().Run("Top", Home("scene Gacha", "tap SceneGacha/GachaListsView/gachaListItemPrefab(Clone)",
-				"tap OnClickBuyButtonByTicket", "tap " + LotAnimation, "tap OnClickCollectionButton",
+			// The first prize is a dish, which the detail names as food.
+			var run = new PlayerRun().Changed("gacha/contents", "\"contentId\": 3002, \"rarity\": \"rare\", \"contentType\": \"interior\", \"name\": \"赤い椅子\"",
+				"\"contentId\": 101, \"rarity\": \"rare\", \"contentType\": \"food\", \"name\": \"オムライス\"").Run("Top", Home("scene Gacha",
+				"tap SceneGacha/GachaListsView/gachaListItemPrefab(Clone)", "tap OnClickBuyButtonByTicket", "tap " + LotAnimation, "tap OnClickCollectionButton",
 				"tap gachaCollectionController(Clone)/GachaCollectionListsView/gachaCollectionListItemPrefab(Clone) OnClickItem"));
 			Assert.Contains("ticket: 2", run.Screen);
 			Assert.Contains("GET /gacha/contents?gacha_id=1", run.Output);
 			Assert.Contains("GachaCollectionList: 2 items", run.Output);
 			Assert.Contains("== dialog: collectionDetailDialog(Clone)", run.Screen);
-			Assert.Contains("textView: 赤い椅子", run.Screen);
+			Assert.Contains("textView: オムライス\ntypeNameView: Food", run.Screen.Replace("\r", ""));
 		}
 
 		[Fact]

@@ -42,6 +42,11 @@ namespace App.Controller.Gacha
                 this.typeNameView.text = Localization.Localize("Status_Dialog_Label_Recipe");
                 this.zippedView.UpdateView("Recipe_Thumb_512", collection.contentId.ToString());
             }
+            else if (collection.isFood())
+            {
+                this.typeNameView.text = Localization.Localize("Food");
+                this.zippedView.UpdateView("Recipe_Thumb_512", collection.contentId.ToString());
+            }
             else
             {
                 this.typeNameView.text = Localization.Localize("Interior");
