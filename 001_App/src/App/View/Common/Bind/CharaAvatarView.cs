@@ -57,8 +57,8 @@ namespace App.View.Common.Bind
             // the new one.
             if (oldAvater != null && url != GetTexturePath(oldAvater, 1)) {
                 ReleaseCache(oldAvater);
-                oldAvater = userAvatar;
             }
+            oldAvater = userAvatar;
             
             OnReplaceTextureDone();
         }
