@@ -431,7 +431,7 @@ namespace App.Controller.My
     /// <summary>
     /// 更新
     /// <summary>
-    void FixedUpdate()
+    void Update()
     {
       // アニメーション終了後に処理する
       if (!loadAnimationEnded || DialogCount > 0 ||
