@@ -692,7 +692,7 @@ namespace App.Model
         /// </summary>
         public void updateCurrentQuest(Quest.Quest quest)
         {
-            this.current_chapter_id = quest.chapter.character_id;
+            this.current_chapter_id = quest.chapter.chapter_id;
             this.current_story_id = quest.chapter.story.story_id;
         }
 
