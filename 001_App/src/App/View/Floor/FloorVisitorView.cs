@@ -155,8 +155,8 @@ namespace App.View.Floor
 			satistiedAnimation.GetComponent<SsSprite>().Play();
 			AvatarView.PlayAnimation (AvatarAnimation.BYEBYE);
 			Disappear();
-			satistiedAnimation.GetComponent<SsSprite>().Pause();
 			yield return new WaitForSeconds(1f);
+			satistiedAnimation.GetComponent<SsSprite>().Pause();
 		}
 
 		/// <summary>
