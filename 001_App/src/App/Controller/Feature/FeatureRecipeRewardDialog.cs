@@ -202,6 +202,9 @@ namespace App.Controller.Feature
 
         private void Filter()
         {
+            // The current step is worked out first, so a reward received since the last filter opens
+            // the next step.
+            CreateDispData();
             var isCompleted = compTabState[currentCategoryTab];
 
             var filterRewards = FindRewardList(selectedQuestId, isCompleted);
@@ -224,7 +227,6 @@ namespace App.Controller.Feature
                 Filter();
                 return;
             }
-            CreateDispData();
             ChangeThumbnail();
             Dispatcher.Set("EnableCompTabOff", anotherRewardCount > 0);
             Dispatcher.Set("RewardList", filterRewards);
@@ -292,13 +294,12 @@ namespace App.Controller.Feature
 
         private IEnumerator OnReceiveReward(FeatureRecipeReward reward)
         {
-            // The flag is set locally only after the request coroutine ends, and the current step
-            // is worked out again before Filter rebuilds the list and the thumbnails.
+            // The flag is set locally only after the request coroutine ends, then Filter rebuilds
+            // the list and the thumbnails.
             yield return StartCoroutine(service.RequestReceivereward(reward.quest_id, reward.required_ep));
 	
             Global.SceneManager.InstantiateDialog(alertDialog.gameObject, ControllerRequest.Create("Text", Localization.instance.Get("FeatureQuestClearDialog_Alert_PresentBox")));
             reward.is_received = true;
-            CreateDispData();
 
             Filter();
         }
